@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Quavero.Mobile.DataProcessors
+{
+	public interface IAppUserService
+	{
+		Task RefreshProfile();
+	}
+}

@@ -1,0 +1,10 @@
+namespace Quavero.Mobile.Enums
+{
+	public enum BlogCategory
+	{
+		Blog,
+		Jobs,
+		Fun,
+		PromoterNews
+	}
+}

@@ -1,0 +1,8 @@
+namespace Quavero.Mobile.Enums
+{
+	public enum DrawerMenuItemType
+	{
+		MenuItem,
+		Notification
+	}
+}

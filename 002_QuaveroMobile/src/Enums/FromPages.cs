@@ -1,0 +1,11 @@
+namespace Quavero.Mobile.Enums
+{
+	public enum FromPages
+	{
+		MyGroups,
+		CityClubs,
+		NewGroup,
+		EditProfile,
+		NewEditClub
+	}
+}

@@ -1,0 +1,10 @@
+namespace Quavero.Mobile.Enums
+{
+	public enum ImageOrientation
+	{
+		ImageToLeft,
+		ImageOnTop,
+		ImageToRight,
+		ImageOnBottom
+	}
+}

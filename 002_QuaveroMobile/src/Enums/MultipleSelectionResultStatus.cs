@@ -1,0 +1,8 @@
+namespace Quavero.Mobile.Enums
+{
+	public enum MultipleSelectionResultStatus
+	{
+		Done,
+		Cancelled
+	}
+}

@@ -1,0 +1,23 @@
+using Xamarin.Forms;
+using Quavero.DTO;
+using Quavero.ViewModels;
+using Autofac;
+using Quavero.Mobile.ViewModels;
+using Quavero.Res;
+using Quavero.Mobile.Services;
+using Quavero.Mobile.Helpers;
+using Quavero.Mobile.Repositories;
+using Quavero.Mobile.ViewModels.User;
+
+namespace Quavero.Mobile.Pages
+{
+    public partial class AddContactPage : QuaveroPage
+    {
+        public AddContactPage()
+        {
+            // Builds the controls declared in XAML; their bindings resolve against whatever
+            // BindingContext this page is given.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using Quavero.Shared.DTO.Questions.Interfaces;
+using Quavero.Shared.Enum.Question;
+using Quavero.Mobile.Api.Interfaces;
+using Quavero.Mobile.Services.Logging.Interfaces;
+using Quavero.Res;
+using Quavero.Mobile.Helpers.Interfaces;
+using Quavero.Shared.DTO.Questions;
+
+namespace Quavero.Mobile.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AreYouGoingPage : QuaveroPage
+    {
+        public AreYouGoingPage()
+        {
+            // Builds the XAML QuestionForm that holds the question content.
+            InitializeComponent();
+
+            // Only this survey page hides the back button, so the guest has no back step out of
+            // it.
+            NavigationPage.SetHasBackButton(this, false);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Quavero.Mobile.ViewModels.GroupWizard;
+using Xamarin.Forms;
+
+namespace Quavero.Mobile.Pages
+{
+    public partial class GroupEmailPage : QuaveroPage
+    {
+        public GroupEmailPage()
+        {
+            // Builds the XAML controls; this constructor sets no BindingContext for their
+            // bindings.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Quavero.Mobile.Pages
+{
+    public partial class GroupFriendsPhotosPage : QuaveroPage
+    {
+        public GroupFriendsPhotosPage()
+        {
+            // Loads the XAML; its bindings resolve only once BindingContext is assigned.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Quavero.DTO.Booking;
+using Quavero.Enum;
+using Quavero.Mobile.Services;
+using Quavero.Mobile.Services.Booking;
+using Quavero.Mobile.Services.Resources;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Quavero.Mobile.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class GroupHowPage : QuaveroPage
+    {
+        public GroupHowPage()
+        {
+            // Loads the XAML; its button commands bind through BindingContext, which is not set
+            // here.
+            InitializeComponent();
+        }
+    }
+}

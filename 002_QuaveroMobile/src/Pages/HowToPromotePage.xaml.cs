@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace Quavero.Mobile.Pages
+{
+    public partial class HowToPromotePage : QuaveroPage
+    {
+        public HowToPromotePage()
+        {
+            // Text and city selection come entirely from bindings on the view model.
+            InitializeComponent();
+        }
+    }
+}

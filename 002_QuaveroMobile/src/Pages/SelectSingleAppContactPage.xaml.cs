@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+
+using Quavero.Res;
+using Quavero.Mobile.Views.Contact;
+
+namespace Quavero.Mobile.Pages
+{
+    public partial class SelectSingleAppContactPage : QuaveroPage
+	{
+		/// <summary>
+		/// Sets no BindingContext; it must supply SearchTerm, Search, Items and SelectedItem.
+		/// </summary>
+		public SelectSingleAppContactPage ()
+		{
+			InitializeComponent ();
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace Quavero.Mobile.Pages
+{
+	public partial class TransactionDetailPage : QuaveroPage
+	{
+	}
+}

@@ -1,0 +1,35 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+using Quavero.DTO;
+using Quavero.Enum;
+using Quavero.Helper;
+using Quavero.Mobile.Views;
+using Quavero.Mobile.Resources;
+using Quavero.Res;
+
+using FFImageLoading.Forms;
+using FFImageLoading.Transformations;
+using Xamarin.Auth;
+using Acr.UserDialogs;
+
+namespace Quavero.Mobile.Pages
+{	
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TransactionListPage : QuaveroPage
+	{
+		public TransactionListPage ()
+		{
+            // Builds the XAML layout, including the named List; it must run before any code
+            // touches List.
+            InitializeComponent();
+		}
+        
+        protected override void OnAppearing()
+        {
+            // Calling the base keeps QuaveroPage's appearing behaviour running.
+            base.OnAppearing();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Quavero.Mobile.ViewModels;
+using Autofac;
+using Quavero.Mobile.Views;
+
+namespace Quavero.Mobile.Pages
+{
+	[XamlFilePath("Pages/Surveys/GuestParty/WhoPaidPage.xaml")]
+	public partial class WhoPaidPage : QuaveroPage
+	{
+		public WhoPaidPage ()
+		{
+			// Throws unless application resources define the XAML's converters and styles.
+			InitializeComponent ();
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using Quavero.Mobile.ViewModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Quavero.Mobile.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class WhyNotGoingPage : QuaveroPage
+    {
+        public WhyNotGoingPage()
+        {
+            // Builds the shared XAML QuestionForm; this page adds no logic.
+            InitializeComponent();
+        }
+	}
+}

@@ -1,0 +1,167 @@
+using System.Collections.ObjectModel;
+
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Quavero.DTO.Responses;
+using Quavero.Mobile.Caching;
+using Quavero.Mobile.Controls.Popups;
+using Quavero.Mobile.Helpers;
+using Quavero.Mobile.Repositories;
+using Quavero.Res;
+using Quavero.Mobile.Services;
+
+namespace Quavero.Mobile.ViewModels
+{
+	/// <summary>
+	/// City picker used after start-up. The result is returned through SingleSelectionResult rather
+	/// than stored on App.
+	/// </summary>
+	public class CitySearchViewModel : SingleSelectionViewModel<City>
+	{
+
+		private string _searchTermLocal;
+		public string SearchTermLocal
+		{
+			get
+			{
+				return _searchTermLocal;
+			}
+			set
+			{
+				if (string.Equals(_searchTermLocal, value))
+					return;
+
+				_searchTermLocal = value;
+
+				// Search is raised before the term itself, and the term change then runs the
+				// search through OnPropertyChanged.
+				OnPropertyChanged(nameof(Search));
+				OnPropertyChanged();
+			}
+		}
+
+		private ObservableCollection<City> _cities;
+		public ObservableCollection<City> Cities
+		{
+			get
+			{
+				return _cities;
+			}
+			set
+			{
+				if (Equals(_cities, value))
+					return;
+
+				_cities = value;
+				OnPropertyChanged("ShowEmptyView");
+				OnPropertyChanged("Search");
+				OnPropertyChanged();
+			}
+		}
+
+		public CitySearchViewModel(ICityRepository cityRepository, IApp app, IDialogsService dialogsService, INavigationService navigationService, IInsightsService insightsService)
+			: base(cityRepository, app, dialogsService, navigationService, insightsService)
+		{
+			AutoSearchOnType = true;
+			PageSize = 100;
+		}
+
+		public bool ShowEmptyView
+		{
+			get
+			{
+				return Cities != null && Cities.Count == 0;
+			}
+		}
+
+		public override async Task ProcessDataAsync(CancellationToken cancellationToken)
+		{
+			await base.ProcessDataAsync(cancellationToken);
+			// When the server returned no items, the built-in pre-cached list is shown. Otherwise
+			// only active cities are shown. Both are sorted by name.
+			if (Items.Count == 0)
+			{
+				Cities = PreCachedCities.Cities.OrderBy((a) => a.Name).ToObservableCollection();
+			}
+			else
+			{
+				Cities = Items.Where(c => c.IsActive).OrderBy((a) => a.Name).ToObservableCollection();
+			}
+		}
+
+
+		protected override async Task ItemTappedAsync(City item)
+		{
+			// A null Validate accepts every city.
+			var canSelect = Validate == null || await Validate(item);
+			if (canSelect)
+			{
+				SingleSelectionResult = item;
+				// The selection is finished before the page is popped. A modal page is popped as a
+				// modal.
+				Finish();
+
+				if (PopAfterSelection)
+				{
+					if (Options != null && Options.IsPageModal)
+						await Navigation.PopModalAsync();
+					else
+						await Navigation.PopAsync();
+				}
+			}
+		}
+
+		public ICommand Search
+		{
+			get
+			{
+				return new RelayCommandWithArgs<object>(args =>
+				{
+					// Case-insensitive match against the list already shown, so each non-blank
+					// term narrows the previous result.
+					if (!string.IsNullOrWhiteSpace(SearchTermLocal))
+					{
+						Cities = Cities.Where(t => t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())).ToObservableCollection();
+
+					}
+					else
+					{
+						
+						// A blank term resets the list to the active Items, in Items order.
+						if (Items != null)
+						{
+							Cities = Items.Where(x => x.IsActive).ToObservableCollection();
+						}
+						else
+						{
+							Cities = new ObservableCollection<City>();
+						}
+					}
+				});
+			}
+		}
+		public ICommand VoteForCity => new RelayCommandAsync(async () =>
+		{
+			await Navigation.NavigateToAsync<SendFeedbackViewModel>(QuaveroRes.VoteForOtherCity);
+		});
+
+		protected override void OnPropertyChanged(string propertyName = null)
+		{
+			base.OnPropertyChanged(propertyName);
+			if (propertyName == nameof(SearchTermLocal))
+			{
+				// Any term change cancels an in-flight load, even when AutoSearchOnType is off.
+				if (Cts != null)
+				{
+					Cts.Cancel();
+				}
+				if (!AutoSearchOnType)
+					return;
+
+				Search.Execute(SearchTermLocal);
+			}
+		}
+	}
+}

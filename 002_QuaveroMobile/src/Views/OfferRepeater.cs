@@ -1,0 +1,11 @@
+using Quavero.DTO.Responses;
+
+namespace Quavero.Mobile.Views
+{
+    public class OfferRepeater : RepeaterView<Offer>
+    {
+        public OfferRepeater()
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Xamarin.Forms;
+
+using Quavero.DTO.Interface;
+using UXDivers.Artina.Shared;
+using UXDivers.Artina.Shared.Interfaces;
+
+namespace Quavero.Mobile.Views
+{
+	public partial class TablePriceItemView
+	{
+		/// <summary>
+		/// Exposes the book area so the hosting page can handle taps.
+		/// </summary>
+		public Grid GridBookButton { get { return this.gridBookButton; } }
+
+		public TablePriceItemView()
+		{
+			InitializeComponent();
+		}
+	}
+}
