@@ -11,11 +11,11 @@ namespace Quavero.DTO.Helpers
         /// Non-customer profiles always get exactly one media item, falling back to a gender
         /// placeholder when the profile has no pictures.
         /// </summary>
-        public static IList<Media> GetProfileMedias(UserProfile userProfile)
+        public static IList<Media> GetProfileMedias(this UserProfile userProfile)
         {
             var medias = new List<Media>();
 
-            if (userProfile.ProfileType != Enum.ProfileType.Customer)
+            if (userProfile.ProfileType != Enum.UserProfileType.Customer)
             {
 
                 if (userProfile.CountProfilePictures > 0)
@@ -74,7 +74,7 @@ namespace Quavero.DTO.Helpers
         /// A given imagePath replaces both the full and thumbnail URL; otherwise the thumbnail is
         /// the profile URL with a "T" suffix.
         /// </summary>
-        public static Media GetProfilePicture(string profileId, string imagePath = null)
+        public static Media GetProfilePicture(this string profileId, string imagePath = null)
         {
             var media = new Media
             {

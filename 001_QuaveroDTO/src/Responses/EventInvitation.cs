@@ -1,5 +1,6 @@
 using System;
 using Quavero.Enum;
+using Property = Quavero.DTO.i;
 
 namespace Quavero.DTO.Responses
 {

@@ -1,5 +1,5 @@
 using Quavero.DTO;
-using Quavero.Interface.Tracking;
+using Track = Quavero.DTO.i;
 using Newtonsoft.Json;
 using System;
 using System.Diagnostics;

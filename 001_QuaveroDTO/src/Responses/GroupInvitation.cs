@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using Quavero.DTO;
-using Quavero.Interface.Tracking;
+using Track = Quavero.DTO.i;
 using Quavero.Enum;
 using Newtonsoft.Json;
 

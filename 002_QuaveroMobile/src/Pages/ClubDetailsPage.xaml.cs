@@ -2,7 +2,6 @@ using Quavero.Mobile.Helpers;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Views;
 using FFImageLoading.Forms;
-using FFImageLoading.Transformations;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;

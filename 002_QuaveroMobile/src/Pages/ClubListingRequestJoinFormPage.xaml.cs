@@ -13,7 +13,6 @@ using Quavero.Mobile.ViewModels.Member;
 using FFImageLoading.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Acr.UserDialogs;
 using Quavero.Mobile.Config;
 using Quavero.Mobile.Services.Synchronisation;
 using Quavero.DTO.Member;

@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using Autofac;
 using Quavero.DTO;
 using Quavero.Mobile.Infrastructure;

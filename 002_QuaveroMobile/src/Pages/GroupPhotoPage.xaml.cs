@@ -1,5 +1,4 @@
 using Quavero.DTO.InstanceParameters;
-using ExifLib;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,7 +4,6 @@ using Autofac;
 using Autofac.Core;
 using Quavero.DTO.Venue;
 using Quavero.Mobile.Services.API;
-using Acr.UserDialogs;
 using Quavero.DTO.Social;
 using Quavero.Mobile.Controls.DataTemplateSelectors;
 

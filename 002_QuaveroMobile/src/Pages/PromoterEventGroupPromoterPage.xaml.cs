@@ -11,7 +11,6 @@ using Rg.Plugins.Popup.Services;
 using Quavero.Mobile.Pages.Popup;
 using Quavero.Mobile.Pages;
 using Quavero.Res;
-using Acr.UserDialogs;
 
 namespace Quavero.Mobile.Pages
 {

@@ -10,9 +10,7 @@ using Quavero.Mobile.Resources;
 using Quavero.Res;
 
 using FFImageLoading.Forms;
-using FFImageLoading.Transformations;
 using Xamarin.Auth;
-using Acr.UserDialogs;
 
 namespace Quavero.Mobile.Pages
 {	

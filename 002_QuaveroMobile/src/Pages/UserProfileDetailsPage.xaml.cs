@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using Quavero.Res;
 using Xamarin.Forms;
 

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 
 using Quavero.Res;
 
-using ExifLib;
 
 using FFImageLoading.Forms;
 

@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using Autofac;
 using Quavero.DTO.Responses;
 using IContainer = Autofac.IContainer;
-using Container = Quavero.Mobile.Common.Container;
 
 namespace Quavero.Mobile.PushHandlers
 {

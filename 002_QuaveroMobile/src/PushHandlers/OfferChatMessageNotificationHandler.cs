@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using System.Threading.Tasks;
 using Autofac;
 using IContainer = Autofac.IContainer;
-using Container = Quavero.Mobile.Common.Container;
 
 namespace Quavero.Mobile.PushHandlers
 {
@@ -82,7 +81,7 @@ namespace Quavero.Mobile.PushHandlers
 
                 // Guest mode refreshes the guest's group screens; any other mode refreshes the
                 // promoter's event screens.
-                if (_app.AppMode == AppMode.Guest)
+                if (_app.AppMode == AppMode.GuestMode)
                 {
                     navigationService.NotifyViewModel<MyGroupsViewModel>(this, ViewModelNotificationType.LocalRefresh);
 

@@ -11,7 +11,6 @@ using Newtonsoft.Json;
 using System.Threading.Tasks;
 using Autofac;
 using IContainer = Autofac.IContainer;
-using Container = Quavero.Mobile.Common.Container;
 
 namespace Quavero.Mobile.PushHandlers
 {

@@ -10,7 +10,6 @@ using Autofac;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.ViewModels.Base;
 using IContainer = Autofac.IContainer;
-using Container = Quavero.Mobile.Common.Container;
 
 namespace Quavero.Mobile.PushHandlers
 {

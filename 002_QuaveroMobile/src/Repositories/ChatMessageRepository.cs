@@ -9,7 +9,6 @@ using Microsoft.WindowsAzure.MobileServices;
 using Microsoft.WindowsAzure.MobileServices.Sync;
 using Newtonsoft.Json;
 using System.Collections;
-using Acr.UserDialogs;
 
 namespace Quavero.Mobile.Repositories
 {
@@ -88,6 +87,19 @@ namespace Quavero.Mobile.Repositories
             // Message goes back to its value from before the insert, whatever base.InsertAsync
             // left in it.
             entity.Message = messageRaw;
+        }
+
+        public async Task SyncChatMessagesForCurrentUser()
+        {
+            if (OfflineMode)
+                return;
+
+            // The server returns the signed-in user's messages; one query id keeps one
+            // incremental sync state for them.
+            await PullAsync(Enums.QueryNames.SyncChatMessagesForCurrentUser, LocalTable.CreateQuery(), default(System.Threading.CancellationToken), new PullOptions
+            {
+                MaxPageSize = 100
+            });
         }
 
         public async Task SyncChatMessagesForChatRoom(string chatRoomId)

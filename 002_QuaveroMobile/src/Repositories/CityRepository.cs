@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using Microsoft.WindowsAzure.MobileServices;
 using Microsoft.WindowsAzure.MobileServices.Sync;
 using Newtonsoft.Json;
-using Acr.UserDialogs;
 
 namespace Quavero.Mobile.Repositories
 {

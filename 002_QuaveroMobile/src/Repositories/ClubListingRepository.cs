@@ -39,6 +39,14 @@ namespace Quavero.Mobile.Repositories
 			return clubListings;
         }
 
+        public async Task<IEnumerable<ClubListing>> GetClubListingForClub(string clubId, bool pullRemoteData)
+        {
+            // The club's nights from today on.
+            var today = new DateTimeOffset(DateTime.UtcNow.Date, TimeSpan.Zero);
+
+            return await GetAll(x => x.LocationId == clubId && x.Date >= today, pullRemoteData);
+        }
+
         public async Task<IEnumerable<ClubListing>> GetClubListingForClub(string clubId, DateTimeOffset partyDate, bool pullRemoteData)
 		{
 			DateTimeOffset partyEndDate = partyDate.AddDays(1).AddSeconds(-1);

@@ -104,6 +104,11 @@ namespace Quavero.Mobile.Repositories
             return groups;
         }
 
+        public Expression<Func<Group, bool>> GetGroupsForTheDateAndCityQuery(string cityId, DateTimeOffset partyDate, string promoterId)
+        {
+            return x => x.CityId == cityId && x.PartyDate == partyDate && x.PromoterId == promoterId && !x.Deleted;
+        }
+
         private async Task UpsertGroupsInvitationsToLocalDb(List<Group> groups)
         {
             var groupInvitations = groups?.Where(x => x?.Invitations != null).SelectMany(x => x.Invitations).ToList();

@@ -1,11 +1,9 @@
-using Quavero.Mobile.Layouts.Base;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.ViewModels.Base;
 using System.Threading.Tasks;
 using Quavero.Res;
-using Quavero.DTO.Filters;
 using Quavero.Mobile.Extensions;
 
 namespace Quavero.Mobile.ViewModels

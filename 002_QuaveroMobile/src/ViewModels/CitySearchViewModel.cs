@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.Caching;
-using Quavero.Mobile.Controls.Popups;
 using Quavero.Mobile.Helpers;
 using Quavero.Mobile.Repositories;
 using Quavero.Res;

@@ -1,7 +1,6 @@
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
-using Quavero.DTO.Filters;
 using Quavero.DTO.Helpers;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.ViewModels.Base;
@@ -10,7 +9,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using System;
-using Quavero.Mobile.Layouts.Base;
 using Quavero.Res;
 using Quavero.Mobile.Extensions;
 

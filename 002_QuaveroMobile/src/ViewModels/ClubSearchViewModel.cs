@@ -1,8 +1,5 @@
 using System;
-using Quavero.DTO.Filters;
 using Quavero.DTO.Responses;
-using Quavero.Mobile.Filters;
-using Quavero.Mobile.Layouts.Base;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels.Base;

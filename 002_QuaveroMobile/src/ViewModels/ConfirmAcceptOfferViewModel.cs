@@ -1,11 +1,9 @@
 using Quavero.Enum;
-using Quavero.Mobile.Content;
 using Quavero.Mobile.Helpers;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels.Base;
-using Quavero.Mobile.ViewModels.Base.Interfaces;
 using Quavero.Res;
 using System;
 using System.Linq;

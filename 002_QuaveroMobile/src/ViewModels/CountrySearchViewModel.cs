@@ -5,8 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Autofac;
-using Quavero.Common;
-using Quavero.DTO.Queries;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;

@@ -1,9 +1,7 @@
-using Quavero.Mobile.DataAccess.SqlLite;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels.Base;
-using Quavero.Mobile.ViewModels.Base.Interfaces;
 using Quavero.Res;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;

@@ -4,11 +4,9 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Quavero.DTO.Helpers;
 using Quavero.Mobile.Converters;
-using Quavero.DTO.Queries;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
-using Quavero.Mobile.Shared;
 using Quavero.Mobile.Services;
 using Quavero.Res;
 
@@ -80,7 +78,7 @@ namespace Quavero.Mobile.ViewModels
                 var result = await Navigation.NavigateToAddEditModel<AddEditEventViewModel, Event>(Model);
                 // The shown event is replaced only on Success, so a cancelled or failed edit
                 // leaves it as it was.
-                if (result.Status == AddEditResultStatus.Success)
+                if (result.Status == Enums.AddEditResultStatus.Saved)
                     Model = result.Model;
             };
         });

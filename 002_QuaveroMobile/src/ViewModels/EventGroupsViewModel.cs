@@ -1,6 +1,5 @@
 using Quavero.DTO.Responses;
 using Quavero.Mobile.Services;
-using Quavero.Mobile.Shared;
 
 namespace Quavero.Mobile.ViewModels
 {

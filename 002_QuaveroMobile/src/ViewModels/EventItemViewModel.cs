@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using Quavero.Common.Enumerations;
 using Quavero.DTO.Helpers;
 using Quavero.Mobile.Converters;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Services;
-using Quavero.Mobile.Shared;
 using Quavero.Res;
 
 namespace Quavero.Mobile.ViewModels

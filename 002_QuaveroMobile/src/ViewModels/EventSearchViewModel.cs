@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using Quavero.DTO.Queries;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;

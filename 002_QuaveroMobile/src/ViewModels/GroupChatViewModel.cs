@@ -16,7 +16,6 @@ using Quavero.Mobile.Models;
 using Microsoft.WindowsAzure.MobileServices;
 using Quavero.DTO.Helpers;
 using Quavero.Mobile.Converters;
-using Quavero.Res.Extensions;
 using Quavero.Res;
 
 namespace Quavero.Mobile.ViewModels

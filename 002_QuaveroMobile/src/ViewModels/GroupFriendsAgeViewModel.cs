@@ -2,7 +2,6 @@ using Quavero.DTO.Responses;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
-using Quavero.Mobile.ViewModels.Base.Interfaces;
 using Quavero.Res;
 using System;
 using System.Linq;

@@ -1,5 +1,4 @@
 using Quavero.Mobile.Services;
-using Quavero.Mobile.Shared;
 
 namespace Quavero.Mobile.ViewModels
 {

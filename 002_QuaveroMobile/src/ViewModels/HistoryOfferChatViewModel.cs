@@ -1,13 +1,11 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Acr.UserDialogs;
 using FFImageLoading.Forms;
 using Microsoft.WindowsAzure.MobileServices;
 using Xamarin.Forms;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
-using Quavero.Mobile.Abstractions;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;

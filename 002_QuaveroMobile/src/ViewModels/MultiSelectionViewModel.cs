@@ -4,7 +4,6 @@ using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
-using Quavero.Mobile.Structures;
 using Quavero.Res;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Quavero.Mobile.Models;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
-using Quavero.Mobile.Collections;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels.Base;

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using Quavero.DTO.Responses;
 using Quavero.DTO.Extensions;
-using Quavero.Mobile.Activities;
 using Quavero.Mobile.DataProcessors;
 using Quavero.Mobile.Helpers;
 using Quavero.Mobile.Models;

@@ -5,7 +5,6 @@ using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels.Base;
 using Microsoft.WindowsAzure.MobileServices;
 using Quavero.Mobile.PushHandlers;
-using Quavero.Extensions;
 using Quavero.Res;
 using System;
 using System.Collections.Generic;

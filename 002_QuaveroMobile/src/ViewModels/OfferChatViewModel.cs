@@ -214,7 +214,7 @@ namespace Quavero.Mobile.ViewModels
                 }
 
                 // Guests are allowed to see the promoter's phone number on my groups only
-                if (App.AppMode == AppMode.PartyHostMode
+                if (App.AppMode == AppMode.GuestMode
                     && CurrentUser.Id == OfferGroup.AdminId
                     && ToUser.Id == promoterId)
                 {
@@ -366,7 +366,7 @@ namespace Quavero.Mobile.ViewModels
             new RelayCommand(
                              async () =>
                              {
-                                 if (App.AppMode == AppMode.PartyHostMode)
+                                 if (App.AppMode == AppMode.GuestMode)
                                  {
                                      var skipOfferResult = await OfferHelper.SkipOffer(Dialogs, Insights, _offerRepository, _groupRepository, Offer,
                                                                                        OfferGroup);
@@ -417,7 +417,7 @@ namespace Quavero.Mobile.ViewModels
 
                 // Host screens and promoter screens are refreshed separately, so only the lists
                 // for the current mode reload.
-                if (App.AppMode == AppMode.PartyHostMode)
+                if (App.AppMode == AppMode.GuestMode)
                 {
                     Navigation.NotifyViewModel<GroupDetailsViewModel>(this, ViewModelNotificationType.LocalRefresh);
                     Navigation.NotifyViewModel<MyGroupsViewModel>(this, ViewModelNotificationType.LocalRefresh);
@@ -460,7 +460,7 @@ namespace Quavero.Mobile.ViewModels
                         || lowerCaseMessage.EndsWith(" call", StringComparison.Ordinal)
                         || lowerCaseMessage.Equals("call"))
                     {
-                        if (App.AppMode == AppMode.PartyHostMode && !chatConfiguration.IsCallGuestMessageShow)
+                        if (App.AppMode == AppMode.GuestMode && !chatConfiguration.IsCallGuestMessageShow)
                         {
                             chatConfiguration.IsCallGuestMessageShow = true;
                             chatConfiguration.Save();

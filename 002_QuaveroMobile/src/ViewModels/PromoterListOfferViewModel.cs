@@ -78,7 +78,7 @@ namespace Quavero.Mobile.ViewModels
                                          // Only a saved offer is added, and it goes straight into
                                          // the local list without a reload. A cancelled edit
                                          // leaves the list unchanged.
-                                         if (result.Status == AddEditStatus.OK)
+                                         if (result.Status == Enums.AddEditResultStatus.Saved)
                                          {
                                              Items.Add(result.Model);
                                          }

@@ -8,14 +8,12 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
-using Quavero.Mobile.Entities.MobileTables;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
 using Quavero.Mobile.Utils;
 using Quavero.Mobile.ViewModels.Base;
-using Quavero.Mobile.Views.Flyers;
 using Quavero.Res;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.WindowsAzure.MobileServices;
@@ -24,7 +22,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Group = Quavero.DTO.Responses.Group;
 using Membership = Quavero.DTO.Responses.Membership;
-using Profile = Quavero.Mobile.Entities.MobileTables.Profile;
 using Expression = System.Linq.Expressions.Expression;
 
 namespace Quavero.Mobile.ViewModels

@@ -8,7 +8,6 @@ using Quavero.Mobile.Services;
 using Quavero.DTO.Responses;
 using System.Threading.Tasks;
 using Quavero.Res;
-using Acr.UserDialogs;
 using Quavero.Enum;
 using Microsoft.WindowsAzure.MobileServices;
 

@@ -1,5 +1,4 @@
 using Quavero.Mobile.Extensions;
-using Quavero.Mobile.Layouts.Base;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;

@@ -216,7 +216,7 @@ namespace Quavero.Mobile.ViewModels
 							});
 
 						// Any close status other than Done leaves this screen open.
-						if (navResult.Status == SelectorCloseStatus.Done)
+						if (navResult.Status == Enums.MultipleSelectionResultStatus.Done)
 						{
 							Finish();
 

@@ -6,7 +6,6 @@ using Microsoft.WindowsAzure.MobileServices;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
 using System.Threading;
-using Quavero.Mobile.Innovations;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Quavero.Mobile.Models;

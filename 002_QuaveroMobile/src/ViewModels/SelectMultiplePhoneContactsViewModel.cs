@@ -7,7 +7,6 @@ using Microsoft.WindowsAzure.MobileServices;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
 using System.Threading;
-using Quavero.Mobile.Innovations;
 using Rg.Plugins.Popup.Pages;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -211,7 +210,7 @@ namespace Quavero.Mobile.ViewModels
             else
             {
               var navResult = await Navigation.NavigateToMultiSelection<SelectPhotoMultipleAnonymousViewModel, Friendship>(photoAdditionParam);
-              if (navResult.Status == SelectorCloseStatus.Done)
+              if (navResult.Status == Enums.MultipleSelectionResultStatus.Done)
               {
                 await FinishAfterSelection();
               }

@@ -3,7 +3,6 @@ using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
-using Quavero.Mobile.ViewModels.Base.Interfaces;
 using Quavero.Res;
 using Microsoft.WindowsAzure.MobileServices;
 using System;

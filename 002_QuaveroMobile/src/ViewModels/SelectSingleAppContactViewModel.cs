@@ -4,7 +4,6 @@ using Quavero.DTO.Responses;
 using Microsoft.WindowsAzure.MobileServices;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
-using Quavero.Mobile.Innovations;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 

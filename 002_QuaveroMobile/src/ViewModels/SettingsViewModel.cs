@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using Quavero.DTO.TableStorage;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Quavero.Enum;

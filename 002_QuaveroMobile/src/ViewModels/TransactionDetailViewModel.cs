@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Quavero.DTO.Helpers;
 using Quavero.DTO.Responses;
-using Quavero.DTO.Validation;
 using Quavero.Enum;
 using Quavero.Mobile.Converters;
 using Quavero.Mobile.Models;

@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Services;
-using Quavero.Mobile.Services.Impl;
 using Quavero.Mobile.ViewModels.Base;
 using Quavero.Res;
 using Microsoft.WindowsAzure.MobileServices;

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Quavero.DTO.Responses;
 using FFImageLoading.Forms;
-using FFImageLoading.Transformations;
 using Autofac;
 using Quavero.Mobile.Services;
 using System.Net.Http;

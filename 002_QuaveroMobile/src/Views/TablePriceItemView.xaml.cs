@@ -2,7 +2,6 @@ using Xamarin.Forms;
 
 using Quavero.DTO.Interface;
 using UXDivers.Artina.Shared;
-using UXDivers.Artina.Shared.Interfaces;
 
 namespace Quavero.Mobile.Views
 {

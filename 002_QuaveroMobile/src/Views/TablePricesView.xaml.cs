@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Input;
-using Acr.UserDialogs;
 using Quavero.Controls;
 using Quavero.Converters;
 using Quavero.DTO.Requests;

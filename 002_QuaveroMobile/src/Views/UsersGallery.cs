@@ -4,7 +4,6 @@ using System.Linq;
 using Quavero.DTO.Responses;
 using Xamarin.Forms;
 using FFImageLoading.Forms;
-using FFImageLoading.Transformations;
 
 namespace Quavero.Mobile.Views
 {

@@ -79,7 +79,7 @@ namespace Quavero.Mobile.Services.Implementations
                     PromoterId = _app.CurrentUser?.Id,
                     MinSpend = group.CalculateMinimumSpend()
                 });
-                if (resultPage.Status == AddEditStatus.Saved)
+                if (resultPage.Status == Enums.AddEditResultStatus.Saved)
                     onSave?.Invoke(resultPage);
             }
             catch (Exception e)

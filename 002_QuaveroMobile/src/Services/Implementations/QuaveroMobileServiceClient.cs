@@ -1,7 +1,6 @@
 using Autofac;
 using Quavero.Enum;
 using Quavero.Mobile.Enums;
-using Quavero.Mobile.ExtensionMethods;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.SyncContextHandlers;
 using Quavero.DTO.Responses;

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 
-namespace Quavero.DTO
+namespace Quavero.DTO.Responses
 {
 	public class Event : BaseDTO
 	{
@@ -298,6 +298,8 @@ namespace Quavero.DTO
 				Changed(i => i.MainPicture);
 			}
 		}
+
+		private void Changed<TProperty>(System.Linq.Expressions.Expression<Func<Event, TProperty>> property) => this.RaisePropertyChanged(property);
 
 		public override string ToString()
 		{

@@ -1,0 +1,7 @@
+namespace Quavero.Enum
+{
+    public enum ChatAttachmentType
+    {
+        Photo = 1
+    }
+}

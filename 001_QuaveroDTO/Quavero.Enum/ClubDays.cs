@@ -1,0 +1,16 @@
+using System;
+
+namespace Quavero.Enum
+{
+    [Flags]
+    public enum ClubDays
+    {
+        Monday = 1,
+        Tuesday = 2,
+        Wednesday = 4,
+        Thursday = 8,
+        Friday = 16,
+        Saturday = 32,
+        Sunday = 64
+    }
+}

@@ -1,0 +1,6 @@
+namespace Quavero.Enum
+{
+    public enum EventInvitationStatus
+    {
+    }
+}

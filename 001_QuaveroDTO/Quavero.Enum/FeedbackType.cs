@@ -1,0 +1,10 @@
+namespace Quavero.Enum
+{
+    public enum FeedbackType
+    {
+        Feedback,
+        ReportUser,
+        VoteForCity,
+        ApplyForPromoterLicense
+    }
+}

@@ -1,0 +1,11 @@
+namespace Quavero.Enum
+{
+    public enum Gender
+    {
+        Unknown,
+        Male,
+        Female,
+        Boy,
+        TransgenderBoy
+    }
+}

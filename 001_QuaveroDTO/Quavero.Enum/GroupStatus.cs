@@ -1,0 +1,14 @@
+namespace Quavero.Enum
+{
+    public enum GroupStatus
+    {
+        Open,
+        Pending,
+        WaitingForMoreMembers,
+        BookingIsAlive,
+        OfferAccepted,
+        Accepted,
+        AcceptedGuestList,
+        AcceptedTableBooking
+    }
+}

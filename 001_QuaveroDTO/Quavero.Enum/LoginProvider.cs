@@ -1,0 +1,10 @@
+namespace Quavero.Enum
+{
+    public enum LoginProvider
+    {
+        None,
+        Quavero,
+        Facebook,
+        Google
+    }
+}

@@ -1,0 +1,9 @@
+namespace Quavero.Enum
+{
+    public enum MediaType
+    {
+        Image,
+        Profile,
+        ProfileHead
+    }
+}

@@ -1,0 +1,10 @@
+namespace Quavero.Enum
+{
+    public enum MessageStatus
+    {
+        Pending,
+        Unread,
+        Sent,
+        Failed = 99
+    }
+}

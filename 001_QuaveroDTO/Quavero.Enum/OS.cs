@@ -1,0 +1,8 @@
+namespace Quavero.Enum
+{
+    public enum OS
+    {
+        Android,
+        iOS
+    }
+}

@@ -1,0 +1,12 @@
+namespace Quavero.Enum
+{
+    public enum OfferTypes
+    {
+        GroupOffer,
+        QuickOffer,
+        TableBooking,
+        FreeEntry,
+        Discount,
+        PeopleOnTheDoor
+    }
+}

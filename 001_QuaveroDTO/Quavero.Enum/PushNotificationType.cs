@@ -1,0 +1,42 @@
+namespace Quavero.Enum
+{
+    public enum PushNotificationType
+    {
+        ChatMessageReceived,
+        ChatSmsMessageReceived,
+        ChatPoolPartyMessageReceived,
+        PrivateChatMessage,
+        GroupMessage,
+        OfferChatMessage,
+        AddedToFriends,
+        Group,
+        GroupModified,
+        GroupDeleted,
+        OfferAccepted,
+        OfferCreated,
+        OfferDeleted,
+        OfferUnAccepted,
+        NewOfferUnaccepted,
+        NewGroups,
+        GuestGroupCreated,
+        ReInvitedToEvent,
+        NewEventPlan,
+        TimeUntilEventStarted,
+        TablePromoterAllocation,
+        BookingConfirmationAvailable,
+        NewSurveyAvailable,
+        UpdatedRating,
+        ChangeUserType,
+        MissingPhoto,
+        IncorrectMobileNumber,
+        MembershipCreated,
+        TransactionCreated,
+        TransactionUpdated,
+        UserReferralApproved,
+        UserWelcomeMessage,
+        AppNotUpdated,
+        FreeTrialExpiringSoon,
+        SubscriptionExpiringSoon,
+        SubscriptionPaymentFailed
+    }
+}

@@ -1,0 +1,12 @@
+namespace Quavero.Enum
+{
+    public enum Severity
+    {
+        Message,
+        Information,
+        Low,
+        Warning,
+        Error,
+        Critical
+    }
+}

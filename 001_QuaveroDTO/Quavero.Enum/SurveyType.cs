@@ -1,0 +1,9 @@
+namespace Quavero.Enum
+{
+    public enum SurveyType
+    {
+        BookingConfirmation,
+        HostRating,
+        UserRating
+    }
+}

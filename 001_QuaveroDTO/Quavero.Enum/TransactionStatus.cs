@@ -1,0 +1,14 @@
+namespace Quavero.Enum
+{
+    public enum TransactionStatus
+    {
+        New,
+        Pending,
+        Unpaid,
+        Confirmed,
+        ConfirmedPending,
+        Challenged,
+        ChallengedPending,
+        ChallengedDispute
+    }
+}

@@ -1,0 +1,14 @@
+namespace Quavero.Enum
+{
+    public enum TransactionType
+    {
+        Transaction,
+        TransactionByOtherUser,
+        Transfer,
+        Fee,
+        Debit,
+        Entrance,
+        Tab,
+        FutureRelease
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quavero.API.Azure.Helpers
+{
+    public enum PhoneNumberFormat
+    {
+        E164
+    }
+}

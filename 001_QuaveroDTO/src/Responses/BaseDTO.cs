@@ -1,0 +1,83 @@
+using System;
+using System.ComponentModel;
+using Newtonsoft.Json;
+
+namespace Quavero.DTO.Responses
+{
+    /// <summary>
+    /// Base of every synced table row. The system properties keep the service's lower-case JSON
+    /// names; the service owns CreatedAt, UpdatedAt and Deleted.
+    /// </summary>
+    public abstract class BaseDTO : IDTO, INotifyPropertyChanged
+    {
+        private string _id;
+        private DateTimeOffset? _createdAt;
+        private DateTimeOffset? _updatedAt;
+        private bool _deleted;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        [JsonProperty("id")]
+        public string Id
+        {
+            get { return _id; }
+            set
+            {
+                if (string.Equals(_id, value, StringComparison.Ordinal)) return;
+                _id = value;
+                OnPropertyChanged(i.Id);
+            }
+        }
+
+        [JsonProperty("createdAt")]
+        public DateTimeOffset? CreatedAt
+        {
+            get { return _createdAt; }
+            set
+            {
+                if (Equals(_createdAt, value)) return;
+                _createdAt = value;
+                OnPropertyChanged(i.CreatedAt);
+            }
+        }
+
+        [JsonProperty("updatedAt")]
+        public DateTimeOffset? UpdatedAt
+        {
+            get { return _updatedAt; }
+            set
+            {
+                if (Equals(_updatedAt, value)) return;
+                _updatedAt = value;
+                OnPropertyChanged(i.UpdatedAt);
+            }
+        }
+
+        [JsonProperty("deleted")]
+        public bool Deleted
+        {
+            get { return _deleted; }
+            set
+            {
+                if (_deleted == value) return;
+                _deleted = value;
+                OnPropertyChanged(i.Deleted);
+            }
+        }
+
+        protected internal void OnPropertyChanged(PropertyChangedEventArgs args)
+        {
+            PropertyChanged?.Invoke(this, args);
+        }
+
+        protected void NotifyTrackableChanged(PropertyChangedEventArgs args)
+        {
+            OnPropertyChanged(args);
+        }
+
+        protected void NPC(string propertyName)
+        {
+            OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}

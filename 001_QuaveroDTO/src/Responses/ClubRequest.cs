@@ -1,0 +1,56 @@
+using System;
+
+namespace Quavero.DTO.Responses
+{
+    public class ClubRequest : BaseDTO
+    {
+        private string _groupId;
+        private string _clubListingId;
+        private ClubListing _clubListing;
+        private int _sortOrder;
+
+        public string GroupId
+        {
+            get { return _groupId; }
+            set
+            {
+                if (string.Equals(_groupId, value, StringComparison.Ordinal)) return;
+                _groupId = value;
+                NotifyTrackableChanged(i.GroupId);
+            }
+        }
+
+        public string ClubListingId
+        {
+            get { return _clubListingId; }
+            set
+            {
+                if (string.Equals(_clubListingId, value, StringComparison.Ordinal)) return;
+                _clubListingId = value;
+                NotifyTrackableChanged(i.ClubListingId);
+            }
+        }
+
+        public ClubListing ClubListing
+        {
+            get { return _clubListing; }
+            set
+            {
+                if (Equals(_clubListing, value)) return;
+                _clubListing = value;
+                NotifyTrackableChanged(i.ClubListing);
+            }
+        }
+
+        public int SortOrder
+        {
+            get { return _sortOrder; }
+            set
+            {
+                if (_sortOrder == value) return;
+                _sortOrder = value;
+                NotifyTrackableChanged(i.SortOrder);
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quavero.DTO.Responses
+{
+    public class ErrorMessageResponse
+    {
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Quavero.DTO.Responses
+{
+    public enum ErrorMessageType
+    {
+        Error,
+        Warning,
+        Logout,
+        Suspended
+    }
+}

@@ -1,0 +1,6 @@
+namespace Quavero.DTO.Responses
+{
+    public interface IFriendship
+    {
+    }
+}

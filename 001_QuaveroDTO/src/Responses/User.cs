@@ -1,0 +1,56 @@
+using System;
+
+namespace Quavero.DTO.Responses
+{
+    public class User : BaseDTO
+    {
+        private string _username;
+        private string _profileId;
+        private UserProfile _profile;
+        private string _externalProviderUserId;
+
+        public string Username
+        {
+            get { return _username; }
+            set
+            {
+                if (string.Equals(_username, value, StringComparison.Ordinal)) return;
+                _username = value;
+                NotifyTrackableChanged(i.Username);
+            }
+        }
+
+        public string ProfileId
+        {
+            get { return _profileId; }
+            set
+            {
+                if (string.Equals(_profileId, value, StringComparison.Ordinal)) return;
+                _profileId = value;
+                NotifyTrackableChanged(i.ProfileId);
+            }
+        }
+
+        public UserProfile Profile
+        {
+            get { return _profile; }
+            set
+            {
+                if (Equals(_profile, value)) return;
+                _profile = value;
+                NotifyTrackableChanged(i.Profile);
+            }
+        }
+
+        public string ExternalProviderUserId
+        {
+            get { return _externalProviderUserId; }
+            set
+            {
+                if (string.Equals(_externalProviderUserId, value, StringComparison.Ordinal)) return;
+                _externalProviderUserId = value;
+                NotifyTrackableChanged(i.ExternalProviderUserId);
+            }
+        }
+    }
+}

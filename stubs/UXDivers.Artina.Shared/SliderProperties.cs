@@ -1,0 +1,11 @@
+// Stands in for the Grial UI kit's UXDivers.Artina.Shared.SliderProperties: the attached TintColor property that the
+// kit's renderers read to colour the Slider. Styles set it; without a renderer the value is only kept.
+using Xamarin.Forms;
+
+namespace UXDivers.Artina.Shared
+{
+    public static class SliderProperties
+    {
+        public static readonly BindableProperty TintColorProperty = BindableProperty.CreateAttached("TintColor", typeof(Color), typeof(SliderProperties), Color.Default);
+    }
+}

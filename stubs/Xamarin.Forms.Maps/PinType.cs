@@ -1,0 +1,9 @@
+// Stand-in for Xamarin.Forms.Maps.PinType (Xamarin.Forms.Maps).
+namespace Xamarin.Forms.Maps
+{
+	public enum PinType
+	{
+		Generic,
+		Place
+	}
+}
