@@ -2,7 +2,6 @@ using System;
 
 using Xamarin.Forms;
 
-using Quavero.DTO.Device;
 using Quavero.Mobile.ViewModels;
 using Quavero.Enum;
 using Quavero.Mobile.Rest;
@@ -15,6 +14,7 @@ using Microsoft.AppCenter.Analytics;
 using System.Threading.Tasks;
 using Autofac;
 using Quavero.Mobile.Helpers;
+using Quavero.Mobile.Repositories;
 using System.Diagnostics;
 
 namespace Quavero.Mobile
@@ -472,11 +472,12 @@ namespace Quavero.Mobile
         /// </summary>
         protected override async void OnStart ()
 		{
-            using (var scope = DependencyResolver.ResolveScope())
+            IsVisible = true;
+            using (var scope = Container.BeginLifetimeScope())
             {
                
                 // Handle when your app starts
-                await App.Current.InitializeRESTService();
+                await InitializeRESTService();
 
                 //Keep the service awake
                 //this was causing problems with BI1-1821 for some reason so I needed to add a try/catch 
@@ -494,58 +495,35 @@ namespace Quavero.Mobile
                 }
                
 
-                var analytics = scope.Resolve<IAnalyticsService>();
-                // Tracking code is set only when a client with a non-empty TrackerKey is known;
-                // otherwise analytics keeps whatever code it already has.
-                if (ClientProvider.Client != null && !string.IsNullOrEmpty(ClientProvider.Client.TrackerKey))
-                    analytics.SetTrackingCode(ClientProvider.Client.TrackerKey);
+                var analytics = scope.Resolve<IInsightsService>();
+                // The tracking key is App Center's app secret, given by the head to AppCenter.Start.
+                analytics.TrackEvent("Application Start");
 
-                analytics.ScreenView("Application Start");
-
-                var appDatabase = scope.Resolve<IAppDatabase>();
-                // With no signed-in user, UserId falls back to new Guid(), i.e. Guid.Empty, and
-                // email and name are null.
-                appDatabase.PushAppData(new AppData()
-                {
-                    UserId = UserProvider.User?.Uid ?? new Guid(),
-                    UserEmail = UserProvider.User?.Email,
-                    UserName = UserProvider.User?.DisplayName,
-                    BadgeValue = 0,
-                    Count = 0,
-                    RetentionKVPair = true
-                });
-
-                var dataCollector = scope.Resolve<IDataCollectorService>();
-                // The database must be initialized before any upload checks query it.
-                await dataCollector.InitializeDataBase();
+                var mediaQueue = scope.Resolve<IMediaRepository>();
+                var messageQueue = scope.Resolve<IChatMessageRepository>();
 
                 // Each upload is skipped when offline, so pending files and messages stay queued
                 // until a later start or sleep.
-                if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected &&
-                    await dataCollector.FilesNeedUploading())
+                if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
                 {
-                    // Sync all files that are in the UploadFiles table.
-                    await dataCollector.UploadChatFilesAsync();
+                    // Sync all media rows queued while offline.
+                    await mediaQueue.PushAsync();
                 }
 
                 // Unfortunatly we need to sync twice, the first time will send all the new messages.
                 // To get accurate the read/delivered status we need a second sync to see any new reads/deliveries.
-                if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected &&
-                    await dataCollector.NewMessagesNeedUploading())
+                if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
                 {
-                        await dataCollector.UploadMessagesAsync();
+                        await messageQueue.PushAsync();
                 }
  
-                // Pulled after PushAppData, so it reflects the record written above, plus any
-                // registration flags it holds.
-                AppData? appData = appDatabase.PullAppData();
-
-                // Registration needs both flags; either one alone does nothing.
-                if (appData.HasValue && appData.Value.IsRegisteredForNotifications &&
-                    appData.Value.HasRegisteredForMessages)
+                // Registration needs both: the prompt accepted and an installation id from the
+                // push service; either one alone does nothing.
+                if (PushHelper.IsPushConfirmationShown() &&
+                    !string.IsNullOrWhiteSpace(PushInstallationId))
                 {
                     if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
-                        await PushNotificationHelper.RegisterForMessageNotification();
+                        await PushHelper.RegisterUserForPushAsync();
                 }
             }
         }
@@ -556,25 +534,23 @@ namespace Quavero.Mobile
 		/// </summary>
 		protected override async void OnSleep ()
 		{
+			IsVisible = false;
 			// Handle when your app sleeps
-            using (var scope = DependencyResolver.ResolveScope())
+            using (var scope = Container.BeginLifetimeScope())
             {
-                var dataCollector = scope.Resolve<IDataCollectorService>();
-                await dataCollector.InitializeDataBase();
-                if (await dataCollector.NewMessagesNeedUploading())
+                var messageQueue = scope.Resolve<IChatMessageRepository>();
+                await InitializeRESTService();
+                await Task.Run(async () =>
                 {
-                    await Task.Run(async () =>
-                    {
-                        // Sync all new messages that need delivery datetimes in the UploadMessages table.
-                        await dataCollector.UploadMessagesAsync();
-                    });
-
-                }
+                    // Sync all new messages queued in the ChatMessage table.
+                    await messageQueue.PushAsync();
+                });
             }
 		}
 
 		protected override void OnResume ()
 		{
+            IsVisible = true;
             // Unsubscribe first so repeated resumes never attach the handler more than once.
             Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged -= Current_ConnectivityChanged;
             Plugin.Connectivity.CrossConnectivity.Current.ConnectivityChanged += Current_ConnectivityChanged;

@@ -1,13 +1,11 @@
 using Xamarin.Forms;
 using Quavero.DTO;
-using Quavero.ViewModels;
 using Autofac;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Mobile.Services;
 using Quavero.Mobile.Helpers;
 using Quavero.Mobile.Repositories;
-using Quavero.Mobile.ViewModels.User;
 
 namespace Quavero.Mobile.Pages
 {

@@ -1,4 +1,3 @@
-using Quavero.Mobile.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,13 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Quavero.Shared.DTO.Questions.Interfaces;
-using Quavero.Shared.Enum.Question;
-using Quavero.Mobile.Api.Interfaces;
-using Quavero.Mobile.Services.Logging.Interfaces;
 using Quavero.Res;
-using Quavero.Mobile.Helpers.Interfaces;
-using Quavero.Shared.DTO.Questions;
 
 namespace Quavero.Mobile.Pages
 {

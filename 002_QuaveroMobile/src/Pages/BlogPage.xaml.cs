@@ -1,5 +1,4 @@
 #pragma warning disable RECS0108 // Warns about static fields in generic types
-using Quavero.DTO.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

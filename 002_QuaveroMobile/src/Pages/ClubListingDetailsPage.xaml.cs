@@ -1,17 +1,27 @@
+using Quavero.Enum;
+using Quavero.Mobile.Models;
+using Quavero.Mobile.Services;
+using Quavero.Mobile.ViewModels;
 using Quavero.Mobile.Views;
 using Quavero.Res;
 using FFImageLoading.Forms;
 using UXDivers.Artina.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ExtendedLabel = Quavero.Mobile.Views.ExtendedLabel;
 
 namespace Quavero.Mobile.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClubListingDetailsPage : QuaveroPage
 	{
+		/// <summary>
+		/// Named elements from the markup are created only during construction, so code touching
+		/// them must run after InitializeComponent.
+		/// </summary>
 		public ClubListingDetailsPage ()
 		{
+			// This loads the markup layout and assigns the named elements.
 			InitializeComponent ();
 		}
 

@@ -1,6 +1,5 @@
 using Autofac;
 using Quavero.DTO;
-using Quavero.Mobile.ViewCells;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using UXDivers.Artina.Shared;

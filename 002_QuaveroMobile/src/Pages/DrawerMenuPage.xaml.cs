@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Quavero.Mobile.Pages
 {
-    [XamlFilePath("Pages/Misc/DrawerMenuPage.xaml")]
     public partial class DrawerMenuPage : QuaveroPage
     {
         public static readonly BindableProperty BadgeValueProperty = BindableProperty.Create(nameof(BadgeValue), typeof(string), typeof(DrawerMenuPage));

@@ -1,6 +1,5 @@
 using Plugin.Connectivity;
 using Quavero.Mobile.Helpers;
-using Quavero.Mobile.Popups;
 using Quavero.Mobile.Views;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;

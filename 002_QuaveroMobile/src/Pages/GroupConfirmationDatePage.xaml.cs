@@ -1,6 +1,5 @@
 using Autofac;
 using Quavero.DTO;
-using Quavero.Mobile.Infrastructure;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

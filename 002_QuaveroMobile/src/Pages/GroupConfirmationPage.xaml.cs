@@ -2,7 +2,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Quavero.Mobile.Pages
 {
-    [XamlFilePath("Pages/GroupWizard/GroupConfirmationPage.xaml")]
     public partial class GroupConfirmationPage : QuaveroPage
     {
         public GroupConfirmationPage()

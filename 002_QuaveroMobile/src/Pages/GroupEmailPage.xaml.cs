@@ -1,4 +1,3 @@
-using Quavero.Mobile.ViewModels.GroupWizard;
 using Xamarin.Forms;
 
 namespace Quavero.Mobile.Pages

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Quavero.Mobile.Pages
 {
-	[XamlFilePath("Pages/GroupWizard/GroupGenderPage.xaml")]
 	public partial class GroupGenderPage : QuaveroPage
 	{
 		public GroupGenderPage()

@@ -1,8 +1,5 @@
-using Quavero.DTO.Booking;
 using Quavero.Enum;
 using Quavero.Mobile.Services;
-using Quavero.Mobile.Services.Booking;
-using Quavero.Mobile.Services.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

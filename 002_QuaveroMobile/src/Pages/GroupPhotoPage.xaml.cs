@@ -1,4 +1,3 @@
-using Quavero.DTO.InstanceParameters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

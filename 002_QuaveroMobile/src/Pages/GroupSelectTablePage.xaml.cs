@@ -1,5 +1,3 @@
-using Quavero.Mobile.Messages;
-using Quavero.Mobile.ViewModels.Wizard;
 using Quavero.Res;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Quavero.Mobile.ViewModels.Wizard;
 using Quavero.Res;
 
 namespace Quavero.Mobile.Pages

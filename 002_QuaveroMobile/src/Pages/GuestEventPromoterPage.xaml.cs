@@ -1,5 +1,4 @@
 using Quavero.Mobile.Helpers;
-using Quavero.Mobile.Popups;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Xamarin.Forms;

@@ -1,7 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Quavero.Goodies;
-using Quavero.DTO.Member.Questioning.Questions;
 using Quavero.Res;
 
 namespace Quavero.Mobile.Pages

@@ -1,5 +1,4 @@
 using Quavero.Enum;
-using Quavero.Mobile.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using Quavero.Mobile.ViewModel;
 using Quavero.Res;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,12 +2,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 
-using Quavero.Mobile.Views.Party;
-using Quavero.Mobile.Data;
 
 using Quavero.Res;
 
-using Group = Quavero.DTO.Group;
 
 namespace Quavero.Mobile.Pages
 {

@@ -1,4 +1,3 @@
-using Quavero.Mobile.ViewModels.Profile;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,3 @@
-using Quavero.Mobile.Framework;
-using Quavero.Mobile.PageModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

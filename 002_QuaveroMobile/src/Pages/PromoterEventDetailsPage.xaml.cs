@@ -1,4 +1,3 @@
-using Quavero.Mobile.ViewModel;
 using Quavero.Mobile.Views;
 using Quavero.Res;
 using FFImageLoading.Forms;

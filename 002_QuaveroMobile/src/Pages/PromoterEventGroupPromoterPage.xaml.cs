@@ -8,7 +8,6 @@ using Quavero.Enum;
 using Polly;
 using Quavero.DTO.Responses;
 using Rg.Plugins.Popup.Services;
-using Quavero.Mobile.Pages.Popup;
 using Quavero.Mobile.Pages;
 using Quavero.Res;
 

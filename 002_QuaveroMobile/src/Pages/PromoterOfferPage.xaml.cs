@@ -1,5 +1,3 @@
-using Quavero.Mobile.Services.LocationService;
-using Quavero.Mobile.ViewModels.OffersViewModels;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;

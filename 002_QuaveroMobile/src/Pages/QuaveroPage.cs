@@ -104,6 +104,10 @@ namespace Quavero.Mobile.Pages
             add { this.Disappearing += value; }
             remove { this.Disappearing -= value; }
         }
+        void IQuaveroPage.SetBinding(BindableProperty targetProperty, string path)
+        {
+            Xamarin.Forms.BindableObjectExtensions.SetBinding(this, targetProperty, path);
+        }
         #endregion
     }
 }

@@ -1,4 +1,3 @@
-using Quavero.DTO.Survey;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

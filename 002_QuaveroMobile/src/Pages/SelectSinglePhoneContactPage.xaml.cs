@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 
 using Quavero.Res;
-using Quavero.Mobile.Views.Contact;
 
 using FFImageLoading.Forms;
 

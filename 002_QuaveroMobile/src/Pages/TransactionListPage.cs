@@ -4,9 +4,7 @@ using Xamarin.Forms.Xaml;
 
 using Quavero.DTO;
 using Quavero.Enum;
-using Quavero.Helper;
 using Quavero.Mobile.Views;
-using Quavero.Mobile.Resources;
 using Quavero.Res;
 
 using FFImageLoading.Forms;

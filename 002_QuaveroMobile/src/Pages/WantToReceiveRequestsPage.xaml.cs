@@ -1,7 +1,6 @@
 using Quavero.Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Quavero.Mobile.ViewModels.GroupWizard;
 using Quavero.Res;
 using Quavero.Mobile.Views;
 using Quavero.Enum;

@@ -6,7 +6,6 @@ using Quavero.Res;
 using FFImageLoading.Forms;
 
 using Quavero.Enum;
-using Quavero.Mobile.ViewModel;
 using Quavero.Mobile.Views;
 
 namespace Quavero.Mobile.Pages

@@ -6,7 +6,6 @@ using Quavero.Mobile.Views;
 
 namespace Quavero.Mobile.Pages
 {
-	[XamlFilePath("Pages/Surveys/GuestParty/WhoPaidPage.xaml")]
 	public partial class WhoPaidPage : QuaveroPage
 	{
 		public WhoPaidPage ()

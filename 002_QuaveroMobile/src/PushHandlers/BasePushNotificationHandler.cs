@@ -24,6 +24,8 @@ namespace Quavero.Mobile.PushHandlers
         protected readonly INavigationService navigationService;
         protected readonly IUserRepository userRepository;
 
+        protected INavigationService NavigationService => navigationService;
+
         public abstract IList<PushNotificationType> NotificationTypes { get; }
 
         public abstract Task NavigateToDetails(PushNotification notification);

@@ -49,7 +49,7 @@ namespace Quavero.Mobile.PushHandlers
                 await this._chatMessageRepository.UpsertToCache(new ChatMessage[] { chatMessage });
                 // List and detail screens are refreshed only in member mode. The message is cached
                 // in every mode.
-                if (_app.AppMode == AppMode.GuestMode)
+                if (_app.AppMode == Enums.AppMode.GuestMode)
                 {
                     this.navigationService.NotifyViewModel<MyGroupsViewModel>(this, ViewModelNotificationType.LocalRefresh);
                     this.navigationService.NotifyViewModel<GroupDetailsViewModel>(this, ViewModelNotificationType.LocalRefresh);

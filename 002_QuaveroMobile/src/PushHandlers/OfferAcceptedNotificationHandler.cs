@@ -145,7 +145,7 @@ namespace Quavero.Mobile.PushHandlers
                     {
                         // When the group arrives without offers, they are loaded without
                         // refreshing from the service.
-                        group.Offers = (await _offerRepository.GetGroupOffers(group.Id, refreshFromService: false)).ToObservableCollection();
+                        group.Offers = (await _offerRepository.GetGroupOffers(group.Id, pullRemoteData: false)).ToObservableCollection();
                     }
 
                     if (group.Offers != null)

@@ -81,7 +81,7 @@ namespace Quavero.Mobile.PushHandlers
 
                 // Guest mode refreshes the guest's group screens; any other mode refreshes the
                 // promoter's event screens.
-                if (_app.AppMode == AppMode.GuestMode)
+                if (_app.AppMode == Enums.AppMode.GuestMode)
                 {
                     navigationService.NotifyViewModel<MyGroupsViewModel>(this, ViewModelNotificationType.LocalRefresh);
 

@@ -143,7 +143,7 @@ namespace Quavero.Mobile.PushHandlers
             var friendship = await _friendshipRepository.GetFriendshipBetweenUsers(toUserId, fromUserId, false);
             if (friendship == null)
             {
-                friendship = await _friendshipRepository.GetFriendshipBetweenUsers(toUserId, fromUserId, forceRefresh: true);
+                friendship = await _friendshipRepository.GetFriendshipBetweenUsers(toUserId, fromUserId, pullRemoteData: true);
             }
             return friendship;
         }

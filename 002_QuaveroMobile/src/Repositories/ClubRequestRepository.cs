@@ -42,12 +42,12 @@ namespace Quavero.Mobile.Repositories
                     request.SortOrder = 0;
                     // This is written locally only. It reaches the backend only when a later push
                     // runs.
-                    await this.InsertAsync(request, pushRemoteChanges: false);
+                    await this.InsertAsync(request, pushToRemote: false);
                 }
         }
 
         foreach (var request in deletedRequests)
-            await DeleteAsync(request, pushRemoteChanges: false);
+            await DeleteAsync(request, pushToRemote: false);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Quavero.Mobile.Repositories
         /// <summary>
         /// Returns one event, not a list, for the given admin, date and club.
         /// </summary>
-        Task<Event> GetEventByDateAndClub(string adminId, DateTimeOffset date, string clubId, bool pullRemoteData);
+        Task<Event> GetEventByDateAndClub(string adminId, DateTimeOffset date, string clubId, bool pullRemoteData = false);
 
         /// <summary>
         /// Cache child items of events like clubsupport features, artist and experiencetypes

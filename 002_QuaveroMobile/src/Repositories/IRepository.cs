@@ -67,7 +67,7 @@ namespace Quavero.Mobile.Repositories
         /// <summary>
         /// PullOptions is the Azure Mobile Apps type that sets the maximum page size of each pull.
         /// </summary>
-        Task PullAsync(string queryId, IMobileServiceTableQuery<T> query, System.Threading.CancellationToken cancellationToken, PullOptions pullOptions);
+        Task PullAsync(string queryId, IMobileServiceTableQuery<T> query, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken), PullOptions pullOptions = null);
 
         /// <summary>
         /// pageSize sets how many items each page of the collection loads.

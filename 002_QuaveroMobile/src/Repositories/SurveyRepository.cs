@@ -32,7 +32,7 @@ namespace Quavero.Mobile.Repositories
                     // The per-user query name keeps a separate incremental-pull state for each
                     // user.
                     var queryName = $"Surveys {userId}";
-                    var query = LocalTable.CreateQuery().Where(x => x.UserId == userId && x.SurveyStatus == SurveyStatusType.Todo);
+                    var query = LocalTable.CreateQuery().Where(x => x.UserId == userId && x.SurveyStatus == SurveyStatus.Todo);
                     await LocalTable.PullAsync(queryName, query);
 
                     var surveys = (await LocalTable.ReadAsync(query)).ToList();
@@ -56,11 +56,11 @@ namespace Quavero.Mobile.Repositories
             var surveys = new List<Survey>();
             if (string.IsNullOrEmpty(currentSurveyId))
             {
-                surveys = (await GetAll(x => !x.Deleted && x.SurveyStatus == SurveyStatusType.Todo)).ToList();
+                surveys = (await GetAll(x => !x.Deleted && x.SurveyStatus == SurveyStatus.Todo)).ToList();
             }
             else
             {
-                surveys = (await GetAll(x => !x.Deleted && x.SurveyStatus == SurveyStatusType.Todo && x.Id != currentSurveyId))
+                surveys = (await GetAll(x => !x.Deleted && x.SurveyStatus == SurveyStatus.Todo && x.Id != currentSurveyId))
                    .ToList();
             }
 

@@ -49,7 +49,7 @@ namespace Quavero.Mobile.Repositories
                 // CacheTransactions.
                 return (await GetAll(x => x.UserId == userId &&
                                         (x.TransactionType == TransactionType.Fee || x.TransactionType == TransactionType.Debit) &&
-                                        x.Status == TransactionStatusType.Unpaid))
+                                        x.Status == TransactionStatus.Unpaid))
                                         .ToList();
             }
             else

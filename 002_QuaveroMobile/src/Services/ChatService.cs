@@ -53,7 +53,7 @@ namespace Quavero.Mobile.Services
 					_hubProxy = null;
 				}
 
-				_hubConnection = new HubConnection("https://backend.example");
+				_hubConnection = new HubConnection(App.BackendUrl);
 				_hubConnection.TraceWriter = new DebugTextWriter("SignalR");
 				_hubConnection.TraceLevel = TraceLevels.StateChanges | TraceLevels.Events | TraceLevels.Messages;
 

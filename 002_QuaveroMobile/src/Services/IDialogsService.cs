@@ -15,7 +15,7 @@ namespace Quavero.Mobile.Services
 
         Task<bool> QuestionAsync(string message, string title = null, string acceptButton = null, string cancelButton = null);
 
-        Task<string> ActionMenu(string title, string cancel, string destruction, string[] items);
+        Task<string> ActionMenu(string title, string cancel, string destruction, params string[] items);
 
         /// <summary>
         /// Pair each ShowLoading with HideLoading, also on failure paths, or the loading overlay

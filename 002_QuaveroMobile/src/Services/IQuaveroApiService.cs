@@ -11,7 +11,7 @@ namespace Quavero.Mobile.Services
         /// Typed overloads fix the request and response types; the JToken overload below works on
         /// raw JSON.
         /// </summary>
-        Task<TResponse> InvokeApiAsync<TRequest, TResponse>(string apiName, TRequest body, HttpMethod method, IDictionary<string, string> parameters);
+        Task<TResponse> InvokeApiAsync<TRequest, TResponse>(string apiName, TRequest body, HttpMethod method, IDictionary<string, string> parameters = null);
 
         Task<TResponse> InvokeApiAsync<TResponse>(string apiName, HttpMethod method, IDictionary<string, string> parameters);
 

@@ -112,7 +112,7 @@ namespace Quavero.Mobile.ViewModels
                         Currency = Model.Currency ?? "£",
                         LocationId = Model.Id
                     });
-                }, this, canExecuteMethodName: nameof(AddPrice));
+                }, this, commandName: nameof(AddPrice));
             }
         }
 
@@ -201,7 +201,7 @@ namespace Quavero.Mobile.ViewModels
 
             // Names must be unique within the city, using an exact, case-sensitive match. The
             // club's own Id is excluded so it can be re-saved unchanged.
-            if ((await Repository.GetClubsForCity(Model.City.Id, true)).Any(c => c.Name == Model.Name && c.Id != Model.Id))
+            if ((await ((IClubRepository)Repository).GetClubsForCity(Model.City.Id, true)).Any(c => c.Name == Model.Name && c.Id != Model.Id))
             {
                 Dialogs.Alert(Res.QuaveroRes.ClubAlreadyExists);
 

@@ -1,4 +1,5 @@
 using Quavero.DTO.Responses;
+using Quavero.DTO.Helpers;
 using Quavero.Enum;
 using Quavero.Mobile.Converters;
 using Quavero.Mobile.DataProcessors;

@@ -246,7 +246,7 @@ namespace Quavero.Mobile.ViewModels
                     // the server no longer returns do not stay in the list.
                     await Repository.PurgeAsync(QueryId);
                     await RefreshAsync(true, true);
-                }, this, name: "Refresh");
+                }, this, commandName: "Refresh");
             }
         }
 

@@ -40,7 +40,7 @@ namespace Quavero.Mobile.ViewModels
 			}
 			catch (Exception ex)
 			{
-				ReportError(ex, swallowException:false);
+				ReportError(ex, show:true);
 			}
 		}
 		

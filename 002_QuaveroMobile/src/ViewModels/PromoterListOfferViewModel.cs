@@ -68,7 +68,7 @@ namespace Quavero.Mobile.ViewModels
                                              new Offer
                                              {
                                                  GroupId = _group.Id,
-                                                 IsTableBooking = _group.IsTableBooking(),
+                                                 IsTableBooking = _group.IsTableBooking,
                                                  PromoterId = CurrentUser.Id,
                                                  MinSpend = _group.CalculateMinimumSpend()
                                              };

@@ -24,7 +24,7 @@ namespace Quavero.Mobile.ViewModels
         /// <summary>
         /// Instantiates a new command
         /// </summary>
-        public RelayCommand(Action action, IViewModel vModel, string message = null, [CallerMemberName] string commandName = "Unnamed command")
+        public RelayCommand(Action action, IViewModel vModel = null, string message = null, [CallerMemberName] string commandName = "Unnamed command")
             : base(vModel, message)
         {
             executeAction = action;
@@ -70,7 +70,7 @@ namespace Quavero.Mobile.ViewModels
                 }
                 else
                 {
-                    var app = Xamarin.Forms.Application.Current as App;
+                    var app = Xamarin.Forms.Application.Current as IApp;
                     var insightsService = app.Container.Resolve<IInsightsService>();
                     var dialogsService = app.Container.Resolve<IDialogsService>();
 
@@ -118,7 +118,7 @@ namespace Quavero.Mobile.ViewModels
     {
         private Func<Task> executeActionAsync;
 
-        public RelayCommandAsync(Func<Task> action, IViewModel vModel, string message = null)
+        public RelayCommandAsync(Func<Task> action, IViewModel vModel = null, string message = null)
             : base(vModel, message)
         {
             executeActionAsync = action;
@@ -154,7 +154,7 @@ namespace Quavero.Mobile.ViewModels
                 }
                 else
                 {
-                    var app = Xamarin.Forms.Application.Current as App;
+                    var app = Xamarin.Forms.Application.Current as IApp;
                     var insightsService = app.Container.Resolve<IInsightsService>();
                     var dialogsService = app.Container.Resolve<IDialogsService>();
 
@@ -204,7 +204,7 @@ namespace Quavero.Mobile.ViewModels
                 }
                 else
                 {
-                    var app = Xamarin.Forms.Application.Current as App;
+                    var app = Xamarin.Forms.Application.Current as IApp;
                     var insightsService = app.Container.Resolve<IInsightsService>();
                     var dialogsService = app.Container.Resolve<IDialogsService>();
 
@@ -220,7 +220,7 @@ namespace Quavero.Mobile.ViewModels
             }
         }
 
-        public RelayCommandWithArgs(Action<T> action, ViewModel vm, string message = null) : base(vm, message)
+        public RelayCommandWithArgs(Action<T> action, ViewModel vm = null, string message = null) : base(vm, message)
         {
             actionExecute = action;
         }
@@ -237,7 +237,7 @@ namespace Quavero.Mobile.ViewModels
         private Func<T, Task> actionExecute;
         private IDialogsService _dialogsService;
 
-        public RelayCommandWithArgsAsync(Func<T, Task> action, ViewModel vm, string message = null) : base(vm, message)
+        public RelayCommandWithArgsAsync(Func<T, Task> action, ViewModel vm = null, string message = null) : base(vm, message)
         {
             actionExecute = action;
             // Services are resolved once, when the command is built; if there is no IApp or

@@ -345,13 +345,13 @@ namespace Quavero.Mobile.ViewModels
 							}
 							catch (Exception ex)
 							{
-								ReportError(ex, swallowException:false);
+								ReportError(ex, show:true);
 							}
 						});
 					}
 					catch (Exception ex)
 					{
-						ReportError(ex, swallowException: false);
+						ReportError(ex, show: true);
 					}
 
 				}, this);
@@ -382,13 +382,13 @@ namespace Quavero.Mobile.ViewModels
 							}
 							catch (Exception ex)
 							{
-								ReportError(ex, swallowException:false);
+								ReportError(ex, show:true);
 							}
 						});
 					}
 					catch (Exception ex)
 					{
-						ReportError(ex, swallowException: false);
+						ReportError(ex, show: true);
 					}
 
 				}, this);
@@ -420,7 +420,7 @@ namespace Quavero.Mobile.ViewModels
 							}
 							catch (Exception ex)
 							{
-								ReportError(ex, swallowException:false);
+								ReportError(ex, show:true);
 							}
 						});
 
@@ -428,7 +428,7 @@ namespace Quavero.Mobile.ViewModels
 					}
 					catch (Exception ex)
 					{
-						ReportError(ex, swallowException:false);
+						ReportError(ex, show:true);
 					}
 				}, this);
 			}
@@ -471,7 +471,7 @@ namespace Quavero.Mobile.ViewModels
 					}
 					catch (Exception ex)
 					{
-						ReportError(ex, swallowException:false);
+						ReportError(ex, show:true);
 					}
 				}, this);
 			}

@@ -261,7 +261,7 @@ namespace Quavero.Mobile.ViewModels
                         _featuredListings = remoteDataTask.Result.ToList();
                         // Featured listings are written into the local cache so the local query,
                         // which puts featured items first, can show them.
-                        await Repository.UpsertToCache<ClubListing>(_featuredListings.ToArray());
+                        await Repository.UpsertToCache(_featuredListings.ToArray());
                     }
                 }
                 catch (Exception ex)

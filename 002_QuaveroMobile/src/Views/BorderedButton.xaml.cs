@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Quavero.Mobile.Views
 {
-    [XamlFilePath("Views/BorderedButton.xaml")]
     public partial class BorderedButton : ContentButton
     {
         public BorderedButton()

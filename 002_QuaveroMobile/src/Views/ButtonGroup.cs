@@ -286,7 +286,7 @@ namespace Quavero.Mobile.Views
                 _items.Clear();
                 _buttonsObjectsDictionary.Clear();
                 _buttonLayout.Children.Clear();
-                foreach (var enumValue in Enum.GetValues(EnumType).OfType<object>().ToList())
+                foreach (var enumValue in System.Enum.GetValues(EnumType).OfType<object>().ToList())
                 {
                     _items.Add(enumValue);
                     AddButton(enumValue);

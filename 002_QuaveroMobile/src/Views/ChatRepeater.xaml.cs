@@ -82,7 +82,7 @@ namespace Quavero.Mobile.Views
             };
         }
 
-        protected override async void OnPropertyChanged(string propertyName)
+        protected override async void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             base.OnPropertyChanged(propertyName);
 

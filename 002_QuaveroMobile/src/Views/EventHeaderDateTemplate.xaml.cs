@@ -2,12 +2,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Autofac;
 using Autofac.Core;
-using Quavero.Mobile.Resx;
 using Quavero.Mobile.Services;
 using Quavero.Enum;
 using Quavero.Mobile.ViewModels;
 using Polly;
-using Quavero.Mobile.Views.BaseForms;
 using System.Net.Http;
 
 namespace Quavero.Mobile.Views

@@ -1,5 +1,3 @@
-using Quavero.Mobile.Common;
-using Quavero.Mobile.ViewModels.Events;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 
-using Quavero.DTO.Interface;
 using UXDivers.Artina.Shared;
 
 namespace Quavero.Mobile.Views

@@ -37,7 +37,7 @@ namespace Quavero.Mobile.Caching.Cachers
 		public async Task Cache()
 		{
 			// Only cities with IsActive set are fetched.
-			await this.cityRepository.GetAll (x => x.IsActive,useCache:true);
+			await this.cityRepository.GetAll (x => x.IsActive,pullRemote:true);
 			// Skipped when no city is selected. If Get returns null, CurrentCity becomes null.
 			if(this.app.CurrentCity!=null) {
 				app.CurrentCity = await cityRepository.Get (this.app.CurrentCity.Id);				

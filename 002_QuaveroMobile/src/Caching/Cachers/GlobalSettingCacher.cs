@@ -35,7 +35,7 @@ namespace Quavero.Mobile.Caching.Cachers
 		public async Task Cache()
 		{
 			// The predicate accepts every row, so no setting is filtered out.
-			await this._settingRepository.GetAll(x => true, useCache: true);
+			await this._settingRepository.GetAll(x => true, pullRemote: true);
 		}
 
 		#endregion

@@ -47,7 +47,7 @@ namespace Quavero.Mobile.Caching.Cachers
 		{
 			// Needs CurrentUser and its Profile to be set. The time is read on each call, so every
 			// run queries relative to the moment it runs.
-			await groupRepository.GetAllNewGroups (this.app.CurrentUser.Profile.CityId, DateTimeOffset.Now, useCache: true);
+			await groupRepository.GetAllNewGroups (this.app.CurrentUser.Profile.CityId, DateTimeOffset.Now, pullBefore: true);
 		}
 
 		#endregion

@@ -75,7 +75,7 @@ namespace Quavero.Mobile.Services.Implementations
                 {
                     GroupId = group.Id,
                     Group = group,
-                    IsTableBooking = group.IsTableBooking(),
+                    IsTableBooking = group.IsTableBooking,
                     PromoterId = _app.CurrentUser?.Id,
                     MinSpend = group.CalculateMinimumSpend()
                 });

@@ -1,0 +1,7 @@
+namespace Quavero.Mobile.Models
+{
+    public class CameraMediaStorageOptions
+    {
+        public bool CropImage { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Quavero.Mobile.Models
+{
+    public class VideoMediaStorageOptions
+    {
+    }
+}

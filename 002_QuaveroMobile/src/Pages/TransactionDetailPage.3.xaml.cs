@@ -1,6 +1,0 @@
-namespace Quavero.Mobile.Pages
-{
-	public partial class TransactionDetailPage : QuaveroPage
-	{
-	}
-}

@@ -1,0 +1,8 @@
+using Quavero.DTO.Responses;
+
+namespace Quavero.Mobile.Repositories
+{
+    public interface IBlogRepository : IRepository<Blog>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Quavero.Mobile.ViewModels
+{
+    public class ViewModelSelectionArgs : EventArgs
+    {
+        public Type SelectedViewModelType { get; set; }
+    }
+}
