@@ -15,7 +15,6 @@ using Quavero.Host.Platform;
 using Quavero.Host.Services;
 using Quavero.Mobile;
 using Quavero.Mobile.Helpers;
-using Quavero.Mobile.Pages;
 using Quavero.Mobile.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -107,17 +106,11 @@ namespace Quavero.Host
 					Describe(flyout.Flyout, "drawer: ", page.BindingContext, depth + 1, text);
 					Describe(flyout.Detail, "", page.BindingContext, depth + 1, text);
 					break;
-#pragma warning disable CS0618 // MasterDetailPage is the older name of the drawer page
-				case MasterDetailPage masterDetail:
-					Describe(masterDetail.Master, "drawer: ", page.BindingContext, depth + 1, text);
-					Describe(masterDetail.Detail, "", page.BindingContext, depth + 1, text);
-					break;
-#pragma warning restore CS0618
 				case NavigationPage navigation:
 					foreach (var child in navigation.Navigation.NavigationStack)
 						Describe(child, "", page.BindingContext, depth + 1, text);
 					break;
-				case TabbedPage tabs:
+				case Xamarin.Forms.TabbedPage tabs:
 					foreach (var child in tabs.Children)
 						Describe(child, "tab: ", page.BindingContext, depth + 1, text);
 					break;
@@ -139,9 +132,13 @@ namespace Quavero.Host
 			// The head's platform services, which the app's container takes from DependencyService.
 			DependencyService.Register<IToastService, ToastService>();
 			DependencyService.Register<IPushService, PushService>();
+			DependencyService.Register<IPhoneContactsService, PhoneContactsService>();
 			DependencyService.Register<IDeviceInfoService, DeviceInfoService>();
 			DependencyService.Register<IPermissionService, PermissionService>();
 			DependencyService.Register<IFileService, FileService>();
+			DependencyService.Register<IAppStoreService, AppStoreService>();
+			DependencyService.Register<IMediaPickerService, MediaPickerService>();
+			DependencyService.Register<ICropImage, CropImageService>();
 
 			CrossPermissions.Current = (PermissionService)DependencyService.Get<IPermissionService>();
 		}
@@ -153,6 +150,7 @@ namespace Quavero.Host
 		static void LoadApplication(App app, TaskCompletionSource<App> started)
 		{
 			Application.Current = app;
+			((IApplicationController)app).SetAppIndexingProvider(new HostAppLinks());
 			var shown = app.MainPage;
 			app.PropertyChanged += (sender, e) =>
 			{
@@ -160,9 +158,8 @@ namespace Quavero.Host
 					return;
 				shown?.SendDisappearing();
 				shown = app.MainPage;
-				shown?.SendAppearing();
-				if (!(shown is LoadingPage))
-					started.TrySetResult(app);
+				HostPageLifecycle.Shown(shown);
+				started.TrySetResult(app);
 			};
 		}
 	}

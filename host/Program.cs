@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Quavero.DTO.Responses;
 using Quavero.Mobile;
 using Quavero.Mobile.ViewModels;
 using Xamarin.Forms;
@@ -18,11 +19,12 @@ namespace Quavero.Host
 			var app = await HostApp.StartAsync(string.IsNullOrEmpty(backendUrl) ? App.BackendUrl : backendUrl);
 			Console.Write(await Device.InvokeOnMainThreadAsync(() => HostApp.DescribeNavigationStack(app)));
 
-			var citySelection = await Device.InvokeOnMainThreadAsync(() => FindViewModel<InitialCitySelectionViewModel>(app.MainPage));
+			// The city selection is the list of cities the start page shows.
+			var citySelection = await Device.InvokeOnMainThreadAsync(() => ((app.MainPage as NavigationPage)?.CurrentPage ?? app.MainPage).BindingContext as ListViewModel<City>);
 			if (args.Length == 0 || citySelection == null)
 				return 0;
 
-			var city = await WaitFor(() => citySelection.Cities?.FirstOrDefault(c => string.Equals(c.Name, args[0], StringComparison.OrdinalIgnoreCase)));
+			var city = await WaitFor(() => citySelection.Items?.FirstOrDefault(c => string.Equals(c.Name, args[0], StringComparison.OrdinalIgnoreCase)));
 			if (city == null)
 			{
 				Console.Error.WriteLine($"No city \"{args[0]}\" on the list.");
@@ -33,17 +35,6 @@ namespace Quavero.Host
 			await WaitFor(() => app.MainPage != startPage ? app.MainPage : null);
 			Console.Write(await Device.InvokeOnMainThreadAsync(() => HostApp.DescribeNavigationStack(app)));
 			return 0;
-		}
-
-		static T FindViewModel<T>(Page page) where T : class
-		{
-			if (page?.BindingContext is T viewModel)
-				return viewModel;
-			if (page is NavigationPage navigation)
-				return FindViewModel<T>(navigation.CurrentPage);
-			if (page is FlyoutPage flyout)
-				return FindViewModel<T>(flyout.Detail);
-			return null;
 		}
 
 		// Polls for up to 30 seconds, on the main thread, until get gives a value.

@@ -2,6 +2,7 @@ namespace Quavero.Enum
 {
     public enum SurveyStatus
     {
-        Todo
+        Todo,
+        Done
     }
 }

@@ -105,6 +105,17 @@ namespace Backend
 						_store.Put("_CallLog", Guid.NewGuid().ToString("N"), call);
 						return Http.Json(200, call);
 					}
+					case "media/upload":
+					{
+						// The media storage (an outside service): the picture is kept under its blob name and read from
+						// the media folder the app reads pictures from.
+						var blobName = (string)body["blobName"];
+						if (string.IsNullOrEmpty(blobName) || string.IsNullOrEmpty((string)body["data"]))
+							return Http.Error(400, "blobName and data are required.");
+						var blob = new JObject { ["data"] = body["data"], ["userId"] = userId, ["createdAt"] = Tables.Now() };
+						_store.Put("_Blob", blobName, blob);
+						return Http.Json(200, new JObject { ["url"] = "https://media-storage.example/medias/" + blobName });
+					}
 					default:
 						return Http.Error(404, $"No API '{name}'.");
 				}

@@ -1,7 +1,8 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): sign-in. The app's own email/password
 // login (/.auth/login/quavero with "email;hash", the MD5/Base64 hash the app computes), and Facebook/Google, which
 // are not rebuilt: /.auth/stand-in/{provider}/token issues a token that /.auth/login/{provider} accepts. Sessions
-// are HS256 JWTs (sub = User id, iat, exp = 24 h) signed with a per-database secret, checked on X-ZUMO-AUTH.
+// are HS256 JWTs (sub = User id, iat, exp = 24 h) signed with a per-database secret, checked on X-ZUMO-AUTH. A disabled
+// account (its User row deleted) can't sign in, and the table writes of its sessions get the app's Logout error.
 using System.Security.Cryptography;
 using System.Text;
 using Microsoft.AspNetCore.Http;
@@ -43,6 +44,8 @@ namespace Backend
 				};
 				if (userId == null)
 					return Http.Error(401, "Login failed.");
+				if (Disabled(userId, 401) is IResult disabled)
+					return disabled;
 				return Http.Json(200, new JObject { ["authenticationToken"] = Issue(userId), ["user"] = new JObject { ["userId"] = userId } });
 			});
 
@@ -67,6 +70,15 @@ namespace Backend
 			var payload = JObject.Parse(Encoding.UTF8.GetString(Base64Url(parts[1])));
 			return (long?)payload["exp"] > DateTimeOffset.UtcNow.ToUnixTimeSeconds() ? (string)payload["sub"] : null;
 		}
+
+		/// <summary>
+		/// For a disabled account (its User row deleted), the app-level error (an ErrorMessage of type Logout, the JSON
+		/// text the app's sync handler reads from "message") with this status; else null.
+		/// </summary>
+		public IResult Disabled(string userId, int status) =>
+			userId != null && (bool?)_store.Get("User", userId)?["deleted"] == true
+				? Http.Error(status, new JObject { ["ErrorType"] = "Logout", ["ClientMessage"] = "This account has been disabled." }.ToString(Newtonsoft.Json.Formatting.None))
+				: null;
 
 		public bool HasToken(HttpContext context) => !string.IsNullOrEmpty(context.Request.Headers["X-ZUMO-AUTH"]);
 

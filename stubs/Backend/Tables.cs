@@ -33,12 +33,17 @@ namespace Backend
 			("Group", "Invitations", "GroupInvitation", "GroupId", true),
 			("Group", "RequestedListings", "ClubRequest", "GroupId", true),
 			("Group", "Offers", "Offer", "GroupId", true),
+			("Offer", "Club", "Club", "ClubId", false),
+			("Offer", "Group", "Group", "GroupId", false),
+			("Event", "Admin", "User", "AdminId", false),
+			("Event", "Location", "Club", "LocationId", false),
 			("GroupInvitation", "ToProfile", "UserProfile", "ToProfileId|ToId", false),
 			("ClubRequest", "ClubListing", "ClubListing", "ClubListingId", false),
 			("ClubListing", "Location", "Club", "LocationId", false),
 			("Club", "Prices", "ClubPrice", "LocationId", true),
 			("Club", "TablePrices", "TablePrice", "LocationId", true),
 			("City", "TablePrices", "TablePrice", "CityId", true),
+			("Survey", "Answers", "SurveyAnswer", "SurveyId", true),
 		};
 
 		readonly Store _store;
@@ -193,7 +198,7 @@ namespace Backend
 			if (!Names.Contains(table))
 				return Http.Error(404, $"No table '{table}'.");
 			var guestRead = HttpMethods.IsGet(context.Request.Method) && PublicReads.Contains(table) && !_auth.HasToken(context);
-			return userId == null && !guestRead ? Http.Error(401, "A valid X-ZUMO-AUTH token is required.") : null;
+			return userId == null && !guestRead ? Http.Error(401, "A valid X-ZUMO-AUTH token is required.") : HttpMethods.IsGet(context.Request.Method) ? null : _auth.Disabled(userId, 403);
 		}
 
 		/// <summary>GET tables/User/me?os=&amp;appVersion=: the client's OS and version are kept on the caller's profile.</summary>

@@ -1,6 +1,6 @@
 // Stands in for FFImageLoading's ImageService: the image caches CachedImage loads through, one in memory and one
 // on disk (a folder under the temp directory; an entry lasts for the cache duration it was stored with), and the
-// eviction callers ask for.
+// eviction callers ask for (one entry, or the whole memory cache).
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -35,6 +35,14 @@ namespace FFImageLoading
             if (cacheType != CacheType.Memory && File.Exists(path))
                 File.Delete(path);
             return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Empties the memory cache; the disk cache is kept.
+        /// </summary>
+        public void InvalidateMemoryCache()
+        {
+            _memory.Clear();
         }
 
         internal byte[] Get(string key, CacheType cacheType)

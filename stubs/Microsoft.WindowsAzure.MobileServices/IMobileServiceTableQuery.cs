@@ -26,5 +26,7 @@ namespace Microsoft.WindowsAzure.MobileServices
         IMobileServiceTableQuery<T> IncludeTotalCount();
 
         IMobileServiceTableQuery<T> WithParameters(IDictionary<string, string> parameters);
+
+        System.Threading.Tasks.Task<IEnumerable<T>> ToEnumerableAsync();
     }
 }

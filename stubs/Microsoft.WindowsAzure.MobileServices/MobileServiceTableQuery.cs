@@ -69,6 +69,12 @@ namespace Microsoft.WindowsAzure.MobileServices
             return new MobileServiceTableQuery<T>(Target, Query, merged, RequestTotalCount);
         }
 
+        public async Task<IEnumerable<T>> ToEnumerableAsync()
+        {
+            var result = await ExecuteAsync();
+            return new QueryResultEnumerable<T>(result.Items, result.TotalCount);
+        }
+
         // Reads this query's table and returns the selected items and the total count (-1 unless requested).
         internal async Task<(List<T> Items, long TotalCount)> ExecuteAsync()
         {

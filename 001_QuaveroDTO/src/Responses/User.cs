@@ -8,6 +8,7 @@ namespace Quavero.DTO.Responses
         private string _profileId;
         private UserProfile _profile;
         private string _externalProviderUserId;
+        private DateTimeOffset? _welcomeNotificationTime;
 
         public string Username
         {
@@ -50,6 +51,17 @@ namespace Quavero.DTO.Responses
                 if (string.Equals(_externalProviderUserId, value, StringComparison.Ordinal)) return;
                 _externalProviderUserId = value;
                 NotifyTrackableChanged(i.ExternalProviderUserId);
+            }
+        }
+
+        public DateTimeOffset? WelcomeNotificationTime
+        {
+            get { return _welcomeNotificationTime; }
+            set
+            {
+                if (_welcomeNotificationTime == value) return;
+                _welcomeNotificationTime = value;
+                NotifyTrackableChanged(i.WelcomeNotificationTime);
             }
         }
     }

@@ -9,7 +9,8 @@ namespace Quavero.Mobile.Pages
     /// The page of every chat, built in code: the messages, newest at the bottom, above a row with
     /// an add-image button, the message entry and a send button. It binds to the chat view model:
     /// Messages (through ChatRepeater), ItemTapped, LastMessageDescription, Refresh, IsRefreshing,
-    /// Message (the text being typed, two-way), SendCommand, AddImageCommand and HideImageButton.
+    /// Message (the text being typed, two-way), SendCommand, AddImageCommand and HideImageButton;
+    /// the row is hidden when IsReadOnly (a chat's history).
     /// </summary>
     public abstract class ChatPage : QuaveroPage
     {
@@ -62,19 +63,23 @@ namespace Quavero.Mobile.Pages
             };
             sendButton.SetBinding(Button.CommandProperty, "SendCommand");
 
+            var entryRow = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                Padding = new Thickness(5),
+                Children = { imageButton, entry, sendButton }
+            };
+            entryRow.Triggers.Add(new DataTrigger(typeof(StackLayout))
+            {
+                Binding = new Binding("IsReadOnly"),
+                Value = true,
+                Setters = { new Setter { Property = IsVisibleProperty, Value = false } }
+            });
+
             Content = new StackLayout
             {
                 Spacing = 0,
-                Children =
-                {
-                    messages,
-                    new StackLayout
-                    {
-                        Orientation = StackOrientation.Horizontal,
-                        Padding = new Thickness(5),
-                        Children = { imageButton, entry, sendButton }
-                    }
-                }
+                Children = { messages, entryRow }
             };
         }
     }

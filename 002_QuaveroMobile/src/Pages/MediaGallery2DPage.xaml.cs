@@ -22,13 +22,13 @@ namespace Quavero.Mobile.Pages
 
 		#endregion
 
-		void Handle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+		void Handle_ItemSelected(object sender, CurrentItemChangedEventArgs e)
 		{
 			var vm = this.BindingContext as MediaGallery2DViewModel;
 			if (vm != null)
 			{
 				// Each carousel page is one guest's group of medias; any other item sets null.
-				vm.SelectedMedia = e.SelectedItem as ObservableCollection<MediaViewModel>;
+				vm.SelectedMedia = e.CurrentItem as ObservableCollection<MediaViewModel>;
 			}
 			
 		}

@@ -18,15 +18,15 @@ namespace Quavero.Mobile.Repositories
 
         public async Task<Event> GetEventByDateAndClub(string adminId, DateTimeOffset date, string clubId, bool pullRemoteData)
         {
-            // Compares the year, month and day of Date as stored, in its own offset, so the time
+            // Compares the year, month and day of StartDate as stored, in its own offset, so the time
             // of day is ignored and the same instant stored with another offset may fall on a
             // different day.
             var evnts = await GetAll(evnt =>
             (
-                evnt.Date.Year == date.Year &&
-                evnt.Date.Month == date.Month &&
-                evnt.Date.Day == date.Day &&
-                evnt.ClubId == clubId &&
+                evnt.StartDate.Year == date.Year &&
+                evnt.StartDate.Month == date.Month &&
+                evnt.StartDate.Day == date.Day &&
+                evnt.LocationId == clubId &&
                 evnt.AdminId == adminId
             ), pullRemoteData);
 

@@ -115,6 +115,7 @@ namespace Quavero.Mobile.ViewModels
         {
             await SyncLocalData(Cts.Token);
             await RefreshLocalData();
+            await CacheRemoteItems();
         }
 
         protected override Task ItemTappedAsync(Club item)

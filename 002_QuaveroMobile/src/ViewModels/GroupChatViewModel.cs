@@ -23,6 +23,7 @@ namespace Quavero.Mobile.ViewModels
     public class GroupChatViewModel : ChatViewModel
     {
         private readonly IGroupInvitationRepository _groupInvitationRepository;
+        private readonly IGroupRepository bpw;
         IEnumerable<GroupInvitation> _groupInvitations;
         public GroupChatViewModel(	IMobileServiceClient mobileClient,
                                     IApp app,
@@ -53,6 +54,7 @@ namespace Quavero.Mobile.ViewModels
                                             userRepository)
 		{
 			_groupInvitationRepository = groupInvitationRepository;
+			bpw = groupReposiory;
 		}
 
 		public override Microsoft.WindowsAzure.MobileServices.IMobileServiceTableQuery<ChatMessage> Query

@@ -99,7 +99,7 @@ namespace Quavero.Mobile.ViewModels
                 // Finds the promoter's group for the offer's party date, with requestAllGroups
                 // passed both as an argument and as a query option. The result is upserted to the
                 // cache so local loads can read it.
-                groupVIPTable = await _groupRepository.GetGroupByUserId(remoteModel.Promoter, remoteModel.Group.PartyDate, requestAllGroups: true, options: new System.Collections.Generic.Dictionary<string, string> {
+                groupVIPTable = await _groupRepository.GetGroupByUserId(remoteModel.Promoter, remoteModel.Group.PartyDate, pullRemote: true, queryParameters: new System.Collections.Generic.Dictionary<string, string> {
                     { "requestAllGroups", bool.TrueString }
                 });
 

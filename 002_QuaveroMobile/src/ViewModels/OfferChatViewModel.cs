@@ -46,6 +46,7 @@ namespace Quavero.Mobile.ViewModels
 
         private DTO.Responses.Group _offerGroup;
         private bool _showPromoterUnreliable;
+        private bool _shouldShowSawLastMessageLabel;
 
         public DTO.Responses.Group OfferGroup
         {

@@ -227,7 +227,7 @@ namespace Quavero.Mobile.ViewModels
             try
             {
                 var client = new HttpClient();
-                client.BaseAddress = new Uri("https://functions.example");
+                client.BaseAddress = new Uri(Mobile.App.BackendUrl);
 
                 var request = new Quavero.DTO.Requests.StripePaymentRequest()
                 {

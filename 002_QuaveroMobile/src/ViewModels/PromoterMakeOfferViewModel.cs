@@ -926,12 +926,13 @@ namespace Quavero.Mobile.ViewModels
 
         private async Task<Offer> CreateNewOfferFromModel(Club club)
         {
+            var clubEvent = await _eventRepository.GetEventByDateAndClub(CurrentUser.Id, Model.Group.PartyDate, club.Id);
             var offer = new Offer
             {
                 Club = club,
                 ClubId = club.Id,
-                Event = await _eventRepository.GetEventByDateAndClub(CurrentUser.Id, Model.Group.PartyDate, club.Id),
-                EventId = Model.Event?.Id,
+                Event = clubEvent,
+                EventId = clubEvent?.Id,
                 Group = Model.Group,
                 GroupId = Model.GroupId,
                 IsAccepted = Model.IsAccepted,

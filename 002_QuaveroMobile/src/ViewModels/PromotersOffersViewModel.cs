@@ -46,6 +46,7 @@ namespace Quavero.Mobile.ViewModels
                 // Offers embedded in the group are shown straight from Init. Later loads replace
                 // _offers with Items.
                 _offers = _group.Offers.ToList();
+                await Repository.UpsertToCache(_offers.ToArray());
                 await GroupItems();     
             }
         }

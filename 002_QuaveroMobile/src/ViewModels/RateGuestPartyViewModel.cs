@@ -168,7 +168,7 @@ namespace Quavero.Mobile.ViewModels
                         // Checks run left to right and stop at the first false one, so the store
                         // dialog appears only for a five-star app rating from someone who answered
                         // Yes, and the store opens only if they accept.
-                        if(rateAppStar == 5 && answer != null && answer.ResultText == QuaveroRes.Yes && await Dialogs.QuestionAsync(QuaveroRes.RateClubbableInStore, okText: QuaveroRes.Sure, cancelText: QuaveroRes.Cancel))
+                        if(rateAppStar == 5 && answer != null && answer.ResultText == QuaveroRes.Yes && await Dialogs.QuestionAsync(QuaveroRes.RateClubbableInStore, acceptButton: QuaveroRes.Sure, cancelButton: QuaveroRes.Cancel))
                         {
                             this._appStoreService.RateApp();
                         }

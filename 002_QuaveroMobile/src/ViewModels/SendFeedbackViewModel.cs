@@ -28,15 +28,14 @@ namespace Quavero.Mobile.ViewModels
 		private readonly ICityRepository _cityRepository;
 		private FeedbackType _feedbackType;
 		/// <summary>
-		/// Minimum gap between two successful sends. It also sets the start value of
-		/// _lastFeedbackDate below.
+		/// Minimum gap between two successful sends.
 		/// </summary>
 		private static readonly TimeSpan DisableSendButtonTimeout =  TimeSpan.FromSeconds(10);
 		/// <summary>
 		/// This field is static, so the throttle applies across every instance of this page. It
-		/// starts one timeout in the past, so the first send after launch is never refused.
+		/// starts in the past, so the first send after launch is never refused.
 		/// </summary>
-		private static DateTime _lastFeedbackDate = DateTime.Now - DisableSendButtonTimeout;
+		private static DateTime _lastFeedbackDate = DateTime.MinValue;
 		private string _pageDescription;
 		private string _promoterAccessPreText;
 		private string _feedbackText;
@@ -308,7 +307,7 @@ namespace Quavero.Mobile.ViewModels
 								ClientType = Device.OS.ToClientType(),
 								Feedback = feedbackString,
 								FeedbackType = _feedbackType,
-								UserEmail = App.CurrentUser?.Email
+								UserEmail = App.CurrentUser?.Profile?.Email
 							};
 
 							// When offline, only one pending request is kept, under

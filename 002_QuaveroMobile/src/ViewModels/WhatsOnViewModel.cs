@@ -193,6 +193,13 @@ namespace Quavero.Mobile.ViewModels
             => DateHandlingHelper.ClubListingGroupingExpression;
 
         public override Func<MobileServiceCollection<ClubListing, ClubListing>, IOrderedEnumerable<ClubListing>> Sorting => x => x.OrderByDescending(y => y.IsFeatured).ThenBy(y => y.Date);
+
+        public override async Task ProcessDataAsync(CancellationToken cancellationToken = default(CancellationToken))
+        {
+            await base.ProcessDataAsync(cancellationToken);
+            // The page shows the grouped nights under their date as text.
+            GroupedClubListings = GroupedItems?.Select(x => new Models.GroupedCollection<ClubListing, string>(x.Key.ToString("dddd d MMMM"), x.Cast<ClubListing>())).ToObservableCollection();
+        }
         public override Func<MobileServiceCollection<ClubListing, ClubListing>, IOrderedEnumerable<ClubListing>> OrderByExpression => x => x.OrderByDescending(y => y.IsFeatured).ThenBy(y => y.Date);
 
         public override ICommand Refresh => new RelayCommand(async () =>

@@ -196,7 +196,7 @@ namespace Quavero.Mobile.Services.Implementations
                 }
                 // Clear both the per-profile image cache and the in-memory image cache so the new
                 // picture is loaded instead of the cached one.
-                await ImageHelper.InvalidateCache(userProfile.Id);
+                await ImageHelper.InvalidateCache(new[] { userProfile.Id });
                 _cachedImageService.InvalidateMemoryCache();
             }
             catch (Exception e)
@@ -322,7 +322,7 @@ namespace Quavero.Mobile.Services.Implementations
                 // Push the profile so the server holds the raised count that the blob names were
                 // built from.
                 await _userProfileRepository.UpdateAsync(userProfile, true);
-                await ImageHelper.InvalidateCache(userProfile.Id);
+                await ImageHelper.InvalidateCache(new[] { userProfile.Id });
                 _cachedImageService.InvalidateMemoryCache();
                 return media;
             }

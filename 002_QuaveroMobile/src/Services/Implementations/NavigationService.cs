@@ -207,13 +207,13 @@ namespace Quavero.Mobile.Services.Implementations
         }
 
         /// <summary>
-        /// A booking confirmation starts with "are you going", any other survey with the night's
-        /// rating. The view models are looked up by name, as they are not all built yet.
+        /// A booking confirmation starts with "are you going", any other survey with "did you go
+        /// out".
         /// </summary>
         public async Task NavigateToSurvey(Survey survey)
         {
-            var viewModelName = survey.SurveyType == SurveyType.BookingConfirmation ? "AreYouGoingViewModel" : "RateGuestPartyViewModel";
-            await CurrentNavigation.PushAsync(_pageLocator.ResolvePageAndViewModel(ViewModelType(viewModelName), survey));
+            var viewModelType = survey.SurveyType == SurveyType.BookingConfirmation ? typeof(AreYouGoingViewModel) : typeof(DidYouGoOutViewModel);
+            await CurrentNavigation.PushAsync(_pageLocator.ResolvePageAndViewModel(viewModelType, survey));
         }
 
         public async Task<StripePaymentResponse> NavigateToPayment(PaymentPageRequest request)

@@ -1,0 +1,449 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Autofac;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Quavero.DTO.Responses;
+using Quavero.Enum;
+using Quavero.Host;
+using Quavero.Host.Platform;
+using Quavero.Mobile;
+using Quavero.Mobile.Enums;
+using Quavero.Mobile.Models;
+using Quavero.Mobile.Repositories;
+using Quavero.Mobile.Services;
+using Quavero.Mobile.ViewModels;
+using Quavero.Res;
+using Quavero.Tests.Support;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Quavero.Tests
+{
+	// City and country (C1-C5), clubs (D1-D7), club nights (E1-E5), the blog (S1-S3) and the media galleries (R1-R3),
+	// in the app started as the host starts it against the seed: London (The Vault, Skyline Terrace) and Paris.
+	public class CityClubBlogJobTests
+	{
+		const string London = "e0b2cf28fd6b44dfb0a2acbc4beb6e65", Vault = "c1a0000000000000000000000000london";
+
+		[Fact]
+		public async Task C1_the_first_start_picks_a_city_then_the_guest_app_opens_with_its_clubs_cached()
+		{
+			await using var s = await Session.StartAsync(city: false);
+			var pick = await s.Shown<InitialCitySelectionViewModel>();
+			var cities = await s.WaitFor(() => pick.Cities?.Count == 2 && !pick.IsRefreshing ? pick.Cities.ToList() : null);
+			Assert.Equal(new[] { "London", "Paris" }, cities.Select(c => c.Name));
+
+			await s.Main(() => { pick.SearchTermLocal = "Berlin"; pick.Search.Execute(null); });
+			Assert.True(pick.ShowEmptyView);
+			await s.Main(() => pick.ItemTapped.Execute(cities[0]));
+
+			await s.Shown<NonLoggedGuestMainViewModel>();
+			Assert.Equal(London, s.App.CurrentCity.Id);
+			var clubs = s.App.Container.Resolve<IClubRepository>();
+			await s.WaitUntil(async () => (await clubs.GetAll(c => c.CityId == London)).Count() == 2);
+		}
+
+		[Fact]
+		public async Task E1_D1_C2_whats_on_and_the_clubs_tab_show_the_city_and_follow_the_city_picked_in_the_toolbar()
+		{
+			await using var s = await Session.StartAsync();
+			var whatsOn = s.Tab<WhatsOnViewModel>();
+			var nights = await s.WaitFor(() => whatsOn.GroupedClubListings?.Count == 3 ? whatsOn.GroupedClubListings : null);
+			Assert.Equal(new[] { "Friday Night at The Vault", "Sunset on the Terrace", "Saturday Sessions" }, nights.SelectMany(n => n).Select(n => n.Title));
+			var clubs = s.Tab<CityClubsViewModel>();
+			await s.WaitFor(() => clubs.Clubs?.Count == 2 ? clubs.Clubs : null);
+			Assert.Equal(new[] { "Skyline Terrace", "The Vault" }, clubs.Clubs.Select(c => c.Name));
+
+			await s.Main(() => whatsOn.SelectCity.Execute(null));
+			var search = await s.Shown<CitySearchViewModel>();
+			var paris = await s.WaitFor(() => search.Cities?.FirstOrDefault(c => c.Name == "Paris"));
+			await s.Main(() => search.ItemTapped.Execute(paris));
+
+			await s.WaitFor(() => whatsOn.GroupedClubListings?.SelectMany(n => n).SingleOrDefault(n => n.Title == "Nuit du Cercle"));
+			await s.WaitFor(() => clubs.Clubs?.SingleOrDefault(c => c.Name == "Le Cercle"));
+			Assert.Equal("P", JsonConvert.DeserializeObject<City>(Preferences.Get(AppSettings.CurrentCity.ToString(), null)).Id);
+		}
+
+		[Fact]
+		public async Task C3_a_missing_city_is_voted_for_and_a_listed_one_is_offered_instead()
+		{
+			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
+			var vote = await s.VoteForCity();
+			await s.Main(() => vote.SendCommand.Execute(null));
+			Assert.Equal(QuaveroRes.SendFeedbackNonEmpty, await s.Said());
+			await s.Main(() => { vote.FeedbackText = "Paris please"; vote.SendCommand.Execute(null); });
+			Assert.Equal(string.Format(QuaveroRes.SuggestExistingCity, "Paris"), await s.Said());
+			await s.WaitFor(() => s.App.CurrentCity.Id == "P" ? "" : null);
+
+			vote = await s.VoteForCity();
+			await s.Main(() => { vote.FeedbackText = "Please add Berlin"; vote.SendCommand.Execute(null); });
+			await s.WaitUntil(() => Task.FromResult(s.Backend.Server.Records("Feedback").Any()));
+			var feedback = s.Backend.Server.Records("Feedback").Single();
+			Assert.Equal(("Please add Berlin", nameof(FeedbackType.VoteForCity), "me@example.com"), ((string)feedback["Feedback"], (string)feedback["FeedbackType"], (string)feedback["UserEmail"]));
+		}
+
+		[Fact]
+		public async Task C4_a_promoter_makes_the_city_shown_his_clubbing_city()
+		{
+			await using var s = await Session.StartAsync(user: UserType.Promoter);
+			var unseen = await s.WaitFor(() => s.Tabs.OfType<UnseenGroupsViewModel>().FirstOrDefault());
+			await s.Main(() => unseen.SelectCity.Execute(null));
+			var search = await s.Shown<CitySearchViewModel>();
+			var paris = await s.WaitFor(() => search.Cities?.FirstOrDefault(c => c.Name == "Paris"));
+			await s.Main(() => search.ItemTapped.Execute(paris));
+
+			await s.WaitFor(() => unseen.IsSetClubbingCityVisible ? "" : null);
+			await s.Main(() => unseen.SetClubbingCityCommand.Execute(null));
+			await s.WaitUntil(async () => (string)(await s.Row("UserProfile", s.UserId))["CityId"] == "P");
+			Assert.False(unseen.IsSetClubbingCityVisible);
+		}
+
+		[Fact]
+		public async Task C5_a_phone_contact_gets_the_country_code_picked_and_a_wrong_code_is_refused()
+		{
+			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
+			var result = await s.Begin(() => s.Navigation.NavigateToAddEditModel<SelectCountryCodeViewModel, PhoneContactFriendship>(new PhoneContactFriendship()));
+			var codes = await s.Shown<SelectCountryCodeViewModel>();
+			await s.Main(() => { codes.CountryCode = "abc"; codes.Save.Execute(null); });
+			Assert.Equal("Please input correct country code!", await s.Said());
+
+			await s.Main(() => codes.PickCountry.Execute(null));
+			var countries = await s.Shown<CountrySearchViewModel>();
+			var france = await s.WaitFor(() => countries.Countries?.FirstOrDefault(c => c.Name == "France"));
+			await s.Main(() => countries.ItemTapped.Execute(france));
+			await s.WaitFor(() => codes.CountryCode == "+33" ? "" : null);
+			await s.Main(() => codes.Save.Execute(null));
+
+			var saved = await result;
+			Assert.Equal((AddEditResultStatus.Saved, "France", "+33"), (saved.Status, saved.Model.Country.Name, saved.Model.Country.TelephoneCode));
+		}
+
+		[Fact]
+		public async Task D2_R1_R3_a_club_shows_its_schedule_nights_and_gallery_and_a_photo_opens_zoomed()
+		{
+			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
+			var club = await s.OpenClub("The Vault");
+			await s.WaitFor(() => club.ClubListings?.Count == 2 ? "" : null);
+			Assert.Equal(new[] { "Friday Night at The Vault", "Saturday Sessions" }, club.ClubListings.Select(l => l.Title));
+			Assert.Equal(new[] { DayOfWeek.Friday, DayOfWeek.Saturday }, club.ClubSchedules.Select(x => x.DayOfWeek));
+			Assert.True(club.HasMedia);
+
+			await s.Main(() => club.OpenGallery.Execute(club.Model.Medias[0]));
+			var gallery = await s.Shown<MediaGalleryViewModel>();
+			Assert.Equal("https://media-storage.example/medias/the-vault-bar.jpg", gallery.Medias.Single().ImageUrl);
+			await s.Main(() => gallery.TapCommand.Execute(gallery.Medias[0]));
+			Assert.Equal("https://media-storage.example/medias/the-vault-bar.jpg", (await s.Shown<PhotoDetailViewModel>()).ImageUrl);
+		}
+
+		[Fact]
+		public async Task D3_the_club_address_is_geocoded_onto_the_map_and_opened_in_the_maps_app()
+		{
+			await using var s = await Session.StartAsync();
+			var club = await s.OpenClub("Skyline Terrace");
+			await s.Main(() => club.ShowAddressOnMap.Execute(null));
+			var map = await s.Shown<MapFullscreenViewModel>();
+			var pin = await s.WaitFor(() => map.Pin);
+			Assert.Equal((51.5079, -0.0877, "Skyline Terrace"), (pin.Position.Latitude, pin.Position.Longitude, pin.Label));
+
+			await s.Main(() => map.OpenInMaps.Execute(null));
+			await s.WaitFor(() => ((HostPlatformServices)Device.PlatformServices).LastOpenedUri);
+			Assert.Equal("http://maps.google.com/maps?q=51.5079,-0.0877&center=51.5079,-0.0877&z=17", ((HostPlatformServices)Device.PlatformServices).LastOpenedUri.OriginalString);
+		}
+
+		[Fact]
+		public async Task D4_a_club_gets_its_working_days_and_a_price_and_a_blank_name_is_refused()
+		{
+			await using var s = await Session.StartAsync(user: UserType.Admin);
+			var club = await s.OpenClub("The Vault");
+			await s.Main(() => { club.CanEditClub = true; club.EditClub.Execute(null); });
+			var edit = await s.Shown<AddEditClubViewModel>();
+			await s.Main(() => { edit.Model.Name = " "; edit.Save.Execute(null); });
+			Assert.Equal(QuaveroRes.VenueNameRequired, await s.Said());
+
+			await s.Main(() => edit.GoToCitySelect.Execute(null));
+			var search = await s.Shown<CitySearchViewModel>();
+			var london = await s.WaitFor(() => search.Cities?.FirstOrDefault(c => c.Name == "London"));
+			await s.Main(() => search.ItemTapped.Execute(london));
+			await s.Shown<AddEditClubViewModel>();
+			await s.Main(() =>
+			{
+				edit.Model.Name = "The Vault";
+				edit.SelectedWorkingDate = edit.WorkingDays.Single(d => d.Item == ClubDays.Friday);
+				edit.AddPrice.Execute(null);
+				edit.Prices.Last().Price = 12;
+				edit.Save.Execute(null);
+			});
+			await s.WaitUntil(async () => (string)(await s.Row("Club", Vault))["WorkingDays"] == nameof(ClubDays.Friday));
+			await s.WaitUntil(async () => (await s.Rows("ClubPrice")).Any(p => (string)p["LocationId"] == Vault && (decimal)p["Price"] == 12));
+		}
+
+		[Fact]
+		public async Task D6_D5_a_club_is_searched_and_a_venue_added_while_picking_one_and_a_nameless_venue_is_refused()
+		{
+			await using var s = await Session.StartAsync(user: UserType.Promoter);
+			var picked = await s.Begin(() => s.Navigation.NavigateToSingleSelection<ClubSearchViewModel, Club>());
+			var search = await s.Shown<ClubSearchViewModel>();
+			await s.WaitFor(() => search.Items?.Count == 2 ? "" : null);
+			Assert.Equal(new[] { "Skyline Terrace", "The Vault" }, search.Items.Select(c => c.Name));
+			await s.Main(() => { search.SearchTerm = "zzz"; search.Search.Execute(null); });
+			await s.WaitFor(() => search.Items.Count == 0 ? "" : null);
+			await s.Main(() => { search.SearchTerm = "sky"; search.Search.Execute(null); });
+			await s.WaitFor(() => search.Items.SingleOrDefault(c => c.Name == "Skyline Terrace"));
+
+			await s.Main(() => search.NewClub.Execute(null));
+			var venue = await s.Shown<AddEditVenueViewModel>();
+			Assert.True(venue.IsNew);
+			await s.Main(() => venue.Save.Execute(null));
+			Assert.Equal(QuaveroRes.VenueNameRequired, await s.Said());
+			await s.Main(() => { venue.Model.Name = "Night Owl"; venue.Model.Address = "5 Sample Lane, London"; venue.Save.Execute(null); });
+
+			var club = await picked;
+			Assert.Equal("Night Owl", club.Name);
+			await s.WaitUntil(async () => (string)(await s.Row("Club", club.Id))?["CityId"] == London);
+		}
+
+		[Fact]
+		public async Task D7_several_clubs_of_the_city_are_picked()
+		{
+			await using var s = await Session.StartAsync();
+			var picked = await s.Begin(() => s.Navigation.NavigateToMultiSelection<ClubMultiSelectionViewModel, Club>());
+			var clubs = await s.Shown<ClubMultiSelectionViewModel>();
+			var vault = await s.WaitFor(() => clubs.SelectableItems.FirstOrDefault(c => c.Item.Name == "The Vault"));
+			Assert.Equal(2, clubs.SelectableItems.Count);
+			await s.Main(() => { clubs.SelectableSelectedItem = vault; clubs.Done.Execute(null); });
+
+			Assert.Equal(Vault, (await picked).SelectedItems.Single().Id);
+		}
+
+		[Fact]
+		public async Task E3_E4_a_night_shows_its_club_and_table_prices_and_asking_for_the_guest_list_starts_a_group()
+		{
+			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
+			var night = await s.OpenNight("Friday Night at The Vault");
+			var price = await s.WaitFor(() => night.TablePrices?.SingleOrDefault());
+			await s.WaitFor(() => night.HasGPS ? "" : null);
+			Assert.Equal(("Booth for six", 300m, "The Vault"), (price.Title, price.Price, night.Model.Location.Name));
+
+			await s.Main(() => night.SetBookingType.Execute("GuestList"));
+			var who = await s.Shown<GroupWhoViewModel>();
+			Assert.Equal((BookingType.GuestList, night.Model.Id), (who.Model.BookingType, who.Model.RequestedListings.Single().ClubListingId));
+			await s.WaitUntil(async () => (await s.Rows("ClubRequest")).Any(r => (string)r["ClubListingId"] == night.Model.Id));
+		}
+
+		[Fact]
+		public async Task E5_the_offers_list_shows_the_nights()
+		{
+			await using var s = await Session.StartAsync();
+			await s.Main(() => s.Navigation.NavigateToAsync<OffersViewModel>());
+			var offers = await s.Shown<OffersViewModel>();
+			await s.Main(() => offers.Refresh.Execute(null));
+			await s.WaitFor(() => offers.Items?.Count >= 3 ? "" : null);
+		}
+
+		[Fact]
+		public async Task E2_R2_R3_other_groups_going_out_open_their_members_gallery()
+		{
+			await using var s = await Session.StartAsync(user: UserType.GeneralUser, gender: Gender.Male);
+			var dana = await s.Person("dana@example.com", "Dana", Gender.Female);
+			// A girls' group with a table that is waiting for more members, as the app stores one.
+			var group = await s.Insert("Group", new JObject
+			{
+				["AdminId"] = dana, ["CityId"] = London, ["PartyDate"] = DateTime.UtcNow.Date.AddDays(2), ["BookingType"] = (int)BookingType.Table,
+				["GroupStatus"] = (int)GroupStatus.WaitingForMoreMembers, ["IsTableBooking"] = true, ["IsPublicTableBooking"] = true, ["IsPrivate"] = false,
+				["GuestsCanInvite"] = true, ["LastPromoterChatCheck"] = DateTimeOffset.UtcNow, ["LastAdminChatCheck"] = DateTimeOffset.UtcNow
+			}, dana);
+			await s.Insert("GroupInvitation", new JObject { ["GroupId"] = group["id"], ["FromId"] = dana, ["ToId"] = dana, ["ToProfileId"] = dana, ["Status"] = (int)GroupInvitationStatus.Going, ["LastChatCheck"] = DateTimeOffset.UtcNow }, dana);
+
+			await s.Main(() => s.Tab<WhatsOnViewModel>().AlsoGoingOutCommand.Execute(null));
+			var others = await s.Shown<GuestNewGroupsViewModel>();
+			var item = await s.WaitFor(() => others.Groups?.SelectMany(g => g).FirstOrDefault());
+			Assert.Equal((string)group["id"], item.Group.Id);
+			await s.Main(() => others.ShowGroup.Execute(item));
+
+			var gallery = await s.Shown<MediaGallery2DViewModel>();
+			Assert.Equal("Dana", gallery.GroupedMedia.Single().UserProfile.FirstName);
+			await s.Main(() => gallery.TapCommand.Execute(gallery.Medias[0][0]));
+			await s.Shown<PhotoDetailViewModel>();
+		}
+
+		[Fact]
+		public async Task S1_S2_S3_the_blog_lists_posts_by_category_opens_one_and_the_drawer_opens_make_money()
+		{
+			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
+			await s.Main(() => s.Drawer.GotoBlog.Execute(null));
+			var blog = await s.Shown<BlogViewModel>();
+			var post = await s.WaitFor(() => blog.Items?.SingleOrDefault());
+			Assert.Equal("Welcome to the new season", post.Title);
+			await s.Main(() => blog.SelectPromoterCommand.Execute(null));
+			await s.WaitFor(() => blog.Items?.Count == 0 && !blog.HasItems ? "" : null);
+			await s.Main(() => blog.SelectJobsCommand.Execute(null));
+			await s.WaitFor(() => blog.Items?.SingleOrDefault(p => p.Title == "Make money"));
+
+			await s.Main(() => blog.ItemTapped.Execute(post));
+			var details = await s.Shown<BlogDetailsViewModel>();
+			await s.Main(() => details.OpenFullImage.Execute(null));
+			Assert.Equal(post.ImageUrl, (await s.Shown<MediaGalleryViewModel>()).Medias.Single().ImageUrl);
+
+			await s.Main(() => s.Drawer.MakeMoney.Execute(null));
+			await s.WaitFor(() => (s.Navigation.CurrentViewModel as BlogDetailsViewModel)?.Model.Title == "Make money" ? "" : null);
+		}
+
+		sealed class Session : IAsyncDisposable
+		{
+			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-c10-" + Guid.NewGuid().ToString("N"));
+			readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
+			readonly List<string> _said = new List<string>();
+
+			public BackendFixture Backend { get; private set; }
+			public App App { get; private set; }
+			public string UserId;
+
+			public INavigationService Navigation => App.Container.Resolve<INavigationService>();
+
+			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
+
+			public IEnumerable<ViewModel> Tabs => ((TabbedViewModel)((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values;
+
+			public T Tab<T>() where T : ViewModel => Tabs.OfType<T>().Single();
+
+			/// <summary>The app started in London (or on a new install), as a guest or signed in as a user of that type.</summary>
+			public static async Task<Session> StartAsync(bool city = true, UserType? user = null, Gender gender = Gender.Female)
+			{
+				var s = new Session { Backend = await BackendFixture.StartAsync() };
+				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", s._dataDir);
+				if (city)
+					Preferences.Set(AppSettings.CurrentCity.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body.ToString());
+				if (user != null)
+				{
+					s.UserId = await s.Person("me@example.com", "Max", gender, user.Value);
+					var token = s._tokens[s.UserId];
+					Preferences.Set(AppSettings.AppUser.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", token)).Body.ToString());
+					Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(token));
+					Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(s.UserId));
+					Preferences.Set(AppSettings.AppMode.ToString(), JsonConvert.SerializeObject(user == UserType.Promoter ? AppMode.PromoterMode : AppMode.GuestMode));
+				}
+				MessagingCenter.Subscribe<Page, AlertArguments>(s, Page.AlertSignalName, (page, alert) => { lock (s._said) s._said.Add(alert.Message); alert.SetResult(true); });
+				s.App = await HostApp.StartAsync(s.Backend.Url, dataDir: s._dataDir);
+				return s;
+			}
+
+			public async Task<string> Person(string email, string first, Gender gender, UserType type = UserType.GeneralUser)
+			{
+				var (token, id) = await Backend.LoginAsync(email);
+				_tokens[id] = token;
+				var profile = (JObject)(await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + id, token)).Body;
+				var london = (await Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body;
+				profile.Merge(new JObject { ["FirstName"] = first, ["Email"] = email, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = London, ["City"] = london, ["IsPushNotificationsEnabled"] = true });
+				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + id, token, profile);
+				return id;
+			}
+
+			/// <summary>From the city picker of What's on, the vote for a missing city.</summary>
+			public async Task<SendFeedbackViewModel> VoteForCity()
+			{
+				await Main(() => Tab<WhatsOnViewModel>().SelectCity.Execute(null));
+				var search = await Shown<CitySearchViewModel>();
+				await Main(() => search.VoteForCity.Execute(null));
+				return await Shown<SendFeedbackViewModel>();
+			}
+
+			/// <summary>From the clubs tab, the club's row tapped.</summary>
+			public async Task<ClubDetailsViewModel> OpenClub(string name)
+			{
+				var clubs = Tab<CityClubsViewModel>();
+				var club = await WaitFor(() => clubs.Clubs?.FirstOrDefault(c => c.Name == name));
+				await Main(() => clubs.SelectedItem = club);
+				var details = await Shown<ClubDetailsViewModel>();
+				await WaitFor(() => details.ClubSchedules);
+				return details;
+			}
+
+			/// <summary>From What's on, the night's row tapped.</summary>
+			public async Task<ClubListingDetailsViewModel> OpenNight(string title)
+			{
+				var whatsOn = Tab<WhatsOnViewModel>();
+				var night = await WaitFor(() => whatsOn.GroupedClubListings?.SelectMany(n => n).FirstOrDefault(n => n.Title == title));
+				await Main(() => whatsOn.SelectedItem = night);
+				return await Shown<ClubListingDetailsViewModel>();
+			}
+
+			/// <summary>The next message shown in an alert or question (agreed to).</summary>
+			public async Task<string> Said()
+			{
+				await WaitFor(() => { lock (_said) return _said.Count > 0 ? "" : null; });
+				lock (_said)
+				{
+					var message = _said[0];
+					_said.RemoveAt(0);
+					return message;
+				}
+			}
+
+			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
+
+			/// <summary>Starts the call on the main thread; the task it returns completes with the result of the page it opens.</summary>
+			public async Task<Task<T>> Begin<T>(Func<Task<T>> call)
+			{
+				Task<T> result = null;
+				await Main(() => { result = call(); });
+				return result;
+			}
+
+			public async Task<T> WaitFor<T>(Func<T> get) where T : class
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					var value = await Device.InvokeOnMainThreadAsync(get);
+					if (value != null)
+						return value;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " said: " + string.Join(" | ", _said));
+			}
+
+			public async Task WaitUntil(Func<Task<bool>> check)
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					if (await check())
+						return;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " said: " + string.Join(" | ", _said));
+			}
+
+			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
+
+			public async Task<JObject> Insert(string table, JObject row, string asUser)
+			{
+				var (status, body) = await Backend.SendAsync(HttpMethod.Post, "/tables/" + table, _tokens[asUser], row);
+				Assert.True(status < 300, $"{table}: {status} {body}");
+				return (JObject)body;
+			}
+
+			public async Task<JObject> Row(string table, string id) => (await Backend.SendAsync(HttpMethod.Get, $"/tables/{table}/{id}", _tokens.Values.First())).Body as JObject;
+
+			public async Task<IEnumerable<JObject>> Rows(string table) => ((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table, _tokens.Values.First())).Body).OfType<JObject>();
+
+			public async ValueTask DisposeAsync()
+			{
+				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+				await Backend.DisposeAsync();
+				try
+				{
+					Directory.Delete(_dataDir, true);
+				}
+				catch (IOException)
+				{
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,464 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Autofac;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Quavero.DTO.Responses;
+using Quavero.Enum;
+using Quavero.Host;
+using Quavero.Host.Services;
+using Quavero.Mobile;
+using Quavero.Mobile.Enums;
+using Quavero.Mobile.Models;
+using Quavero.Mobile.Services;
+using Quavero.Mobile.ViewModels;
+using Quavero.Res;
+using Quavero.Tests.Support;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Quavero.Tests
+{
+	// Group details and invitations (G1-G9), contacts and friends (Q1-Q6) and the profile (O1-O4, O7), in the app
+	// started as the host starts it, signed in as Ann, a guest in London; Bob is invited to her group, Carl is her
+	// contact, Dana has another group that night and Nina is invited without the app.
+	public class GroupContactProfileJobTests
+	{
+		[Fact]
+		public async Task G1_G2_G3_my_groups_tab_opens_the_group_with_its_club_invitations_and_counters_and_the_title_is_set()
+		{
+			await using var s = await Session.StartAsync();
+			var group = s.Group;
+
+			var details = await s.OpenMyGroup(group);
+			var listed = s.Tab<MyGroupsViewModel>().Groups.Single();
+			Assert.Equal(("The Vault", 1), (listed.ClubName, listed.CountNewMessages));
+			await s.WaitFor(() => details.Invitations.Count == 3 && details.CountOfGroupsForTheSameDateAndCity == 1 ? "" : null);
+			Assert.Equal(new[] { "Ann Admin", "Bob Buddy", "Nina" }, details.Invitations.Select(i => i.ToProfile.FullName));
+			Assert.Equal(("The Vault", 1, true, 1L), (details.ClubName, details.Model.CountGroupNewMessages, details.IsJoinTableVisible, details.CountOfGroupsForTheSameDateAndCity));
+			Assert.False(details.ShouldShowRSVPArea);
+
+			await s.Main(() => { details.EditTitleCommand.Execute(null); details.GroupTitle = "Ann's birthday"; details.SaveTitleCommand.Execute(null); });
+			await s.WaitUntil(async () => (string)(await s.Row("Group", group))["Name"] == "Ann's birthday");
+		}
+
+		[Fact]
+		public async Task G4_an_invitee_answers_the_invitation()
+		{
+			await using var s = await Session.StartAsync(asBob: true);
+			var group = s.Group;
+
+			var details = await s.OpenMyGroup(group);
+			Assert.True(details.ShouldShowRSVPArea);
+			Assert.Equal(GroupInvitationStatus.Invited, details.InvitationStatus);
+			await s.Main(() => details.ChangeCurrentUserRSVP.Execute(GroupInvitationStatus.Going));
+			await s.WaitUntil(async () => (string)(await s.FindRow("GroupInvitation", r => (string)r["ToId"] == s.Bob))["Status"] == "Going");
+		}
+
+		[Fact]
+		public async Task G5_Q5_more_friends_are_invited_from_the_app_contacts()
+		{
+			await using var s = await Session.StartAsync();
+			var group = s.Group;
+			var details = await s.OpenMyGroup(group);
+			s.Choose(QuaveroRes.InviteFromAppContacts);
+
+			await s.Main(() => details.InviteMore.Execute(null));
+			var picker = await s.Shown<SelectMultipleAppContactsViewModel>();
+			await s.WaitFor(() => !picker.IsBusy && picker.SelectableItems.Any(x => x.Item.FriendUserId == s.Carl) ? "" : null);
+			await s.Main(() => { picker.SelectableSelectedItem = picker.SelectableItems.First(x => x.Item.FriendUserId == s.Carl); picker.Done.Execute(null); });
+
+			await s.WaitFor(() => details.Invitations.FirstOrDefault(i => i.ToId == s.Carl));
+			await s.FindRow("GroupInvitation", r => (string)r["ToId"] == s.Carl && (string)r["GroupId"] == group);
+		}
+
+		[Fact]
+		public async Task G6_the_organiser_calls_texts_mails_edits_and_removes_an_invitee_without_the_app()
+		{
+			await using var s = await Session.StartAsync();
+			var group = s.Group;
+			var details = await s.OpenMyGroup(group);
+			var nina = await s.WaitFor(() => details.Invitations.FirstOrDefault(i => i.ToProfile.FirstName == "Nina"));
+			await s.Main(() => details.SelectedInvitation = nina);
+			var profile = await s.Shown<NonUserProfileDetailViewModel>();
+
+			s.Choose(QuaveroRes.Call);
+			await s.Main(() => profile.Call.Execute(null));
+			await s.WaitFor(() => PhoneDialer.LastNumber == "+447700900555" ? "" : null);
+			s.Choose(QuaveroRes.SendSms);
+			await s.Main(() => profile.Call.Execute(null));
+			await s.WaitFor(() => Sms.LastMessage?.Recipients.SingleOrDefault() == "+447700900555" ? "" : null);
+			await s.Main(() => profile.SendMail.Execute(null));
+			Assert.Equal("nina@example.com", Email.LastMessage.To.Single());
+
+			await s.Main(() => profile.Edit.Execute(null));
+			var edit = await s.Shown<EditNonUserProfileViewModel>();
+			await s.Main(() => { edit.Model.FirstName = "Nora"; edit.OnSwitchGender.Execute("true"); edit.Save.Execute(null); });
+			await s.WaitUntil(async () => (string)(await s.Row("UserProfile", nina.ToProfileId))["FirstName"] == "Nora");
+
+			await s.Main(() => details.SelectedInvitation = nina);
+			await s.Main(async () => (await s.Shown<NonUserProfileDetailViewModel>()).RemoveFromInvited.Execute(null));
+			await s.WaitUntil(async () => (bool?)(await s.Backend.SendAsync(HttpMethod.Get, $"/tables/GroupInvitation/{nina.Id}?__includeDeleted=true", s.Token)).Body["deleted"] == true);
+		}
+
+		[Fact]
+		public async Task G7_G8_the_other_groups_of_the_night_are_listed_and_one_is_invited_to_the_vip_table()
+		{
+			await using var s = await Session.StartAsync();
+			var group = s.Group;
+			var details = await s.OpenMyGroup(group);
+
+			await s.Main(() => details.ShowGroupsForTheSameDateAndCity.Execute(null));
+			var others = await s.Shown<GroupsForTheDateAndCityViewModel>();
+			var dana = await s.WaitFor(() => others.GroupedItems?.SelectMany(x => x).OfType<Group>().FirstOrDefault());
+			Assert.Equal(s.Dana, dana.AdminId);
+			await s.Main(() => others.ItemTapped.Execute(dana));
+			var invite = await s.Shown<InviteToTableGroupViewModel>();
+			s.Choose(null);
+			await s.Main(() => invite.InviteToJoinTableCommand.Execute(null));
+
+			await s.WaitUntil(async () => ((JArray)(await s.Backend.SendAsync(HttpMethod.Get, "/tables/Offer", s.Token)).Body)
+				.Any(o => (string)o["GroupId"] == dana.Id && (bool)o["IsJoinVIPTableBooking"] && (string)o["PromoterId"] == s.Ann));
+		}
+
+		[Fact]
+		public async Task G9_the_organiser_deletes_the_group_giving_a_reason()
+		{
+			await using var s = await Session.StartAsync();
+			var group = s.Group;
+			var details = await s.OpenMyGroup(group);
+
+			await s.Main(() => details.ToolbarItems.Single(t => t.Text == QuaveroRes.CancelParty).Command.Execute(null));
+			var why = await s.Shown<WhyDeleteGroupViewModel>();
+			await s.Main(() => why.SelectCommand.Execute("ChangedMyMind"));
+			var confirmation = await s.Shown<DeleteGroupConfirmationViewModel>();
+			await s.Main(() => confirmation.SelectCommand.Execute("No"));
+			await s.Shown<GroupDetailsViewModel>();
+			Assert.Equal(200, (await s.Backend.SendAsync(HttpMethod.Get, "/tables/Group/" + group, s.Token)).Status);
+
+			await s.Main(() => details.ToolbarItems.Single(t => t.Text == QuaveroRes.CancelParty).Command.Execute(null));
+			await s.Main(async () => (await s.Shown<WhyDeleteGroupViewModel>()).SelectCommand.Execute("ChangedMyMind"));
+			await s.Main(async () => (await s.Shown<DeleteGroupConfirmationViewModel>()).SelectCommand.Execute("Yes"));
+			await s.Shown<GuestMainViewModel>();
+			await s.WaitUntil(async () => (await s.Backend.SendAsync(HttpMethod.Get, "/tables/Group/" + group, s.Token)).Status == 404);
+			await s.WaitFor(() => s.Tab<MyGroupsViewModel>().Groups.Any() ? null : "");
+		}
+
+		[Fact]
+		public async Task Q1_Q2_Q3_contacts_show_unread_counts_and_a_user_found_by_name_is_added_and_removed()
+		{
+			await using var s = await Session.StartAsync();
+			var contacts = s.Tab<ContactsListViewModel>();
+			await s.Main(() => contacts.Refresh.Execute(null));
+			var carl = await s.WaitFor(() => contacts.GroupedItems?.SelectMany(x => x).OfType<Friendship>().FirstOrDefault(f => f.FriendUserId == s.Carl && f.CountNewMessages == 1));
+			Assert.Equal("Carl Contact", carl.Friend.Profile.FullName);
+
+			var search = await s.Open<AddContactViewModel>(null);
+			await s.Main(() => { search.SearchTerm = "Dana"; search.Search.Execute(null); });
+			var dana = await s.WaitFor(() => search.Items?.FirstOrDefault(u => u.Id == s.Dana));
+			await s.Main(() => search.ItemTapped.Execute(dana));
+			var profile = await s.Shown<UserProfileDetailsViewModel>();
+			await s.WaitFor(() => profile.IsAddContactButtonVisible ? "" : null);
+			await s.Main(() => profile.AddContactCommand.Execute(null));
+			JObject friendship = null;
+			await s.WaitUntil(async () => (friendship = await s.FindRowOrNull("Friendship", r => (string)r["FriendUserId"] == s.Dana)) != null);
+			await s.WaitFor(() => profile.IsFriend ? "" : null);
+
+			await s.Main(() => profile.RemoveContactCommand.Execute(null));
+			await s.WaitUntil(async () => (await s.Backend.SendAsync(HttpMethod.Get, "/tables/Friendship/" + friendship["id"], s.Token)).Status == 404);
+			await s.WaitFor(() => profile.IsAddContactButtonVisible ? "" : null);
+		}
+
+		[Fact]
+		public async Task Q4_Q6_O7_the_drawer_copies_the_referral_code_texts_phone_contacts_lists_the_newest_users_to_an_admin_and_opens_the_model_page()
+		{
+			await using var s = await Session.StartAsync(admin: true);
+			s.Choose(string.Format(QuaveroRes.CopyReferralCode, s.Ann));
+			await s.Main(() => s.Drawer.InviteFriends.Execute(null));
+			await s.WaitFor(() => Clipboard.GetTextAsync().Result == s.Ann ? "" : null);
+
+			File.WriteAllText(Path.Combine(HostApp.DataFolder, "contacts.json"), "[{\"Id\": \"7\", \"FirstName\": \"Pia\", \"DisplayName\": \"Pia\", \"Phone\": \"+447700900777\"}]");
+			s.Choose(QuaveroRes.GroupWizardInviteFromPhoneContacts);
+			await s.Main(() => s.Drawer.InviteFriends.Execute(null));
+			var invite = await s.Shown<InviteFriendsMultiSelectionViewModel>();
+			await s.WaitFor(() => !invite.IsBusy && invite.SelectableItems.Any() ? "" : null);
+			await s.Main(() => { invite.SelectableSelectedItem = invite.SelectableItems.First(); invite.Done.Execute(null); });
+			await s.WaitFor(() => Sms.LastMessage?.Recipients.SingleOrDefault() == "+447700900777" ? "" : null);
+			Assert.Equal(string.Format(QuaveroRes.DefaultMessage, "Pia"), Sms.LastMessage.Body);
+
+			await s.Main(() => s.Drawer.NewUserList.Execute(null));
+			var users = await s.Shown<UserListViewModel>();
+			await s.WaitFor(() => users.Items?.Count >= 4 ? "" : null);
+			Assert.Contains(users.Items, u => u.Id == s.Dana);
+
+			await s.Main(() => s.Drawer.GoToModelPage.Execute(null));
+			var model = await s.Shown<ModelViewModel>();
+			Assert.Equal((QuaveroRes.NotModelMenuItem, QuaveroRes.NotModelDescription), (model.Title, model.Description));
+		}
+
+		[Fact]
+		public async Task O1_O3_O4_my_profile_takes_a_cropped_photo_uploads_it_and_the_gallery_deletes_it()
+		{
+			await using var s = await Session.StartAsync();
+			MediaPickerService.PicturePath = s.Picture(40, 30);
+			try
+			{
+				await s.Main(() => s.Drawer.GotoProfile.Execute(null));
+				var profile = await s.Shown<UserProfileDetailsViewModel>();
+				Assert.True(profile.IsCurrentUser);
+				Assert.False(profile.HasMedia);
+
+				s.Choose(QuaveroRes.Gallery);
+				await s.Main(() => profile.TakePicture.Execute(null));
+				await s.WaitFor(() => profile.HasMedia ? "" : null);
+				await s.WaitUntil(async () => (int)(await s.Row("UserProfile", s.Ann))["CountProfilePictures"] == 1);
+				var media = await s.FindRow("Media", r => (string)r["UserProfileId"] == s.Ann);
+				Assert.Equal("https://media-storage.example/medias/" + s.Ann + "1", (string)media["Url"]);
+				Assert.All(s.Backend.Server.Records("Blob"), blob => Assert.Equal((30, 30), s.Size(Convert.FromBase64String((string)blob["data"]))));
+
+				// O4: the photo made the profile picture, then deleted.
+				await s.Main(() => profile.OpenGallery.Execute(profile.ProfileMedias.First()));
+				var gallery = await s.Shown<MediaGalleryViewModel>();
+				await s.Main(() => gallery.MakeProfilePictureCommand.Execute(gallery.Medias.Single()));
+				await s.Shown<UserProfileDetailsViewModel>();
+				await s.FindRow("Media", r => (string)r["UserProfileId"] == s.Ann && (string)r["Type"] == "Profile");
+				await s.Main(() => profile.OpenGallery.Execute(profile.ProfileMedias.First()));
+				gallery = await s.Shown<MediaGalleryViewModel>();
+				s.Choose(null);
+				await s.Main(() => gallery.DeletePhotoCommand.Execute(gallery.Medias.Single()));
+				await s.WaitUntil(async () => (int)(await s.Row("UserProfile", s.Ann))["CountProfilePictures"] == 0);
+				await s.WaitFor(() => profile.HasMedia ? null : "");
+			}
+			finally
+			{
+				MediaPickerService.PicturePath = null;
+			}
+		}
+
+		[Fact]
+		public async Task O2_my_profile_is_edited_and_each_wrong_field_is_reported()
+		{
+			await using var s = await Session.StartAsync();
+			await s.Main(() => s.Drawer.GotoProfile.Execute(null));
+			var profile = await s.Shown<UserProfileDetailsViewModel>();
+			await s.Main(() => profile.ToolbarItems.Single(t => t.Text == QuaveroRes.EditProfile).Command.Execute(null));
+			var edit = await s.Shown<EditProfileViewModel>();
+			await s.Main(() => edit.SupportedCallingCodes = new List<string> { "+33", "+44" });
+			var alerts = s.Choose(null);
+
+			async Task SaveFails(Action change, string message)
+			{
+				await s.Main(() => { change(); edit.Save.Execute(null); });
+				await s.WaitFor(() => alerts.LastOrDefault() == message ? "" : null);
+			}
+			await SaveFails(() => edit.Model.FirstName = " ", QuaveroRes.FirstNameRequired);
+			await SaveFails(() => { edit.Model.FirstName = "Anna"; edit.Model.LastName = ""; }, QuaveroRes.LastNameRequired);
+			await SaveFails(() => { edit.Model.LastName = "Admin"; edit.Model.Bio = "not an insta name"; }, QuaveroRes.InstagramIsNotValid);
+			await SaveFails(() => { edit.Model.Bio = "@anna.a"; edit.PhoneNumberWithoutCode = "07911 123456"; }, QuaveroRes.PhoneNumberIsNotValid);
+			await SaveFails(() => { edit.SupportedCallingCodeSelectedIndex = 1; edit.Model.Email = "anna.example.com"; }, QuaveroRes.EmailIsNotValid);
+			await SaveFails(() => { edit.Model.Email = "anna@example.com"; edit.Model.Gender = Gender.Unknown; }, QuaveroRes.WhatIsYourGender);
+
+			await s.Main(() => { edit.Model.Gender = Gender.Female; edit.Save.Execute(null); });
+			await s.Shown<UserProfileDetailsViewModel>();
+			var saved = await s.Row("UserProfile", s.Ann);
+			await s.WaitUntil(async () => (string)(saved = await s.Row("UserProfile", s.Ann))["FirstName"] == "Anna");
+			Assert.Equal(("+447911123456", "anna@example.com", "@anna.a"), ((string)saved["PhoneNumber"], (string)saved["Email"], (string)saved["Bio"]));
+			Assert.Equal("Anna Admin", s.App.CurrentUser.Profile.FullName);
+		}
+
+		/// <summary>The backend with the people of the story, and the app started on Ann's (or Bob's) stored session.</summary>
+		sealed class Session : IAsyncDisposable
+		{
+			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-g12-" + Guid.NewGuid().ToString("N"));
+			readonly List<string> _shown = new List<string>();
+			string _choice;
+
+			public BackendFixture Backend { get; private set; }
+			public App App { get; private set; }
+			public string Ann, Bob, Carl, Dana, Token, Group;
+			JObject _london;
+			readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
+
+			public INavigationService Navigation => App.Container.Resolve<INavigationService>();
+
+			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
+
+			public static async Task<Session> StartAsync(bool asBob = false, bool admin = false)
+			{
+				var s = new Session { Backend = await BackendFixture.StartAsync() };
+				var (_, cities) = await s.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
+				s._london = (JObject)cities.First(c => (string)c["Name"] == "London");
+				s.Ann = await s.Person("ann@example.com", "Ann", "Admin", Gender.Female, admin ? UserType.Admin : UserType.GeneralUser);
+				s.Bob = await s.Person("bob@example.com", "Bob", "Buddy", Gender.Male);
+				s.Carl = await s.Person("carl@example.com", "Carl", "Contact", Gender.Male);
+				s.Dana = await s.Person("dana@example.com", "Dana", "Other", Gender.Female);
+				var me = asBob ? s.Bob : s.Ann;
+				s.Token = s._tokens[me];
+				s.Group = await s.MyGroup();
+				await s.Friend(s.Carl);
+				await s.Insert("ChatMessage", Dto(new ChatMessage { Message = "Ready?", ChatRoomId = s.Group, GroupId = s.Group, FromUserId = s.Bob, MessageDate = DateTimeOffset.UtcNow }), s.Bob);
+				await s.Insert("ChatMessage", Dto(new ChatMessage { Message = "Hi Ann", FromUserId = s.Carl, ToUserId = s.Ann, MessageDate = DateTimeOffset.UtcNow }), s.Carl);
+
+				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", s._dataDir);
+				Preferences.Set(AppSettings.CurrentCity.ToString(), s._london.ToString());
+				Preferences.Set(AppSettings.AppUser.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", s.Token)).Body.ToString());
+				Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(s.Token));
+				Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(me));
+				s.App = await HostApp.StartAsync(s.Backend.Url, dataDir: s._dataDir);
+				await s.WaitFor(() => s.Navigation.CurrentViewModel as GuestMainViewModel);
+				MessagingCenter.Subscribe<Page, AlertArguments>(s, Page.AlertSignalName, (page, alert) => { s._shown.Add(alert.Message); alert.SetResult(true); });
+				MessagingCenter.Subscribe<Page, ActionSheetArguments>(s, Page.ActionSheetSignalName, (page, sheet) => { s._shown.Add(sheet.Title); sheet.SetResult(s._choice); });
+				return s;
+			}
+
+			/// <summary>A row as the app writes it: every field of the DTO, enums by name.</summary>
+			static JObject Dto(object dto) => JObject.FromObject(dto, JsonSerializer.Create(new JsonSerializerSettings
+			{
+				NullValueHandling = NullValueHandling.Ignore,
+				Converters = { new Newtonsoft.Json.Converters.StringEnumConverter() }
+			}));
+
+			async Task<string> Person(string email, string first, string last, Gender gender, UserType type = UserType.GeneralUser)
+			{
+				var (token, id) = await Backend.LoginAsync(email);
+				_tokens[id] = token;
+				var profile = (JObject)(await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + id, token)).Body;
+				profile.Merge(new JObject { ["FirstName"] = first, ["LastName"] = last, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["Os"] = (int)OS.Android, ["CityId"] = _london["id"], ["City"] = _london });
+				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + id, token, profile);
+				return id;
+			}
+
+			/// <summary>Ann's group tomorrow with her VIP table at The Vault, Bob and Nina invited, and Dana's group that night.</summary>
+			async Task<string> MyGroup()
+			{
+				var tomorrow = DateTime.UtcNow.Date.AddDays(1);
+				var group = (string)(await Insert("Group", Dto(new Group { AdminId = Ann, CityId = (string)_london["id"], PartyDate = tomorrow }), Ann))["id"];
+				await Insert("Offer", Dto(new Offer { GroupId = group, ClubId = "c1a0000000000000000000000000london", PromoterId = Carl, IsAccepted = true, IsTableBooking = true, OfferType = OfferTypes.TableBooking }), Carl);
+				var nina = await Insert("UserProfile", Dto(new UserProfile { FirstName = "Nina", ProfileType = UserProfileType.Invited, Gender = Gender.Female, PhoneNumber = "+447700900555", Email = "nina@example.com" }), Ann);
+				foreach (var (to, profile, status) in new[] { (Ann, Ann, GroupInvitationStatus.Going), (Bob, Bob, GroupInvitationStatus.Invited), (null, (string)nina["id"], GroupInvitationStatus.Going) })
+					await Insert("GroupInvitation", Dto(new GroupInvitation { GroupId = group, FromId = Ann, ToId = to, ToProfileId = profile, Status = status }), Ann);
+				var danas = (string)(await Insert("Group", Dto(new Group { AdminId = Dana, CityId = (string)_london["id"], PartyDate = tomorrow }), Dana))["id"];
+				await Insert("GroupInvitation", Dto(new GroupInvitation { GroupId = danas, FromId = Dana, ToId = Dana, ToProfileId = Dana, Status = GroupInvitationStatus.Going }), Dana);
+				return group;
+			}
+
+			/// <summary>Ann's contact, with the friend's user as the app keeps it in the friendship.</summary>
+			async Task Friend(string userId)
+			{
+				var friend = (await Backend.SendAsync(HttpMethod.Get, "/tables/User/" + userId, _tokens[Ann])).Body;
+				var friendship = Dto(new Friendship { UserId = Ann, FriendUserId = userId });
+				friendship["Friend"] = friend;
+				await Insert("Friendship", friendship, Ann);
+			}
+
+			/// <summary>From the My groups tab, refreshed: the group's row tapped.</summary>
+			public async Task<GroupDetailsViewModel> OpenMyGroup(string groupId)
+			{
+				var tab = Tab<MyGroupsViewModel>();
+				await Main(() => tab.Refresh.Execute(null));
+				var group = await WaitFor(() => tab.Groups.FirstOrDefault(g => g.Id == groupId));
+				await Main(() => tab.SelectedItem = group);
+				var details = await Shown<GroupDetailsViewModel>();
+				await WaitFor(() => details.Invitations.Any() && !details.IsBusy ? "" : null);
+				return details;
+			}
+
+			public T Tab<T>() where T : ViewModel => ((GuestMainViewModel)((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values.OfType<T>().Single();
+
+			/// <summary>The answer given to the next action sheets; alerts are agreed to. Returns what was shown.</summary>
+			public List<string> Choose(string answer)
+			{
+				_choice = answer;
+				return _shown;
+			}
+
+			/// <summary>A width x height PNG for the picker to hand over.</summary>
+			public string Picture(int width, int height)
+			{
+				var builder = BigGustave.PngBuilder.Create(width, height, false);
+				for (var x = 0; x < width; x++)
+					builder.SetPixel((byte)x, 100, 200, x, 0);
+				Directory.CreateDirectory(_dataDir);
+				var path = Path.Combine(_dataDir, "picture.png");
+				using (var file = File.Create(path))
+					builder.Save(file);
+				return path;
+			}
+
+			public (int, int) Size(byte[] png)
+			{
+				var image = BigGustave.Png.Open(png);
+				return (image.Width, image.Height);
+			}
+
+			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
+
+			public Task Main(Func<Task> action) => Device.InvokeOnMainThreadAsync(action);
+
+			public async Task<T> WaitFor<T>(Func<T> get) where T : class
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					var value = await Device.InvokeOnMainThreadAsync(get);
+					if (value != null)
+						return value;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
+			}
+
+			public async Task WaitUntil(Func<Task<bool>> check)
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					if (await check())
+						return;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
+			}
+
+			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
+
+			public async Task<T> Open<T>(object args) where T : ViewModel
+			{
+				await Main(() => Navigation.NavigateToAsync<T>(args));
+				return await Shown<T>();
+			}
+
+			async Task<JObject> Insert(string table, JObject row, string asUser)
+			{
+				var (status, body) = await Backend.SendAsync(HttpMethod.Post, "/tables/" + table, _tokens[asUser], row);
+				Assert.True(status < 300, $"{table}: {status} {body}");
+				return (JObject)body;
+			}
+
+			public async Task<JObject> Row(string table, string id) => (JObject)(await Backend.SendAsync(HttpMethod.Get, $"/tables/{table}/{id}", Token)).Body;
+
+			public async Task<JObject> FindRowOrNull(string table, Func<JObject, bool> match) =>
+				((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table, Token)).Body).OfType<JObject>().FirstOrDefault(match);
+
+			public async Task<JObject> FindRow(string table, Func<JObject, bool> match) => await FindRowOrNull(table, match) ?? throw new InvalidOperationException("No such " + table);
+
+			public async ValueTask DisposeAsync()
+			{
+				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+				MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
+				await Backend.DisposeAsync();
+				try
+				{
+					Directory.Delete(_dataDir, true);
+				}
+				catch (IOException)
+				{
+				}
+			}
+		}
+	}
+}

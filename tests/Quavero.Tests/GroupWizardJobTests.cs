@@ -1,0 +1,362 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Autofac;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Quavero.DTO.Responses;
+using Quavero.Enum;
+using Quavero.Host;
+using Quavero.Host.Services;
+using Quavero.Mobile;
+using Quavero.Mobile.Enums;
+using Quavero.Mobile.Models;
+using Quavero.Mobile.Pages.Common;
+using Quavero.Mobile.Services;
+using Quavero.Mobile.ViewModels;
+using Quavero.Res;
+using Quavero.Tests.Support;
+using Rg.Plugins.Popup.Services;
+using Telerik.XamarinForms.Input;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Quavero.Tests
+{
+	// The group wizard (F1-F18) in the app started as the host starts it, signed in as Ann, a guest in London whose
+	// contact on the app is Carl. The Vault has a night and a table two days from now.
+	public class GroupWizardJobTests
+	{
+		const string VaultNightId = "l1000000000000000000000000000vault";
+
+		[Fact]
+		public async Task F1_to_F11_F15_F17_a_guest_list_with_an_app_contact_and_anonymous_invitees_is_saved_and_shows_in_my_groups()
+		{
+			await using var s = await Session.StartAsync();
+			MediaPickerService.PicturePath = s.Picture();
+			try
+			{
+				var how = await s.StartWizard(s.Tab<MyGroupsViewModel>().NewGroup);
+				await s.Main(() => how.SetGuestListBookingType.Execute(null));
+				await s.Main(async () => (await s.Shown<WantToReceiveOffersViewModel>()).SetAnswerCommand.Execute(QuaveroRes.Yes));
+				var where = await s.Shown<GroupWhereViewModel>();
+				Assert.True(where.IsClubListingMultiSelection);
+				var night = await s.VaultNight(where);
+				await s.Main(() => { where.ClubListingMultiSelectionViewModel.SelectableSelectedItem = night; where.NextCommand.Execute(null); });
+				var confirmation = await s.InviteCarl();
+
+				// Ann and Carl, and a girl and a boy without the app.
+				Assert.Equal((1, 1, true), (confirmation.GirlsCount, confirmation.BoysCount, confirmation.IsFemaleAdmin));
+				await s.Main(() => { confirmation.AddGirlCommand.Execute(null); confirmation.AddBoyCommand.Execute(null); confirmation.NextCommand.Execute(null); });
+				var dateOfBirth = await s.Shown<GroupDateOfBirthViewModel>();
+				await s.Main(() => { dateOfBirth.SelectedDate = new DateTime(1998, 5, 4); dateOfBirth.NextCommand.Execute(null); });
+				var photo = await s.Shown<GroupPhotoViewModel>();
+				s.Choose(QuaveroRes.Gallery);
+				await s.Main(() => photo.ChangeProfilePicture.Execute(null));
+				await s.WaitFor(() => photo.IsUploadingPicture || s.Me.Profile.CountProfilePictures == 0 ? null : "");
+				await s.Main(() => photo.NextCommand.Execute(null));
+				var friendsPhotos = await s.Shown<GroupFriendsPhotosViewModel>();
+				Assert.Equal(new[] { QuaveroRes.FemaleGender, QuaveroRes.MaleGender }, friendsPhotos.FriendsInvitations.Select(x => x.ToProfile.FirstName));
+				await s.Main(() => friendsPhotos.NextCommand.Execute(null));
+				await s.GiveAges();
+				await s.Main(async () => (await s.Shown<GroupWarningViewModel>()).Save.Execute(null));
+
+				var group = await s.Saved(4);
+				Assert.Equal("GuestList", (string)group["BookingType"]);
+				var invitations = (await s.Rows("GroupInvitation", (string)group["id"])).Select(x => ((string)x["ToId"] ?? (string)x["ToProfile"]["Gender"]) + " " + (string)x["Status"]);
+				Assert.Equal(new[] { s.Ann + " Going", s.Carl + " Invited", "Female Going", "Male Going" }.OrderBy(x => x), invitations.OrderBy(x => x));
+				Assert.Equal(VaultNightId, (string)(await s.Rows("ClubRequest", (string)group["id"])).Single()["ClubListingId"]);
+				Assert.Equal(1, (int)(await s.Row("UserProfile", s.Ann))["CountProfilePictures"]);
+				await s.WaitFor(() => s.Tab<MyGroupsViewModel>().Groups.FirstOrDefault(x => x.Id == (string)group["id"]));
+			}
+			finally
+			{
+				MediaPickerService.PicturePath = null;
+			}
+		}
+
+		[Fact]
+		public async Task F1_F3_F4_F12_F13_a_table_booking_is_saved_and_ends_at_the_declined_payment()
+		{
+			await using var s = await Session.StartAsync(dateOfBirth: true, photo: true);
+			var how = await s.StartWizard(s.Tab<WhatsOnViewModel>().NewGroup);
+			await s.Main(() => how.SetTableBookingType.Execute(null));
+			await s.Main(async () => (await s.Shown<WantToReceiveRequestsViewModel>()).SetAnswerCommand.Execute(QuaveroRes.No));
+			var where = await s.Shown<GroupWhereViewModel>();
+			Assert.False(where.IsClubListingMultiSelection);
+			var night = await s.VaultNight(where);
+			await s.Main(() => where.SelectableSelectedItem = night);
+			var table = await s.Shown<GroupSelectTableViewModel>();
+			var booth = await s.WaitFor(() => table.TablePrices?.FirstOrDefault());
+			Assert.Equal(("Booth for six", true), (booth.Title, table.ShowRequestGuestListButton));
+			await s.Main(() => table.SelectTableCommand.Execute(booth));
+			await s.InviteCarl();
+			await s.Main(async () => (await s.Shown<GroupConfirmationViewModel>()).NextCommand.Execute(null));
+			await s.GiveAges();
+
+			var email = await s.Shown<GroupEmailViewModel>();
+			Assert.Equal("ann@example.com", email.Email);
+			await s.Main(() => email.NextCommand.Execute(null));
+			var phone = await s.Shown<GroupPhoneNumberViewModel>();
+			await s.Main(() => { phone.SupportedCallingCodeSelectedIndex = phone.SupportedCallingCodes.IndexOf("+44"); phone.PhoneNumberWithoutCode = "12"; phone.NextCommand.Execute(null); });
+			await s.WaitFor(() => s.Shown().Contains(QuaveroRes.PhoneNumberIsNotValid) ? "" : null);
+			await s.Main(() => { phone.PhoneNumberWithoutCode = "07700 900123"; phone.NextCommand.Execute(null); });
+			var pay = await s.Shown<GroupPayForTableViewModel>();
+			await s.WaitFor(() => pay.TableBookingRequiredPayment.Contains("300") ? "" : null);
+			await s.Main(() => pay.PayNowCommand.Execute(null));
+
+			var payment = await s.Shown<PaymentViewModel>();
+			var group = await s.Saved(2);
+			Assert.Equal(("TableBooking", true), ((string)group["BookingType"], (bool)group["IsTableBooking"]));
+			Assert.Equal("+447700900123", (string)(await s.Row("UserProfile", s.Ann))["PhoneNumber"]);
+			Assert.Equal(VaultNightId, (string)(await s.Rows("ClubRequest", (string)group["id"])).Single()["ClubListingId"]);
+			await s.Main(() => { payment.CardNumber = "4242424242424242"; payment.Expiry = "12/39"; payment.CVC = "123"; payment.HolderName = "Ann Admin"; payment.PostalCode = "N1 1AA"; payment.PayCommand.Execute(null); });
+			await s.WaitFor(() => s.Shown().Contains("Your card was declined.") ? "" : null);
+			Assert.IsType<PaymentViewModel>(s.Navigation.CurrentViewModel);
+		}
+
+		[Fact]
+		public async Task F6_F9_F15_a_missing_head_count_and_a_refused_date_of_birth_show_their_message_and_a_test_party_is_cancelled()
+		{
+			await using var s = await Session.StartAsync(photo: true, carlsGender: Gender.Unknown);
+			var how = await s.StartWizard(s.Tab<CityClubsViewModel>().NewGroup);
+			await s.Main(() => how.SetGuestListBookingType.Execute(null));
+			await s.Main(async () => (await s.Shown<WantToReceiveOffersViewModel>()).SetAnswerCommand.Execute(QuaveroRes.No));
+			var where = await s.Shown<GroupWhereViewModel>();
+			await s.Main(() => where.NextCommand.Execute(null));
+			await s.WaitFor(() => s.Shown().Contains(QuaveroRes.NoClubSelected) ? "" : null);
+			await s.Main(() => { where.AnyVenue = true; where.NextCommand.Execute(null); });
+
+			// Carl's gender is not known: he has to be counted in.
+			var confirmation = await s.InviteCarl();
+			Assert.Equal((1, 0), (confirmation.GirlsCount, confirmation.BoysCount));
+			await s.Main(() => { confirmation.RemoveGirlCommand.Execute(null); confirmation.NextCommand.Execute(null); });
+			await s.WaitFor(() => s.Shown().Contains(QuaveroRes.GroupWizardConfirmNumberOfGuests) ? "" : null);
+			await s.Main(() => { confirmation.AddBoyCommand.Execute(null); confirmation.NextCommand.Execute(null); });
+
+			var dateOfBirth = await s.Shown<GroupDateOfBirthViewModel>();
+			await s.Main(() => { dateOfBirth.SelectedDate = DateTime.Today.AddYears(-17); dateOfBirth.NextCommand.Execute(null); });
+			await s.WaitFor(() => s.Shown().Contains(QuaveroRes.AgeMustBe18YearsOld) ? "" : null);
+			Assert.Null(s.Me.Profile.DateOfBirth);
+			Assert.IsType<GroupDateOfBirthViewModel>(s.Navigation.CurrentViewModel);
+
+			await s.Main(() => { dateOfBirth.SelectedDate = new DateTime(1990, 1, 1); dateOfBirth.NextCommand.Execute(null); });
+			await s.GiveAges();
+			await s.Main(async () => (await s.Shown<GroupWarningViewModel>()).TestingAppCommand.Execute(null));
+			await s.Main(async () => (await s.Shown<GroupTestingViewModel>()).CancelCommand.Execute(null));
+			await s.WaitFor(() => s.Navigation.GetNavigationStack().Count == 1 ? "" : null);
+			Assert.Empty((JArray)(await s.Backend.SendAsync(HttpMethod.Get, "/tables/Group", s.Token)).Body);
+		}
+
+		[Fact]
+		public async Task F1_F18_the_other_starts_open_the_wizard_and_a_gallery_join_starts_at_the_party_date()
+		{
+			await using var s = await Session.StartAsync();
+			await s.Main(() => s.Tab<ContactsListViewModel>().NewGroup.Execute(null));
+			await s.Shown<GroupWhenViewModel>();
+			await s.Main(() => s.Navigation.PopAsync());
+
+			var partyDate = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(2), TimeSpan.Zero);
+			var noGuestList = await s.Open<NoGuestListViewModel>(new Group { PartyDate = partyDate });
+			await s.Main(() => noGuestList.RequestGuestListCommand.Execute(null));
+			var date = await s.Shown<GroupConfirmationDateViewModel>();
+			Assert.Equal((partyDate, BookingType.NoTableBooking), (date.Model.PartyDate, date.Model.BookingType));
+			await s.Main(() => date.NextCommand.Execute(null));
+			Assert.True((await s.Shown<GroupWhereViewModel>()).IsClubListingMultiSelection);
+		}
+
+		sealed class Session : IAsyncDisposable
+		{
+			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-f11-" + Guid.NewGuid().ToString("N"));
+			readonly List<string> _shown = new List<string>();
+			readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
+			string _choice;
+			JObject _london;
+
+			public BackendFixture Backend { get; private set; }
+			public App App { get; private set; }
+			public string Ann, Carl, Token;
+
+			public INavigationService Navigation => App.Container.Resolve<INavigationService>();
+
+			public User Me => App.CurrentUser;
+
+			public static async Task<Session> StartAsync(bool dateOfBirth = false, bool photo = false, Gender carlsGender = Gender.Male)
+			{
+				var s = new Session { Backend = await BackendFixture.StartAsync() };
+				var (_, cities) = await s.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
+				s._london = (JObject)cities.First(c => (string)c["Name"] == "London");
+				s.Ann = await s.Person("ann@example.com", "Ann", Gender.Female, new JObject
+				{
+					["DateOfBirth"] = dateOfBirth ? "1995-03-02T00:00:00Z" : null,
+					["CountProfilePictures"] = photo ? 1 : 0
+				});
+				s.Carl = await s.Person("carl@example.com", "Carl", carlsGender, new JObject());
+				s.Token = s._tokens[s.Ann];
+				var friendship = JObject.FromObject(new { UserId = s.Ann, FriendUserId = s.Carl });
+				friendship["Friend"] = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/" + s.Carl, s.Token)).Body;
+				await s.Backend.SendAsync(HttpMethod.Post, "/tables/Friendship", s.Token, friendship);
+
+				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", s._dataDir);
+				Preferences.Set(AppSettings.CurrentCity.ToString(), s._london.ToString());
+				Preferences.Set(AppSettings.AppUser.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", s.Token)).Body.ToString());
+				Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(s.Token));
+				Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(s.Ann));
+				s.App = await HostApp.StartAsync(s.Backend.Url, dataDir: s._dataDir);
+				await s.WaitFor(() => s.Navigation.CurrentViewModel as GuestMainViewModel);
+				await s.Main(() =>
+				{
+					// What Android's platform does and the host does not: alerts show on the main page, and on a push or a pop
+					// the page shown appears and the one hidden disappears.
+					s.App.MainPage.IsPlatformEnabled = true;
+					var navigation = (NavigationPage)((FlyoutPage)s.App.MainPage).Detail;
+					navigation.Pushed += (sender, e) => { navigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); e.Page.SendAppearing(); };
+					navigation.Popped += (sender, e) => { e.Page.SendDisappearing(); navigation.CurrentPage.SendAppearing(); };
+				});
+				MessagingCenter.Subscribe<Page, AlertArguments>(s, Page.AlertSignalName, (page, alert) => { s._shown.Add(alert.Message); alert.SetResult(true); });
+				MessagingCenter.Subscribe<Page, ActionSheetArguments>(s, Page.ActionSheetSignalName, (page, sheet) => { s._shown.Add(sheet.Title); sheet.SetResult(s._choice); });
+				return s;
+			}
+
+			async Task<string> Person(string email, string first, Gender gender, JObject more)
+			{
+				var (token, id) = await Backend.LoginAsync(email);
+				_tokens[id] = token;
+				var profile = (JObject)(await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + id, token)).Body;
+				profile.Merge(new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = _london["id"], ["City"] = _london });
+				profile.Merge(more);
+				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + id, token, profile);
+				return id;
+			}
+
+			/// <summary>A "new group" button, then the party date picked in the calendar: the Vault's night.</summary>
+			public async Task<GroupHowViewModel> StartWizard(System.Windows.Input.ICommand newGroup)
+			{
+				await Main(() => newGroup.Execute(null));
+				var when = await Shown<GroupWhenViewModel>();
+				await Main(() => when.PickDateCommand.Execute(null));
+				var popup = await WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() as PickDatePopupPage);
+				await Main(() =>
+				{
+					popup.FindByName<RadCalendar>("whenCalendar").SelectedDate = DateTime.UtcNow.Date.AddDays(2);
+					popup.FindByName<Button>("continueButton").SendClicked();
+				});
+				return await Shown<GroupHowViewModel>();
+			}
+
+			/// <summary>The Vault's night in the venues, once they are loaded.</summary>
+			public Task<Selection<ClubListing>> VaultNight(GroupWhereViewModel where) =>
+				WaitFor(() => where.ClubListingMultiSelectionViewModel.IsBusy ? null : where.ClubListingMultiSelectionViewModel.SelectableItems.FirstOrDefault(x => x.Item.Id == VaultNightId));
+
+			/// <summary>From who is coming: no phone contacts, Carl ticked among the app contacts.</summary>
+			public async Task<GroupConfirmationViewModel> InviteCarl()
+			{
+				await Main(async () => (await Shown<GroupWhoViewModel>()).NextCommand.Execute(null));
+				var contacts = await Shown<GroupAppContactsViewModel>();
+				var carl = await WaitFor(() => contacts.SelectMultipleAppContactsViewModel.IsBusy ? null : contacts.SelectMultipleAppContactsViewModel.SelectableItems.FirstOrDefault(x => x.Item.FriendUserId == Carl));
+				await Main(() => { contacts.SelectMultipleAppContactsViewModel.SelectableSelectedItem = carl; contacts.NextCommand.Execute(null); });
+				return await Shown<GroupConfirmationViewModel>();
+			}
+
+			/// <summary>Every friend without an age is 25.</summary>
+			public async Task GiveAges()
+			{
+				var ages = await Shown<GroupFriendsAgeViewModel>();
+				await Main(() =>
+				{
+					foreach (var invitation in ages.FriendsInvitations)
+						invitation.ToProfile.DateOfBirth = DateTime.Today.AddYears(-25);
+					ages.NextCommand.Execute(null);
+				});
+			}
+
+			/// <summary>The wizard's group on the backend, once its invitations and club request are there too.</summary>
+			public async Task<JObject> Saved(int invitations)
+			{
+				JObject group = null;
+				await WaitUntil(async () => (group = ((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/Group", Token)).Body).OfType<JObject>().SingleOrDefault()) != null
+					&& (await Rows("GroupInvitation", (string)group["id"])).Count == invitations && (await Rows("ClubRequest", (string)group["id"])).Count == 1);
+				Assert.Equal(Ann, (string)group["AdminId"]);
+				Assert.Equal(DateTime.UtcNow.Date.AddDays(2), ((DateTimeOffset)group["PartyDate"]).UtcDateTime);
+				return group;
+			}
+
+			public async Task<List<JObject>> Rows(string table, string groupId) =>
+				((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table, Token)).Body).OfType<JObject>().Where(x => (string)x["GroupId"] == groupId).ToList();
+
+			public async Task<JObject> Row(string table, string id) => (JObject)(await Backend.SendAsync(HttpMethod.Get, $"/tables/{table}/{id}", Token)).Body;
+
+			public T Tab<T>() where T : ViewModel => ((GuestMainViewModel)((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values.OfType<T>().Single();
+
+			/// <summary>The answer given to the next action sheets; alerts are agreed to.</summary>
+			public void Choose(string answer) => _choice = answer;
+
+			/// <summary>The alerts and action sheets shown so far.</summary>
+			public List<string> Shown() => _shown;
+
+			public string Picture()
+			{
+				var builder = BigGustave.PngBuilder.Create(40, 30, false);
+				Directory.CreateDirectory(_dataDir);
+				var path = Path.Combine(_dataDir, "picture.png");
+				using (var file = File.Create(path))
+					builder.Save(file);
+				return path;
+			}
+
+			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
+
+			public Task Main(Func<Task> action) => Device.InvokeOnMainThreadAsync(action);
+
+			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
+
+			public async Task<T> Open<T>(object args) where T : ViewModel
+			{
+				await Main(() => Navigation.NavigateToAsync<T>(args));
+				return await Shown<T>();
+			}
+
+			public async Task<T> WaitFor<T>(Func<T> get) where T : class
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					var value = await Device.InvokeOnMainThreadAsync(get);
+					if (value != null)
+						return value;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
+			}
+
+			public async Task WaitUntil(Func<Task<bool>> check)
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					if (await check())
+						return;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
+			}
+
+			public async ValueTask DisposeAsync()
+			{
+				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+				MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
+				await Backend.DisposeAsync();
+				try
+				{
+					Directory.Delete(_dataDir, true);
+				}
+				catch (IOException)
+				{
+				}
+			}
+		}
+	}
+}

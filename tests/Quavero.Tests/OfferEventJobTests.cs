@@ -1,0 +1,456 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Autofac;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Quavero.DTO.Responses;
+using Quavero.Enum;
+using Quavero.Host;
+using Quavero.Mobile;
+using Quavero.Mobile.Enums;
+using Quavero.Mobile.Models;
+using Quavero.Mobile.Services;
+using Quavero.Mobile.ViewModels;
+using Quavero.Res;
+using Quavero.Tests.Support;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Quavero.Tests
+{
+	// Offers (H1-H6, I1-I9) and promoter events (J1-J8) in the app started as the host starts it against one backend:
+	// Ann is a guest in London with a group tomorrow, Pat a promoter there. Each side signs in on its own data folder.
+	public class OfferEventJobTests
+	{
+		[Fact]
+		public async Task A_promoters_offer_to_a_guests_group_is_accepted_and_the_group_shows_in_the_promoters_event()
+		{
+			await using var s = await Session.StartAsync();
+
+			// Pat: his event at The Vault tomorrow (J5), then the new group in the unseen tab (I1), opened (I3), offered to (I4).
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			var evnt = await s.CreateEvent();
+			var group = await s.OpenUnseenGroup();
+			var make = await s.OpenMakeOffer(group);
+			await s.Main(() => { make.Clubs.Single(c => c.Item.Id == Session.Vault).Selected = true; make.Save.Execute(null); });
+			var offer = await s.WaitForRow("Offer", o => (string)o["GroupId"] == s.Group);
+			Assert.Equal((s.Pat, Session.Vault, (string)evnt["id"]), ((string)offer["PromoterId"], (string)offer["ClubId"], (string)offer["EventId"]));
+
+			// Ann: her group's offers by promoter (H1), Pat's offer (H2), accepted (H4).
+			await s.SignIn(s.Ann, AppMode.GuestMode);
+			var details = await s.OpenMyGroup();
+			await s.Main(() => details.ShowOffers.Execute(null));
+			var offers = await s.Shown<PromotersOffersViewModel>();
+			var listed = await s.WaitFor(() => offers.GroupedItems?.SelectMany(g => g).OfType<Offer>().FirstOrDefault());
+			await s.Main(() => offers.ItemTapped.Execute(listed));
+			var detail = await s.Shown<GuestOfferDetailViewModel>();
+			await s.WaitFor(() => detail.OfferEntry);
+			// Pat's default guest list: free entry for girls, a price for boys.
+			Assert.Equal(("The Vault", QuaveroRes.EntryPriceForBoys, QuaveroRes.IsFreeEntryForGirls), (detail.Club.Name, detail.OfferEntry.EntryPriceLabel, detail.OfferEntry.FreeEntryLabel));
+			await s.Main(() => detail.AcceptCommand.Execute(null));
+			var confirm = await s.Shown<ConfirmAcceptOfferViewModel>();
+			await s.Main(() => confirm.YesCommand.Execute(null));
+			await s.WaitForRow("Offer", o => (string)o["id"] == (string)offer["id"] && (bool)o["IsAccepted"]);
+
+			// Pat: his events tab shows Ann's group confirmed (J1), with its details (J3) and in the event's (J2).
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			var events = s.Tab<MyEventsViewModel>();
+			await s.Main(() => events.Refresh.Execute(null));
+			var row = await s.WaitFor(() => events.GroupedEventItems.SelectMany(g => g).FirstOrDefault(r => r.IsConfirmed));
+			Assert.Equal(("Ann", "The Vault", s.Group), (row.AdminFirstName, row.ClubName, row.Offer.GroupId));
+			await s.Main(() => events.SelectedEventItem = row);
+			var accepted = await s.Shown<EventGroupDetailsViewModel>();
+			await s.WaitFor(() => accepted.OfferAccepted);
+			var eventDetails = await s.Open<PromoterEventDetailsViewModel>(JsonConvert.DeserializeObject<Event>(evnt.ToString()));
+			await s.WaitFor(() => eventDetails.GroupedItems.SelectMany(g => g).FirstOrDefault(g => g.Id == s.Group));
+		}
+
+		[Fact]
+		public async Task I4_making_an_offer_is_refused_for_each_failed_check_with_its_message()
+		{
+			await using var s = await Session.StartAsync();
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			await s.CreateEvent();
+			var group = await s.OpenUnseenGroup();
+			var profile = s.App.CurrentUser.Profile;
+
+			profile.IsSuspended = "_Spam";
+			await s.Refused(() => group.MakeOffer.Execute(null), string.Format(QuaveroRes.AccountSuspendedToMakeOffer, "Spam"));
+			profile.IsSuspended = null;
+			profile.IsPushNotificationsEnabled = false;
+			s.Answer = message => message != QuaveroRes.RecommendedEnablePushOnPromoter;
+			await s.Refused(() => group.MakeOffer.Execute(null), QuaveroRes.RecommendedEnablePushOnPromoter);
+			profile.IsPushNotificationsEnabled = true;
+
+			// On the offer page: no club, then an offer at The Vault; the group is then in the seen tab (I2), where The
+			// Vault is refused the second time.
+			var make = await s.OpenMakeOffer(group);
+			await s.Refused(() => make.Save.Execute(null), QuaveroRes.NoClubSelected);
+			await s.Main(() => { make.Clubs.Single(c => c.Item.Id == Session.Vault).Selected = true; make.Save.Execute(null); });
+			await s.WaitForRow("Offer", o => (string)o["GroupId"] == s.Group);
+			var seen = s.Tab<SeenGroupsViewModel>();
+			await s.Main(() => seen.Refresh.Execute(null));
+			var item = await s.WaitFor(() => seen.Groups.SelectMany(g => g).FirstOrDefault(g => g.Group.Id == s.Group));
+			await s.Main(() => seen.SelectedGroupItem = item);
+			group = await s.Shown<PromoterEventGroupPromoterViewModel>();
+			make = await s.OpenMakeOffer(group);
+			await s.Main(() => make.Clubs.Single(c => c.Item.Id == Session.Vault).Selected = true);
+			await s.Refused(() => make.Save.Execute(null), string.Format(QuaveroRes.OfferAlreadyMade, "The Vault"));
+
+			// A quick offer needs the TableBlock balance.
+			await s.Insert("Membership", JObject.FromObject(new Membership { Id = Guid.NewGuid().ToString("N"), Type = Membership.TableBlock, Value = "100" }), s.Pat);
+			var quick = await s.Open<PromoterMakeOfferViewModel>(new Offer { GroupId = s.Group, Group = make.Model.Group, OfferType = OfferTypes.QuickOffer, PromoterId = s.Pat });
+			await s.WaitFor(() => quick.CurrencySymbol);
+			await s.Main(() => quick.Clubs.Single(c => c.Item.Id == Session.Vault).Selected = true);
+			await s.Refused(() => quick.Save.Execute(null), string.Format(QuaveroRes.NeedAmountToSendOfferToTableGroups, 100m));
+
+			// Unpaid fees: the fee is shown instead of the offer page.
+			await s.Insert("Transaction", JObject.FromObject(new Transaction { Id = Guid.NewGuid().ToString("N"), UserId = s.Pat, Amount = 3, TransactionType = TransactionType.Fee, Status = TransactionStatus.Unpaid }), s.Pat);
+			await s.Main(() => group.MakeOffer.Execute(null));
+			await s.Shown<TransactionDetailViewModel>();
+			Assert.Equal(QuaveroRes.OpenFeesAlertBeforeOffer, s.Shown().Last());
+		}
+
+		[Fact]
+		public async Task H4_accepting_is_refused_to_a_member_too_late_without_push_and_on_an_unrequested_club()
+		{
+			await using var s = await Session.StartAsync();
+			var offer = await s.PatsOffer(s.Group);
+
+			// Bob is invited to Ann's group, but only its organiser accepts.
+			await s.SignIn(s.Bob, AppMode.GuestMode);
+			var detail = await s.Open<GuestOfferDetailViewModel>(offer);
+			await s.WaitFor(() => detail.OfferEntry);
+			await s.Main(() => detail.AcceptCommand.Execute(null));
+			var confirm = await s.Shown<ConfirmAcceptOfferViewModel>();
+			await s.Refused(() => confirm.YesCommand.Execute(null), QuaveroRes.OnlyOrganiserCanAcceptOffer);
+
+			// Ann asked for Skyline Terrace: accepting The Vault is asked first, and push notifications are required.
+			await s.Insert("ClubRequest", JObject.FromObject(new ClubRequest { Id = Guid.NewGuid().ToString("N"), GroupId = s.Group, ClubListingId = Session.SkylineNight }), s.Ann);
+			await s.SignIn(s.Ann, AppMode.GuestMode);
+			confirm = await s.Open<ConfirmAcceptOfferViewModel>(offer);
+			s.Answer = message => false;
+			await s.Refused(() => confirm.YesCommand.Execute(null), string.Format(QuaveroRes.ClubNotInClubRequsted, "The Vault"));
+			s.Answer = message => message != QuaveroRes.EnablePNAcceptedOffer;
+			s.App.CurrentUser.Profile.IsPushNotificationsEnabled = false;
+			await s.Refused(() => confirm.YesCommand.Execute(null), QuaveroRes.EnablePNAcceptedOffer);
+			Assert.False((bool)(await s.WaitForRow("Offer", o => (string)o["id"] == offer.Id))["IsAccepted"]);
+
+			// Too late: last night's group takes no more offers; the late-booking page sends the guest home.
+			var lastNight = await s.GroupOf(s.Ann, DateTime.UtcNow.Date.AddDays(-1));
+			detail = await s.Open<GuestOfferDetailViewModel>(await s.PatsOffer(lastNight));
+			await s.WaitFor(() => detail.OfferEntry);
+			await s.Refused(() => detail.AcceptCommand.Execute(null), QuaveroRes.NoMoreBookingTonight);
+			var late = await s.Open<LateBookingViewModel>(null);
+			await s.Main(() => late.GoToBed.Execute(null));
+			await s.Shown<GuestMainViewModel>();
+		}
+
+		[Fact]
+		public async Task I6_I7_the_promoter_lists_his_offers_to_a_group_and_deletes_one()
+		{
+			await using var s = await Session.StartAsync();
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			var offer = await s.PatsOffer(s.Group);
+			var group = await s.OpenUnseenGroup();
+
+			// The group's offers, each opened for editing with the group's minimum spend.
+			var list = await s.Open<PromoterListOfferViewModel>(group.Model);
+			await s.WaitFor(() => list.Items?.FirstOrDefault(o => o.Id == offer.Id));
+
+			await s.Main(() => group.SelectedOfferTapped.Execute(group.Model.Offers.Single()));
+			var mine = await s.Shown<PromoterOfferViewModel>();
+			await s.Main(() => mine.DeleteOffer.Execute(null));
+			await s.WaitForRow("Offer", o => (string)o["id"] == offer.Id && (bool)o["deleted"], includeDeleted: true);
+		}
+
+		[Fact]
+		public async Task H3_H5_H6_a_join_table_offer_shows_the_hosts_the_offer_pickers_list_the_offers_and_an_accepted_offer_is_skipped_with_a_reason()
+		{
+			await using var s = await Session.StartAsync();
+			var offer = await s.PatsOffer(s.Group, accepted: true);
+			await s.GroupOf(s.Bob, DateTime.UtcNow.Date.AddDays(1));
+			var join = await s.PatsOffer(s.Group, joinTable: true, from: s.Bob);
+
+			await s.SignIn(s.Ann, AppMode.GuestMode);
+			var vip = await s.Open<JoinVIPTableOfferDetailViewModel>(join);
+			await s.WaitFor(() => vip.InvitationsMedias?.FirstOrDefault());
+
+			var single = s.Navigation.NavigateToSingleSelection<SelectSingleOfferViewModel, Offer>(new SingleSelectionOptions<Offer> { AdditionalParam = s.Group });
+			var picker = await s.Shown<SelectSingleOfferViewModel>();
+			var first = await s.WaitFor(() => picker.GroupedItems.SelectMany(g => g).FirstOrDefault(o => o.Id == offer.Id));
+			await s.Main(() => picker.SelectedItem = first);
+			Assert.Equal(offer.Id, (await single).Id);
+			var multi = await s.Open<PromotersOffersMultiSelectionViewModel>(new MultipleSelectionOptions<Offer> { AdditionalParam = await s.LocalGroup() });
+			await s.WaitFor(() => multi.GroupedItems.SelectMany(g => g).FirstOrDefault(o => o.Item.Id == offer.Id));
+
+			await s.Main(() => s.Navigation.PopToRootAsync());
+			await s.OpenMyGroup();
+			var why = await s.Open<WhySkipOfferViewModel>(offer);
+			await s.Main(() => why.SelectCommand.Execute("ChangedMyMind"));
+			await s.Shown<GroupDetailsViewModel>();
+			await s.WaitForRow("Offer", o => (string)o["id"] == offer.Id && !(bool)o["IsAccepted"]);
+		}
+
+		[Fact]
+		public async Task I8_I9_switching_to_promoter_mode_asks_for_the_terms_shows_the_help_and_declining_them_switches_back()
+		{
+			await using var s = await Session.StartAsync();
+			await s.SignIn(s.Pat, AppMode.GuestMode, acceptedTerms: false);
+			await s.Main(() => s.Drawer.SwitchMode.Execute(null));
+			var terms = await s.WaitFor(() => s.Navigation.CurrentModalViewModel as PromoterTermsViewModel);
+			var city = s.App.CurrentCity;
+			var costs = string.Format(QuaveroRes.HelpPageDescriptionForPromoter, city.Name, city.CostBoy, city.CostGirl, city.CostModel, city.TableFee, "£");
+			await s.WaitFor(() => terms.Description == costs ? "" : null);
+
+			await s.Main(() => terms.AcceptCommand.Execute(null));
+			await s.WaitFor(() => s.Navigation.CurrentViewModel?.GetType() == typeof(HowToPromoteViewModel) ? "" : null);
+			Assert.IsType<PromoterMainViewModel>(s.Main());
+			Assert.True(s.App.GetSetting(AppSettings.AcceptedPromoterTerms, false));
+
+			await s.Main(() => s.Drawer.PromoterTerms.Execute(null));
+			terms = await s.WaitFor(() => s.Navigation.CurrentModalViewModel as PromoterTermsViewModel);
+			await s.Main(() => terms.CancelCommand.Execute(null));
+			await s.WaitFor(() => s.Main() as GuestMainViewModel);
+			Assert.False(s.App.GetSetting(AppSettings.AcceptedPromoterTerms, true));
+		}
+
+		[Fact]
+		public async Task J4_J6_J7_J8_an_events_details_groups_and_promoter_profile_and_the_event_search()
+		{
+			await using var s = await Session.StartAsync();
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			var evnt = JsonConvert.DeserializeObject<Event>((await s.CreateEvent()).ToString());
+
+			var search = await s.Open<EventSearchViewModel>(new EventSelectionOptions { City = s.App.CurrentCity, Date = evnt.StartDate });
+			var listed = await s.WaitFor(() => search.Items?.FirstOrDefault(e => e.Id == evnt.Id));
+			await s.Main(() => search.SelectedItem = listed);
+			Assert.Equal(listed, await search.SingleSelectionTask.Task);
+
+			var details = await s.Open<EventDetailsViewModel>(evnt);
+			await s.Main(() => details.ListOfGroupsCommand.Execute(null));
+			Assert.Equal("Pat's night", (await s.Shown<GroupsForTheEventViewModel>()).Title);
+			await s.Main(() => s.Navigation.PopAsync());
+			await s.Main(() => details.UserProfileCommand.Execute(null));
+			var profile = await s.Shown<PromoterProfileViewModel>();
+			await s.WaitFor(() => profile.GroupedItems?.SelectMany(g => g).OfType<Event>().FirstOrDefault(e => e.Id == evnt.Id));
+
+			var tabbed = await s.Open<MainEventDetailsViewModel>(evnt);
+			var groups = tabbed.ChildViewModels.Values.OfType<EventGroupsViewModel>().Single();
+			// The groups tab chosen, as the platform's tabs show it.
+			var tabs = (TabbedPage)((NavigationPage)((MasterDetailPage)s.App.MainPage).Detail).CurrentPage;
+			await s.Main(() => { tabs.CurrentPage = tabs.Children[1]; tabs.CurrentPage.SendAppearing(); });
+			Assert.Equal(evnt.Id, (await s.WaitFor(() => groups.Event)).Id);
+			Assert.IsType<Quavero.Mobile.Pages.EventGroupsPage>(tabs.Children[1]);
+		}
+
+		/// <summary>The backend with Ann's group and Pat, and the app started on the stored session of one of them.</summary>
+		sealed class Session : IAsyncDisposable
+		{
+			public const string Vault = "c1a0000000000000000000000000london", SkylineNight = "l3000000000000000000000000000skyln";
+			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-offers-" + Guid.NewGuid().ToString("N"));
+			readonly List<string> _shown = new List<string>();
+			readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
+			JObject _london;
+
+			public BackendFixture Backend { get; private set; }
+			public App App { get; private set; }
+			public string Ann, Bob, Pat, Group;
+			public Func<string, bool> Answer = message => true;
+
+			public INavigationService Navigation => App.Container.Resolve<INavigationService>();
+
+			public static async Task<Session> StartAsync()
+			{
+				var s = new Session { Backend = await BackendFixture.StartAsync() };
+				var (_, cities) = await s.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
+				s._london = (JObject)cities.First(c => (string)c["Name"] == "London");
+				s.Ann = await s.Person("ann@example.com", "Ann", Gender.Female, UserType.GeneralUser);
+				s.Bob = await s.Person("bob@example.com", "Bob", Gender.Male, UserType.GeneralUser);
+				s.Pat = await s.Person("pat@example.com", "Pat", Gender.Male, UserType.Promoter);
+				s.Group = await s.GroupOf(s.Ann, DateTime.UtcNow.Date.AddDays(1));
+				await s.Insert("GroupInvitation", JObject.FromObject(new GroupInvitation { Id = Guid.NewGuid().ToString("N"), GroupId = s.Group, FromId = s.Ann, ToId = s.Bob,
+					ToProfileId = s.Bob, Status = GroupInvitationStatus.Invited }), s.Ann);
+				MessagingCenter.Subscribe<Page, AlertArguments>(s, Page.AlertSignalName, (page, alert) => { s._shown.Add(alert.Message); alert.SetResult(s.Answer(alert.Message)); });
+				return s;
+			}
+
+			async Task<string> Person(string email, string first, Gender gender, UserType type)
+			{
+				var (token, id) = await Backend.LoginAsync(email);
+				_tokens[id] = token;
+				var profile = (JObject)(await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + id, token)).Body;
+				profile.Merge(new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
+					["CityId"] = _london["id"], ["City"] = _london, ["IsPushNotificationsEnabled"] = true, ["PhoneNumber"] = "+447911123456" });
+				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + id, token, profile);
+				return id;
+			}
+
+			/// <summary>A group of this organiser in London on that date, as the group wizard stores it (every property of the DTOs).</summary>
+			public async Task<string> GroupOf(string admin, DateTime partyDate)
+			{
+				var group = (string)(await Insert("Group", JObject.FromObject(new Group { Id = Guid.NewGuid().ToString("N"), AdminId = admin, CityId = (string)_london["id"],
+					PartyDate = partyDate, GroupStatus = GroupStatus.WaitingForMoreMembers, BookingType = BookingType.GuestList }), admin))["id"];
+				await Insert("GroupInvitation", JObject.FromObject(new GroupInvitation { Id = Guid.NewGuid().ToString("N"), GroupId = group, FromId = admin, ToId = admin,
+					ToProfileId = admin, Status = GroupInvitationStatus.Going }), admin);
+				return group;
+			}
+
+			/// <summary>Pat's guest-list offer at The Vault to the group, as his offer page stores it (or a guest's invitation to join his table).</summary>
+			public async Task<Offer> PatsOffer(string groupId, bool accepted = false, bool joinTable = false, string from = null)
+			{
+				from = from ?? Pat;
+				var pat = JsonConvert.DeserializeObject<User>((await Backend.SendAsync(HttpMethod.Get, "/tables/User/me", _tokens[from])).Body.ToString());
+				var club = JsonConvert.DeserializeObject<Club>((await Backend.SendAsync(HttpMethod.Get, "/tables/Club/" + Vault, null)).Body.ToString());
+				var row = await Insert("Offer", JObject.FromObject(new Offer { Id = Guid.NewGuid().ToString("N"), GroupId = groupId, PromoterId = from, Promoter = pat, ClubId = Vault, Club = club,
+					MinSpend = 20, IsFreeEntry = true, IsFreeDrinks = true, IsAccepted = accepted, IsJoinVIPTableBooking = joinTable, OfferType = joinTable ? OfferTypes.TableBooking : OfferTypes.GroupOffer }), from);
+				return JsonConvert.DeserializeObject<Offer>(row.ToString());
+			}
+
+			/// <summary>The app started again on the stored session of this user, each user with his own data folder.</summary>
+			public async Task SignIn(string userId, AppMode mode, bool acceptedTerms = true)
+			{
+				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", Path.Combine(_dataDir, userId));
+				Preferences.Set(AppSettings.CurrentCity.ToString(), _london.ToString());
+				Preferences.Set(AppSettings.AppUser.ToString(), (await Backend.SendAsync(HttpMethod.Get, "/tables/User/me", _tokens[userId])).Body.ToString());
+				Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(_tokens[userId]));
+				Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(userId));
+				Preferences.Set(AppSettings.AppMode.ToString(), JsonConvert.SerializeObject(mode));
+				Preferences.Set(AppSettings.AcceptedPromoterTerms.ToString(), acceptedTerms ? "true" : "false");
+				App = await HostApp.StartAsync(Backend.Url, dataDir: Path.Combine(_dataDir, userId));
+				await WaitFor(() => Navigation.CurrentViewModel as TabbedViewModel);
+			}
+
+			/// <summary>Pat's event at The Vault tomorrow, saved from a new event's page.</summary>
+			public async Task<JObject> CreateEvent()
+			{
+				var club = JsonConvert.DeserializeObject<Club>((await Backend.SendAsync(HttpMethod.Get, "/tables/Club/" + Vault, null)).Body.ToString());
+				var page = await Open<AddEditEventViewModel>(new Event());
+				await Main(() =>
+				{
+					page.Model.Name = "Pat's night";
+					page.Model.IsListed = true;
+					page.Model.Location = club;
+					page.Model.LocationId = club.Id;
+					page.Model.StartDate = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1));
+					page.Model.EndDate = page.Model.StartDate.AddDays(1);
+					page.Save.Execute(null);
+				});
+				return await WaitForRow("Event", e => (string)e["AdminId"] == Pat);
+			}
+
+			/// <summary>From the unseen tab, refreshed: Ann's group tapped.</summary>
+			public async Task<PromoterEventGroupPromoterViewModel> OpenUnseenGroup()
+			{
+				var unseen = Tab<UnseenGroupsViewModel>();
+				await Main(() => unseen.Refresh.Execute(null));
+				var item = await WaitFor(() => unseen.Groups.SelectMany(g => g).FirstOrDefault(g => g.Group.Id == Group));
+				await Main(() => unseen.SelectedGroupItem = item);
+				return await Shown<PromoterEventGroupPromoterViewModel>();
+			}
+
+			/// <summary>The group's Make offer, with its clubs listed.</summary>
+			public async Task<PromoterMakeOfferViewModel> OpenMakeOffer(PromoterEventGroupPromoterViewModel group)
+			{
+				await Main(() => group.MakeOffer.Execute(null));
+				var make = await Shown<PromoterMakeOfferViewModel>();
+				// The page is ready once its clubs are loaded (locally, then from the backend) and the currency is known.
+				await WaitFor(() => make.CurrencySymbol);
+				return make;
+			}
+
+			/// <summary>The action ends on this message, on the same page.</summary>
+			public async Task Refused(Action action, string message)
+			{
+				var page = await Device.InvokeOnMainThreadAsync(() => Navigation.CurrentViewModel);
+				await Main(action);
+				await WaitFor(() => _shown.LastOrDefault() == message ? "" : null);
+				Assert.Same(page, await Device.InvokeOnMainThreadAsync(() => Navigation.CurrentViewModel));
+				_shown.Clear();
+			}
+
+			/// <summary>From the My groups tab, refreshed: Ann's group tapped.</summary>
+			public async Task<GroupDetailsViewModel> OpenMyGroup()
+			{
+				var tab = Tab<MyGroupsViewModel>();
+				await Main(() => tab.Refresh.Execute(null));
+				var group = await WaitFor(() => tab.Groups?.FirstOrDefault(g => g.Id == Group));
+				await Main(() => tab.SelectedItem = group);
+				return await Shown<GroupDetailsViewModel>();
+			}
+
+			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
+
+			/// <summary>The main view model: the root of the navigation.</summary>
+			public object Main() => ((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext;
+
+			/// <summary>Ann's group as the app keeps it.</summary>
+			public Task<Group> LocalGroup() => App.Container.Resolve<Quavero.Mobile.Repositories.IGroupRepository>().Get(Group);
+
+			public T Tab<T>() where T : ViewModel => ((TabbedViewModel)((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values.OfType<T>().Single();
+
+			public List<string> Shown() => _shown;
+
+			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
+
+			public async Task<T> WaitFor<T>(Func<T> get) where T : class
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					var value = await Device.InvokeOnMainThreadAsync(get);
+					if (value != null)
+						return value;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
+			}
+
+			public async Task<JObject> WaitForRow(string table, Func<JObject, bool> match, bool includeDeleted = false)
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					var rows = (JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table + (includeDeleted ? "?__includeDeleted=true" : ""), _tokens[Ann])).Body;
+					var row = rows.OfType<JObject>().FirstOrDefault(match);
+					if (row != null)
+						return row;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException($"No such {table}: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
+			}
+
+			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
+
+			public async Task<T> Open<T>(object args) where T : ViewModel
+			{
+				await Main(() => Navigation.NavigateToAsync<T>(args));
+				return await Shown<T>();
+			}
+
+			public async Task<JObject> Insert(string table, JObject row, string asUser)
+			{
+				var (status, body) = await Backend.SendAsync(HttpMethod.Post, "/tables/" + table, _tokens[asUser], row);
+				Assert.True(status < 300, $"{table}: {status} {body}");
+				return (JObject)body;
+			}
+
+			public async ValueTask DisposeAsync()
+			{
+				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+				await Backend.DisposeAsync();
+				try
+				{
+					Directory.Delete(_dataDir, true);
+				}
+				catch (IOException)
+				{
+				}
+			}
+		}
+	}
+}
