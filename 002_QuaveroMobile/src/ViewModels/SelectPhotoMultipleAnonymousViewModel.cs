@@ -138,7 +138,7 @@ namespace Quavero.Mobile.ViewModels
                         if (invitation.Friend.Id == null)
                             invitation.Friend.Id = Guid.NewGuid().ToString("N");
 
-                        await _mediaUploaderService.UploadImageToNonUserProfile(invitation.Friend.Profile, profileMediaFile, makeDefault: false, uploadOriginal: false);
+                        await _mediaUploaderService.UploadImageToNonUserProfile(invitation.Friend.Profile, profileMediaFile, createMedia: false, pushProfileToRemote: false);
 
                         // Friend is set to null and then back to the same instance. The value ends
                         // up unchanged; only the setter runs twice.

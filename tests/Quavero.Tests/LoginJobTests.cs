@@ -1,0 +1,357 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Quavero.DTO.Responses;
+using Quavero.Enum;
+using Quavero.Host;
+using Quavero.Mobile;
+using Quavero.Mobile.Enums;
+using Quavero.Mobile.Models;
+using Quavero.Mobile.Services;
+using Quavero.Mobile.ViewModels;
+using Quavero.Mobile.Views;
+using Quavero.Res;
+using Quavero.Tests.Support;
+using Xamarin.Auth;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Quavero.Tests
+{
+	// Login, session and logout (jobs B1-B9): the app started as the host starts it against the stand-in backend, by a
+	// guest who has picked a city; each login starts from the drawer's Login item.
+	public class LoginJobTests
+	{
+		[Fact]
+		public async Task Email_login_checks_the_form_refuses_a_wrong_password_and_signs_the_user_in()
+		{
+			await using var run = await Run.StartAsync();
+			await run.Backend.LoginAsync("ann@example.com", "right-password");
+
+			var login = await run.OpenQuaveroLogin();
+			await run.LogIn(login, "ann.example.com", "right-password");
+			await run.LogIn(login, "ann@example.com", "1234");
+			Assert.Equal(new[] { QuaveroRes.EmailIsNotValid, QuaveroRes.PasswordIsNotValid }, run.Alerts);
+
+			await run.LogIn(login, "ann@example.com", "wrong-password");
+			await run.WaitFor(() => run.Alerts.Contains(QuaveroRes.LoginError) ? "" : null);
+			await run.SignedOut();
+
+			await run.LogIn(await run.OpenQuaveroLogin(), "ann@example.com", "right-password");
+			var user = await run.SignedIn<GuestMainViewModel>();
+			Assert.Equal("ann@example.com", user.Profile.Email);
+			Assert.Equal(LoginProvider.Quavero, run.App.GetSetting(AppSettings.LoginProvider, LoginProvider.None));
+		}
+
+		[Fact]
+		public async Task Facebook_native_login_signs_the_user_in_and_its_notice_and_errors_are_reported()
+		{
+			await using var run = await Run.StartAsync();
+			var login = await run.OpenLogin();
+			var button = await run.Main(() => ((Page)run.CurrentPage()).FindByName<FacebookLoginButton>("btnFacebookLogin"));
+
+			// B7: the "no Facebook" notice, logged as a Facebook event, and a failed native login reported.
+			await run.Main(() => login.DoNotWantFBLoginCommand.Execute(null));
+			await run.WaitFor(() => run.Alerts.Count == 1 ? "" : null);
+			Assert.Equal(string.Format(QuaveroRes.OnlySupportFBLogin, QuaveroRes.WeWillNotPostAnything), run.Alerts[0]);
+			await run.Main(() => button.HandleLoginErrorCommand.Execute(new Exception("AccessToken is empty")));
+			Assert.Contains(run.Trace, line => line.StartsWith("Facebook event: NotFB"));
+			Assert.Contains(run.Trace, line => line.Contains("AccessToken is empty") && line.Contains("Message=" + QuaveroRes.LoginError));
+
+			// The Facebook SDK hands the button's renderer a token, which the button passes on.
+			var token = await run.ProviderToken("facebook", "bob@example.com", "Bob Stone");
+			await run.Main(() => button.AfterLoginCommand.Execute(new LoginResult { ProviderAccessToken = token, Provider = LoginProvider.Facebook }));
+			var user = await run.SignedIn<GuestMainViewModel>();
+			Assert.Equal("bob@example.com", user.Profile.Email);
+			Assert.Equal("Bob Stone", await run.Main(() => run.Drawer.UserName));
+		}
+
+		[Fact]
+		public async Task Facebook_web_login_of_a_promoter_opens_the_promoter_view()
+		{
+			await using var run = await Run.StartAsync();
+			var token = await run.ProviderToken("facebook", "pat@example.com", "Pat Promoter");
+			var (_, session) = await run.Backend.SendAsync(HttpMethod.Post, "/.auth/login/facebook", null, new JObject { ["access_token"] = token });
+			await run.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + session["user"]["userId"], (string)session["authenticationToken"],
+				new JObject { ["UserType"] = (int)UserType.Promoter });
+
+			var login = await run.OpenLogin();
+			await run.Main(() => login.WebLogin.Execute("Facebook"));
+			var web = await run.WaitFor(() => run.App.MainPage.Navigation.ModalStack.LastOrDefault() is NavigationPage modal
+				&& modal.CurrentPage.BindingContext is WebLoginViewModel ? (ContentPage)modal.CurrentPage : null);
+
+			// The browser signs in at the provider and lands on the backend's "done" page with the session.
+			token = await run.ProviderToken("facebook", "pat@example.com", "Pat Promoter");
+			var (_, done) = await run.Backend.SendAsync(HttpMethod.Post, "/.auth/login/facebook", null, new JObject { ["access_token"] = token });
+			await run.Main(() =>
+			{
+				var webView = (CustomWebView)web.Content;
+				var url = new Uri(new Uri(((UrlWebViewSource)webView.Source).Url), "/.auth/login/done#token=" + Uri.EscapeDataString(done.ToString(Newtonsoft.Json.Formatting.None)));
+				((IWebViewController)webView).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, webView.Source, url.ToString(), WebNavigationResult.Success));
+			});
+
+			var user = await run.SignedIn<PromoterMainViewModel>();
+			Assert.Equal("pat@example.com", user.Profile.Email);
+			Assert.Equal(AppMode.PromoterMode, run.App.GetSetting(AppSettings.AppMode, AppMode.GuestMode));
+		}
+
+		[Fact]
+		public async Task Google_login_signs_the_user_in_as_a_guest()
+		{
+			await using var run = await Run.StartAsync();
+			OAuth2Authenticator.StandInAccount = new Account();
+			OAuth2Authenticator.StandInAccount.Properties["access_token"] = await run.ProviderToken("google", "gil@example.com", "Gil Green");
+			OAuth2Authenticator.StandInAccount.Properties["id_token"] = "id-token";
+			OAuth2Authenticator.StandInAccount.Properties["refresh_token"] = "refresh-token";
+			try
+			{
+				var login = await run.OpenLogin();
+				await run.Main(() => login.GoogleLoginCommand.Execute(null));
+				var google = await run.Shown<GoogleLoginViewModel>();
+				await run.Main(() => google.GoogleLoginCommand.Execute(null));
+
+				await run.SignedIn<GuestMainViewModel>();
+				Assert.Equal("Gil Green", await run.Main(() => run.Drawer.UserName));
+				Assert.Equal("refresh-token", run.App.GetSetting<string>(AppSettings.RefreshToken));
+			}
+			finally
+			{
+				OAuth2Authenticator.StandInAccount = null;
+			}
+		}
+
+		[Fact]
+		public async Task A_second_start_restores_the_session_and_renews_a_token_about_to_expire()
+		{
+			await using var run = await Run.StartAsync();
+			await run.LogIn(await run.OpenQuaveroLogin(), "dan@example.com", "secret");
+			var user = await run.SignedIn<GuestMainViewModel>();
+
+			// The stored session's token expires in 30 seconds: the start renews it with the stored login.
+			var parts = run.App.GetSetting<string>(AppSettings.AzureAccessToken).Split('.');
+			var payload = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(parts[1].Replace('-', '+').Replace('_', '/').PadRight((parts[1].Length + 3) / 4 * 4, '='))));
+			payload["exp"] = DateTimeOffset.UtcNow.AddSeconds(30).ToUnixTimeSeconds();
+			var expiring = parts[0] + "." + Convert.ToBase64String(Encoding.UTF8.GetBytes(payload.ToString(Newtonsoft.Json.Formatting.None))).TrimEnd('=').Replace('+', '-').Replace('/', '_') + "." + parts[2];
+			run.App.SetSetting(AppSettings.AzureAccessToken, expiring);
+
+			await run.RestartAsync();
+			var restored = await run.SignedIn<GuestMainViewModel>();
+			Assert.Equal(user.Id, restored.Id);
+			var renewed = run.App.GetSetting<string>(AppSettings.AzureAccessToken);
+			Assert.NotEqual(expiring, renewed);
+			Assert.Equal(200, (await run.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", renewed)).Status);
+		}
+
+		[Fact]
+		public async Task Logout_from_settings_unregisters_push_clears_the_session_and_shows_the_guest_view()
+		{
+			await using var run = await Run.StartAsync();
+			await run.LogIn(await run.OpenQuaveroLogin(), "eve@example.com", "secret");
+			await run.SignedIn<GuestMainViewModel>();
+			// The phone's push service registers the device for the user.
+			await run.Main(() => DependencyService.Get<IPushService>().Register());
+			await run.WaitFor(() => run.Backend.Server.Records("PushRegistration").SingleOrDefault());
+			var loggedOut = 0;
+			run.App.LoggedOut += (sender, e) => loggedOut++;
+
+			await run.Main(() => run.Drawer.GotoSettings.Execute(null));
+			var settings = await run.Shown<SettingsViewModel>();
+			await run.Main(() => settings.Logout.Execute(null));
+
+			await run.SignedOut();
+			Assert.Equal(1, loggedOut);
+			Assert.True((bool?)run.Backend.Server.Records("PushRegistration").Single()["deleted"]);
+			Assert.Null(run.App.GetSetting<string>(AppSettings.AzureAccessToken));
+		}
+
+		[Fact]
+		public async Task A_suspended_account_is_refused_and_a_disabled_one_is_logged_out_by_its_next_sync()
+		{
+			await using var run = await Run.StartAsync();
+			var (token, userId) = await run.Backend.LoginAsync("sue@example.com", "secret");
+			await run.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, new JObject { ["IsSuspended"] = "Spam" });
+			await run.LogIn(await run.OpenQuaveroLogin(), "sue@example.com", "secret");
+			await run.WaitFor(() => run.Alerts.Contains("Spam") ? "" : null);
+			await run.SignedOut();
+
+			// The account is disabled (its User row deleted) while its owner is signed in: the next push logs out, and
+			// the login is then disabled.
+			(token, userId) = await run.Backend.LoginAsync("dee@example.com", "secret");
+			await run.LogIn(await run.OpenQuaveroLogin(), "dee@example.com", "secret");
+			await run.SignedIn<GuestMainViewModel>();
+			await run.Backend.SendAsync(HttpMethod.Delete, "/tables/User/" + userId, token);
+			await run.Main(() => run.Drawer.Refresh.Execute(null));
+			await run.SignedOut();
+
+			await run.LogIn(await run.OpenQuaveroLogin(), "dee@example.com", "secret");
+			var main = await run.Shown<MainLoginViewModel>();
+			await run.WaitFor(() => main.LoginButtonVisible ? null : "");
+			Assert.Null(run.App.CurrentUser);
+		}
+
+		/// <summary>The backend and the app (started as the host starts it, with a city picked), and the alerts shown.</summary>
+		sealed class Run : IAsyncDisposable
+		{
+			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-login-" + Guid.NewGuid().ToString("N"));
+			readonly object _subscriber = new object();
+			readonly List<string> _alerts = new List<string>();
+			readonly TraceLines _trace = new TraceLines();
+
+			public BackendFixture Backend { get; private set; }
+			public App App { get; private set; }
+			public List<string> Alerts { get { lock (_alerts) return _alerts.ToList(); } }
+			public List<string> Trace { get { lock (_trace.Lines) return _trace.Lines.ToList(); } }
+
+			public static async Task<Run> StartAsync()
+			{
+				var run = new Run { Backend = await BackendFixture.StartAsync() };
+				System.Diagnostics.Trace.Listeners.Add(run._trace);
+				await run.RestartAsync();
+				var cities = await run.WaitFor(() => run.CurrentViewModel() as InitialCitySelectionViewModel);
+				var (_, all) = await run.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
+				var london = all.First(c => (string)c["Name"] == "London").ToObject<City>();
+				await run.Main(() => cities.ItemTapped.Execute(london));
+				await run.WaitFor(() => run.MainViewModel() as NonLoggedGuestMainViewModel);
+				return run;
+			}
+
+			public async Task RestartAsync()
+			{
+				App = await HostApp.StartAsync(Backend.Url, dataDir: _dataDir);
+				// What Android's platform does and the host does not: alerts show on the main page, whichever it is.
+				await Main(() =>
+				{
+					App.MainPage.IsPlatformEnabled = true;
+					App.PropertyChanged += (sender, e) =>
+					{
+						if (e.PropertyName == nameof(Application.MainPage))
+							App.MainPage.IsPlatformEnabled = true;
+					};
+				});
+				MessagingCenter.Unsubscribe<Page, AlertArguments>(_subscriber, Page.AlertSignalName);
+				MessagingCenter.Subscribe<Page, AlertArguments>(_subscriber, Page.AlertSignalName, (page, alert) =>
+				{
+					lock (_alerts)
+						_alerts.Add(alert.Message);
+					alert.SetResult(true);
+				});
+			}
+
+			public Task<T> Main<T>(Func<T> get) => Device.InvokeOnMainThreadAsync(get);
+
+			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
+
+			public Page CurrentPage()
+			{
+				var detail = (App.MainPage as MasterDetailPage)?.Detail ?? App.MainPage;
+				return (detail as NavigationPage)?.CurrentPage ?? detail;
+			}
+
+			public object CurrentViewModel() => CurrentPage()?.BindingContext;
+
+			public object MainViewModel() => (((App.MainPage as MasterDetailPage)?.Detail ?? App.MainPage) as NavigationPage)?.RootPage.BindingContext;
+
+			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
+
+			/// <summary>The drawer's Login item, to the login screen.</summary>
+			public async Task<MainLoginViewModel> OpenLogin()
+			{
+				await Main(() => Drawer.LoginCommand.Execute(null));
+				return await Shown<MainLoginViewModel>();
+			}
+
+			public async Task<QuaveroLoginViewModel> OpenQuaveroLogin()
+			{
+				var login = await OpenLogin();
+				await Main(() => login.QuaveroLoginCommand.Execute(null));
+				return await Shown<QuaveroLoginViewModel>();
+			}
+
+			/// <summary>Fills in the email login and taps its button; returns on its alert or once it has closed.</summary>
+			public async Task LogIn(QuaveroLoginViewModel login, string email, string password)
+			{
+				var alerts = Alerts.Count;
+				await Main(() =>
+				{
+					login.Email = email;
+					login.Password = password;
+					login.LogInCommand.Execute(null);
+				});
+				await WaitFor(() => Alerts.Count > alerts || !(CurrentViewModel() is QuaveroLoginViewModel) ? "" : null);
+			}
+
+			public Task<T> Shown<T>() where T : class => WaitFor(() => CurrentViewModel() as T);
+
+			/// <summary>The main view T with the signed-in user, who is also the drawer's.</summary>
+			public async Task<User> SignedIn<T>() where T : class
+			{
+				await WaitFor(() => MainViewModel() as T);
+				var user = await WaitFor(() => App.CurrentUser);
+				Assert.Same(user, await Main(() => Drawer.CurrentUser));
+				return user;
+			}
+
+			/// <summary>Back on the view of a guest who has not signed in.</summary>
+			public async Task SignedOut()
+			{
+				await WaitFor(() => App.CurrentUser == null ? MainViewModel() as NonLoggedGuestMainViewModel : null);
+				Assert.Null(await Main(() => Drawer.CurrentUser));
+			}
+
+			/// <summary>A token the stand-in provider (facebook or google) issues to the user who signs in there.</summary>
+			public async Task<string> ProviderToken(string provider, string email, string name)
+			{
+				var (_, body) = await Backend.SendAsync(HttpMethod.Post, $"/.auth/stand-in/{provider}/token", null, new JObject { ["email"] = email, ["name"] = name });
+				return (string)body["access_token"];
+			}
+
+			/// <summary>Polls, on the app's main thread, for up to 30 seconds until get gives a value.</summary>
+			public async Task<T> WaitFor<T>(Func<T> get) where T : class
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					var value = await Main(get);
+					if (value != null)
+						return value;
+					await Task.Delay(100);
+				}
+				throw new TimeoutException("Shown: " + await Main(() => HostApp.DescribeNavigationStack(App)) + "alerts: " + string.Join(" | ", Alerts));
+			}
+
+			public async ValueTask DisposeAsync()
+			{
+				MessagingCenter.Unsubscribe<Page, AlertArguments>(_subscriber, Page.AlertSignalName);
+				System.Diagnostics.Trace.Listeners.Remove(_trace);
+				await Backend.DisposeAsync();
+				try
+				{
+					Directory.Delete(_dataDir, true);
+				}
+				catch (IOException)
+				{
+				}
+			}
+
+			sealed class TraceLines : System.Diagnostics.TraceListener
+			{
+				public readonly List<string> Lines = new List<string>();
+
+				public override void Write(string message)
+				{
+				}
+
+				public override void WriteLine(string message)
+				{
+					lock (Lines)
+						Lines.Add(message);
+				}
+			}
+		}
+	}
+}
