@@ -1,0 +1,467 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Autofac;
+using Microsoft.AspNet.SignalR.Client;
+using Microsoft.WindowsAzure.MobileServices;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Quavero.DTO.Responses;
+using Quavero.Enum;
+using Quavero.Host;
+using Quavero.Mobile;
+using Quavero.Mobile.Enums;
+using Quavero.Mobile.Repositories;
+using Quavero.Mobile.Repositories.Base;
+using Quavero.Mobile.Services;
+using Quavero.Mobile.Services.Implementations;
+using Quavero.Mobile.ViewModels;
+using Quavero.Res;
+using Quavero.Tests.Support;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Quavero.Tests
+{
+	// Jobs K1-K5 (chats through the backend's ChatHub, the other side being a second hub client) and L1-L5
+	// (transactions and payment), in the app started as the host starts it, signed in as the guest.
+	public class ChatPaymentJobTests
+	{
+		const string London = "e0b2cf28fd6b44dfb0a2acbc4beb6e65";
+
+		[Fact]
+		public async Task K1_group_chat_message_goes_both_ways_through_the_hub_and_shows_seen_by()
+		{
+			await using var s = await Session.StartAsync();
+			var group = await s.CreateGroup(London);
+			await using var friend = await s.HubClient(s.FriendToken, group.Id);
+
+			var chat = await s.Open<GroupChatViewModel>(group);
+			await s.Send(chat, "See you at ten");
+			var sent = await friend.Next();
+			Assert.Equal(("See you at ten", s.UserId, group.Id), (sent.Message, sent.FromUserId, sent.GroupId));
+			await friend.Send(new ChatMessage { Id = Guid.NewGuid().ToString("N"), Message = "On my way", ChatRoomId = group.Id, GroupId = group.Id, FromUserId = s.FriendId, MessageDate = DateTimeOffset.UtcNow });
+			await s.WaitFor(() => chat.Messages.FirstOrDefault(m => m.Message == "On my way"));
+
+			// The guest writes last, and the friend has read the chat since.
+			await s.Send(chat, "Great");
+			await friend.Next();
+			var invitation = await s.FindRow("GroupInvitation", r => (string)r["ToId"] == s.FriendId);
+			invitation["LastChatCheck"] = DateTimeOffset.UtcNow.AddMinutes(5);
+			await s.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/GroupInvitation/" + invitation["id"], s.Token, invitation);
+			await s.Main(() => s.Resolve<IGroupInvitationRepository>().LoadInvitationsForGroupAsync(group.Id, true));
+			await s.WaitUntil(async () => { await chat.RefreshAsync(true, false); return chat.LastMessageDescription == "Seen by Fran"; });
+		}
+
+		[Fact]
+		public async Task K1_tap_on_a_sender_from_another_group_opens_their_group()
+		{
+			await using var s = await Session.StartAsync();
+			var group = await s.CreateGroup(London);
+			var (otherToken, otherId) = await s.Backend.LoginAsync("other@example.com");
+			var other = await s.Insert("Group", new JObject { ["Name"] = "Other night", ["AdminId"] = otherId, ["CityId"] = London, ["PartyDate"] = DateTime.UtcNow.Date }, otherToken);
+			await s.Insert("GroupInvitation", new JObject { ["GroupId"] = other["id"], ["ToId"] = otherId, ["ToProfileId"] = otherId }, otherToken);
+			await s.Main(() => s.Resolve<IGroupRepository>().Get((string)other["id"], true));
+			await using var stranger = await s.HubClient(otherToken, group.Id);
+			var chat = await s.Open<GroupChatViewModel>(group);
+			await s.Send(chat, "Who is coming?");
+			await stranger.Next();
+
+			await stranger.Send(new ChatMessage { Id = Guid.NewGuid().ToString("N"), Message = "Us!", ChatRoomId = group.Id, GroupId = group.Id, FromUserId = otherId, MessageDate = DateTimeOffset.UtcNow });
+			var message = await s.WaitFor(() => chat.Messages.FirstOrDefault(m => m.FromUserId == otherId));
+			await s.Main(() => chat.ItemTapped.Execute(message));
+
+			Assert.Equal((string)other["id"], (await s.Shown<MediaGallery2DViewModel>()).Group.Id);
+		}
+
+		[Fact]
+		public async Task K2_offer_chat_reaches_the_promoter_gives_the_call_tip_once_and_calls_through_the_exchange()
+		{
+			await using var s = await Session.StartAsync();
+			var group = await s.CreateGroup("P");
+			var offer = await s.Main(() => s.Resolve<IOfferRepository>().Get(group.AcceptedOfferId(), true));
+			await using var promoter = await s.HubClient(s.FriendToken, offer.Id);
+			var asked = s.AnswerDialogs();
+
+			var chat = await s.Open<OfferChatViewModel>(offer);
+			await s.Send(chat, "call me when you are at the door");
+			await s.Send(chat, "call me again");
+			Assert.Equal(new[] { "call me when you are at the door", "call me again" }, new[] { (await promoter.Next()).Message, (await promoter.Next()).Message });
+			Assert.Equal(1, asked.Count(a => a == QuaveroRes.CallThePromoterMessage));
+
+			var call = await s.WaitFor(() => chat.ToolbarItems.FirstOrDefault(t => t.Text == QuaveroRes.CallIcon));
+			await s.Main(() => call.Command.Execute(null));
+			await s.WaitFor(() => PhoneDialer.LastNumber == "+447700900000" ? "called" : null);
+		}
+
+		[Fact]
+		public async Task K2_a_message_of_the_guest_blocked_by_the_server_opens_the_keep_contact_in_the_app_notice()
+		{
+			await using var s = await Session.StartAsync();
+			var group = await s.CreateGroup("P");
+			var offer = await s.Main(() => s.Resolve<IOfferRepository>().Get(group.AcceptedOfferId(), true));
+			await using var otherDevice = await s.HubClient(s.Token, offer.Id);
+			var chat = await s.Open<OfferChatViewModel>(offer);
+			await s.Send(chat, "hello");
+			await otherDevice.Next();
+
+			// The server hands back the guest's message with a phone number in it as blocked.
+			await otherDevice.Send(new ChatMessage { Id = Guid.NewGuid().ToString("N"), Message = "blocked: 0777 000", ChatRoomId = offer.Id, OfferId = offer.Id, FromUserId = s.UserId, MessageDate = DateTimeOffset.UtcNow });
+
+			var notice = await s.Shown<TextViewModel>();
+			Assert.Equal((QuaveroRes.KeepAllContactInApp, QuaveroRes.GuestIllegalChatMessage), (notice.Title, notice.Description));
+		}
+
+		[Fact]
+		public async Task K2_skipping_the_offer_unaccepts_it_and_shows_the_other_offers_of_the_group()
+		{
+			await using var s = await Session.StartAsync();
+			var group = await s.CreateGroup(London, inDays: 1);
+			var offer = await s.Main(() => s.Resolve<IOfferRepository>().Get(group.AcceptedOfferId(), true));
+			var asked = s.AnswerDialogs();
+			var chat = await s.Open<OfferChatViewModel>(offer);
+			await s.WaitFor(() => chat.OfferGroup);
+
+			await s.Main(() => chat.SkipOfferCommand.Execute(null));
+
+			await s.Shown<PromotersOffersViewModel>();
+			Assert.Contains(QuaveroRes.AreYouSureYouWantToSkipOffer, asked);
+			await s.WaitUntil(async () => (bool)(await s.Row("Offer", offer.Id))["IsAccepted"] == false);
+		}
+
+		[Fact]
+		public async Task K4_history_of_an_offer_chat_opens_read_only_from_the_transaction()
+		{
+			await using var s = await Session.StartAsync();
+			var group = await s.CreateGroup(London);
+			await s.Insert("ChatMessage", new JObject { ["Message"] = "Table 4 is yours", ["AttachmentType"] = "Photo", ["Status"] = "Unread", ["ChatRoomId"] = group.AcceptedOfferId(), ["OfferId"] = group.AcceptedOfferId(), ["FromUserId"] = s.FriendId, ["MessageDate"] = DateTimeOffset.UtcNow });
+			var detail = await s.OpenTransaction(group.Id, TransactionType.Entrance, TransactionStatus.Pending);
+			await s.WaitFor(() => detail.ShowViewChat ? "shown" : null);
+
+			await s.Main(() => detail.ViewChatCommand.Execute(null));
+
+			var history = await s.Shown<HistoryOfferChatViewModel>();
+			Assert.True(history.IsReadOnly);
+			await s.WaitFor(() => history.Messages?.FirstOrDefault(m => m.Message == "Table 4 is yours"));
+		}
+
+		[Fact]
+		public async Task K5_contact_chat_reaches_the_contact_shows_seen_and_resets_the_unread_count_on_closing()
+		{
+			await using var s = await Session.StartAsync();
+			var mine = await s.Insert("Friendship", new JObject { ["UserId"] = s.UserId, ["FriendUserId"] = s.FriendId, ["CountNewMessages"] = 3 });
+			await s.Insert("Friendship", new JObject { ["UserId"] = s.FriendId, ["FriendUserId"] = s.UserId, ["LastChatCheck"] = DateTimeOffset.UtcNow.AddMinutes(5) });
+			var room = string.Join("/", new[] { s.UserId, s.FriendId }.OrderBy(x => x));
+			await using var contact = await s.HubClient(s.FriendToken, room);
+			// As the contacts list leaves them: the guest's friendship synced, the friend's user at hand.
+			await s.Main(() => s.Resolve<IFriendshipRepository>().GetFriendshipBetweenUsers(s.UserId, s.FriendId, true));
+			var friend = await s.Main(() => s.Resolve<IUserRepository>().Get(s.FriendId));
+
+			var chat = await s.Open<ContactChatViewModel>(friend);
+			await s.Send(chat, "Drinks at 9?");
+			var sent = await contact.Next();
+			Assert.Equal(("Drinks at 9?", s.FriendId), (sent.Message, sent.ToUserId));
+			await s.WaitUntil(async () => { await chat.RefreshAsync(true, false); return chat.LastMessageDescription == "Seen"; });
+
+			await s.Main(() => s.Navigation.PopAsync());
+			await s.WaitUntil(async () => (int)(await s.Row("Friendship", (string)mine["id"]))["CountNewMessages"] == 0);
+		}
+
+		[Fact]
+		public async Task L1_transactions_are_listed_by_day_with_the_balance_and_a_payout_request_is_still_in_development()
+		{
+			await using var s = await Session.StartAsync(balance: 25);
+			var group = await s.CreateGroup(London);
+			await s.Insert("Transaction", new JObject { ["UserId"] = s.UserId, ["GroupId"] = group.Id, ["Amount"] = 40, ["TransactionType"] = "Entrance", ["Status"] = "Pending" });
+			await s.Insert("Transaction", new JObject { ["UserId"] = s.UserId, ["Amount"] = -5, ["TransactionType"] = "Fee", ["Status"] = "Unpaid" });
+			var asked = s.AnswerDialogs();
+
+			var list = await s.Open<TransactionListViewModel>(null);
+			var days = await s.WaitFor(() => list.Transactions?.Count == 1 && list.Transactions[0].Count() == 2 ? list.Transactions : null);
+			Assert.Equal(DateTime.UtcNow.ToString("dddd d MMMM yyyy"), days[0].Key);
+			Assert.Equal(new[] { "gbp", "gbp" }, days[0].Select(t => t.CurrencyCountry.IsoCurrencyCode));
+			Assert.Equal(25m, list.AccountBalance);
+
+			await s.Main(() => list.RequestPayoutCommand.Execute(null));
+			Assert.Equal(QuaveroRes.RequestPayoutStillDevelopment, await s.WaitFor(() => asked.LastOrDefault()));
+		}
+
+		[Fact]
+		public async Task L2_L3_transaction_tapped_in_the_list_shows_its_details_and_is_confirmed_on_the_backend()
+		{
+			await using var s = await Session.StartAsync();
+			var group = await s.CreateGroup(London);
+			var detail = await s.OpenTransaction(group.Id, TransactionType.Transaction, TransactionStatus.Pending);
+			Assert.Equal("Guest", await s.WaitFor(() => detail.GroupOrganiser));
+			Assert.Equal("gbp", (await s.WaitFor(() => detail.CurrencyCountry)).IsoCurrencyCode);
+			Assert.True(detail.CanBeConfirmed);
+
+			await s.Main(() => detail.ConfirmCommand.Execute(null));
+
+			await s.Shown<TransactionListViewModel>();
+			await s.WaitUntil(async () => (string)(await s.Row("Transaction", detail.Model.Id))["Status"] == "Confirmed");
+		}
+
+		[Fact]
+		public async Task L4_challenge_needs_a_reason_and_is_saved_with_it()
+		{
+			await using var s = await Session.StartAsync();
+			var group = await s.CreateGroup(London);
+			var detail = await s.OpenTransaction(group.Id, TransactionType.Tab, TransactionStatus.Pending);
+			var asked = s.AnswerDialogs();
+			await s.Main(() => detail.ChallengeCommand.Execute(null));
+			var challenge = await s.Shown<ChallengeTransactionViewModel>();
+
+			await s.Main(() => challenge.SubmitDisputeCommand.Execute(null));
+			Assert.Equal(QuaveroRes.TransactionChallengeWarning, await s.WaitFor(() => asked.LastOrDefault()));
+			await s.Main(() => { challenge.ChallengeReason = "We were never let in"; challenge.SubmitDisputeCommand.Execute(null); });
+
+			await s.Shown<TransactionListViewModel>();
+			await s.WaitUntil(async () => (string)(await s.Row("Transaction", detail.Model.Id))["Status"] == "Challenged");
+			Assert.Equal("We were never let in", (string)(await s.Row("Transaction", detail.Model.Id))["ChallengeReason"]);
+		}
+
+		[Fact]
+		public async Task L5_a_fee_paid_by_card_is_refused_by_the_card_check_declined_by_billing_and_accepted_when_billing_accepts()
+		{
+			await using var s = await Session.StartAsync();
+			var detail = await s.OpenTransaction(null, TransactionType.Fee, TransactionStatus.Unpaid);
+			var asked = s.AnswerDialogs();
+			await s.WaitFor(() => detail.CurrencyCountry);
+			_ = s.Main(() => detail.PayNowCommand.Execute(null));
+			var payment = await s.Shown<PaymentViewModel>();
+			Assert.Equal("£5", payment.Amount);
+
+			async Task<string> Pay(string number)
+			{
+				var count = asked.Count;
+				await s.Main(() => { payment.CardNumber = number; payment.Expiry = "12/" + (DateTime.Now.Year % 100 + 2); payment.CVC = "123"; payment.HolderName = "Guest"; payment.PostalCode = "N1 9GU"; payment.PayCommand.Execute(null); });
+				return await s.WaitFor(() => asked.Count > count ? asked.Last() : null);
+			}
+
+			Assert.Equal(QuaveroRes.InvalidCardNumber, await Pay("4242 4242 4242 4241"));
+			Assert.Equal("Your card was declined.", await Pay("4242 4242 4242 4242"));
+			StripeService.ChargesCards = true;
+			try
+			{
+				Assert.Equal("The payment was declined.", await Pay("4242 4242 4242 4242"));
+				s.Backend.Server.AcceptPayments = true;
+				Assert.Equal(QuaveroRes.PaymentAccepted, await Pay("4242 4242 4242 4242"));
+			}
+			finally
+			{
+				StripeService.ChargesCards = false;
+			}
+			await s.Shown<TransactionDetailViewModel>();
+			Assert.Equal(new[] { false, true }, s.Backend.Server.Records("Payment").Where(p => (string)p["TransactionId"] == detail.Model.Id).Select(p => (bool)p["accepted"]).OrderBy(a => a));
+		}
+
+		// The app started as the host starts it, with the guest signed in by an earlier login; the friend is a second user.
+		sealed class Session : IAsyncDisposable
+		{
+			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-chat-" + Guid.NewGuid().ToString("N"));
+			readonly List<IAsyncDisposable> _hubClients = new List<IAsyncDisposable>();
+
+			public BackendFixture Backend { get; private set; }
+			public App App { get; private set; }
+			public string UserId, Token, FriendId, FriendToken;
+
+			public INavigationService Navigation => Resolve<INavigationService>();
+
+			public static async Task<Session> StartAsync(decimal balance = 0)
+			{
+				var s = new Session { Backend = await BackendFixture.StartAsync() };
+				(s.Token, s.UserId) = await s.Backend.LoginAsync("guest@example.com");
+				(s.FriendToken, s.FriendId) = await s.Backend.LoginAsync("friend@example.com");
+				var (_, cities) = await s.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
+				var london = cities.First(c => (string)c["Name"] == "London");
+				london["Country"] = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/Country/" + london["CountryId"], null)).Body;
+				await s.Profile(s.UserId, s.Token, new JObject { ["FirstName"] = "Guest", ["Email"] = "guest@example.com", ["AccountBalance"] = balance, ["CityId"] = london["id"], ["City"] = london });
+				await s.Profile(s.FriendId, s.FriendToken, new JObject { ["FirstName"] = "Fran", ["PhoneNumber"] = "+447700900123" });
+
+				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", s._dataDir);
+				Preferences.Set(AppSettings.CurrentCity.ToString(), london.ToString());
+				Preferences.Set(AppSettings.AppUser.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", s.Token)).Body.ToString());
+				Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(s.Token));
+				Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(s.UserId));
+				s.App = await HostApp.StartAsync(s.Backend.Url, dataDir: s._dataDir);
+				await s.WaitUntil(() => Task.FromResult(s.Resolve<IQuaveroMobileServiceClient>().IsLoggedIn));
+				await s.Main(() =>
+				{
+					// What Android's platform does and the host does not (yet): alerts are shown on the main page once it is on
+					// screen, and on a push or a pop the page shown appears and the one hidden disappears.
+					s.App.MainPage.IsPlatformEnabled = true;
+					var navigation = (NavigationPage)(s.App.MainPage is FlyoutPage flyout ? flyout.Detail : s.App.MainPage);
+					navigation.Pushed += (sender, e) => { navigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); e.Page.SendAppearing(); };
+					navigation.Popped += (sender, e) => { e.Page.SendDisappearing(); navigation.CurrentPage.SendAppearing(); };
+				});
+				return s;
+			}
+
+			async Task Profile(string userId, string token, JObject values)
+			{
+				var (_, profile) = await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + userId, token);
+				((JObject)profile).Merge(values);
+				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, profile);
+			}
+
+			public T Resolve<T>() => App.Container.Resolve<T>();
+
+			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
+
+			public Task Main(Func<Task> action) => Device.InvokeOnMainThreadAsync(action);
+
+			public Task<T> Main<T>(Func<Task<T>> action) => Device.InvokeOnMainThreadAsync(action);
+
+			public async Task<T> WaitFor<T>(Func<T> get) where T : class
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					var value = await Device.InvokeOnMainThreadAsync(get);
+					if (value != null)
+						return value;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App));
+			}
+
+			public async Task WaitUntil(Func<Task<bool>> check)
+			{
+				for (var i = 0; i < 300; i++)
+				{
+					if (await Device.InvokeOnMainThreadAsync(check))
+						return;
+					await Task.Delay(50);
+				}
+				throw new TimeoutException("Waited 15 s in vain.");
+			}
+
+			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
+
+			/// <summary>The chat or list as the user opens it: its page pushed with the argument its caller gives.</summary>
+			public async Task<T> Open<T>(object args) where T : ViewModel
+			{
+				await Main(() => Navigation.NavigateToAsync<T>(args));
+				return await Shown<T>();
+			}
+
+			public async Task Send(ChatViewModel chat, string text)
+			{
+				await Main(() => { chat.Message = text; chat.SendCommand.Execute(null); });
+				await WaitFor(() => chat.Messages?.FirstOrDefault(m => m.Message == text));
+			}
+
+			/// <summary>From the transactions list, as the drawer opens it: the transaction's row tapped.</summary>
+			public async Task<TransactionDetailViewModel> OpenTransaction(string groupId, TransactionType type, TransactionStatus status)
+			{
+				var row = await Insert("Transaction", new JObject { ["UserId"] = UserId, ["GroupId"] = groupId, ["Amount"] = 5, ["TransactionType"] = type.ToString(), ["Status"] = status.ToString() });
+				var list = await Open<TransactionListViewModel>(null);
+				var item = await WaitFor(() => list.Transactions?.SelectMany(d => d).FirstOrDefault(t => t.Id == (string)row["id"]));
+				await Main(() => list.ItemTapped.Execute(item));
+				return await Shown<TransactionDetailViewModel>();
+			}
+
+			/// <summary>Answers every dialog the app shows; returns the messages shown.</summary>
+			public List<string> AnswerDialogs()
+			{
+				var asked = new List<string>();
+				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+				MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
+				{
+					asked.Add(alert.Message);
+					alert.SetResult(true);
+				});
+				return asked;
+			}
+
+			public async Task<JObject> Insert(string table, JObject row, string token = null)
+			{
+				var (status, body) = await Backend.SendAsync(HttpMethod.Post, "/tables/" + table, token ?? Token, row);
+				Assert.True(status < 300, $"{table}: {status} {body}");
+				return (JObject)body;
+			}
+
+			public async Task<JObject> Row(string table, string id) => (JObject)(await Backend.SendAsync(HttpMethod.Get, $"/tables/{table}/{id}", Token)).Body;
+
+			public async Task<JObject> FindRow(string table, Func<JObject, bool> match) =>
+				((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table, Token)).Body).OfType<JObject>().First(match);
+
+			/// <summary>The guest's group in the city, the friend invited and the friend's accepted offer at one of its clubs.</summary>
+			public async Task<Group> CreateGroup(string cityId, int inDays = 0)
+			{
+				var clubs = (JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/Club", Token)).Body;
+				var club = clubs.FirstOrDefault(c => (string)c["CityId"] == cityId) ?? clubs.First();
+				var city = (await Backend.SendAsync(HttpMethod.Get, "/tables/City/" + cityId, Token)).Body;
+				var friend = (await Backend.SendAsync(HttpMethod.Get, "/tables/User/" + FriendId, FriendToken)).Body;
+				var group = await Insert("Group", new JObject { ["Name"] = "Night out", ["AdminId"] = UserId, ["PromoterId"] = FriendId, ["CityId"] = cityId, ["City"] = city, ["PartyDate"] = DateTime.UtcNow.Date.AddDays(inDays), ["GroupStatus"] = "Accepted" });
+				await Insert("GroupInvitation", new JObject { ["GroupId"] = group["id"], ["ToId"] = FriendId, ["ToProfileId"] = FriendId, ["LastChatCheck"] = DateTimeOffset.UtcNow.AddDays(-1) });
+				await Insert("Offer", new JObject { ["GroupId"] = group["id"], ["ClubId"] = club["id"], ["PromoterId"] = FriendId, ["Promoter"] = friend, ["IsAccepted"] = true, ["OfferType"] = "GroupOffer" });
+				return await Main(() => Resolve<IGroupRepository>().Get((string)group["id"], true));
+			}
+
+			/// <summary>A second hub client (another user's phone), in the room; Next() gives the messages it receives.</summary>
+			public async Task<HubClient> HubClient(string token, string room)
+			{
+				var client = new HubClient(Backend.Url, token);
+				await client.Join(room);
+				return client;
+			}
+
+			public async ValueTask DisposeAsync()
+			{
+				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+				// Signed out, the app's hub client stops without reconnecting to the next test's backend.
+				await Main(() => { Resolve<IMobileServiceClient>().CurrentUser = null; Resolve<IChatService>().Disconnect(); });
+				await Backend.DisposeAsync();
+				try
+				{
+					Directory.Delete(_dataDir, true);
+				}
+				catch (IOException)
+				{
+				}
+			}
+		}
+
+		sealed class HubClient : IAsyncDisposable
+		{
+			readonly HubConnection _connection;
+			readonly IHubProxy _hub;
+			readonly System.Threading.Channels.Channel<ChatMessage> _received = System.Threading.Channels.Channel.CreateUnbounded<ChatMessage>();
+
+			public HubClient(string url, string token)
+			{
+				_connection = new HubConnection(url);
+				_connection.Headers["X-ZUMO-AUTH"] = token;
+				_hub = _connection.CreateHubProxy("ChatHub");
+				_hub.On<ChatMessage>("addMessage", message => _received.Writer.TryWrite(message));
+			}
+
+			public async Task Join(string room)
+			{
+				await _connection.Start();
+				await _hub.Invoke("JoinChatRoom", room);
+			}
+
+			public Task Send(ChatMessage message) => _hub.Invoke("Send", message);
+
+			public async Task<ChatMessage> Next() => await _received.Reader.ReadAsync().AsTask().WaitAsync(TimeSpan.FromSeconds(15));
+
+			public ValueTask DisposeAsync()
+			{
+				_connection.Stop();
+				return default;
+			}
+		}
+	}
+
+	static class GroupTestExtensions
+	{
+		public static string AcceptedOfferId(this Group group) => group.Offers.First(o => o.IsAccepted).Id;
+	}
+}
