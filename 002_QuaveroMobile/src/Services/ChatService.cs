@@ -110,7 +110,7 @@ namespace Quavero.Mobile.Services
 				// total wait can exceed 60 seconds.
 				while (_hubConnection?.State != ConnectionState.Connected && timeout != 0)
 				{
-					if (_hubConnection?.State == ConnectionState.Disconnected)
+					if (_hubConnection == null || _hubConnection.State == ConnectionState.Disconnected)
 					{
 						await Connect(true);
 					}
