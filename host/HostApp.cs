@@ -34,13 +34,18 @@ namespace Quavero.Host
 
 		/// <summary>
 		/// Starts the app against the backend at backendUrl, as Android starts it from a tap on its icon (notification
-		/// null), on a notification or on a link (openUrl). dataDir, when given, becomes $QUAVERO_DATA_DIR. Returns once
+		/// null), on a notification or on a link (openUrl). dataDir, when given, becomes $QUAVERO_DATA_DIR; the data folder
+		/// becomes the personal folder ($HOME). Returns once
 		/// the app shows its start page, the first main page after the loading page; throws if the start fails.
 		/// </summary>
 		public static async Task<App> StartAsync(string backendUrl, PushNotification notification = null, string dataDir = null, string openUrl = null)
 		{
 			if (dataDir != null)
 				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", dataDir);
+			// Android gives each app its own files folder as its personal folder, where the local database goes: here
+			// the data folder.
+			Directory.CreateDirectory(DataFolder);
+			Environment.SetEnvironmentVariable("HOME", DataFolder);
 
 			var started = new TaskCompletionSource<App>(TaskCreationOptions.RunContinuationsAsynchronously);
 			Action<Exception> failed = e => started.TrySetException(e);

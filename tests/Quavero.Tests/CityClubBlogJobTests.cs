@@ -215,7 +215,7 @@ namespace Quavero.Tests
 			await using var s = await Session.StartAsync();
 			var picked = await s.Begin(() => s.Navigation.NavigateToMultiSelection<ClubMultiSelectionViewModel, Club>());
 			var clubs = await s.Shown<ClubMultiSelectionViewModel>();
-			var vault = await s.WaitFor(() => clubs.SelectableItems.FirstOrDefault(c => c.Item.Name == "The Vault"));
+			var vault = await s.WaitFor(() => clubs.IsBusy ? null : clubs.SelectableItems.FirstOrDefault(c => c.Item.Name == "The Vault"));
 			Assert.Equal(2, clubs.SelectableItems.Count);
 			await s.Main(() => { clubs.SelectableSelectedItem = vault; clubs.Done.Execute(null); });
 
