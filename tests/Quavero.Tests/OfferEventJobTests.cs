@@ -182,7 +182,7 @@ namespace Quavero.Tests
 			var vip = await s.Open<JoinVIPTableOfferDetailViewModel>(join);
 			await s.WaitFor(() => vip.InvitationsMedias?.FirstOrDefault());
 
-			var single = s.Navigation.NavigateToSingleSelection<SelectSingleOfferViewModel, Offer>(new SingleSelectionOptions<Offer> { AdditionalParam = s.Group });
+			var single = await Device.InvokeOnMainThreadAsync(() => Task.FromResult(s.Navigation.NavigateToSingleSelection<SelectSingleOfferViewModel, Offer>(new SingleSelectionOptions<Offer> { AdditionalParam = s.Group })));
 			var picker = await s.Shown<SelectSingleOfferViewModel>();
 			var first = await s.WaitFor(() => picker.GroupedItems.SelectMany(g => g).FirstOrDefault(o => o.Id == offer.Id));
 			await s.Main(() => picker.SelectedItem = first);
