@@ -1,8 +1,9 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): the custom APIs the app invokes.
 // Push registration and test push (delivery is Firebase's and is not rebuilt: the notification is kept, addressed to
 // its user), feedback, the phone exchange (an outside service: numbers are handed out from the fictional
-// +44 7700 900xxx range and calls are logged) and payment (billing: declined unless the in-process caller set
-// BackendServer.AcceptPayments).
+// +44 7700 900xxx range and calls are logged), payment (billing: declined unless the in-process caller set
+// BackendServer.AcceptPayments) and the media storage (an uploaded picture is served at /medias/{blobName}, the path
+// of the address the upload answers).
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
 
@@ -23,6 +24,11 @@ namespace Backend
 
 		public void Map(WebApplication app)
 		{
+			app.MapGet("/medias/{blobName}", (string blobName) =>
+			{
+				var blob = _store.Get("_Blob", blobName);
+				return blob == null ? Http.Error(404, $"No picture '{blobName}'.") : Results.Bytes(Convert.FromBase64String((string)blob["data"]), "application/octet-stream");
+			});
 			app.MapMethods("/api/{**name}", new[] { "GET", "POST", "PUT", "PATCH", "DELETE" }, async (HttpContext context, string name) =>
 			{
 				var body = await Http.ReadBody(context) as JObject ?? new JObject();

@@ -12,6 +12,7 @@ using Newtonsoft.Json.Linq;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
 using Quavero.Host;
+using Quavero.Host.Services;
 using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Repositories;
@@ -35,7 +36,7 @@ namespace Quavero.Tests
 		const string London = "e0b2cf28fd6b44dfb0a2acbc4beb6e65";
 
 		[Fact]
-		public async Task K1_group_chat_message_goes_both_ways_through_the_hub_and_shows_seen_by()
+		public async Task K1_group_chat_message_and_photo_go_both_ways_through_the_hub_and_show_seen_by()
 		{
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup(London);
@@ -45,6 +46,14 @@ namespace Quavero.Tests
 			await s.Send(chat, "See you at ten");
 			var sent = await friend.Next();
 			Assert.Equal(("See you at ten", s.UserId, group.Id), (sent.Message, sent.FromUserId, sent.GroupId));
+			// A photo arrives as links to the uploaded picture, which the media storage (the backend) serves.
+			MediaPickerService.PicturePath = Path.Combine(HostApp.DataFolder, "photo.png");
+			File.WriteAllBytes(MediaPickerService.PicturePath, BigGustave.PngBuilder.Create(2, 2, false).Save());
+			await s.Main(() => chat.AddImageCommand.Execute(null));
+			var photo = await friend.Next();
+			using var http = new HttpClient();
+			Assert.Equal(File.ReadAllBytes(MediaPickerService.PicturePath), await http.GetByteArrayAsync(s.Backend.Url + new Uri(photo.AttachmentLink).AbsolutePath));
+			await http.GetByteArrayAsync(s.Backend.Url + new Uri(photo.ThumbnailLink).AbsolutePath);
 			await friend.Send(new ChatMessage { Id = Guid.NewGuid().ToString("N"), Message = "On my way", ChatRoomId = group.Id, GroupId = group.Id, FromUserId = s.FriendId, MessageDate = DateTimeOffset.UtcNow });
 			await s.WaitFor(() => chat.Messages.FirstOrDefault(m => m.Message == "On my way"));
 
@@ -415,6 +424,7 @@ namespace Quavero.Tests
 			public async ValueTask DisposeAsync()
 			{
 				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+				MediaPickerService.PicturePath = null;
 				// Signed out, the app's hub client stops without reconnecting to the next test's backend.
 				await Main(() => { Resolve<IMobileServiceClient>().CurrentUser = null; Resolve<IChatService>().Disconnect(); });
 				await Backend.DisposeAsync();

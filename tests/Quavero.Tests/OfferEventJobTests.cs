@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Autofac;
+using Microsoft.WindowsAzure.MobileServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Quavero.DTO.Responses;
@@ -150,6 +151,22 @@ namespace Quavero.Tests
 			var late = await s.Open<LateBookingViewModel>(null);
 			await s.Main(() => late.GoToBed.Execute(null));
 			await s.Shown<GuestMainViewModel>();
+		}
+
+		[Fact]
+		public async Task I5_a_promoters_request_for_better_photos_shows_in_the_groups_chat()
+		{
+			await using var s = await Session.StartAsync();
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			var group = await s.OpenUnseenGroup();
+			await s.Main(() => group.RequestBetterPhotos.Execute(null));
+			await s.WaitForRow("ChatMessage", m => (string)m["ChatRoomId"] == s.Group && (string)m["FromUserId"] == "system");
+
+			await s.SignIn(s.Ann, AppMode.GuestMode);
+			var details = await s.OpenMyGroup();
+			await s.Main(() => details.OpenGroupChatCommand.Execute(null));
+			var chat = await s.Shown<GroupChatViewModel>();
+			await s.WaitFor(() => chat.Messages?.FirstOrDefault(m => m.Message == QuaveroRes.PromoterHasRequestedBetterPhotosForYourGroup));
 		}
 
 		[Fact]
@@ -316,6 +333,7 @@ namespace Quavero.Tests
 			/// <summary>The app started again on the stored session of this user, each user with his own data folder.</summary>
 			public async Task SignIn(string userId, AppMode mode, bool acceptedTerms = true)
 			{
+				await SignOut();
 				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", Path.Combine(_dataDir, userId));
 				Preferences.Set(AppSettings.CurrentCity.ToString(), _london.ToString());
 				Preferences.Set(AppSettings.AppUser.ToString(), (await Backend.SendAsync(HttpMethod.Get, "/tables/User/me", _tokens[userId])).Body.ToString());
@@ -385,6 +403,9 @@ namespace Quavero.Tests
 				return await Shown<GroupDetailsViewModel>();
 			}
 
+			/// <summary>The app left: signed out, its hub client stops instead of reconnecting to the stopped backend for ever.</summary>
+			Task SignOut() => App == null ? Task.CompletedTask : Main(() => { App.Container.Resolve<IMobileServiceClient>().CurrentUser = null; App.Container.Resolve<IChatService>().Disconnect(); });
+
 			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
 
 			/// <summary>The main view model: the root of the navigation.</summary>
@@ -442,6 +463,7 @@ namespace Quavero.Tests
 			public async ValueTask DisposeAsync()
 			{
 				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+				await SignOut();
 				await Backend.DisposeAsync();
 				try
 				{

@@ -9,6 +9,7 @@ using Microsoft.WindowsAzure.MobileServices;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
 using Quavero.Mobile.Caching;
+using Quavero.Mobile.Helpers;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.Services;
@@ -23,6 +24,7 @@ namespace Quavero.Mobile.ViewModels
     /// </summary>
     public abstract class ChatViewModel : ListViewModel<ChatMessage>
     {
+        private readonly IMobileServiceClient _mobileClient;
         protected readonly IChatService _chatService;
         protected readonly IMediaPickerService _mediaPickerService;
         protected readonly IOfferRepository _offerRepository;
@@ -53,6 +55,7 @@ namespace Quavero.Mobile.ViewModels
                                 IUserRepository userRepository)
             : base(chatMessageRepository, app, dialogsService, navigationService, insightsService)
         {
+            _mobileClient = mobileClient;
             _chatService = chatService;
             _mediaPickerService = mediaPickerService;
             _offerRepository = offerRepository;
@@ -161,10 +164,13 @@ namespace Quavero.Mobile.ViewModels
             if (photo == null)
                 return;
 
+            // The photo is uploaded first, full size and as a thumbnail named after the message, so
+            // the other side can open it.
             var chatMessage = CreateMessage(null);
+            var azureStorage = new AzureStorageHelper(_mobileClient, _mediaPickerService);
             chatMessage.AttachmentType = ChatAttachmentType.Photo;
-            chatMessage.AttachmentLink = photo.Path;
-            chatMessage.ThumbnailLink = photo.Path;
+            chatMessage.AttachmentLink = await azureStorage.UploadToAzureBlobStorage(photo, AzureStorageHelper.ImageSizeType.FullSize, blobName: chatMessage.Id);
+            chatMessage.ThumbnailLink = await azureStorage.UploadToAzureBlobStorage(photo, AzureStorageHelper.ImageSizeType.Thumbnail, blobName: $"{chatMessage.Id}T");
             await SendMessage(chatMessage);
         }, this);
 
