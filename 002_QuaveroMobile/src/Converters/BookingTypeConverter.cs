@@ -1,27 +1,9 @@
-using System;
-using System.Globalization;
-using Quavero.Res;
-using Xamarin.Forms;
-
 namespace Quavero.Mobile.Converters
 {
-    public class BookingTypeConverter : IValueConverter
+    /// <summary>
+    /// Every BookingType name is a resource key.
+    /// </summary>
+    public class BookingTypeConverter : ResourceStringConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            if (value == null)
-            {
-                return null;
-            }
-
-            // Every BookingType name is a resource key.
-            return QuaveroRes.ResourceManager.GetResource(value.ToString());
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            // Only one-way bindings are supported.
-            throw new NotImplementedException();
-        }
     }
 }

@@ -9,7 +9,7 @@ namespace Quavero.Mobile.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // The colours RSVPItemTemplate gives the answers; no answer has no colour.
+            // The colours RSVPItemTemplate gives the answers; no answer gets NoAnswerColor (here none).
             switch (value as GroupInvitationStatus?)
             {
                 case GroupInvitationStatus.NotGoing:
@@ -19,9 +19,11 @@ namespace Quavero.Mobile.Converters
                 case GroupInvitationStatus.Going:
                     return Color.FromHex("#33CC33");
                 default:
-                    return Color.Transparent;
+                    return NoAnswerColor;
             }
         }
+
+        protected virtual Color NoAnswerColor => Color.Transparent;
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {

@@ -1,32 +1,12 @@
-using System;
-using System.Globalization;
-using Quavero.Enum;
 using Xamarin.Forms;
 
 namespace Quavero.Mobile.Converters
 {
-    public class RSVPToTextColorConverter : IValueConverter
+    /// <summary>
+    /// The colours RSVPItemTemplate gives the answers' text; no answer is plain white.
+    /// </summary>
+    public class RSVPToTextColorConverter : RSVPToColorConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            // The colours RSVPItemTemplate gives the answers' text; no answer is plain white.
-            switch (value as GroupInvitationStatus?)
-            {
-                case GroupInvitationStatus.NotGoing:
-                    return Color.FromHex("#D11919");
-                case GroupInvitationStatus.Waiting:
-                    return Color.FromHex("#FFA500");
-                case GroupInvitationStatus.Going:
-                    return Color.FromHex("#33CC33");
-                default:
-                    return ExportedColors.InverseTextColor;
-            }
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            // Only one-way bindings are supported.
-            throw new NotImplementedException();
-        }
+        protected override Color NoAnswerColor => ExportedColors.InverseTextColor;
     }
 }

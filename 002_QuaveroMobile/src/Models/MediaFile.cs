@@ -13,6 +13,17 @@ namespace Quavero.Mobile.Models
 
         public Stream Source { get; set; }
 
+        /// <summary>
+        /// A copy of the content, for a preview: an image view closes the stream it is given.
+        /// </summary>
+        public Stream CopySource()
+        {
+            var copy = new MemoryStream();
+            Source.CopyTo(copy);
+            copy.Position = 0;
+            return copy;
+        }
+
         public void Dispose()
         {
             Source?.Dispose();

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Windows.Input;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
@@ -65,14 +64,7 @@ namespace Quavero.Mobile.ViewModels
 
         public ICommand ChangeProfilePicture => new RelayCommandAsync(async () =>
         {
-            await _mediaUploaderService.TakeAndUploadImageToNonUserProfile(Model, picture =>
-            {
-                // The preview gets its own copy: the image view closes the stream it is given.
-                var preview = new MemoryStream();
-                picture.Source.CopyTo(preview);
-                preview.Position = 0;
-                ImageSource = new CustomStreamSource(preview);
-            });
+            await _mediaUploaderService.TakeAndUploadImageToNonUserProfile(Model, picture => ImageSource = new CustomStreamSource(picture.CopySource()));
         }, this);
 
         public ICommand RemoveFromInvited => new RelayCommandAsync(async () =>

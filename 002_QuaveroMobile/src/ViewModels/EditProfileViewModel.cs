@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -150,14 +149,7 @@ namespace Quavero.Mobile.ViewModels
             IsUploadingPicture = true;
             try
             {
-                var media = await _mediaUploaderService.TakeAndUploadImageToProfile(Model, true, false, picture =>
-                {
-                    // The preview gets its own copy: the image view closes the stream it is given.
-                    var preview = new MemoryStream();
-                    picture.Source.CopyTo(preview);
-                    preview.Position = 0;
-                    ImageSource = new CustomStreamSource(preview);
-                });
+                var media = await _mediaUploaderService.TakeAndUploadImageToProfile(Model, true, false, picture => ImageSource = new CustomStreamSource(picture.CopySource()));
                 if (media != null)
                     SaveCurrentUser();
             }

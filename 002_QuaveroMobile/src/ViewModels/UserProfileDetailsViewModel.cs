@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
@@ -118,14 +117,7 @@ namespace Quavero.Mobile.ViewModels
 
         public ICommand TakePicture => new RelayCommandAsync(async () =>
         {
-            var media = await _mediaUploaderService.TakeAndUploadImageToProfile(Model, false, true, picture =>
-            {
-                // The preview gets its own copy: the image view closes the stream it is given.
-                var preview = new MemoryStream();
-                picture.Source.CopyTo(preview);
-                preview.Position = 0;
-                ImageSource = new CustomStreamSource(preview);
-            });
+            var media = await _mediaUploaderService.TakeAndUploadImageToProfile(Model, false, true, picture => ImageSource = new CustomStreamSource(picture.CopySource()));
             if (media == null)
                 return;
 

@@ -8,6 +8,14 @@ namespace Quavero.Mobile.Views
     public class GroupHeaderTemplate : ContentView
     {
         public GroupHeaderTemplate()
+            : this(null)
+        {
+        }
+
+        /// <summary>
+        /// The Key shown with keyFormat (null: as it is).
+        /// </summary>
+        protected GroupHeaderTemplate(string keyFormat)
         {
             Padding = new Thickness(8);
             SetDynamicResource(BackgroundColorProperty, "AccentColor");
@@ -18,7 +26,7 @@ namespace Quavero.Mobile.Views
                 TextColor = Color.White,
                 VerticalOptions = LayoutOptions.Center
             };
-            key.SetBinding(Label.TextProperty, "Key");
+            key.SetBinding(Label.TextProperty, new Binding("Key", stringFormat: keyFormat));
             Content = key;
         }
     }
