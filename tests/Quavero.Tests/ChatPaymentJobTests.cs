@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -7,11 +6,9 @@ using System.Threading.Tasks;
 using Autofac;
 using Microsoft.AspNet.SignalR.Client;
 using Microsoft.WindowsAzure.MobileServices;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
-using Quavero.Host;
 using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Repositories;
@@ -22,7 +19,6 @@ using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Tests.Support;
 using Xamarin.Essentials;
-using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
 
@@ -262,92 +258,25 @@ namespace Quavero.Tests
 		}
 
 		// The app started as the host starts it, with the guest signed in by an earlier login; the friend is a second user.
-		sealed class Session : IAsyncDisposable
+		sealed class Session : AppSession
 		{
-			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-chat-" + Guid.NewGuid().ToString("N"));
-			readonly List<IAsyncDisposable> _hubClients = new List<IAsyncDisposable>();
-
-			public BackendFixture Backend { get; private set; }
-			public App App { get; private set; }
-			public string UserId, Token, FriendId, FriendToken;
-
-			public INavigationService Navigation => Resolve<INavigationService>();
+			public string FriendId;
+			public string FriendToken => Tokens[FriendId];
 
 			public static async Task<Session> StartAsync(decimal balance = 0)
 			{
 				var s = new Session { Backend = await BackendFixture.StartAsync() };
-				(s.Token, s.UserId) = await s.Backend.LoginAsync("guest@example.com");
-				(s.FriendToken, s.FriendId) = await s.Backend.LoginAsync("friend@example.com");
 				var (_, cities) = await s.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
 				var london = cities.First(c => (string)c["Name"] == "London");
 				london["Country"] = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/Country/" + london["CountryId"], null)).Body;
-				await s.Profile(s.UserId, s.Token, new JObject { ["FirstName"] = "Guest", ["Email"] = "guest@example.com", ["AccountBalance"] = balance, ["CityId"] = london["id"], ["City"] = london });
-				await s.Profile(s.FriendId, s.FriendToken, new JObject { ["FirstName"] = "Fran", ["PhoneNumber"] = "+447700900123" });
-
-				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", s._dataDir);
-				Preferences.Set(AppSettings.CurrentCity.ToString(), london.ToString());
-				Preferences.Set(AppSettings.AppUser.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", s.Token)).Body.ToString());
-				Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(s.Token));
-				Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(s.UserId));
-				s.App = await HostApp.StartAsync(s.Backend.Url, dataDir: s._dataDir);
+				s.UserId = await s.NewUser("guest@example.com", new JObject { ["FirstName"] = "Guest", ["Email"] = "guest@example.com", ["AccountBalance"] = balance, ["CityId"] = london["id"], ["City"] = london });
+				s.FriendId = await s.NewUser("friend@example.com", new JObject { ["FirstName"] = "Fran", ["PhoneNumber"] = "+447700900123" });
+				s.Store(AppSettings.CurrentCity, london);
+				await s.StoreLogin(s.UserId);
+				await s.StartApp();
 				await s.WaitUntil(() => Task.FromResult(s.Resolve<IQuaveroMobileServiceClient>().IsLoggedIn));
-				await s.Main(() =>
-				{
-					// What Android's platform does and the host does not (yet): alerts are shown on the main page once it is on
-					// screen, and on a push or a pop the page shown appears and the one hidden disappears.
-					s.App.MainPage.IsPlatformEnabled = true;
-					var navigation = (NavigationPage)(s.App.MainPage is FlyoutPage flyout ? flyout.Detail : s.App.MainPage);
-					navigation.Pushed += (sender, e) => { navigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); e.Page.SendAppearing(); };
-					navigation.Popped += (sender, e) => { e.Page.SendDisappearing(); navigation.CurrentPage.SendAppearing(); };
-				});
+				await s.LikeAndroid();
 				return s;
-			}
-
-			async Task Profile(string userId, string token, JObject values)
-			{
-				var (_, profile) = await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + userId, token);
-				((JObject)profile).Merge(values);
-				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, profile);
-			}
-
-			public T Resolve<T>() => App.Container.Resolve<T>();
-
-			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
-
-			public Task Main(Func<Task> action) => Device.InvokeOnMainThreadAsync(action);
-
-			public Task<T> Main<T>(Func<Task<T>> action) => Device.InvokeOnMainThreadAsync(action);
-
-			public async Task<T> WaitFor<T>(Func<T> get) where T : class
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					var value = await Device.InvokeOnMainThreadAsync(get);
-					if (value != null)
-						return value;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App));
-			}
-
-			public async Task WaitUntil(Func<Task<bool>> check)
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					if (await Device.InvokeOnMainThreadAsync(check))
-						return;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain.");
-			}
-
-			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
-
-			/// <summary>The chat or list as the user opens it: its page pushed with the argument its caller gives.</summary>
-			public async Task<T> Open<T>(object args) where T : ViewModel
-			{
-				await Main(() => Navigation.NavigateToAsync<T>(args));
-				return await Shown<T>();
 			}
 
 			public async Task Send(ChatViewModel chat, string text)
@@ -366,35 +295,10 @@ namespace Quavero.Tests
 				return await Shown<TransactionDetailViewModel>();
 			}
 
-			/// <summary>Answers every dialog the app shows; returns the messages shown.</summary>
-			public List<string> AnswerDialogs()
-			{
-				var asked = new List<string>();
-				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-				MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
-				{
-					asked.Add(alert.Message);
-					alert.SetResult(true);
-				});
-				return asked;
-			}
-
-			public async Task<JObject> Insert(string table, JObject row, string token = null)
-			{
-				var (status, body) = await Backend.SendAsync(HttpMethod.Post, "/tables/" + table, token ?? Token, row);
-				Assert.True(status < 300, $"{table}: {status} {body}");
-				return (JObject)body;
-			}
-
-			public async Task<JObject> Row(string table, string id) => (JObject)(await Backend.SendAsync(HttpMethod.Get, $"/tables/{table}/{id}", Token)).Body;
-
-			public async Task<JObject> FindRow(string table, Func<JObject, bool> match) =>
-				((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table, Token)).Body).OfType<JObject>().First(match);
-
 			/// <summary>The guest's group in the city, the friend invited and the friend's accepted offer at one of its clubs.</summary>
 			public async Task<Group> CreateGroup(string cityId, int inDays = 0)
 			{
-				var clubs = (JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/Club", Token)).Body;
+				var clubs = await Rows("Club");
 				var club = clubs.FirstOrDefault(c => (string)c["CityId"] == cityId) ?? clubs.First();
 				var city = (await Backend.SendAsync(HttpMethod.Get, "/tables/City/" + cityId, Token)).Body;
 				var friend = (await Backend.SendAsync(HttpMethod.Get, "/tables/User/" + FriendId, FriendToken)).Body;
@@ -412,18 +316,16 @@ namespace Quavero.Tests
 				return client;
 			}
 
-			public async ValueTask DisposeAsync()
+			public override async ValueTask DisposeAsync()
 			{
-				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-				// Signed out, the app's hub client stops without reconnecting to the next test's backend.
-				await Main(() => { Resolve<IMobileServiceClient>().CurrentUser = null; Resolve<IChatService>().Disconnect(); });
-				await Backend.DisposeAsync();
 				try
 				{
-					Directory.Delete(_dataDir, true);
+					// Signed out, the app's hub client stops without reconnecting to the next test's backend.
+					await Main(() => { Resolve<IMobileServiceClient>().CurrentUser = null; Resolve<IChatService>().Disconnect(); });
 				}
-				catch (IOException)
+				finally
 				{
+					await base.DisposeAsync();
 				}
 			}
 		}

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -9,19 +8,15 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
-using Quavero.Host;
 using Quavero.Host.Platform;
-using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
-using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Tests.Support;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Quavero.Tests
@@ -295,55 +290,28 @@ namespace Quavero.Tests
 			await s.WaitFor(() => (s.Navigation.CurrentViewModel as BlogDetailsViewModel)?.Model.Title == "Make money" ? "" : null);
 		}
 
-		sealed class Session : IAsyncDisposable
+		sealed class Session : AppSession
 		{
-			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-c10-" + Guid.NewGuid().ToString("N"));
-			readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
-			readonly List<string> _said = new List<string>();
-
-			public BackendFixture Backend { get; private set; }
-			public App App { get; private set; }
-			public string UserId;
-
-			public INavigationService Navigation => App.Container.Resolve<INavigationService>();
-
-			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
-
-			public IEnumerable<ViewModel> Tabs => ((TabbedViewModel)((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values;
-
-			public T Tab<T>() where T : ViewModel => Tabs.OfType<T>().Single();
-
 			/// <summary>The app started in London (or on a new install), as a guest or signed in as a user of that type.</summary>
 			public static async Task<Session> StartAsync(bool city = true, UserType? user = null, Gender gender = Gender.Female)
 			{
 				var s = new Session { Backend = await BackendFixture.StartAsync() };
-				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", s._dataDir);
 				if (city)
-					Preferences.Set(AppSettings.CurrentCity.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body.ToString());
+					s.Store(AppSettings.CurrentCity, (await s.Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body);
 				if (user != null)
 				{
 					s.UserId = await s.Person("me@example.com", "Max", gender, user.Value);
-					var token = s._tokens[s.UserId];
-					Preferences.Set(AppSettings.AppUser.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", token)).Body.ToString());
-					Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(token));
-					Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(s.UserId));
-					Preferences.Set(AppSettings.AppMode.ToString(), JsonConvert.SerializeObject(user == UserType.Promoter ? AppMode.PromoterMode : AppMode.GuestMode));
+					await s.StoreLogin(s.UserId, user == UserType.Promoter ? AppMode.PromoterMode : AppMode.GuestMode);
 				}
-				MessagingCenter.Subscribe<Page, AlertArguments>(s, Page.AlertSignalName, (page, alert) => { lock (s._said) s._said.Add(alert.Message); alert.SetResult(true); });
-				s.App = await HostApp.StartAsync(s.Backend.Url, dataDir: s._dataDir);
+				await s.StartApp();
 				return s;
 			}
 
-			public async Task<string> Person(string email, string first, Gender gender, UserType type = UserType.GeneralUser)
+			public async Task<string> Person(string email, string first, Gender gender, UserType type = UserType.GeneralUser) => await NewUser(email, new JObject
 			{
-				var (token, id) = await Backend.LoginAsync(email);
-				_tokens[id] = token;
-				var profile = (JObject)(await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + id, token)).Body;
-				var london = (await Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body;
-				profile.Merge(new JObject { ["FirstName"] = first, ["Email"] = email, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = London, ["City"] = london, ["IsPushNotificationsEnabled"] = true });
-				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + id, token, profile);
-				return id;
-			}
+				["FirstName"] = first, ["Email"] = email, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = London,
+				["City"] = (await Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body, ["IsPushNotificationsEnabled"] = true
+			});
 
 			/// <summary>From the city picker of What's on, the vote for a missing city.</summary>
 			public async Task<SendFeedbackViewModel> VoteForCity()
@@ -372,77 +340,6 @@ namespace Quavero.Tests
 				var night = await WaitFor(() => whatsOn.GroupedClubListings?.SelectMany(n => n).FirstOrDefault(n => n.Title == title));
 				await Main(() => whatsOn.SelectedItem = night);
 				return await Shown<ClubListingDetailsViewModel>();
-			}
-
-			/// <summary>The next message shown in an alert or question (agreed to).</summary>
-			public async Task<string> Said()
-			{
-				await WaitFor(() => { lock (_said) return _said.Count > 0 ? "" : null; });
-				lock (_said)
-				{
-					var message = _said[0];
-					_said.RemoveAt(0);
-					return message;
-				}
-			}
-
-			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
-
-			/// <summary>Starts the call on the main thread; the task it returns completes with the result of the page it opens.</summary>
-			public async Task<Task<T>> Begin<T>(Func<Task<T>> call)
-			{
-				Task<T> result = null;
-				await Main(() => { result = call(); });
-				return result;
-			}
-
-			public async Task<T> WaitFor<T>(Func<T> get) where T : class
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					var value = await Device.InvokeOnMainThreadAsync(get);
-					if (value != null)
-						return value;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " said: " + string.Join(" | ", _said));
-			}
-
-			public async Task WaitUntil(Func<Task<bool>> check)
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					if (await check())
-						return;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " said: " + string.Join(" | ", _said));
-			}
-
-			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
-
-			public async Task<JObject> Insert(string table, JObject row, string asUser)
-			{
-				var (status, body) = await Backend.SendAsync(HttpMethod.Post, "/tables/" + table, _tokens[asUser], row);
-				Assert.True(status < 300, $"{table}: {status} {body}");
-				return (JObject)body;
-			}
-
-			public async Task<JObject> Row(string table, string id) => (await Backend.SendAsync(HttpMethod.Get, $"/tables/{table}/{id}", _tokens.Values.First())).Body as JObject;
-
-			public async Task<IEnumerable<JObject>> Rows(string table) => ((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table, _tokens.Values.First())).Body).OfType<JObject>();
-
-			public async ValueTask DisposeAsync()
-			{
-				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-				await Backend.DisposeAsync();
-				try
-				{
-					Directory.Delete(_dataDir, true);
-				}
-				catch (IOException)
-				{
-				}
 			}
 		}
 	}

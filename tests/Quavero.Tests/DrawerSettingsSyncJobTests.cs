@@ -1,13 +1,10 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Threading.Tasks;
-using Autofac;
 using FFImageLoading.Cache;
 using FFImageLoading.Forms;
 using Newtonsoft.Json;
@@ -18,19 +15,16 @@ using Quavero.Enum;
 using Quavero.Host;
 using Quavero.Host.Platform;
 using Quavero.Host.Services;
-using Quavero.Mobile;
 using Quavero.Mobile.Caching;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
-using Quavero.Mobile.Services;
 using Quavero.Mobile.Services.Implementations;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Tests.Support;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Quavero.Tests
@@ -312,54 +306,32 @@ namespace Quavero.Tests
 		}
 
 		/// <summary>The app started for Max, as a stored session leaves it, in the mode given, with his profile as given.</summary>
-		sealed class S : IAsyncDisposable
+		sealed class S : AppSession
 		{
-			readonly List<string> _said = new List<string>();
 			bool _connectivitySet;
 			string _openUrl;
-
-			public string DataDir { get; } = Path.Combine(Path.GetTempPath(), "quavero-drawer-" + Guid.NewGuid().ToString("N"));
-			public BackendFixture Backend { get; private set; }
-			public App App { get; private set; }
-			public string UserId { get; private set; }
-			public string Token { get; private set; }
-
-			public INavigationService Navigation => App.Container.Resolve<INavigationService>();
-			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
-			public T Resolve<T>() => App.Container.Resolve<T>();
-
-			public T Tab<T>() where T : ViewModel =>
-				((TabbedViewModel)((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values.OfType<T>().Single();
 
 			public static async Task<S> StartAsync(UserType type = UserType.Guest, AppMode mode = AppMode.GuestMode, JObject profile = null, string openUrl = null, Func<S, Task> seed = null)
 			{
 				var s = new S { Backend = await BackendFixture.StartAsync(), _openUrl = openUrl };
-				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", s.DataDir);
-				(s.Token, s.UserId) = await s.Backend.LoginAsync("max@example.com");
 				var london = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body;
 				var row = new JObject { ["FirstName"] = "Max", ["Email"] = "max@example.com", ["PhoneNumber"] = "+447911123456", ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
 					["CityId"] = London, ["City"] = london, ["IsPushNotificationsEnabled"] = true, ["IsNewGroupNotificationsEnabled"] = true, ["IsEmailNotificationsEnabled"] = true };
 				foreach (var property in profile?.Properties() ?? Enumerable.Empty<JProperty>())
 					row[property.Name] = property.Value;
-				await s.Patch(row);
+				s.UserId = await s.NewUser("max@example.com", row);
 				if (seed != null)
 					await seed(s);
 
-				Store(AppSettings.CurrentCity, london);
-				Store(AppSettings.AppUser, (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", s.Token)).Body);
-				Store(AppSettings.AzureAccessToken, s.Token);
-				Store(AppSettings.AzureMobileUserId, s.UserId);
-				Store(AppSettings.AppMode, mode);
+				s.Store(AppSettings.CurrentCity, london);
+				await s.StoreLogin(s.UserId, mode);
 				// A new process: no feedback was sent a moment ago.
 				typeof(SendFeedbackViewModel).GetField("_lastFeedbackDate", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue);
-				MessagingCenter.Subscribe<Page, AlertArguments>(s, Page.AlertSignalName, (page, alert) => { lock (s._said) s._said.Add(alert.Message); alert.SetResult(true); });
 				await s.Restart();
 				return s;
 			}
 
-			static void Store(AppSettings setting, object value) => Preferences.Set(setting.ToString(), JsonConvert.SerializeObject(value));
-
-			public async Task Restart() => App = await HostApp.StartAsync(Backend.Url, dataDir: DataDir, openUrl: _openUrl);
+			public Task Restart() => StartApp(openUrl: _openUrl);
 
 			/// <summary>The phone loses its connection (false) or finds it again (true).</summary>
 			public Task Online(bool connected)
@@ -402,83 +374,15 @@ namespace Quavero.Tests
 
 			public Task<string> Stack() => Device.InvokeOnMainThreadAsync(() => HostApp.DescribeNavigationStack(App));
 
-			public async Task<JObject> Profile() => (JObject)(await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + UserId, Token)).Body;
+			public Task<JObject> Profile() => Row("UserProfile", UserId);
 
 			public Task Patch(JObject changes) => Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + UserId, Token, changes);
 
-			public async Task Insert(string table, JObject row)
+			public override async ValueTask DisposeAsync()
 			{
-				var (status, body) = await Backend.SendAsync(HttpMethod.Post, "/tables/" + table, Token, row);
-				Assert.True(status < 300, $"{table}: {status} {body}");
-			}
-
-			public async Task<List<JObject>> Rows(string table) => ((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table, Token)).Body).OfType<JObject>().ToList();
-
-			/// <summary>The next message shown in an alert or question (agreed to).</summary>
-			public async Task<string> Said()
-			{
-				await WaitFor(() => { lock (_said) return _said.Count > 0 ? "" : null; });
-				lock (_said)
-				{
-					var message = _said[0];
-					_said.RemoveAt(0);
-					return message;
-				}
-			}
-
-			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
-
-			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
-
-			public Task<T> WaitFor<T>(Func<T> get) where T : class => WaitFor(() => Device.InvokeOnMainThreadAsync(get));
-
-			public async Task<T> WaitFor<T>(Func<Task<T>> get) where T : class
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					var value = await get();
-					if (value != null)
-						return value;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain: " + await Stack() + " said: " + string.Join(" | ", _said));
-			}
-
-			public Task WaitUntil(Func<Task<bool>> check) => WaitFor(async () => await check() ? "" : null);
-
-			public async ValueTask DisposeAsync()
-			{
-				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
 				if (_connectivitySet)
 					((ConnectivityImplementation)CrossConnectivity.Current).SetConnected(null);
-				await Backend.DisposeAsync();
-				try
-				{
-					Directory.Delete(DataDir, true);
-				}
-				catch (IOException)
-				{
-				}
-			}
-		}
-
-		/// <summary>The lines written to the trace output (App Center's events, the logging service's reports) meanwhile.</summary>
-		sealed class TraceLines : TraceListener
-		{
-			readonly ConcurrentQueue<string> _lines = new ConcurrentQueue<string>();
-
-			public TraceLines() => Trace.Listeners.Add(this);
-
-			public string Find(string text) => _lines.FirstOrDefault(l => l.Contains(text));
-
-			public override void Write(string message) => _lines.Enqueue(message);
-
-			public override void WriteLine(string message) => _lines.Enqueue(message);
-
-			protected override void Dispose(bool disposing)
-			{
-				Trace.Listeners.Remove(this);
-				base.Dispose(disposing);
+				await base.DisposeAsync();
 			}
 		}
 	}

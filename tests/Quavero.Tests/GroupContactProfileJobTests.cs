@@ -4,14 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Autofac;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
 using Quavero.Host;
 using Quavero.Host.Services;
-using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Services;
@@ -19,7 +17,6 @@ using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Tests.Support;
 using Xamarin.Essentials;
-using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
 
@@ -273,21 +270,10 @@ namespace Quavero.Tests
 		}
 
 		/// <summary>The backend with the people of the story, and the app started on Ann's (or Bob's) stored session.</summary>
-		sealed class Session : IAsyncDisposable
+		sealed class Session : AppSession
 		{
-			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-g12-" + Guid.NewGuid().ToString("N"));
-			readonly List<string> _shown = new List<string>();
-			string _choice;
-
-			public BackendFixture Backend { get; private set; }
-			public App App { get; private set; }
-			public string Ann, Bob, Carl, Dana, Token, Group;
+			public string Ann, Bob, Carl, Dana, Group;
 			JObject _london;
-			readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
-
-			public INavigationService Navigation => App.Container.Resolve<INavigationService>();
-
-			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
 
 			public static async Task<Session> StartAsync(bool asBob = false, bool admin = false)
 			{
@@ -298,22 +284,16 @@ namespace Quavero.Tests
 				s.Bob = await s.Person("bob@example.com", "Bob", "Buddy", Gender.Male);
 				s.Carl = await s.Person("carl@example.com", "Carl", "Contact", Gender.Male);
 				s.Dana = await s.Person("dana@example.com", "Dana", "Other", Gender.Female);
-				var me = asBob ? s.Bob : s.Ann;
-				s.Token = s._tokens[me];
+				s.UserId = asBob ? s.Bob : s.Ann;
 				s.Group = await s.MyGroup();
 				await s.Friend(s.Carl);
 				await s.Insert("ChatMessage", Dto(new ChatMessage { Message = "Ready?", ChatRoomId = s.Group, GroupId = s.Group, FromUserId = s.Bob, MessageDate = DateTimeOffset.UtcNow }), s.Bob);
 				await s.Insert("ChatMessage", Dto(new ChatMessage { Message = "Hi Ann", FromUserId = s.Carl, ToUserId = s.Ann, MessageDate = DateTimeOffset.UtcNow }), s.Carl);
 
-				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", s._dataDir);
-				Preferences.Set(AppSettings.CurrentCity.ToString(), s._london.ToString());
-				Preferences.Set(AppSettings.AppUser.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", s.Token)).Body.ToString());
-				Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(s.Token));
-				Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(me));
-				s.App = await HostApp.StartAsync(s.Backend.Url, dataDir: s._dataDir);
-				await s.WaitFor(() => s.Navigation.CurrentViewModel as GuestMainViewModel);
-				MessagingCenter.Subscribe<Page, AlertArguments>(s, Page.AlertSignalName, (page, alert) => { s._shown.Add(alert.Message); alert.SetResult(true); });
-				MessagingCenter.Subscribe<Page, ActionSheetArguments>(s, Page.ActionSheetSignalName, (page, sheet) => { s._shown.Add(sheet.Title); sheet.SetResult(s._choice); });
+				s.Store(AppSettings.CurrentCity, s._london);
+				await s.StoreLogin(s.UserId);
+				await s.StartApp();
+				await s.Shown<GuestMainViewModel>();
 				return s;
 			}
 
@@ -324,15 +304,11 @@ namespace Quavero.Tests
 				Converters = { new Newtonsoft.Json.Converters.StringEnumConverter() }
 			}));
 
-			async Task<string> Person(string email, string first, string last, Gender gender, UserType type = UserType.GeneralUser)
+			Task<string> Person(string email, string first, string last, Gender gender, UserType type = UserType.GeneralUser) => NewUser(email, new JObject
 			{
-				var (token, id) = await Backend.LoginAsync(email);
-				_tokens[id] = token;
-				var profile = (JObject)(await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + id, token)).Body;
-				profile.Merge(new JObject { ["FirstName"] = first, ["LastName"] = last, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["Os"] = (int)OS.Android, ["CityId"] = _london["id"], ["City"] = _london });
-				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + id, token, profile);
-				return id;
-			}
+				["FirstName"] = first, ["LastName"] = last, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["Os"] = (int)OS.Android,
+				["CityId"] = _london["id"], ["City"] = _london
+			});
 
 			/// <summary>Ann's group tomorrow with her VIP table at The Vault, Bob and Nina invited, and Dana's group that night.</summary>
 			async Task<string> MyGroup()
@@ -351,7 +327,7 @@ namespace Quavero.Tests
 			/// <summary>Ann's contact, with the friend's user as the app keeps it in the friendship.</summary>
 			async Task Friend(string userId)
 			{
-				var friend = (await Backend.SendAsync(HttpMethod.Get, "/tables/User/" + userId, _tokens[Ann])).Body;
+				var friend = (await Backend.SendAsync(HttpMethod.Get, "/tables/User/" + userId, Tokens[Ann])).Body;
 				var friendship = Dto(new Friendship { UserId = Ann, FriendUserId = userId });
 				friendship["Friend"] = friend;
 				await Insert("Friendship", friendship, Ann);
@@ -369,95 +345,10 @@ namespace Quavero.Tests
 				return details;
 			}
 
-			public T Tab<T>() where T : ViewModel => ((GuestMainViewModel)((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values.OfType<T>().Single();
-
-			/// <summary>The answer given to the next action sheets; alerts are agreed to. Returns what was shown.</summary>
-			public List<string> Choose(string answer)
-			{
-				_choice = answer;
-				return _shown;
-			}
-
-			/// <summary>A width x height PNG for the picker to hand over.</summary>
-			public string Picture(int width, int height)
-			{
-				var builder = BigGustave.PngBuilder.Create(width, height, false);
-				for (var x = 0; x < width; x++)
-					builder.SetPixel((byte)x, 100, 200, x, 0);
-				Directory.CreateDirectory(_dataDir);
-				var path = Path.Combine(_dataDir, "picture.png");
-				using (var file = File.Create(path))
-					builder.Save(file);
-				return path;
-			}
-
 			public (int, int) Size(byte[] png)
 			{
 				var image = BigGustave.Png.Open(png);
 				return (image.Width, image.Height);
-			}
-
-			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
-
-			public Task Main(Func<Task> action) => Device.InvokeOnMainThreadAsync(action);
-
-			public async Task<T> WaitFor<T>(Func<T> get) where T : class
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					var value = await Device.InvokeOnMainThreadAsync(get);
-					if (value != null)
-						return value;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
-			}
-
-			public async Task WaitUntil(Func<Task<bool>> check)
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					if (await check())
-						return;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
-			}
-
-			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
-
-			public async Task<T> Open<T>(object args) where T : ViewModel
-			{
-				await Main(() => Navigation.NavigateToAsync<T>(args));
-				return await Shown<T>();
-			}
-
-			async Task<JObject> Insert(string table, JObject row, string asUser)
-			{
-				var (status, body) = await Backend.SendAsync(HttpMethod.Post, "/tables/" + table, _tokens[asUser], row);
-				Assert.True(status < 300, $"{table}: {status} {body}");
-				return (JObject)body;
-			}
-
-			public async Task<JObject> Row(string table, string id) => (JObject)(await Backend.SendAsync(HttpMethod.Get, $"/tables/{table}/{id}", Token)).Body;
-
-			public async Task<JObject> FindRowOrNull(string table, Func<JObject, bool> match) =>
-				((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table, Token)).Body).OfType<JObject>().FirstOrDefault(match);
-
-			public async Task<JObject> FindRow(string table, Func<JObject, bool> match) => await FindRowOrNull(table, match) ?? throw new InvalidOperationException("No such " + table);
-
-			public async ValueTask DisposeAsync()
-			{
-				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-				MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
-				await Backend.DisposeAsync();
-				try
-				{
-					Directory.Delete(_dataDir, true);
-				}
-				catch (IOException)
-				{
-				}
 			}
 		}
 	}

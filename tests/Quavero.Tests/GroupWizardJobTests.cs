@@ -1,29 +1,23 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Autofac;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
-using Quavero.Host;
 using Quavero.Host.Services;
 using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Pages.Common;
-using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Tests.Support;
 using Rg.Plugins.Popup.Services;
 using Telerik.XamarinForms.Input;
-using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Quavero.Tests
@@ -170,19 +164,11 @@ namespace Quavero.Tests
 			Assert.True((await s.Shown<GroupWhereViewModel>()).IsClubListingMultiSelection);
 		}
 
-		sealed class Session : IAsyncDisposable
+		sealed class Session : AppSession
 		{
-			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-f11-" + Guid.NewGuid().ToString("N"));
-			readonly List<string> _shown = new List<string>();
-			readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
-			string _choice;
 			JObject _london;
 
-			public BackendFixture Backend { get; private set; }
-			public App App { get; private set; }
-			public string Ann, Carl, Token;
-
-			public INavigationService Navigation => App.Container.Resolve<INavigationService>();
+			public string Ann, Carl;
 
 			public User Me => App.CurrentUser;
 
@@ -197,41 +183,24 @@ namespace Quavero.Tests
 					["CountProfilePictures"] = photo ? 1 : 0
 				});
 				s.Carl = await s.Person("carl@example.com", "Carl", carlsGender, new JObject());
-				s.Token = s._tokens[s.Ann];
+				s.UserId = s.Ann;
 				var friendship = JObject.FromObject(new { UserId = s.Ann, FriendUserId = s.Carl });
 				friendship["Friend"] = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/" + s.Carl, s.Token)).Body;
-				await s.Backend.SendAsync(HttpMethod.Post, "/tables/Friendship", s.Token, friendship);
+				await s.Insert("Friendship", friendship);
 
-				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", s._dataDir);
-				Preferences.Set(AppSettings.CurrentCity.ToString(), s._london.ToString());
-				Preferences.Set(AppSettings.AppUser.ToString(), (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/me", s.Token)).Body.ToString());
-				Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(s.Token));
-				Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(s.Ann));
-				s.App = await HostApp.StartAsync(s.Backend.Url, dataDir: s._dataDir);
-				await s.WaitFor(() => s.Navigation.CurrentViewModel as GuestMainViewModel);
-				await s.Main(() =>
-				{
-					// What Android's platform does and the host does not: alerts show on the main page, and on a push or a pop
-					// the page shown appears and the one hidden disappears.
-					s.App.MainPage.IsPlatformEnabled = true;
-					var navigation = (NavigationPage)((FlyoutPage)s.App.MainPage).Detail;
-					navigation.Pushed += (sender, e) => { navigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); e.Page.SendAppearing(); };
-					navigation.Popped += (sender, e) => { e.Page.SendDisappearing(); navigation.CurrentPage.SendAppearing(); };
-				});
-				MessagingCenter.Subscribe<Page, AlertArguments>(s, Page.AlertSignalName, (page, alert) => { s._shown.Add(alert.Message); alert.SetResult(true); });
-				MessagingCenter.Subscribe<Page, ActionSheetArguments>(s, Page.ActionSheetSignalName, (page, sheet) => { s._shown.Add(sheet.Title); sheet.SetResult(s._choice); });
+				s.Store(AppSettings.CurrentCity, s._london);
+				await s.StoreLogin(s.Ann);
+				await s.StartApp();
+				await s.Shown<GuestMainViewModel>();
+				await s.LikeAndroid();
 				return s;
 			}
 
-			async Task<string> Person(string email, string first, Gender gender, JObject more)
+			Task<string> Person(string email, string first, Gender gender, JObject more)
 			{
-				var (token, id) = await Backend.LoginAsync(email);
-				_tokens[id] = token;
-				var profile = (JObject)(await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + id, token)).Body;
-				profile.Merge(new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = _london["id"], ["City"] = _london });
+				var profile = new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = _london["id"], ["City"] = _london };
 				profile.Merge(more);
-				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + id, token, profile);
-				return id;
+				return NewUser(email, profile);
 			}
 
 			/// <summary>A "new group" button, then the party date picked in the calendar: the Vault's night.</summary>
@@ -279,84 +248,14 @@ namespace Quavero.Tests
 			public async Task<JObject> Saved(int invitations)
 			{
 				JObject group = null;
-				await WaitUntil(async () => (group = ((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/Group", Token)).Body).OfType<JObject>().SingleOrDefault()) != null
+				await WaitUntil(async () => (group = (await Rows("Group")).SingleOrDefault()) != null
 					&& (await Rows("GroupInvitation", (string)group["id"])).Count == invitations && (await Rows("ClubRequest", (string)group["id"])).Count == 1);
 				Assert.Equal(Ann, (string)group["AdminId"]);
 				Assert.Equal(DateTime.UtcNow.Date.AddDays(2), ((DateTimeOffset)group["PartyDate"]).UtcDateTime);
 				return group;
 			}
 
-			public async Task<List<JObject>> Rows(string table, string groupId) =>
-				((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table, Token)).Body).OfType<JObject>().Where(x => (string)x["GroupId"] == groupId).ToList();
-
-			public async Task<JObject> Row(string table, string id) => (JObject)(await Backend.SendAsync(HttpMethod.Get, $"/tables/{table}/{id}", Token)).Body;
-
-			public T Tab<T>() where T : ViewModel => ((GuestMainViewModel)((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values.OfType<T>().Single();
-
-			/// <summary>The answer given to the next action sheets; alerts are agreed to.</summary>
-			public void Choose(string answer) => _choice = answer;
-
-			/// <summary>The alerts and action sheets shown so far.</summary>
-			public List<string> Shown() => _shown;
-
-			public string Picture()
-			{
-				var builder = BigGustave.PngBuilder.Create(40, 30, false);
-				Directory.CreateDirectory(_dataDir);
-				var path = Path.Combine(_dataDir, "picture.png");
-				using (var file = File.Create(path))
-					builder.Save(file);
-				return path;
-			}
-
-			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
-
-			public Task Main(Func<Task> action) => Device.InvokeOnMainThreadAsync(action);
-
-			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
-
-			public async Task<T> Open<T>(object args) where T : ViewModel
-			{
-				await Main(() => Navigation.NavigateToAsync<T>(args));
-				return await Shown<T>();
-			}
-
-			public async Task<T> WaitFor<T>(Func<T> get) where T : class
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					var value = await Device.InvokeOnMainThreadAsync(get);
-					if (value != null)
-						return value;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
-			}
-
-			public async Task WaitUntil(Func<Task<bool>> check)
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					if (await check())
-						return;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
-			}
-
-			public async ValueTask DisposeAsync()
-			{
-				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-				MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
-				await Backend.DisposeAsync();
-				try
-				{
-					Directory.Delete(_dataDir, true);
-				}
-				catch (IOException)
-				{
-				}
-			}
+			public async Task<List<JObject>> Rows(string table, string groupId) => (await Rows(table)).Where(x => (string)x["GroupId"] == groupId).ToList();
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -8,7 +7,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
-using Quavero.Host;
 using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
@@ -19,7 +17,6 @@ using Quavero.Res;
 using Quavero.Tests.Support;
 using Xamarin.Auth;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Quavero.Tests
@@ -196,24 +193,18 @@ namespace Quavero.Tests
 		}
 
 		/// <summary>The backend and the app (started as the host starts it, with a city picked), and the alerts shown.</summary>
-		sealed class Run : IAsyncDisposable
+		sealed class Run : AppSession
 		{
-			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-login-" + Guid.NewGuid().ToString("N"));
-			readonly object _subscriber = new object();
-			readonly List<string> _alerts = new List<string>();
 			readonly TraceLines _trace = new TraceLines();
 
-			public BackendFixture Backend { get; private set; }
-			public App App { get; private set; }
-			public List<string> Alerts { get { lock (_alerts) return _alerts.ToList(); } }
-			public List<string> Trace { get { lock (_trace.Lines) return _trace.Lines.ToList(); } }
+			public List<string> Alerts { get { lock (Shown()) return Shown().ToList(); } }
+			public List<string> Trace => _trace.Lines;
 
 			public static async Task<Run> StartAsync()
 			{
 				var run = new Run { Backend = await BackendFixture.StartAsync() };
-				System.Diagnostics.Trace.Listeners.Add(run._trace);
 				await run.RestartAsync();
-				var cities = await run.WaitFor(() => run.CurrentViewModel() as InitialCitySelectionViewModel);
+				var cities = await run.Shown<InitialCitySelectionViewModel>();
 				var (_, all) = await run.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
 				var london = all.First(c => (string)c["Name"] == "London").ToObject<City>();
 				await run.Main(() => cities.ItemTapped.Execute(london));
@@ -223,7 +214,7 @@ namespace Quavero.Tests
 
 			public async Task RestartAsync()
 			{
-				App = await HostApp.StartAsync(Backend.Url, dataDir: _dataDir);
+				await StartApp();
 				// What Android's platform does and the host does not: alerts show on the main page, whichever it is.
 				await Main(() =>
 				{
@@ -234,18 +225,7 @@ namespace Quavero.Tests
 							App.MainPage.IsPlatformEnabled = true;
 					};
 				});
-				MessagingCenter.Unsubscribe<Page, AlertArguments>(_subscriber, Page.AlertSignalName);
-				MessagingCenter.Subscribe<Page, AlertArguments>(_subscriber, Page.AlertSignalName, (page, alert) =>
-				{
-					lock (_alerts)
-						_alerts.Add(alert.Message);
-					alert.SetResult(true);
-				});
 			}
-
-			public Task<T> Main<T>(Func<T> get) => Device.InvokeOnMainThreadAsync(get);
-
-			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
 
 			public Page CurrentPage()
 			{
@@ -253,11 +233,9 @@ namespace Quavero.Tests
 				return (detail as NavigationPage)?.CurrentPage ?? detail;
 			}
 
-			public object CurrentViewModel() => CurrentPage()?.BindingContext;
+			public override object CurrentViewModel() => CurrentPage()?.BindingContext;
 
 			public object MainViewModel() => (((App.MainPage as MasterDetailPage)?.Detail ?? App.MainPage) as NavigationPage)?.RootPage.BindingContext;
-
-			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
 
 			/// <summary>The drawer's Login item, to the login screen.</summary>
 			public async Task<MainLoginViewModel> OpenLogin()
@@ -286,8 +264,6 @@ namespace Quavero.Tests
 				await WaitFor(() => Alerts.Count > alerts || !(CurrentViewModel() is QuaveroLoginViewModel) ? "" : null);
 			}
 
-			public Task<T> Shown<T>() where T : class => WaitFor(() => CurrentViewModel() as T);
-
 			/// <summary>The main view T with the signed-in user, who is also the drawer's.</summary>
 			public async Task<User> SignedIn<T>() where T : class
 			{
@@ -311,46 +287,10 @@ namespace Quavero.Tests
 				return (string)body["access_token"];
 			}
 
-			/// <summary>Polls, on the app's main thread, for up to 30 seconds until get gives a value.</summary>
-			public async Task<T> WaitFor<T>(Func<T> get) where T : class
+			public override async ValueTask DisposeAsync()
 			{
-				for (var i = 0; i < 300; i++)
-				{
-					var value = await Main(get);
-					if (value != null)
-						return value;
-					await Task.Delay(100);
-				}
-				throw new TimeoutException("Shown: " + await Main(() => HostApp.DescribeNavigationStack(App)) + "alerts: " + string.Join(" | ", Alerts));
-			}
-
-			public async ValueTask DisposeAsync()
-			{
-				MessagingCenter.Unsubscribe<Page, AlertArguments>(_subscriber, Page.AlertSignalName);
-				System.Diagnostics.Trace.Listeners.Remove(_trace);
-				await Backend.DisposeAsync();
-				try
-				{
-					Directory.Delete(_dataDir, true);
-				}
-				catch (IOException)
-				{
-				}
-			}
-
-			sealed class TraceLines : System.Diagnostics.TraceListener
-			{
-				public readonly List<string> Lines = new List<string>();
-
-				public override void Write(string message)
-				{
-				}
-
-				public override void WriteLine(string message)
-				{
-					lock (Lines)
-						Lines.Add(message);
-				}
+				_trace.Dispose();
+				await base.DisposeAsync();
 			}
 		}
 	}

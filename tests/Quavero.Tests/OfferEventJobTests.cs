@@ -1,25 +1,19 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Autofac;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
-using Quavero.Host;
 using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
-using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Tests.Support;
-using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Quavero.Tests
@@ -251,20 +245,13 @@ namespace Quavero.Tests
 		}
 
 		/// <summary>The backend with Ann's group and Pat, and the app started on the stored session of one of them.</summary>
-		sealed class Session : IAsyncDisposable
+		sealed class Session : AppSession
 		{
 			public const string Vault = "c1a0000000000000000000000000london", SkylineNight = "l3000000000000000000000000000skyln";
-			readonly string _dataDir = Path.Combine(Path.GetTempPath(), "quavero-offers-" + Guid.NewGuid().ToString("N"));
-			readonly List<string> _shown = new List<string>();
-			readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
 			JObject _london;
 
-			public BackendFixture Backend { get; private set; }
-			public App App { get; private set; }
 			public string Ann, Bob, Pat, Group;
-			public Func<string, bool> Answer = message => true;
-
-			public INavigationService Navigation => App.Container.Resolve<INavigationService>();
+			public Func<string, bool> Answer { set => Agree = value; }
 
 			public static async Task<Session> StartAsync()
 			{
@@ -277,20 +264,14 @@ namespace Quavero.Tests
 				s.Group = await s.GroupOf(s.Ann, DateTime.UtcNow.Date.AddDays(1));
 				await s.Insert("GroupInvitation", JObject.FromObject(new GroupInvitation { Id = Guid.NewGuid().ToString("N"), GroupId = s.Group, FromId = s.Ann, ToId = s.Bob,
 					ToProfileId = s.Bob, Status = GroupInvitationStatus.Invited }), s.Ann);
-				MessagingCenter.Subscribe<Page, AlertArguments>(s, Page.AlertSignalName, (page, alert) => { s._shown.Add(alert.Message); alert.SetResult(s.Answer(alert.Message)); });
 				return s;
 			}
 
-			async Task<string> Person(string email, string first, Gender gender, UserType type)
+			Task<string> Person(string email, string first, Gender gender, UserType type) => NewUser(email, new JObject
 			{
-				var (token, id) = await Backend.LoginAsync(email);
-				_tokens[id] = token;
-				var profile = (JObject)(await Backend.SendAsync(HttpMethod.Get, "/tables/UserProfile/" + id, token)).Body;
-				profile.Merge(new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
-					["CityId"] = _london["id"], ["City"] = _london, ["IsPushNotificationsEnabled"] = true, ["PhoneNumber"] = "+447911123456" });
-				await Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + id, token, profile);
-				return id;
-			}
+				["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
+				["CityId"] = _london["id"], ["City"] = _london, ["IsPushNotificationsEnabled"] = true, ["PhoneNumber"] = "+447911123456"
+			});
 
 			/// <summary>A group of this organiser in London on that date, as the group wizard stores it (every property of the DTOs).</summary>
 			public async Task<string> GroupOf(string admin, DateTime partyDate)
@@ -306,7 +287,7 @@ namespace Quavero.Tests
 			public async Task<Offer> PatsOffer(string groupId, bool accepted = false, bool joinTable = false, string from = null)
 			{
 				from = from ?? Pat;
-				var pat = JsonConvert.DeserializeObject<User>((await Backend.SendAsync(HttpMethod.Get, "/tables/User/me", _tokens[from])).Body.ToString());
+				var pat = JsonConvert.DeserializeObject<User>((await Backend.SendAsync(HttpMethod.Get, "/tables/User/me", Tokens[from])).Body.ToString());
 				var club = JsonConvert.DeserializeObject<Club>((await Backend.SendAsync(HttpMethod.Get, "/tables/Club/" + Vault, null)).Body.ToString());
 				var row = await Insert("Offer", JObject.FromObject(new Offer { Id = Guid.NewGuid().ToString("N"), GroupId = groupId, PromoterId = from, Promoter = pat, ClubId = Vault, Club = club,
 					MinSpend = 20, IsFreeEntry = true, IsFreeDrinks = true, IsAccepted = accepted, IsJoinVIPTableBooking = joinTable, OfferType = joinTable ? OfferTypes.TableBooking : OfferTypes.GroupOffer }), from);
@@ -316,15 +297,12 @@ namespace Quavero.Tests
 			/// <summary>The app started again on the stored session of this user, each user with his own data folder.</summary>
 			public async Task SignIn(string userId, AppMode mode, bool acceptedTerms = true)
 			{
-				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", Path.Combine(_dataDir, userId));
-				Preferences.Set(AppSettings.CurrentCity.ToString(), _london.ToString());
-				Preferences.Set(AppSettings.AppUser.ToString(), (await Backend.SendAsync(HttpMethod.Get, "/tables/User/me", _tokens[userId])).Body.ToString());
-				Preferences.Set(AppSettings.AzureAccessToken.ToString(), JsonConvert.SerializeObject(_tokens[userId]));
-				Preferences.Set(AppSettings.AzureMobileUserId.ToString(), JsonConvert.SerializeObject(userId));
-				Preferences.Set(AppSettings.AppMode.ToString(), JsonConvert.SerializeObject(mode));
-				Preferences.Set(AppSettings.AcceptedPromoterTerms.ToString(), acceptedTerms ? "true" : "false");
-				App = await HostApp.StartAsync(Backend.Url, dataDir: Path.Combine(_dataDir, userId));
-				await WaitFor(() => Navigation.CurrentViewModel as TabbedViewModel);
+				AppDir = Path.Combine(DataDir, userId);
+				Store(AppSettings.CurrentCity, _london);
+				await StoreLogin(userId, mode);
+				Store(AppSettings.AcceptedPromoterTerms, acceptedTerms);
+				await StartApp();
+				await Shown<TabbedViewModel>();
 			}
 
 			/// <summary>Pat's event at The Vault tomorrow, saved from a new event's page.</summary>
@@ -368,11 +346,11 @@ namespace Quavero.Tests
 			/// <summary>The action ends on this message, on the same page.</summary>
 			public async Task Refused(Action action, string message)
 			{
-				var page = await Device.InvokeOnMainThreadAsync(() => Navigation.CurrentViewModel);
+				var page = await Main(() => Navigation.CurrentViewModel);
 				await Main(action);
-				await WaitFor(() => _shown.LastOrDefault() == message ? "" : null);
-				Assert.Same(page, await Device.InvokeOnMainThreadAsync(() => Navigation.CurrentViewModel));
-				_shown.Clear();
+				await WaitFor(() => Shown().LastOrDefault() == message ? "" : null);
+				Assert.Same(page, await Main(() => Navigation.CurrentViewModel));
+				Shown().Clear();
 			}
 
 			/// <summary>From the My groups tab, refreshed: Ann's group tapped.</summary>
@@ -385,72 +363,14 @@ namespace Quavero.Tests
 				return await Shown<GroupDetailsViewModel>();
 			}
 
-			public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((MasterDetailPage)App.MainPage).Master.BindingContext;
-
 			/// <summary>The main view model: the root of the navigation.</summary>
 			public object Main() => ((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext;
 
 			/// <summary>Ann's group as the app keeps it.</summary>
-			public Task<Group> LocalGroup() => App.Container.Resolve<Quavero.Mobile.Repositories.IGroupRepository>().Get(Group);
+			public Task<Group> LocalGroup() => Resolve<Quavero.Mobile.Repositories.IGroupRepository>().Get(Group);
 
-			public T Tab<T>() where T : ViewModel => ((TabbedViewModel)((NavigationPage)((MasterDetailPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values.OfType<T>().Single();
-
-			public List<string> Shown() => _shown;
-
-			public Task Main(Action action) => Device.InvokeOnMainThreadAsync(action);
-
-			public async Task<T> WaitFor<T>(Func<T> get) where T : class
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					var value = await Device.InvokeOnMainThreadAsync(get);
-					if (value != null)
-						return value;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException("Waited 15 s in vain: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
-			}
-
-			public async Task<JObject> WaitForRow(string table, Func<JObject, bool> match, bool includeDeleted = false)
-			{
-				for (var i = 0; i < 300; i++)
-				{
-					var rows = (JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/" + table + (includeDeleted ? "?__includeDeleted=true" : ""), _tokens[Ann])).Body;
-					var row = rows.OfType<JObject>().FirstOrDefault(match);
-					if (row != null)
-						return row;
-					await Task.Delay(50);
-				}
-				throw new TimeoutException($"No such {table}: " + HostApp.DescribeNavigationStack(App) + " shown: " + string.Join(" | ", _shown));
-			}
-
-			public Task<T> Shown<T>() where T : class => WaitFor(() => Navigation.CurrentViewModel as T);
-
-			public async Task<T> Open<T>(object args) where T : ViewModel
-			{
-				await Main(() => Navigation.NavigateToAsync<T>(args));
-				return await Shown<T>();
-			}
-
-			public async Task<JObject> Insert(string table, JObject row, string asUser)
-			{
-				var (status, body) = await Backend.SendAsync(HttpMethod.Post, "/tables/" + table, _tokens[asUser], row);
-				Assert.True(status < 300, $"{table}: {status} {body}");
-				return (JObject)body;
-			}
-
-			public async ValueTask DisposeAsync()
-			{
-				MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-				await Backend.DisposeAsync();
-				try
-				{
-					Directory.Delete(_dataDir, true);
-				}
-				catch (IOException)
-				{
-				}
-			}
+			public Task<JObject> WaitForRow(string table, Func<JObject, bool> match, bool includeDeleted = false) =>
+				WaitFor(async () => (await Rows(table + (includeDeleted ? "?__includeDeleted=true" : ""))).FirstOrDefault(match));
 		}
 	}
 }
