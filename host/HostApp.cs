@@ -26,7 +26,7 @@ namespace Quavero.Host
 {
 	public static class HostApp
 	{
-		static readonly Lazy<MainThread> mainThread = new Lazy<MainThread>(() => new MainThread());
+		static MainThread mainThread;
 
 		/// <summary>The app's data folder: $QUAVERO_DATA_DIR, else &lt;LocalApplicationData&gt;/Quavero, where the settings are kept too.</summary>
 		public static string DataFolder => Environment.GetEnvironmentVariable("QUAVERO_DATA_DIR")
@@ -47,10 +47,14 @@ namespace Quavero.Host
 			Directory.CreateDirectory(DataFolder);
 			Environment.SetEnvironmentVariable("HOME", DataFolder);
 
+			// A new process: the previous app's main thread stops.
+			mainThread?.Stop();
+			mainThread = new MainThread();
+
 			var started = new TaskCompletionSource<App>(TaskCreationOptions.RunContinuationsAsynchronously);
 			Action<Exception> failed = e => started.TrySetException(e);
-			mainThread.Value.UnhandledException += failed;
-			mainThread.Value.Post(() =>
+			mainThread.UnhandledException += failed;
+			mainThread.Post(() =>
 			{
 				InitializeThirdPartyLibraries();
 
@@ -77,7 +81,7 @@ namespace Quavero.Host
 			}
 			finally
 			{
-				mainThread.Value.UnhandledException -= failed;
+				mainThread.UnhandledException -= failed;
 			}
 		}
 
@@ -129,7 +133,7 @@ namespace Quavero.Host
 				typeof(Analytics), typeof(Crashes));
 
 			// Forms.Init: the platform's services, device and resources.
-			Device.PlatformServices = new HostPlatformServices(mainThread.Value);
+			Device.PlatformServices = new HostPlatformServices(mainThread);
 			Device.Info = new HostDeviceInfo();
 			Device.SetIdiom(TargetIdiom.Phone);
 			DependencyService.Register<ISystemResourcesProvider, HostSystemResourcesProvider>();

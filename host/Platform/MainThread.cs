@@ -1,7 +1,8 @@
 // Stand-in for Android's main (UI) thread and its looper, which Xamarin.Forms posts to: work posted here runs on one
 // thread, one item at a time, and async code started here comes back here. An exception that escapes posted work
 // (an async void method's, say) would crash the Android app; here it is raised as UnhandledException and written
-// to the error output.
+// to the error output. When the next app starts in this process, this app's process has ended: its main thread stops,
+// and what is queued or posted to it never runs.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -12,6 +13,7 @@ namespace Quavero.Host.Platform
 	{
 		readonly BlockingCollection<(SendOrPostCallback Callback, object State)> _queue = new BlockingCollection<(SendOrPostCallback, object)>();
 		readonly Thread _thread;
+		volatile bool _stopped;
 
 		public MainThread()
 		{
@@ -23,10 +25,18 @@ namespace Quavero.Host.Platform
 
 		public bool IsCurrent => Thread.CurrentThread == _thread;
 
-		public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
+		public void Stop() => _stopped = true;
+
+		public override void Post(SendOrPostCallback d, object state)
+		{
+			if (!_stopped)
+				_queue.Add((d, state));
+		}
 
 		public override void Send(SendOrPostCallback d, object state)
 		{
+			if (_stopped)
+				return;
 			if (IsCurrent)
 			{
 				d(state);
@@ -56,6 +66,8 @@ namespace Quavero.Host.Platform
 			SetSynchronizationContext(this);
 			foreach (var (callback, state) in _queue.GetConsumingEnumerable())
 			{
+				if (_stopped)
+					return;
 				try
 				{
 					callback(state);
