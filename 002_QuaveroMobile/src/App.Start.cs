@@ -180,7 +180,10 @@ namespace Quavero.Mobile
 
             if (this.GetSetting(AppSettings.AppUser, (User)null) == null)
             {
-                SetMainViewModel(navigation, CurrentCity == null ? "InitialCitySelectionViewModel" : "NonLoggedGuestMainViewModel");
+                if (CurrentCity == null)
+                    navigation.SetMainViewModel<InitialCitySelectionViewModel>();
+                else
+                    navigation.SetMainViewModel<NonLoggedGuestMainViewModel>();
                 return;
             }
 
@@ -197,7 +200,10 @@ namespace Quavero.Mobile
             }
 
             AppMode = this.GetSetting(AppSettings.AppMode, AppMode.GuestMode);
-            SetMainViewModel(navigation, AppMode == AppMode.PromoterMode ? "PromoterMainViewModel" : "GuestMainViewModel");
+            if (AppMode == AppMode.PromoterMode)
+                navigation.SetMainViewModel<PromoterMainViewModel>();
+            else
+                navigation.SetMainViewModel<GuestMainViewModel>();
 
             if (LaunchingNotification != null)
             {
@@ -219,14 +225,6 @@ namespace Quavero.Mobile
         /// navigation.SetMainViewModel&lt;T&gt;() for the view model of that name in ViewModels; the
         /// view models are looked up by name, as they are not all built yet.
         /// </summary>
-        private static void SetMainViewModel(INavigationService navigation, string viewModelName)
-        {
-            var viewModelType = typeof(ViewModel).GetTypeInfo().Assembly.GetType(typeof(ViewModel).Namespace + "." + viewModelName, true);
-            typeof(INavigationService).GetTypeInfo().GetDeclaredMethod(nameof(INavigationService.SetMainViewModel))
-                .MakeGenericMethod(viewModelType)
-                .Invoke(navigation, new object[] { null });
-        }
-
         /// <summary>
         /// The welcome push, sent to the signed-in user through the backend; nothing without one.
         /// </summary>

@@ -285,7 +285,6 @@ namespace Quavero.Tests
 				await s.StoreLogin(s.UserId);
 				await s.StartApp();
 				await s.WaitUntil(() => Task.FromResult(s.Resolve<IQuaveroMobileServiceClient>().IsLoggedIn));
-				await s.LikeAndroid();
 				return s;
 			}
 

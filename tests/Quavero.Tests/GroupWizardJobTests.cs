@@ -192,7 +192,6 @@ namespace Quavero.Tests
 				await s.StoreLogin(s.Ann);
 				await s.StartApp();
 				await s.Shown<GuestMainViewModel>();
-				await s.LikeAndroid();
 				return s;
 			}
 

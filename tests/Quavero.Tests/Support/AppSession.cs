@@ -107,16 +107,6 @@ namespace Quavero.Tests.Support
 			App = await HostApp.StartAsync(Backend.Url, dataDir: AppDir, openUrl: openUrl);
 		}
 
-		/// <summary>What Android's platform does and the host does not: alerts show on the main page once it is on screen, and on
-		/// a push or a pop the page shown appears and the one hidden disappears.</summary>
-		protected Task LikeAndroid() => Main(() =>
-		{
-			App.MainPage.IsPlatformEnabled = true;
-			var navigation = (NavigationPage)(App.MainPage is FlyoutPage flyout ? flyout.Detail : App.MainPage);
-			navigation.Pushed += (sender, e) => { navigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); e.Page.SendAppearing(); };
-			navigation.Popped += (sender, e) => { e.Page.SendDisappearing(); navigation.CurrentPage.SendAppearing(); };
-		});
-
 		public T Resolve<T>() => App.Container.Resolve<T>();
 
 		public T Tab<T>() where T : ViewModel => Tabs.OfType<T>().Single();

@@ -218,7 +218,7 @@ namespace Quavero.Mobile.Services.Implementations
 
         public async Task<StripePaymentResponse> NavigateToPayment(PaymentPageRequest request)
         {
-            var page = _pageLocator.ResolvePageAndViewModel(ViewModelType("PaymentViewModel"), request);
+            var page = _pageLocator.ResolvePageAndViewModel(typeof(PaymentViewModel), request);
             var result = ResultOf<StripePaymentResponse>(page.BindingContext);
             await CurrentNavigation.PushAsync(page);
             return await result;
@@ -226,12 +226,7 @@ namespace Quavero.Mobile.Services.Implementations
 
         public async Task NavigateToPromoterHelp()
         {
-            await CurrentNavigation.PushAsync(_pageLocator.ResolvePageAndViewModel(ViewModelType("HowToPromoteViewModel")));
-        }
-
-        private static Type ViewModelType(string name)
-        {
-            return typeof(ViewModel).Assembly.GetType(typeof(ViewModel).Namespace + "." + name, true);
+            await CurrentNavigation.PushAsync(_pageLocator.ResolvePageAndViewModel(typeof(HowToPromoteViewModel)));
         }
 
         public void NotifyViewModel<TViewModel>(object sender, ViewModelNotificationType notificationType = ViewModelNotificationType.ReSync, object args = null)
