@@ -205,16 +205,18 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task D7_several_clubs_of_the_city_are_picked()
+		public async Task D7_several_clubs_of_the_city_are_picked_and_a_club_picked_before_is_let_go()
 		{
 			await using var s = await Session.StartAsync();
-			var picked = await s.Begin(() => s.Navigation.NavigateToMultiSelection<ClubMultiSelectionViewModel, Club>());
+			var skyline = (await s.Rows("Club")).Single(c => (string)c["Name"] == "Skyline Terrace").ToObject<Club>();
+			var picked = await s.Begin(() => s.Navigation.NavigateToMultiSelection<ClubMultiSelectionViewModel, Club>(new MultipleSelectionOptions<Club> { InitialSelection = new[] { skyline } }));
 			var clubs = await s.Shown<ClubMultiSelectionViewModel>();
 			var vault = await s.WaitFor(() => clubs.IsBusy ? null : clubs.SelectableItems.FirstOrDefault(c => c.Item.Name == "The Vault"));
-			Assert.Equal(2, clubs.SelectableItems.Count);
-			await s.Main(() => { clubs.SelectableSelectedItem = vault; clubs.Done.Execute(null); });
+			Assert.Equal(new[] { ("Skyline Terrace", true), ("The Vault", false) }, clubs.SelectableItems.Select(c => (c.Item.Name, c.Selected)));
+			await s.Main(() => { clubs.SelectableSelectedItem = vault; clubs.SelectableSelectedItem = clubs.SelectableItems[0]; clubs.Done.Execute(null); });
 
-			Assert.Equal(Vault, (await picked).SelectedItems.Single().Id);
+			var result = await picked;
+			Assert.Equal((MultipleSelectionResultStatus.Done, Vault, skyline.Id), (result.Status, result.SelectedItems.Single().Id, result.DeselectedItems.Single().Id));
 		}
 
 		[Fact]
