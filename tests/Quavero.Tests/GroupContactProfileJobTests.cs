@@ -76,6 +76,42 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
+		public async Task G5_F11_a_girl_without_the_app_is_invited_with_her_photo_and_an_age_which_must_be_given()
+		{
+			await using var s = await Session.StartAsync();
+			MediaPickerService.PicturePath = s.Picture();
+			var details = await s.OpenMyGroup(s.Group);
+			s.Choose(QuaveroRes.InviteAnonymousGuests);
+			await s.Main(() => details.InviteMore.Execute(null));
+			var anonymous = await s.Shown<SelectMultipleAnonymousViewModel>();
+			await s.Main(() => { anonymous.AddBoyOrGirl.Execute("Female"); anonymous.Done.Execute(null); });
+
+			var photos = await s.Shown<SelectPhotoMultipleAnonymousViewModel>();
+			var girl = photos.FriendsInvitations.Single(x => x.Friend.Profile.FirstName != "Nina").Friend.Profile;
+			s.Choose(QuaveroRes.Gallery);
+			await s.Main(() => photos.SelectedInvitation = photos.FriendsInvitations.Single(x => x.Friend.Profile == girl));
+			await s.WaitFor(() => s.Backend.Server.Records("Blob").Count == 2 ? "" : null);
+			await s.Main(() => photos.DoneCommand.Execute(null));
+
+			var ages = await s.Shown<SelectAgeAnonymousViewModel>();
+			await s.Main(() => ages.DoneCommand.Execute(null));
+			await s.WaitFor(() => s.Shown().Contains(QuaveroRes.GroupFriendsAgeEmptyMessage) ? "" : null);
+			await s.Main(() =>
+			{
+				foreach (var friend in ages.FriendsInvitations)
+					friend.Friend.Profile.DateOfBirth = DateTime.Today.AddYears(-25);
+				ages.DoneCommand.Execute(null);
+			});
+
+			await s.WaitFor(() => details.Invitations.FirstOrDefault(i => i.ToProfileId == girl.Id));
+			await s.Shown<GroupDetailsViewModel>();
+			var invitation = await s.FindRow("GroupInvitation", r => (string)r["ToProfileId"] == girl.Id);
+			Assert.Equal((s.Group, "Going"), ((string)invitation["GroupId"], (string)invitation["Status"]));
+			var profile = await s.Row("UserProfile", girl.Id);
+			Assert.Equal((1, DateTime.Today.AddYears(-25), "Invited"), ((int)profile["CountProfilePictures"], ((DateTime)profile["DateOfBirth"]).Date, (string)profile["ProfileType"]));
+		}
+
+		[Fact]
 		public async Task G6_the_organiser_calls_texts_mails_edits_and_removes_an_invitee_without_the_app()
 		{
 			await using var s = await Session.StartAsync();

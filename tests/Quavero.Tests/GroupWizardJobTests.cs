@@ -164,6 +164,63 @@ namespace Quavero.Tests
 			Assert.True((await s.Shown<GroupWhereViewModel>()).IsClubListingMultiSelection);
 		}
 
+		[Fact]
+		public async Task F8_F16_F7_a_girl_going_out_alone_gives_her_gender_and_chooses_between_a_vip_package_and_no_offer()
+		{
+			await using var s = await Session.StartAsync(dateOfBirth: true, photo: true, annsGender: Gender.Unknown);
+			var how = await s.StartWizard(s.Tab<MyGroupsViewModel>().NewGroup);
+			await s.Main(() => how.SetGuestListBookingType.Execute(null));
+			await s.Main(async () => (await s.Shown<WantToReceiveOffersViewModel>()).SetAnswerCommand.Execute(QuaveroRes.Yes));
+			var where = await s.Shown<GroupWhereViewModel>();
+			var night = await s.VaultNight(where);
+			await s.Main(() => { where.ClubListingMultiSelectionViewModel.SelectableSelectedItem = night; where.NextCommand.Execute(null); });
+			await s.Main(async () => (await s.Shown<GroupWhoViewModel>()).NextCommand.Execute(null));
+			await s.Main(async () => (await s.Shown<GroupAppContactsViewModel>()).NextCommand.Execute(null));
+
+			// F8: no gender yet, so it is asked before the head count and kept on her profile.
+			await s.Main(async () => (await s.Shown<GroupGenderViewModel>()).SetGender.Execute(QuaveroRes.FemaleGender));
+			var confirmation = await s.Shown<GroupConfirmationViewModel>();
+			Assert.Equal((1, 0, true), (confirmation.GirlsCount, confirmation.BoysCount, confirmation.IsFemaleAdmin));
+			await s.WaitUntil(async () => (await s.Row("UserProfile", s.Ann))["Gender"].ToObject<Gender>() == Gender.Female);
+
+			// F16: "with friends" goes back to the head count, "only me" on to the girls-only choice.
+			await s.Main(() => confirmation.NextCommand.Execute(null));
+			await s.Main(async () => (await s.Shown<GroupWithoutInvitationViewModel>()).GoingOutWithFriendCommand.Execute(null));
+			await s.Main(async () => (await s.Shown<GroupConfirmationViewModel>()).NextCommand.Execute(null));
+			await s.Main(async () => (await s.Shown<GroupWithoutInvitationViewModel>()).OnlyMeGettingOutCommand.Execute(null));
+
+			// F7: a VIP package at the one venue picked goes to its tables; with no offer the group is a standard one.
+			var noBoys = await s.Shown<GroupNoBoysViewModel>();
+			await s.Main(() => noBoys.NoBoysRequestVipCommand.Execute(null));
+			var table = await s.Shown<GroupSelectTableViewModel>();
+			Assert.Equal(BookingType.Package, table.Model.BookingType);
+			await s.Main(() => s.Navigation.PopAsync());
+			await s.Main(async () => (await s.Shown<GroupNoBoysViewModel>()).NoBoysNoOfferCommand.Execute(null));
+			await s.Main(async () => (await s.Shown<GroupWarningViewModel>()).Save.Execute(null));
+			Assert.Equal("Standard", (string)(await s.Saved(1))["BookingType"]);
+		}
+
+		[Fact]
+		public async Task F18_a_boy_invited_from_a_guest_list_gallery_without_a_table_starts_a_table_booking_and_is_refused_with_a_guest_list_of_his_own()
+		{
+			await using var s = await Session.StartAsync(annsGender: Gender.Male);
+			var partyDate = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(2), TimeSpan.Zero);
+			var guestList = new MediaGallery2DOptions { Group = new Group { PartyDate = partyDate, BookingType = BookingType.NoTableBooking }, Medias = new List<IList<Media>>() };
+			await s.Invite(guestList);
+			await s.Main(async () => (await s.Shown<NoTableBookingViewModel>()).RequestTableQuoteCommand.Execute(null));
+			var date = await s.Shown<GroupConfirmationDateViewModel>();
+			Assert.Equal((partyDate, BookingType.TableBooking), (date.Model.PartyDate, date.Model.BookingType));
+			await s.Main(() => date.NextCommand.Execute(null));
+			Assert.False((await s.Shown<GroupWhereViewModel>()).IsClubListingMultiSelection);
+
+			// His own guest list that night: the invitation is refused.
+			var mine = await s.Insert("Group", new JObject { ["AdminId"] = s.Ann, ["PartyDate"] = partyDate, ["BookingType"] = "NoTableBooking" });
+			await s.Insert("GroupInvitation", new JObject { ["GroupId"] = mine["id"], ["FromId"] = s.Ann, ["ToId"] = s.Ann, ["ToProfileId"] = s.Ann, ["Status"] = "Going" });
+			await s.Invite(guestList);
+			await s.WaitFor(() => s.Shown().Contains(QuaveroRes.InviteButHaveGuestList) ? "" : null);
+			Assert.IsType<MediaGallery2DViewModel>(s.Navigation.CurrentViewModel);
+		}
+
 		sealed class Session : AppSession
 		{
 			JObject _london;
@@ -172,12 +229,12 @@ namespace Quavero.Tests
 
 			public User Me => App.CurrentUser;
 
-			public static async Task<Session> StartAsync(bool dateOfBirth = false, bool photo = false, Gender carlsGender = Gender.Male)
+			public static async Task<Session> StartAsync(bool dateOfBirth = false, bool photo = false, Gender carlsGender = Gender.Male, Gender annsGender = Gender.Female)
 			{
 				var s = new Session { Backend = await BackendFixture.StartAsync() };
 				var (_, cities) = await s.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
 				s._london = (JObject)cities.First(c => (string)c["Name"] == "London");
-				s.Ann = await s.Person("ann@example.com", "Ann", Gender.Female, new JObject
+				s.Ann = await s.Person("ann@example.com", "Ann", annsGender, new JObject
 				{
 					["DateOfBirth"] = dateOfBirth ? "1995-03-02T00:00:00Z" : null,
 					["CountProfilePictures"] = photo ? 1 : 0
@@ -241,6 +298,14 @@ namespace Quavero.Tests
 						invitation.ToProfile.DateOfBirth = DateTime.Today.AddYears(-25);
 					ages.NextCommand.Execute(null);
 				});
+			}
+
+			/// <summary>The gallery of a group, and its Invite button in the toolbar.</summary>
+			public async Task Invite(MediaGallery2DOptions options)
+			{
+				var gallery = await Open<MediaGallery2DViewModel>(options);
+				var invite = await WaitFor(() => gallery.ToolbarItems.SingleOrDefault(x => x.Text == QuaveroRes.Invite));
+				await Main(() => invite.Command.Execute(null));
 			}
 
 			/// <summary>The wizard's group on the backend, once its invitations and club request are there too.</summary>
