@@ -35,7 +35,7 @@ namespace Quavero.Host
 		/// <summary>
 		/// Starts the app against the backend at backendUrl, as Android starts it from a tap on its icon (notification
 		/// null), on a notification or on a link (openUrl). dataDir, when given, becomes $QUAVERO_DATA_DIR; the data folder
-		/// becomes the personal folder ($HOME). Returns once
+		/// becomes the personal folder. Returns once
 		/// the app shows its start page, the first main page after the loading page; throws if the start fails.
 		/// </summary>
 		public static async Task<App> StartAsync(string backendUrl, PushNotification notification = null, string dataDir = null, string openUrl = null)
@@ -43,9 +43,9 @@ namespace Quavero.Host
 			if (dataDir != null)
 				Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", dataDir);
 			// Android gives each app its own files folder as its personal folder, where the local database goes: here
-			// the data folder.
+			// the data folder (.NET reads the personal folder from $XDG_DOCUMENTS_DIR on Linux).
 			Directory.CreateDirectory(DataFolder);
-			Environment.SetEnvironmentVariable("HOME", DataFolder);
+			Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", DataFolder);
 
 			// A new process: the previous app's main thread stops.
 			mainThread?.Stop();
