@@ -2,7 +2,8 @@
 // Push registration and test push (delivery is Firebase's and is not rebuilt: the notification is kept, addressed to
 // its user), feedback, the phone exchange (an outside service: numbers are handed out from the fictional
 // +44 7700 900xxx range and calls are logged), payment (billing: declined unless the in-process caller set
-// BackendServer.AcceptPayments) and the media storage (an uploaded picture is served at /medias/{blobName}, the path
+// BackendServer.AcceptPayments; then a card is first sent through 3-D Secure, whose bank page returns at once to the
+// app's ReturnUrl with a payment intent, and the payment made again with that intent is accepted) and the media storage (an uploaded picture is served at /medias/{blobName}, the path
 // of the address the upload answers).
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
@@ -130,7 +131,14 @@ namespace Backend
 
 		IResult Pay(JObject request)
 		{
-			var accepted = _server.AcceptPayments;
+			var intent = (string)request["PaymentIntentId"];
+			var authorize = _server.AcceptPayments && intent == null;
+			var accepted = _server.AcceptPayments && intent != null && _store.Get("_PaymentIntent", intent) != null;
+			if (authorize)
+			{
+				intent = Guid.NewGuid().ToString("N");
+				_store.Put("_PaymentIntent", intent, new JObject { ["createdAt"] = Tables.Now() });
+			}
 			var payment = (JObject)request.DeepClone();
 			payment["accepted"] = accepted;
 			payment["createdAt"] = Tables.Now();
@@ -138,8 +146,8 @@ namespace Backend
 			return Http.Json(200, new JObject
 			{
 				["Success"] = accepted,
-				["Message"] = accepted ? null : "The payment was declined.",
-				["ReturnUrl"] = null
+				["Message"] = accepted || authorize ? null : "The payment was declined.",
+				["ReturnUrl"] = authorize ? $"{request["ReturnUrl"]}?payment_intent={intent}" : null
 			});
 		}
 	}

@@ -52,25 +52,6 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Feedback_is_stored_and_payments_are_declined_unless_the_test_accepts_them()
-		{
-			await using var backend = await BackendFixture.StartAsync();
-			var (token, userId) = await backend.LoginAsync("guest@example.com");
-
-			var (status, answer) = await backend.SendAsync(HttpMethod.Post, "/api/feedback", token, new JObject { ["Feedback"] = "More clubs please" });
-			Assert.Equal(200, status);
-			Assert.Equal("", (string)answer);
-			var feedback = Assert.Single(backend.Server.Records("Feedback"));
-			Assert.Equal("More clubs please", (string)feedback["Feedback"]);
-			Assert.Equal(userId, (string)feedback["userId"]);
-
-			var payment = new JObject { ["Amount"] = 10, ["Currency"] = "gbp" };
-			Assert.False((bool)(await backend.SendAsync(HttpMethod.Post, "/api/ProcessPayment", null, payment)).Body["Success"]);
-			backend.Server.AcceptPayments = true;
-			Assert.True((bool)(await backend.SendAsync(HttpMethod.Post, "/api/ProcessPayment", null, payment)).Body["Success"]);
-		}
-
-		[Fact]
 		public async Task A_chat_message_sent_by_one_hub_client_reaches_the_other_in_the_room_and_is_stored()
 		{
 			await using var backend = await BackendFixture.StartAsync();

@@ -233,7 +233,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task L5_a_fee_paid_by_card_is_refused_by_the_card_check_declined_by_billing_and_accepted_when_billing_accepts()
+		public async Task L5_a_fee_paid_by_card_is_refused_by_the_card_check_declined_by_billing_and_accepted_through_3d_secure_when_billing_accepts()
 		{
 			await using var s = await Session.StartAsync();
 			var detail = await s.OpenTransaction(null, TransactionType.Fee, TransactionStatus.Unpaid);
@@ -257,14 +257,18 @@ namespace Quavero.Tests
 			{
 				Assert.Equal("The payment was declined.", await Pay("4242 4242 4242 4242"));
 				s.Backend.Server.AcceptPayments = true;
-				Assert.Equal(QuaveroRes.PaymentAccepted, await Pay("4242 4242 4242 4242"));
+				Assert.Equal(QuaveroRes.AuthorizationStepRequired, await Pay("4242 4242 4242 4242"));
+				// The bank's page returns to clubbable://payment, which Android hands to the app.
+				var bank = await s.Shown<WebViewModel>();
+				await s.Main(() => s.App.OnPaymentAuthorization(new Uri(bank.Url)));
+				Assert.Equal(QuaveroRes.PaymentAccepted, await s.WaitFor(() => asked.LastOrDefault(a => a == QuaveroRes.PaymentAccepted)));
 			}
 			finally
 			{
 				StripeService.ChargesCards = false;
 			}
 			await s.Shown<TransactionDetailViewModel>();
-			Assert.Equal(new[] { false, true }, s.Backend.Server.Records("Payment").Where(p => (string)p["TransactionId"] == detail.Model.Id).Select(p => (bool)p["accepted"]).OrderBy(a => a));
+			Assert.Equal(new[] { false, false, true }, s.Backend.Server.Records("Payment").Where(p => (string)p["TransactionId"] == detail.Model.Id).Select(p => (bool)p["accepted"]).OrderBy(a => a));
 		}
 
 		// The app started as the host starts it, with the guest signed in by an earlier login; the friend is a second user.
