@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -13,6 +12,7 @@ using Quavero.Mobile.Converters;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
+using Quavero.Mobile.Pages.Common;
 using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels.Base;
 using Quavero.Mobile.Views;
@@ -207,9 +207,7 @@ namespace Quavero.Mobile.ViewModels
                 return;
             }
 
-            var code = SupportedCallingCodes.Where(x => phoneNumber.StartsWith(x)).OrderByDescending(x => x.Length).FirstOrDefault();
-            SupportedCallingCodeSelectedIndex = code == null ? -1 : SupportedCallingCodes.IndexOf(code);
-            PhoneNumberWithoutCode = code == null ? phoneNumber : phoneNumber.Substring(code.Length);
+            (SupportedCallingCodeSelectedIndex, PhoneNumberWithoutCode) = PhoneNumberUtil.SplitCallingCode(phoneNumber, SupportedCallingCodes);
         }
 
         public override async Task<bool> Validate()

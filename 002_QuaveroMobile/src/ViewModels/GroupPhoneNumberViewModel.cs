@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Group = Quavero.DTO.Responses.Group;
 using System.Windows.Input;
 using Quavero.API.Azure.Helpers;
 using Quavero.DTO.Responses;
 using Quavero.Mobile.Repositories;
+using Quavero.Mobile.Pages.Common;
 using Quavero.Mobile.Services;
 using Quavero.Res;
 
@@ -100,9 +100,7 @@ namespace Quavero.Mobile.ViewModels
                 return;
             }
 
-            var code = SupportedCallingCodes.Where(x => phoneNumber.StartsWith(x)).OrderByDescending(x => x.Length).FirstOrDefault();
-            SupportedCallingCodeSelectedIndex = code == null ? -1 : SupportedCallingCodes.IndexOf(code);
-            PhoneNumberWithoutCode = code == null ? phoneNumber : phoneNumber.Substring(code.Length);
+            (SupportedCallingCodeSelectedIndex, PhoneNumberWithoutCode) = PhoneNumberUtil.SplitCallingCode(phoneNumber, SupportedCallingCodes);
         }
 
         public ICommand NextCommand => new RelayCommandAsync(async () =>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Quavero.Res;
 
 namespace Quavero.Mobile.Pages.Common
@@ -14,6 +15,16 @@ namespace Quavero.Mobile.Pages.Common
 		public static Dictionary<string, string> GetPhoneSupportedRegions()
 		{
 			return CountryDialingCodes.dialingCodes;
+		}
+
+		/// <summary>
+		/// The number split into the longest calling code it starts with (its index in callingCodes, -1 for none) and
+		/// the rest.
+		/// </summary>
+		public static (int CodeIndex, string WithoutCode) SplitCallingCode(string phoneNumber, List<string> callingCodes)
+		{
+			var code = callingCodes.Where(x => phoneNumber.StartsWith(x)).OrderByDescending(x => x.Length).FirstOrDefault();
+			return code == null ? (-1, phoneNumber) : (callingCodes.IndexOf(code), phoneNumber.Substring(code.Length));
 		}
 	}
 }
