@@ -35,8 +35,8 @@ namespace Quavero.Host
 		/// <summary>
 		/// Starts the app against the backend at backendUrl, as Android starts it from a tap on its icon (notification
 		/// null), on a notification or on a link (openUrl). dataDir, when given, becomes $QUAVERO_DATA_DIR; the data folder
-		/// becomes the personal folder. Returns once
-		/// the app shows its start page, the first main page after the loading page; throws if the start fails.
+		/// becomes the personal folder. Returns once the app shows its start page, the first main page after the loading
+		/// page; throws if the start fails.
 		/// </summary>
 		public static async Task<App> StartAsync(string backendUrl, PushNotification notification = null, string dataDir = null, string openUrl = null)
 		{
