@@ -1,6 +1,6 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): the custom APIs the app invokes.
 // Push registration and test push (delivery is Firebase's and is not rebuilt: the notification is kept, addressed to
-// its user), feedback, the phone exchange (an outside service: numbers are handed out from the fictional
+// its user), feedback (also from a signed-out sender), the phone exchange (an outside service: numbers are handed out from the fictional
 // +44 7700 900xxx range and calls are logged), payment (billing: declined unless the in-process caller set
 // BackendServer.AcceptPayments; then a card is first sent through 3-D Secure, whose bank page returns at once to the
 // app's ReturnUrl with a payment intent, and the payment made again with that intent is accepted) and the media storage (an uploaded picture is served at /medias/{blobName}, the path
@@ -39,7 +39,8 @@ namespace Backend
 				if (api == "processpayment")
 					return Pay(body);
 				var userId = _auth.UserId(context);
-				if (userId == null)
+				// Feedback is taken from a signed-out sender too: the city search lets a guest vote for a city.
+				if (userId == null && api != "feedback")
 					return Http.Error(401, "A valid X-ZUMO-AUTH token is required.");
 
 				switch (api)

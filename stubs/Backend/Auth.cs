@@ -1,6 +1,7 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): sign-in. The app's own email/password
 // login (/.auth/login/quavero with "email;hash", the MD5/Base64 hash the app computes), and Facebook/Google, which
-// are not rebuilt: /.auth/stand-in/{provider}/token issues a token that /.auth/login/{provider} accepts. Sessions
+// are not rebuilt: /.auth/stand-in/{provider}/token issues a token that /.auth/login/{provider} accepts, and GET
+// /.auth/login/{provider} (the server flow of a web view) signs in the account last given a token. Sessions
 // are HS256 JWTs (sub = User id, iat, exp = 24 h) signed with a per-database secret, checked on X-ZUMO-AUTH. A disabled
 // account (its User row deleted) can't sign in, and the table writes of its sessions get the app's Logout error.
 using System.Security.Cryptography;
@@ -12,7 +13,7 @@ namespace Backend
 {
 	public class Auth
 	{
-		const string AccountTable = "_Account", ProviderTokenTable = "_ProviderToken", SecretTable = "_Secret";
+		const string AccountTable = "_Account", ProviderTokenTable = "_ProviderToken", StandInAccountTable = "_StandInAccount", SecretTable = "_Secret";
 		readonly Store _store;
 		readonly Tables _tables;
 		readonly byte[] _secret;
@@ -46,7 +47,21 @@ namespace Backend
 					return Http.Error(401, "Login failed.");
 				if (Disabled(userId, 401) is IResult disabled)
 					return disabled;
-				return Http.Json(200, new JObject { ["authenticationToken"] = Issue(userId), ["user"] = new JObject { ["userId"] = userId } });
+				return Http.Json(200, Session(userId));
+			});
+
+			// The server flow a web view opens: the stand-in provider signs in the account it last issued a token to (the
+			// one signed in on its page) and sends the browser to the done page with the session in the fragment.
+			app.MapGet("/.auth/login/{provider}", (HttpContext context, string provider) =>
+			{
+				var account = _store.Get(StandInAccountTable, provider.ToLowerInvariant());
+				var userId = account == null ? null : ProviderLogin(provider.ToLowerInvariant(), (string)account["token"]);
+				if (userId == null)
+					return Http.Error(401, "Login failed.");
+				if (Disabled(userId, 401) is IResult disabled)
+					return disabled;
+				return Results.Redirect($"{context.Request.Scheme}://{context.Request.Host}/.auth/login/done#token="
+					+ Uri.EscapeDataString(Session(userId).ToString(Newtonsoft.Json.Formatting.None)));
 			});
 
 			app.MapPost("/.auth/stand-in/{provider}/token", async (HttpContext context, string provider) =>
@@ -57,6 +72,7 @@ namespace Backend
 					return Http.Error(400, "A provider (facebook or google) and an email are required.");
 				var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
 				_store.Put(ProviderTokenTable, token, new JObject { ["provider"] = provider, ["email"] = email, ["name"] = (string)body["name"] });
+				_store.Put(StandInAccountTable, provider, new JObject { ["token"] = token });
 				return Http.Json(200, new JObject { ["access_token"] = token });
 			});
 		}
@@ -136,6 +152,8 @@ namespace Backend
 			_tables.Insert("User", new JObject { ["id"] = id, ["Email"] = email, ["Username"] = email, ["ProfileId"] = id });
 			return id;
 		}
+
+		JObject Session(string userId) => new JObject { ["authenticationToken"] = Issue(userId), ["user"] = new JObject { ["userId"] = userId } };
 
 		string Issue(string userId)
 		{

@@ -20,6 +20,9 @@ namespace Backend
 		/// <summary>Tables a guest who has not signed in browses: GET works without a token.</summary>
 		static readonly string[] PublicReads = { "Country", "City", "Club", "ClubListing", "ClubPrice", "TablePrice", "Blog", "GlobalSetting", "Media", "Event" };
 
+		/// <summary>How deep embeds go: a row, its related rows, theirs and theirs (User/me -> Profile -> City -> Country).</summary>
+		const int Depth = 3;
+
 		static readonly string[] SystemProperties = { "id", "createdAt", "updatedAt", "version", "deleted" };
 
 		/// <summary>
@@ -30,10 +33,18 @@ namespace Backend
 		{
 			("User", "Profile", "UserProfile", "ProfileId|id", false),
 			("Group", "Admin", "User", "AdminId", false),
+			("Group", "City", "City", "CityId", false),
 			("Group", "Invitations", "GroupInvitation", "GroupId", true),
 			("Group", "RequestedListings", "ClubRequest", "GroupId", true),
 			("Group", "Offers", "Offer", "GroupId", true),
 			("Offer", "Club", "Club", "ClubId", false),
+			("Offer", "Promoter", "User", "PromoterId", false),
+			("Friendship", "Friend", "User", "FriendUserId", false),
+			("Transaction", "Group", "Group", "GroupId", false),
+			("Survey", "Group", "Group", "GroupId", false),
+			("Club", "City", "City", "CityId", false),
+			("UserProfile", "City", "City", "CityId", false),
+			("City", "Country", "Country", "CountryId", false),
 			("Offer", "Group", "Group", "GroupId", false),
 			("Event", "Admin", "User", "AdminId", false),
 			("Event", "Location", "Club", "LocationId", false),
@@ -84,7 +95,7 @@ namespace Backend
 				if (await Http.ReadBody(context) is not JObject body)
 					return Http.Error(400, "A JSON object is required.");
 				var (status, row) = Insert(table, body);
-				return Http.Json(status, Embed(table, row, new Dictionary<string, List<JObject>>(), 2));
+				return Http.Json(status, Embed(table, row, new Dictionary<string, List<JObject>>(), Depth));
 			});
 
 			app.MapMethods("/tables/{table}/{id}", new[] { "PATCH" }, async (HttpContext context, string table, string id) =>
@@ -94,7 +105,7 @@ namespace Backend
 				if (await Http.ReadBody(context) is not JObject body)
 					return Http.Error(400, "A JSON object is required.");
 				var (status, row) = Update(table, id, body, context.Request.Headers.IfMatch.ToString());
-				return row == null ? Http.Error(status, "Not found.") : Http.Json(status, Embed(table, row, new Dictionary<string, List<JObject>>(), 2));
+				return row == null ? Http.Error(status, "Not found.") : Http.Json(status, Embed(table, row, new Dictionary<string, List<JObject>>(), Depth));
 			});
 
 			app.MapDelete("/tables/{table}/{id}", (HttpContext context, string table, string id) =>
@@ -153,7 +164,7 @@ namespace Backend
 			var row = _store.Get(table, id);
 			if (row == null || (!includeDeleted && (bool?)row["deleted"] == true))
 				return null;
-			return Embed(table, row, new Dictionary<string, List<JObject>>(), 2);
+			return Embed(table, row, new Dictionary<string, List<JObject>>(), Depth);
 		}
 
 		public List<JObject> Read(string table, IQueryCollection query, string userId)
@@ -162,7 +173,7 @@ namespace Backend
 			var includeDeleted = IncludeDeleted(query);
 			IEnumerable<JObject> rows = Rows(table, cache)
 				.Where(r => includeDeleted || (bool?)r["deleted"] != true)
-				.Select(r => Embed(table, (JObject)r.DeepClone(), cache, 2));
+				.Select(r => Embed(table, (JObject)r.DeepClone(), cache, Depth));
 
 			string search = query["search"];
 			if (!string.IsNullOrWhiteSpace(search))
@@ -201,7 +212,7 @@ namespace Backend
 			return userId == null && !guestRead ? Http.Error(401, "A valid X-ZUMO-AUTH token is required.") : HttpMethods.IsGet(context.Request.Method) ? null : _auth.Disabled(userId, 403);
 		}
 
-		/// <summary>GET tables/User/me?os=&amp;appVersion=: the client's OS and version are kept on the caller's profile.</summary>
+		/// <summary>GET tables/User/me?os=&amp;appVersion=&amp;cityId=: the client's OS and version are kept on the caller's profile.</summary>
 		void RecordClient(string userId, IQueryCollection query)
 		{
 			var profile = _store.Get("UserProfile", userId);
@@ -209,6 +220,9 @@ namespace Backend
 			foreach (var (name, parameter) in new[] { ("Os", "os"), ("AppVersion", "appVersion") })
 				if (!string.IsNullOrEmpty(query[parameter]) && Str(profile, name) != query[parameter])
 					changes[name] = query[parameter].ToString();
+			// The city the app has picked becomes the caller's home city while the profile has none.
+			if (!string.IsNullOrEmpty(query["cityId"]) && string.IsNullOrEmpty(Str(profile, "CityId")))
+				changes["CityId"] = query["cityId"].ToString();
 			if (profile != null && changes.HasValues)
 				Update("UserProfile", userId, changes, "");
 		}

@@ -282,8 +282,7 @@ namespace Quavero.Tests
 				var s = new Session { Backend = await BackendFixture.StartAsync() };
 				var (_, cities) = await s.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
 				var london = cities.First(c => (string)c["Name"] == "London");
-				london["Country"] = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/Country/" + london["CountryId"], null)).Body;
-				s.UserId = await s.NewUser("guest@example.com", new JObject { ["FirstName"] = "Guest", ["Email"] = "guest@example.com", ["AccountBalance"] = balance, ["CityId"] = london["id"], ["City"] = london });
+				s.UserId = await s.NewUser("guest@example.com", new JObject { ["FirstName"] = "Guest", ["Email"] = "guest@example.com", ["AccountBalance"] = balance });
 				s.FriendId = await s.NewUser("friend@example.com", new JObject { ["FirstName"] = "Fran", ["PhoneNumber"] = "+447700900123" });
 				s.Store(AppSettings.CurrentCity, london);
 				await s.StoreLogin(s.UserId);
@@ -313,11 +312,9 @@ namespace Quavero.Tests
 			{
 				var clubs = await Rows("Club");
 				var club = clubs.FirstOrDefault(c => (string)c["CityId"] == cityId) ?? clubs.First();
-				var city = (await Backend.SendAsync(HttpMethod.Get, "/tables/City/" + cityId, Token)).Body;
-				var friend = (await Backend.SendAsync(HttpMethod.Get, "/tables/User/" + FriendId, FriendToken)).Body;
-				var group = await Insert("Group", new JObject { ["Name"] = "Night out", ["AdminId"] = UserId, ["PromoterId"] = FriendId, ["CityId"] = cityId, ["City"] = city, ["PartyDate"] = DateTime.UtcNow.Date.AddDays(inDays), ["GroupStatus"] = "Accepted" });
+				var group = await Insert("Group", new JObject { ["Name"] = "Night out", ["AdminId"] = UserId, ["PromoterId"] = FriendId, ["CityId"] = cityId, ["PartyDate"] = DateTime.UtcNow.Date.AddDays(inDays), ["GroupStatus"] = "Accepted" });
 				await Insert("GroupInvitation", new JObject { ["GroupId"] = group["id"], ["ToId"] = FriendId, ["ToProfileId"] = FriendId, ["LastChatCheck"] = DateTimeOffset.UtcNow.AddDays(-1) });
-				await Insert("Offer", new JObject { ["GroupId"] = group["id"], ["ClubId"] = club["id"], ["PromoterId"] = FriendId, ["Promoter"] = friend, ["IsAccepted"] = true, ["OfferType"] = "GroupOffer" });
+				await Insert("Offer", new JObject { ["GroupId"] = group["id"], ["ClubId"] = club["id"], ["PromoterId"] = FriendId, ["IsAccepted"] = true, ["OfferType"] = "GroupOffer" });
 				return await Main(() => Resolve<IGroupRepository>().Get((string)group["id"], true));
 			}
 

@@ -316,7 +316,7 @@ namespace Quavero.Tests
 				var s = new S { Backend = await BackendFixture.StartAsync(), _openUrl = openUrl };
 				var london = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body;
 				var row = new JObject { ["FirstName"] = "Max", ["Email"] = "max@example.com", ["PhoneNumber"] = "+447911123456", ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
-					["CityId"] = London, ["City"] = london, ["IsPushNotificationsEnabled"] = true, ["IsNewGroupNotificationsEnabled"] = true, ["IsEmailNotificationsEnabled"] = true };
+					["CityId"] = London, ["IsPushNotificationsEnabled"] = true, ["IsNewGroupNotificationsEnabled"] = true, ["IsEmailNotificationsEnabled"] = true };
 				foreach (var property in profile?.Properties() ?? Enumerable.Empty<JProperty>())
 					row[property.Name] = property.Value;
 				s.UserId = await s.NewUser("max@example.com", row);

@@ -343,7 +343,7 @@ namespace Quavero.Tests
 			Task<string> Person(string email, string first, string last, Gender gender, UserType type = UserType.GeneralUser) => NewUser(email, new JObject
 			{
 				["FirstName"] = first, ["LastName"] = last, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["Os"] = (int)OS.Android,
-				["CityId"] = _london["id"], ["City"] = _london
+				["CityId"] = _london["id"]
 			});
 
 			/// <summary>Ann's group tomorrow with her VIP table at The Vault, Bob and Nina invited, and Dana's group that night.</summary>
@@ -360,14 +360,8 @@ namespace Quavero.Tests
 				return group;
 			}
 
-			/// <summary>Ann's contact, with the friend's user as the app keeps it in the friendship.</summary>
-			async Task Friend(string userId)
-			{
-				var friend = (await Backend.SendAsync(HttpMethod.Get, "/tables/User/" + userId, Tokens[Ann])).Body;
-				var friendship = Dto(new Friendship { UserId = Ann, FriendUserId = userId });
-				friendship["Friend"] = friend;
-				await Insert("Friendship", friendship, Ann);
-			}
+			/// <summary>Ann's contact, as adding it leaves the friendship.</summary>
+			Task Friend(string userId) => Insert("Friendship", Dto(new Friendship { UserId = Ann, FriendUserId = userId }), Ann);
 
 			/// <summary>From the My groups tab, refreshed: the group's row tapped.</summary>
 			public async Task<GroupDetailsViewModel> OpenMyGroup(string groupId)

@@ -241,9 +241,7 @@ namespace Quavero.Tests
 				});
 				s.Carl = await s.Person("carl@example.com", "Carl", carlsGender, new JObject());
 				s.UserId = s.Ann;
-				var friendship = JObject.FromObject(new { UserId = s.Ann, FriendUserId = s.Carl });
-				friendship["Friend"] = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/User/" + s.Carl, s.Token)).Body;
-				await s.Insert("Friendship", friendship);
+				await s.Insert("Friendship", JObject.FromObject(new { UserId = s.Ann, FriendUserId = s.Carl }));
 
 				s.Store(AppSettings.CurrentCity, s._london);
 				await s.StoreLogin(s.Ann);
@@ -254,7 +252,7 @@ namespace Quavero.Tests
 
 			Task<string> Person(string email, string first, Gender gender, JObject more)
 			{
-				var profile = new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = _london["id"], ["City"] = _london };
+				var profile = new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = _london["id"] };
 				profile.Merge(more);
 				return NewUser(email, profile);
 			}

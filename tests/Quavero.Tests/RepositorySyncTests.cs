@@ -33,12 +33,12 @@ namespace Quavero.Tests
 		static string[] Names<T>(IEnumerable<T> rows, Func<T, string> name) => rows.Select(name).OrderBy(n => n, StringComparer.Ordinal).ToArray();
 
 		[Fact]
-		public async Task A_club_added_and_renamed_offline_waits_in_the_queue_and_goes_up_once_without_its_nested_city()
+		public async Task A_club_added_and_renamed_offline_waits_in_the_queue_and_goes_up_once_without_its_nested_medias()
 		{
 			await using var s = await Start();
 			var clubs = s.Resolve<IClubRepository>();
 			var london = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body.ToObject<City>();
-			var club = new Club { Name = "Night Owl", CityId = London, City = london, IsActive = true };
+			var club = new Club { Name = "Night Owl", CityId = London, City = london, IsActive = true, Medias = new System.Collections.ObjectModel.ObservableCollection<Media> { new Media { Id = "m1" } } };
 			try
 			{
 				await Online(s, false);
@@ -56,7 +56,7 @@ namespace Quavero.Tests
 				await Online(s, null);
 			}
 			var row = await s.Row("Club", club.Id);
-			Assert.Equal(("Night Owl Bar", false), ((string)row["Name"], row["City"]?.HasValues ?? false));
+			Assert.Equal(("Night Owl Bar", false), ((string)row["Name"], row["Medias"]?.HasValues ?? false));
 			// The server's copy is kept in the local table.
 			Assert.Equal((DateTimeOffset?)row["createdAt"], (await clubs.Get(club.Id, false)).CreatedAt);
 		}

@@ -6,13 +6,15 @@ namespace Quavero.DTO.Responses
 {
     /// <summary>
     /// Base of every synced table row. The system properties keep the service's lower-case JSON
-    /// names; the service owns CreatedAt, UpdatedAt and Deleted.
+    /// names; the service owns CreatedAt, UpdatedAt, Version and Deleted. An update carries the
+    /// Version it was read with, so a stale copy meets a conflict instead of overwriting the server's row.
     /// </summary>
     public abstract class BaseDTO : IDTO, INotifyPropertyChanged
     {
         private string _id;
         private DateTimeOffset? _createdAt;
         private DateTimeOffset? _updatedAt;
+        private string _version;
         private bool _deleted;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -50,6 +52,18 @@ namespace Quavero.DTO.Responses
                 if (Equals(_updatedAt, value)) return;
                 _updatedAt = value;
                 OnPropertyChanged(i.UpdatedAt);
+            }
+        }
+
+        [JsonProperty("version")]
+        public string Version
+        {
+            get { return _version; }
+            set
+            {
+                if (string.Equals(_version, value, StringComparison.Ordinal)) return;
+                _version = value;
+                NPC(nameof(Version));
             }
         }
 

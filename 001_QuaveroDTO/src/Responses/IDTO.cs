@@ -7,6 +7,7 @@ namespace Quavero.DTO.Responses
         string Id { get; set; }
         DateTimeOffset? CreatedAt { get; set; }
         DateTimeOffset? UpdatedAt { get; set; }
+        string Version { get; set; }
         bool Deleted { get; set; }
     }
 }

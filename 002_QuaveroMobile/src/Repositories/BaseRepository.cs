@@ -324,7 +324,11 @@ namespace Quavero.Mobile.Repositories
                 await LocalTable.UpdateAsync(entity);
 
                 if (pushToRemote)
+                {
                     await PushAsync();
+                    // The entity takes the version its push left in the cache, so its next update is not a stale copy.
+                    entity.Version = (await LocalTable.LookupAsync(entity.Id))?.Version ?? entity.Version;
+                }
             };
 
             await SafeExecute(() => action.Invoke());

@@ -96,7 +96,7 @@ namespace Quavero.Mobile.ViewModels
                 }
 
                 // TrimEnd avoids a double slash. "Facebook" gives ".../.auth/login/facebook".
-                this.LoginUrl = $"{ApiBaseUrl.TrimEnd('/')}/.auth/login/{provider.ToLowerInvariant()}";
+                this.LoginUrl = $"{Mobile.App.BackendUrl.TrimEnd('/')}/.auth/login/{provider.ToLowerInvariant()}";
             }
 
             base.Init(args);

@@ -25,7 +25,7 @@ namespace Quavero.Tests.Support
 			var city = ((JArray)(await session.Backend.SendAsync(HttpMethod.Get, "/tables/City", null)).Body)[0];
 			session.Store(AppSettings.CurrentCity, city);
 			// The guest's home city, as the profile editing sets it.
-			session.UserId = await session.NewUser("guest@example.com", new JObject { ["CityId"] = city["id"], ["City"] = city });
+			session.UserId = await session.NewUser("guest@example.com", null);
 			session.FriendId = await session.NewUser("friend@example.com");
 			if (signedIn)
 				await session.StoreLogin(session.UserId);
