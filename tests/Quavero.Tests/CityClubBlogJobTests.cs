@@ -67,9 +67,9 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task C3_a_missing_city_is_voted_for_and_a_listed_one_is_offered_instead()
+		public async Task C3_a_guest_who_has_not_signed_in_votes_for_a_missing_city_and_is_offered_a_listed_one_instead()
 		{
-			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
+			await using var s = await Session.StartAsync();
 			var vote = await s.VoteForCity();
 			await s.Main(() => vote.SendCommand.Execute(null));
 			Assert.Equal(QuaveroRes.SendFeedbackNonEmpty, await s.Said());
@@ -81,7 +81,7 @@ namespace Quavero.Tests
 			await s.Main(() => { vote.FeedbackText = "Please add Berlin"; vote.SendCommand.Execute(null); });
 			await s.WaitUntil(() => Task.FromResult(s.Backend.Server.Records("Feedback").Any()));
 			var feedback = s.Backend.Server.Records("Feedback").Single();
-			Assert.Equal(("Please add Berlin", nameof(FeedbackType.VoteForCity), "me@example.com"), ((string)feedback["Feedback"], (string)feedback["FeedbackType"], (string)feedback["UserEmail"]));
+			Assert.Equal(("Please add Berlin", nameof(FeedbackType.VoteForCity)), ((string)feedback["Feedback"], (string)feedback["FeedbackType"]));
 		}
 
 		[Fact]
@@ -312,7 +312,7 @@ namespace Quavero.Tests
 			public async Task<string> Person(string email, string first, Gender gender, UserType type = UserType.GeneralUser) => await NewUser(email, new JObject
 			{
 				["FirstName"] = first, ["Email"] = email, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = London,
-				["City"] = (await Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body, ["IsPushNotificationsEnabled"] = true
+				["IsPushNotificationsEnabled"] = true
 			});
 
 			/// <summary>From the city picker of What's on, the vote for a missing city.</summary>

@@ -242,6 +242,20 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
+		public async Task Y2_a_setting_saved_on_a_stale_profile_meets_the_newer_row_and_the_server_copy_is_kept()
+		{
+			await using var s = await S.StartAsync();
+			var settings = await s.OpenSettings();
+			// Max renames himself on another device meanwhile.
+			await s.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + s.UserId, s.Token, new JObject { ["FirstName"] = "Maximilian" });
+
+			await s.Choose(settings, QuaveroRes.EmailNotifications);
+			await s.WaitUntil(async () => (await s.Resolve<IUserProfileRepository>().Get(s.UserId, false)).FirstName == "Maximilian");
+			var row = await s.Profile();
+			Assert.Equal(("Maximilian", true), ((string)row["FirstName"], (bool)row["IsEmailNotificationsEnabled"]));
+		}
+
+		[Fact]
 		public async Task Y3_a_list_shows_the_local_rows_offline_and_the_backend_rows_once_refreshed_online()
 		{
 			await using var s = await S.StartAsync();

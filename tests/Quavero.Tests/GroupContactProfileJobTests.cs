@@ -184,7 +184,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Q1_Q2_Q3_contacts_show_unread_counts_and_a_user_found_by_name_is_added_and_removed()
+		public async Task Q1_Q2_Q3_contacts_show_unread_counts_and_a_user_found_by_name_is_added_shows_on_the_tab_opens_her_chat_and_is_removed()
 		{
 			await using var s = await Session.StartAsync();
 			var contacts = s.Tab<ContactsListViewModel>();
@@ -202,6 +202,13 @@ namespace Quavero.Tests
 			JObject friendship = null;
 			await s.WaitUntil(async () => (friendship = await s.FindRowOrNull("Friendship", r => (string)r["FriendUserId"] == s.Dana)) != null);
 			await s.WaitFor(() => profile.IsFriend ? "" : null);
+
+			// She shows on the Contacts tab with her profile, and a tap on her opens the chat with her.
+			await s.Main(() => s.Navigation.PopToRootAsync(false));
+			await s.Main(() => contacts.Refresh.Execute(null));
+			var added = await s.WaitFor(() => contacts.GroupedItems?.SelectMany(x => x).OfType<Friendship>().FirstOrDefault(f => f.FriendUserId == s.Dana));
+			await s.Main(() => contacts.ItemTapped.Execute(added));
+			Assert.Equal("Dana Other", (await s.Shown<ContactChatViewModel>()).ToUser.Profile.FullName);
 
 			await s.Main(() => profile.RemoveContactCommand.Execute(null));
 			await s.WaitUntil(async () => (await s.Backend.SendAsync(HttpMethod.Get, "/tables/Friendship/" + friendship["id"], s.Token)).Status == 404);

@@ -83,15 +83,14 @@ namespace Quavero.Tests
 			var web = await run.WaitFor(() => run.App.MainPage.Navigation.ModalStack.LastOrDefault() is NavigationPage modal
 				&& modal.CurrentPage.BindingContext is WebLoginViewModel ? (ContentPage)modal.CurrentPage : null);
 
-			// The browser signs in at the provider and lands on the backend's "done" page with the session.
-			token = await run.ProviderToken("facebook", "pat@example.com", "Pat Promoter");
-			var (_, done) = await run.Backend.SendAsync(HttpMethod.Post, "/.auth/login/facebook", null, new JObject { ["access_token"] = token });
-			await run.Main(() =>
-			{
-				var webView = (CustomWebView)web.Content;
-				var url = new Uri(new Uri(((UrlWebViewSource)webView.Source).Url), "/.auth/login/done#token=" + Uri.EscapeDataString(done.ToString(Newtonsoft.Json.Formatting.None)));
-				((IWebViewController)webView).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, webView.Source, url.ToString(), WebNavigationResult.Success));
-			});
+			// The browser loads the page's address at the backend, which signs Pat in at the provider and sends it on to
+			// its "done" page with the session.
+			var webView = (CustomWebView)web.Content;
+			var address = await run.Main(() => ((UrlWebViewSource)webView.Source).Url);
+			using var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+			var done = (await browser.GetAsync(address)).Headers.Location;
+			Assert.StartsWith(run.Backend.Url + "/.auth/login/done#token=", done.OriginalString);
+			await run.Main(() => ((IWebViewController)webView).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, webView.Source, done.OriginalString, WebNavigationResult.Success)));
 
 			var user = await run.SignedIn<PromoterMainViewModel>();
 			Assert.Equal("pat@example.com", user.Profile.Email);
