@@ -59,7 +59,6 @@ namespace Quavero.Tests
 			await using var backend = await BackendFixture.StartAsync();
 			var (token, userId) = await backend.LoginAsync("promoter@example.com");
 			var (_, cities) = await backend.SendAsync(HttpMethod.Get, "/tables/City", null);
-			await backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, new JObject { ["CityId"] = cities[0]["id"], ["City"] = cities[0] });
 			var (_, me) = await backend.SendAsync(HttpMethod.Get, "/tables/User/me", token);
 			// What the login stored on an earlier run.
 			Environment.SetEnvironmentVariable("QUAVERO_DATA_DIR", _dataDir);
