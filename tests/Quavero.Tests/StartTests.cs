@@ -44,6 +44,9 @@ namespace Quavero.Tests
 			var (_, cities) = await backend.SendAsync(HttpMethod.Get, "/tables/City", null);
 			var london = cities.First(c => (string)c["Name"] == "London").ToObject<City>();
 			await Device.InvokeOnMainThreadAsync(() => citySelection.ItemTapped.Execute(london));
+			// The user closes the app once its guest view shows, the city kept.
+			for (var i = 0; i < 100 && !(await StackOf(app)).Contains("(NonLoggedGuestMainViewModel)"); i++)
+				await Task.Delay(100);
 
 			app = await HostApp.StartAsync(backend.Url, dataDir: _dataDir);
 			var stack = await StackOf(app);
