@@ -11,14 +11,12 @@ using Quavero.Host.Services;
 using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
-using Quavero.Mobile.Pages.Common;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Tests.Support;
-using Rg.Plugins.Popup.Services;
-using Telerik.XamarinForms.Input;
 using Xamarin.Forms;
 using Xunit;
+using static Quavero.Tests.Support.AppSession;
 
 namespace Quavero.Tests
 {
@@ -26,8 +24,6 @@ namespace Quavero.Tests
 	// contact on the app is Carl. The Vault has a night and a table two days from now.
 	public class GroupWizardJobTests
 	{
-		const string VaultNightId = "l1000000000000000000000000000vault";
-
 		[Fact]
 		public async Task F1_to_F11_F15_F17_a_guest_list_with_an_app_contact_and_anonymous_invitees_is_saved_and_shows_in_my_groups()
 		{
@@ -42,7 +38,7 @@ namespace Quavero.Tests
 				Assert.True(where.IsClubListingMultiSelection);
 				var night = await s.VaultNight(where);
 				await s.Main(() => { where.ClubListingMultiSelectionViewModel.SelectableSelectedItem = night; where.NextCommand.Execute(null); });
-				var confirmation = await s.InviteCarl();
+				var confirmation = await s.InviteFriend(s.Carl);
 
 				// Ann and Carl, and a girl and a boy without the app.
 				Assert.Equal((1, 1, true), (confirmation.GirlsCount, confirmation.BoysCount, confirmation.IsFemaleAdmin));
@@ -89,7 +85,7 @@ namespace Quavero.Tests
 			var booth = await s.WaitFor(() => table.TablePrices?.FirstOrDefault());
 			Assert.Equal(("Booth for six", true), (booth.Title, table.ShowRequestGuestListButton));
 			await s.Main(() => table.SelectTableCommand.Execute(booth));
-			await s.InviteCarl();
+			await s.InviteFriend(s.Carl);
 			await s.Main(async () => (await s.Shown<GroupConfirmationViewModel>()).NextCommand.Execute(null));
 			await s.GiveAges();
 
@@ -127,7 +123,7 @@ namespace Quavero.Tests
 			await s.Main(() => { where.AnyVenue = true; where.NextCommand.Execute(null); });
 
 			// Carl's gender is not known: he has to be counted in.
-			var confirmation = await s.InviteCarl();
+			var confirmation = await s.InviteFriend(s.Carl);
 			Assert.Equal((1, 0), (confirmation.GirlsCount, confirmation.BoysCount));
 			await s.Main(() => { confirmation.RemoveGirlCommand.Execute(null); confirmation.NextCommand.Execute(null); });
 			await s.WaitFor(() => s.Shown().Contains(QuaveroRes.GroupWizardConfirmNumberOfGuests) ? "" : null);
@@ -257,35 +253,6 @@ namespace Quavero.Tests
 				var profile = new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = _london["id"], ["City"] = _london };
 				profile.Merge(more);
 				return NewUser(email, profile);
-			}
-
-			/// <summary>A "new group" button, then the party date picked in the calendar: the Vault's night.</summary>
-			public async Task<GroupHowViewModel> StartWizard(System.Windows.Input.ICommand newGroup)
-			{
-				await Main(() => newGroup.Execute(null));
-				var when = await Shown<GroupWhenViewModel>();
-				await Main(() => when.PickDateCommand.Execute(null));
-				var popup = await WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() as PickDatePopupPage);
-				await Main(() =>
-				{
-					popup.FindByName<RadCalendar>("whenCalendar").SelectedDate = DateTime.UtcNow.Date.AddDays(2);
-					popup.FindByName<Button>("continueButton").SendClicked();
-				});
-				return await Shown<GroupHowViewModel>();
-			}
-
-			/// <summary>The Vault's night in the venues, once they are loaded.</summary>
-			public Task<Selection<ClubListing>> VaultNight(GroupWhereViewModel where) =>
-				WaitFor(() => where.ClubListingMultiSelectionViewModel.IsBusy ? null : where.ClubListingMultiSelectionViewModel.SelectableItems.FirstOrDefault(x => x.Item.Id == VaultNightId));
-
-			/// <summary>From who is coming: no phone contacts, Carl ticked among the app contacts.</summary>
-			public async Task<GroupConfirmationViewModel> InviteCarl()
-			{
-				await Main(async () => (await Shown<GroupWhoViewModel>()).NextCommand.Execute(null));
-				var contacts = await Shown<GroupAppContactsViewModel>();
-				var carl = await WaitFor(() => contacts.SelectMultipleAppContactsViewModel.IsBusy ? null : contacts.SelectMultipleAppContactsViewModel.SelectableItems.FirstOrDefault(x => x.Item.FriendUserId == Carl));
-				await Main(() => { contacts.SelectMultipleAppContactsViewModel.SelectableSelectedItem = carl; contacts.NextCommand.Execute(null); });
-				return await Shown<GroupConfirmationViewModel>();
 			}
 
 			/// <summary>Every friend without an age is 25.</summary>

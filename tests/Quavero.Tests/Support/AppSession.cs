@@ -9,13 +9,18 @@ using Autofac;
 using Microsoft.WindowsAzure.MobileServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Quavero.DTO.Responses;
 using Quavero.Host;
 using Quavero.Host.Services;
 using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Helpers;
+using Quavero.Mobile.Models;
+using Quavero.Mobile.Pages.Common;
 using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels;
+using Rg.Plugins.Popup.Services;
+using Telerik.XamarinForms.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -27,6 +32,9 @@ namespace Quavero.Tests.Support
 	// the users made on the backend, the alerts and action sheets answered and kept, and the app's main thread to talk to.
 	public abstract class AppSession : IAsyncDisposable
 	{
+		/// <summary>The Vault's night, two days from now.</summary>
+		public const string VaultNightId = "l1000000000000000000000000000vault";
+
 		static AppSession _current;
 		readonly List<string> _said = new List<string>();
 		string _choice;
@@ -155,6 +163,35 @@ namespace Quavero.Tests.Support
 		{
 			await Main(() => Navigation.NavigateToAsync<T>(args));
 			return await Shown<T>();
+		}
+
+		/// <summary>A "new group" button, then the party date picked in the calendar: the Vault's night.</summary>
+		public async Task<GroupHowViewModel> StartWizard(System.Windows.Input.ICommand newGroup)
+		{
+			await Main(() => newGroup.Execute(null));
+			var when = await Shown<GroupWhenViewModel>();
+			await Main(() => when.PickDateCommand.Execute(null));
+			var popup = await WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() as PickDatePopupPage);
+			await Main(() =>
+			{
+				popup.FindByName<RadCalendar>("whenCalendar").SelectedDate = DateTime.UtcNow.Date.AddDays(2);
+				popup.FindByName<Button>("continueButton").SendClicked();
+			});
+			return await Shown<GroupHowViewModel>();
+		}
+
+		/// <summary>The Vault's night in the venues, once they are loaded.</summary>
+		public Task<Selection<ClubListing>> VaultNight(GroupWhereViewModel where) =>
+			WaitFor(() => where.ClubListingMultiSelectionViewModel.IsBusy ? null : where.ClubListingMultiSelectionViewModel.SelectableItems.FirstOrDefault(x => x.Item.Id == VaultNightId));
+
+		/// <summary>From who is coming: no phone contacts, this friend ticked among the app contacts.</summary>
+		public async Task<GroupConfirmationViewModel> InviteFriend(string friendId)
+		{
+			await Main(async () => (await Shown<GroupWhoViewModel>()).NextCommand.Execute(null));
+			var contacts = await Shown<GroupAppContactsViewModel>();
+			var friend = await WaitFor(() => contacts.SelectMultipleAppContactsViewModel.IsBusy ? null : contacts.SelectMultipleAppContactsViewModel.SelectableItems.FirstOrDefault(x => x.Item.FriendUserId == friendId));
+			await Main(() => { contacts.SelectMultipleAppContactsViewModel.SelectableSelectedItem = friend; contacts.NextCommand.Execute(null); });
+			return await Shown<GroupConfirmationViewModel>();
 		}
 
 		/// <summary>The messages of the alerts and titles of the action sheets shown so far.</summary>
