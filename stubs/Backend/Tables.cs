@@ -1,5 +1,5 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): the table protocol for every table the
-// app reads or writes. The server owns id/createdAt/updatedAt/version/deleted; other properties are kept as sent.
+// app reads or writes. The server owns id/createdAt/updatedAt/version/deleted (and a new Group's status); other properties are kept as sent.
 // Reads embed the related rows the app dereferences without loading them itself (a User's Profile, a Group's
 // Admin/Invitations/RequestedListings/Offers, ...), and honour the custom query parameters the app's results depend
 // on: search, requestAllGroups, requestSeenGroups, seenGroupsIds (Group) and getFutureGroups (Offer).
@@ -125,6 +125,9 @@ namespace Backend
 			var row = new JObject { ["id"] = id, ["createdAt"] = Now(), ["deleted"] = false };
 			foreach (var property in Clean(body))
 				row[property.Name] = property.Value;
+			// A new group waits for members and offers: the promoters' tabs and the guests' new groups list that status.
+			if (table == "Group" && Str(row, "GroupStatus") is null or "Open")
+				row["GroupStatus"] = "WaitingForMoreMembers";
 			Stamp(row);
 			_store.Put(table, id, row);
 			return (201, row);
