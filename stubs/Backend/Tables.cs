@@ -24,7 +24,7 @@ namespace Backend
 
 		/// <summary>
 		/// Related rows put into a row on read: Property of Table = the Child row whose id is the first set Key (one),
-		/// or the Child rows whose Key is the row's id (many; merged by id over what the row was stored with).
+		/// or the Child rows whose Key is the row's id (many; merged by id over the stored copies that have an id).
 		/// </summary>
 		static readonly (string Table, string Property, string Child, string Key, bool Many)[] Embeds =
 		{
@@ -225,7 +225,7 @@ namespace Backend
 				var name = row.Properties().FirstOrDefault(p => p.Name.Equals(embed.Property, StringComparison.OrdinalIgnoreCase))?.Name ?? embed.Property;
 				if (embed.Many)
 				{
-					var items = (row[name] as JArray)?.OfType<JObject>().ToList() ?? new List<JObject>();
+					var items = (row[name] as JArray)?.OfType<JObject>().Where(i => Str(i, "id") != null).ToList() ?? new List<JObject>();
 					foreach (var child in Rows(embed.Child, cache).Where(c => Str(c, embed.Key) == (string)row["id"]))
 					{
 						var index = items.FindIndex(i => Str(i, "id") == (string)child["id"]);
