@@ -44,9 +44,11 @@ namespace Quavero.Mobile.ViewModels
             if (_group != null)
             {
                 // Offers embedded in the group are shown straight from Init. Later loads replace
-                // _offers with Items.
+                // _offers with Items. Only those the local table lacks are cached: its own copies
+                // are newer than the group's (a skip updates the offer, not always the group).
                 _offers = _group.Offers.ToList();
-                await Repository.UpsertToCache(_offers.ToArray());
+                var cached = (await Repository.GetAll(x => x.GroupId == _group.Id, false)).Select(x => x.Id).ToList();
+                await Repository.UpsertToCache(_offers.Where(x => !cached.Contains(x.Id)).ToArray());
                 await GroupItems();     
             }
         }
