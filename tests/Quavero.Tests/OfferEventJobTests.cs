@@ -19,38 +19,72 @@ using Xunit;
 namespace Quavero.Tests
 {
 	// Offers (H1-H6, I1-I9) and promoter events (J1-J8) in the app started as the host starts it against one backend:
-	// Ann is a guest in London with a group tomorrow, Pat a promoter there. Each side signs in on its own data folder.
+	// Ann, a guest in London, makes a guest list for The Vault's night with the group wizard, Bob, her contact on the
+	// app, invited; Pat is a promoter there. Each side signs in on its own data folder.
 	public class OfferEventJobTests
 	{
 		[Fact]
-		public async Task A_promoters_offer_to_a_guests_group_is_accepted_and_the_group_shows_in_the_promoters_event()
+		public async Task I1_I3_I4_I2_the_wizards_group_is_on_the_new_tab_with_its_true_counts_and_after_an_offer_on_the_seen_tab()
 		{
 			await using var s = await Session.StartAsync();
 
-			// Pat: his event at The Vault tomorrow (J5), then the new group in the unseen tab (I1), opened (I3), offered to (I4).
+			// Pat: Ann's group in the new tab (I1), opened with its two members and one requested night (I3), offered a
+			// guest list at The Vault for a girl and a boy (I4).
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
-			var evnt = await s.CreateEvent();
-			var group = await s.OpenUnseenGroup();
-			var make = await s.OpenMakeOffer(group);
-			await s.Main(() => { make.Clubs.Single(c => c.Item.Id == Session.Vault).Selected = true; make.Save.Execute(null); });
-			var offer = await s.WaitForRow("Offer", o => (string)o["GroupId"] == s.Group);
-			Assert.Equal((s.Pat, Session.Vault, (string)evnt["id"]), ((string)offer["PromoterId"], (string)offer["ClubId"], (string)offer["EventId"]));
+			var (group, _) = await s.PatOffers(Session.Vault);
+			Assert.Equal((2, 1), await s.Main(() => (group.InvitationsMedias.Count, group.Model.CurrentRequestedListing.Count)));
+			var city = s.App.CurrentCity;
+			Assert.Contains(string.Format(QuaveroRes.MakeOffer_GuestListInvoiceConfirmation, city.CostGirl + city.CostBoy, city.CostGirl, city.CostBoy, "£"), s.Shown());
 
-			// Ann: her group's offers by promoter (H1), Pat's offer (H2), accepted (H4).
+			// The group is then in the seen tab (I2).
+			var seen = s.Tab<SeenGroupsViewModel>();
+			await s.Main(() => seen.Refresh.Execute(null));
+			await s.WaitFor(() => seen.Groups.SelectMany(g => g).FirstOrDefault(g => g.Group.Id == s.Group));
+		}
+
+		[Fact]
+		public async Task H1_H2_H4_H5_the_guest_votes_for_the_offer_accepts_it_skips_it_accepts_it_again_and_skips_it_with_a_reason()
+		{
+			await using var s = await Session.StartAsync();
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			var (_, offer) = await s.PatOffers(Session.Vault);
+
+			// Ann: her group's offers by promoter (H1), Pat's offer (H2), voted for in the group's chat, accepted (H4).
 			await s.SignIn(s.Ann, AppMode.GuestMode);
 			var details = await s.OpenMyGroup();
-			await s.Main(() => details.ShowOffers.Execute(null));
-			var offers = await s.Shown<PromotersOffersViewModel>();
-			var listed = await s.WaitFor(() => offers.GroupedItems?.SelectMany(g => g).OfType<Offer>().FirstOrDefault());
-			await s.Main(() => offers.ItemTapped.Execute(listed));
-			var detail = await s.Shown<GuestOfferDetailViewModel>();
-			await s.WaitFor(() => detail.OfferEntry);
+			var detail = await s.OpenOffer(details);
 			// Pat's default guest list: free entry for girls, a price for boys.
 			Assert.Equal(("The Vault", QuaveroRes.EntryPriceForBoys, QuaveroRes.IsFreeEntryForGirls), (detail.Club.Name, detail.OfferEntry.EntryPriceLabel, detail.OfferEntry.FreeEntryLabel));
-			await s.Main(() => detail.AcceptCommand.Execute(null));
-			var confirm = await s.Shown<ConfirmAcceptOfferViewModel>();
-			await s.Main(() => confirm.YesCommand.Execute(null));
-			await s.WaitForRow("Offer", o => (string)o["id"] == (string)offer["id"] && (bool)o["IsAccepted"]);
+			await s.Main(() => detail.VoteForOffer.Execute(null));
+			await s.WaitForRow("ChatMessage", m => (string)m["ChatRoomId"] == s.Group && (string)m["Message"] == string.Format(QuaveroRes.VotedForOfferMsg, "The Vault", "Pat"));
+			await s.Accept(detail);
+
+			// Skipped from its details (H5), then accepted again from the group's offers.
+			detail = await s.OpenOffer(details);
+			await s.Main(() => detail.UnacceptCommand.Execute(null));
+			await s.WaitForRow("Offer", o => (string)o["id"] == (string)offer["id"] && !(bool)o["IsAccepted"]);
+			await s.Main(() => s.Navigation.PopAsync());
+			await s.Accept(await s.OpenOffer(details));
+
+			// Skipped again, with a reason.
+			var why = await s.Open<WhySkipOfferViewModel>(JsonConvert.DeserializeObject<Offer>(offer.ToString()));
+			await s.Main(() => why.SelectCommand.Execute("ChangedMyMind"));
+			await s.Shown<GroupDetailsViewModel>();
+			await s.WaitForRow("Offer", o => (string)o["id"] == (string)offer["id"] && !(bool)o["IsAccepted"]);
+		}
+
+		[Fact]
+		public async Task J1_J2_J3_the_accepted_offer_shows_in_the_promoters_events_with_the_group_and_its_details()
+		{
+			await using var s = await Session.StartAsync();
+
+			// Pat: his event at The Vault that night (J5), then his offer to Ann's group, which Ann accepts.
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			var evnt = await s.CreateEvent();
+			var (_, offer) = await s.PatOffers(Session.Vault);
+			Assert.Equal((s.Pat, (string)evnt["id"]), ((string)offer["PromoterId"], (string)offer["EventId"]));
+			await s.SignIn(s.Ann, AppMode.GuestMode);
+			await s.Accept(await s.OpenOffer(await s.OpenMyGroup()));
 
 			// Pat: his events tab shows Ann's group confirmed (J1), with its details (J3) and in the event's (J2).
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
@@ -70,7 +104,6 @@ namespace Quavero.Tests
 		{
 			await using var s = await Session.StartAsync();
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
-			await s.CreateEvent();
 			var group = await s.OpenUnseenGroup();
 			var profile = s.App.CurrentUser.Profile;
 
@@ -82,17 +115,11 @@ namespace Quavero.Tests
 			await s.Refused(() => group.MakeOffer.Execute(null), QuaveroRes.RecommendedEnablePushOnPromoter);
 			profile.IsPushNotificationsEnabled = true;
 
-			// On the offer page: no club, then an offer at The Vault; the group is then in the seen tab (I2), where The
-			// Vault is refused the second time.
+			// On the offer page: no club, then an offer at The Vault, which is refused the second time.
 			var make = await s.OpenMakeOffer(group);
 			await s.Refused(() => make.Save.Execute(null), QuaveroRes.NoClubSelected);
 			await s.Main(() => { make.Clubs.Single(c => c.Item.Id == Session.Vault).Selected = true; make.Save.Execute(null); });
 			await s.WaitForRow("Offer", o => (string)o["GroupId"] == s.Group);
-			var seen = s.Tab<SeenGroupsViewModel>();
-			await s.Main(() => seen.Refresh.Execute(null));
-			var item = await s.WaitFor(() => seen.Groups.SelectMany(g => g).FirstOrDefault(g => g.Group.Id == s.Group));
-			await s.Main(() => seen.SelectedGroupItem = item);
-			group = await s.Shown<PromoterEventGroupPromoterViewModel>();
 			make = await s.OpenMakeOffer(group);
 			await s.Main(() => make.Clubs.Single(c => c.Item.Id == Session.Vault).Selected = true);
 			await s.Refused(() => make.Save.Execute(null), string.Format(QuaveroRes.OfferAlreadyMade, "The Vault"));
@@ -112,10 +139,13 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task H4_accepting_is_refused_to_a_member_too_late_without_push_and_on_an_unrequested_club()
+		public async Task H4_accepting_is_refused_to_a_member_on_an_unrequested_club_without_push_and_too_late()
 		{
 			await using var s = await Session.StartAsync();
-			var offer = await s.PatsOffer(s.Group);
+			// Pat's event at Skyline Terrace that night, and his offer there.
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			await s.CreateEvent(Session.Skyline);
+			var offer = JsonConvert.DeserializeObject<Offer>((await s.PatOffers(Session.Skyline)).Offer.ToString());
 
 			// Bob is invited to Ann's group, but only its organiser accepts.
 			await s.SignIn(s.Bob, AppMode.GuestMode);
@@ -125,20 +155,22 @@ namespace Quavero.Tests
 			var confirm = await s.Shown<ConfirmAcceptOfferViewModel>();
 			await s.Refused(() => confirm.YesCommand.Execute(null), QuaveroRes.OnlyOrganiserCanAcceptOffer);
 
-			// Ann asked for Skyline Terrace: accepting The Vault is asked first, and push notifications are required.
-			await s.Insert("ClubRequest", JObject.FromObject(new ClubRequest { Id = Guid.NewGuid().ToString("N"), GroupId = s.Group, ClubListingId = Session.SkylineNight }), s.Ann);
+			// Ann asked for The Vault's night: accepting Skyline Terrace is asked first, and push notifications are required.
 			await s.SignIn(s.Ann, AppMode.GuestMode);
 			confirm = await s.Open<ConfirmAcceptOfferViewModel>(offer);
 			s.Answer = message => false;
-			await s.Refused(() => confirm.YesCommand.Execute(null), string.Format(QuaveroRes.ClubNotInClubRequsted, "The Vault"));
+			await s.Refused(() => confirm.YesCommand.Execute(null), string.Format(QuaveroRes.ClubNotInClubRequsted, "Skyline Terrace"));
 			s.Answer = message => message != QuaveroRes.EnablePNAcceptedOffer;
 			s.App.CurrentUser.Profile.IsPushNotificationsEnabled = false;
 			await s.Refused(() => confirm.YesCommand.Execute(null), QuaveroRes.EnablePNAcceptedOffer);
 			Assert.False((bool)(await s.WaitForRow("Offer", o => (string)o["id"] == offer.Id))["IsAccepted"]);
 
-			// Too late: last night's group takes no more offers; the late-booking page sends the guest home.
-			var lastNight = await s.GroupOf(s.Ann, DateTime.UtcNow.Date.AddDays(-1));
-			detail = await s.Open<GuestOfferDetailViewModel>(await s.PatsOffer(lastNight));
+			// Too late: once the night is past (its date moved back a day on the backend and the group refreshed), the
+			// group takes no more offers; the late-booking page sends the guest home.
+			await s.PastNight();
+			await s.Main(() => s.Tab<MyGroupsViewModel>().Refresh.Execute(null));
+			await s.WaitUntil(async () => (await s.LocalGroup()).PartyDate < DateTimeOffset.UtcNow);
+			detail = await s.Open<GuestOfferDetailViewModel>(offer);
 			await s.WaitFor(() => detail.OfferEntry);
 			await s.Refused(() => detail.AcceptCommand.Execute(null), QuaveroRes.NoMoreBookingTonight);
 			var late = await s.Open<LateBookingViewModel>(null);
@@ -167,26 +199,24 @@ namespace Quavero.Tests
 		{
 			await using var s = await Session.StartAsync();
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
-			var offer = await s.PatsOffer(s.Group);
-			var group = await s.OpenUnseenGroup();
+			var (group, offer) = await s.PatOffers(Session.Vault);
 
 			// The group's offers, each opened for editing with the group's minimum spend.
 			var list = await s.Open<PromoterListOfferViewModel>(group.Model);
-			await s.WaitFor(() => list.Items?.FirstOrDefault(o => o.Id == offer.Id));
+			await s.WaitFor(() => list.Items?.FirstOrDefault(o => o.Id == (string)offer["id"]));
 
-			await s.Main(() => group.SelectedOfferTapped.Execute(group.Model.Offers.Single()));
-			var mine = await s.Shown<PromoterOfferViewModel>();
-			await s.Main(() => mine.DeleteOffer.Execute(null));
-			await s.WaitForRow("Offer", o => (string)o["id"] == offer.Id && (bool)o["deleted"], includeDeleted: true);
+			var mine = await s.WaitFor(() => group.Model.Offers.SingleOrDefault());
+			await s.Main(() => group.SelectedOfferTapped.Execute(mine));
+			await s.Main(async () => (await s.Shown<PromoterOfferViewModel>()).DeleteOffer.Execute(null));
+			await s.WaitForRow("Offer", o => (string)o["id"] == (string)offer["id"] && (bool)o["deleted"], includeDeleted: true);
 		}
 
 		[Fact]
-		public async Task H3_H5_H6_a_join_table_offer_shows_the_hosts_the_offer_pickers_list_the_offers_and_an_accepted_offer_is_skipped_with_a_reason()
+		public async Task H3_H6_a_join_table_offer_shows_the_hosts_and_the_offer_pickers_list_the_offers()
 		{
 			await using var s = await Session.StartAsync();
-			var offer = await s.PatsOffer(s.Group, accepted: true);
-			await s.GroupOf(s.Bob, DateTime.UtcNow.Date.AddDays(1));
-			var join = await s.PatsOffer(s.Group, joinTable: true, from: s.Bob);
+			await s.MakeGroup(s.Bob, s.Ann);
+			var join = await s.BobsJoinOffer();
 
 			await s.SignIn(s.Ann, AppMode.GuestMode);
 			var vip = await s.Open<JoinVIPTableOfferDetailViewModel>(join);
@@ -194,24 +224,17 @@ namespace Quavero.Tests
 
 			var single = await Device.InvokeOnMainThreadAsync(() => Task.FromResult(s.Navigation.NavigateToSingleSelection<SelectSingleOfferViewModel, Offer>(new SingleSelectionOptions<Offer> { AdditionalParam = s.Group })));
 			var picker = await s.Shown<SelectSingleOfferViewModel>();
-			var first = await s.WaitFor(() => picker.GroupedItems.SelectMany(g => g).FirstOrDefault(o => o.Id == offer.Id));
+			var first = await s.WaitFor(() => picker.GroupedItems.SelectMany(g => g).FirstOrDefault(o => o.Id == join.Id));
 			await s.Main(() => picker.SelectedItem = first);
-			Assert.Equal(offer.Id, (await single).Id);
+			Assert.Equal(join.Id, (await single).Id);
 			var multi = await s.Open<PromotersOffersMultiSelectionViewModel>(new MultipleSelectionOptions<Offer> { AdditionalParam = await s.LocalGroup() });
-			await s.WaitFor(() => multi.GroupedItems.SelectMany(g => g).FirstOrDefault(o => o.Item.Id == offer.Id));
-
-			await s.Main(() => s.Navigation.PopToRootAsync());
-			await s.OpenMyGroup();
-			var why = await s.Open<WhySkipOfferViewModel>(offer);
-			await s.Main(() => why.SelectCommand.Execute("ChangedMyMind"));
-			await s.Shown<GroupDetailsViewModel>();
-			await s.WaitForRow("Offer", o => (string)o["id"] == offer.Id && !(bool)o["IsAccepted"]);
+			await s.WaitFor(() => multi.GroupedItems.SelectMany(g => g).FirstOrDefault(o => o.Item.Id == join.Id));
 		}
 
 		[Fact]
 		public async Task I8_I9_switching_to_promoter_mode_asks_for_the_terms_shows_the_help_and_declining_them_switches_back()
 		{
-			await using var s = await Session.StartAsync();
+			await using var s = await Session.StartAsync(withGroup: false);
 			await s.SignIn(s.Pat, AppMode.GuestMode, acceptedTerms: false);
 			await s.Main(() => s.Drawer.SwitchMode.Execute(null));
 			var terms = await s.WaitFor(() => s.Navigation.CurrentModalViewModel as PromoterTermsViewModel);
@@ -234,7 +257,7 @@ namespace Quavero.Tests
 		[Fact]
 		public async Task J4_J6_J7_J8_an_events_details_groups_and_promoter_profile_and_the_event_search()
 		{
-			await using var s = await Session.StartAsync();
+			await using var s = await Session.StartAsync(withGroup: false);
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
 			var evnt = JsonConvert.DeserializeObject<Event>((await s.CreateEvent()).ToString());
 
@@ -260,16 +283,16 @@ namespace Quavero.Tests
 			Assert.IsType<Quavero.Mobile.Pages.EventGroupsPage>(tabs.Children[1]);
 		}
 
-		/// <summary>The backend with Ann's group and Pat, and the app started on the stored session of one of them.</summary>
+		/// <summary>The backend with Ann, Bob and Pat, Ann's group made with the wizard, and the app started on the stored session of one of them.</summary>
 		sealed class Session : AppSession
 		{
-			public const string Vault = "c1a0000000000000000000000000london", SkylineNight = "l3000000000000000000000000000skyln";
+			public const string Vault = "c1a0000000000000000000000000london", Skyline = "c2a0000000000000000000000000london";
 			JObject _london;
 
 			public string Ann, Bob, Pat, Group;
 			public Func<string, bool> Answer { set => Agree = value; }
 
-			public static async Task<Session> StartAsync()
+			public static async Task<Session> StartAsync(bool withGroup = true)
 			{
 				var s = new Session { Backend = await BackendFixture.StartAsync() };
 				var (_, cities) = await s.Backend.SendAsync(HttpMethod.Get, "/tables/City", null);
@@ -277,38 +300,55 @@ namespace Quavero.Tests
 				s.Ann = await s.Person("ann@example.com", "Ann", Gender.Female, UserType.GeneralUser);
 				s.Bob = await s.Person("bob@example.com", "Bob", Gender.Male, UserType.GeneralUser);
 				s.Pat = await s.Person("pat@example.com", "Pat", Gender.Male, UserType.Promoter);
-				s.Group = await s.GroupOf(s.Ann, DateTime.UtcNow.Date.AddDays(1));
-				await s.Insert("GroupInvitation", JObject.FromObject(new GroupInvitation { Id = Guid.NewGuid().ToString("N"), GroupId = s.Group, FromId = s.Ann, ToId = s.Bob,
-					ToProfileId = s.Bob, Status = GroupInvitationStatus.Invited }), s.Ann);
+				if (withGroup)
+					s.Group = await s.MakeGroup(s.Ann, s.Bob);
 				return s;
 			}
 
 			Task<string> Person(string email, string first, Gender gender, UserType type) => NewUser(email, new JObject
 			{
 				["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
-				["CityId"] = _london["id"], ["City"] = _london, ["IsPushNotificationsEnabled"] = true, ["PhoneNumber"] = "+447911123456"
+				["CityId"] = _london["id"], ["City"] = _london, ["IsPushNotificationsEnabled"] = true, ["PhoneNumber"] = "+447911123456",
+				["DateOfBirth"] = "1995-03-02T00:00:00Z", ["CountProfilePictures"] = 1
 			});
 
-			/// <summary>A group of this organiser in London on that date, as the group wizard stores it (every property of the DTOs).</summary>
-			public async Task<string> GroupOf(string admin, DateTime partyDate)
+			/// <summary>
+			/// The organiser's guest list for The Vault's night, made with the group wizard, this contact on the app
+			/// invited; its id once its invitations and requested night are on the backend.
+			/// </summary>
+			public async Task<string> MakeGroup(string admin, string friend)
 			{
-				var group = (string)(await Insert("Group", JObject.FromObject(new Group { Id = Guid.NewGuid().ToString("N"), AdminId = admin, CityId = (string)_london["id"],
-					PartyDate = partyDate, GroupStatus = GroupStatus.WaitingForMoreMembers, BookingType = BookingType.GuestList }), admin))["id"];
-				await Insert("GroupInvitation", JObject.FromObject(new GroupInvitation { Id = Guid.NewGuid().ToString("N"), GroupId = group, FromId = admin, ToId = admin,
-					ToProfileId = admin, Status = GroupInvitationStatus.Going }), admin);
-				return group;
+				var friendship = JObject.FromObject(new { UserId = admin, FriendUserId = friend });
+				friendship["Friend"] = (await Backend.SendAsync(HttpMethod.Get, "/tables/User/" + friend, Tokens[admin])).Body;
+				await Insert("Friendship", friendship, admin);
+				await SignIn(admin, AppMode.GuestMode);
+				var how = await StartWizard(Tab<MyGroupsViewModel>().NewGroup);
+				await Main(() => how.SetGuestListBookingType.Execute(null));
+				await Main(async () => (await Shown<WantToReceiveOffersViewModel>()).SetAnswerCommand.Execute(QuaveroRes.Yes));
+				var where = await Shown<GroupWhereViewModel>();
+				var night = await VaultNight(where);
+				await Main(() => { where.ClubListingMultiSelectionViewModel.SelectableSelectedItem = night; where.NextCommand.Execute(null); });
+				var confirmation = await InviteFriend(friend);
+				await Main(() => confirmation.NextCommand.Execute(null));
+				await Main(async () => (await Shown<GroupWarningViewModel>()).Save.Execute(null));
+				var id = (string)(await WaitForRow("Group", g => (string)g["AdminId"] == admin))["id"];
+				await WaitForRow("ClubRequest", r => (string)r["GroupId"] == id);
+				await WaitUntil(async () => (await Rows("GroupInvitation")).Count(i => (string)i["GroupId"] == id) == 2);
+				return id;
 			}
 
-			/// <summary>Pat's guest-list offer at The Vault to the group, as his offer page stores it (or a guest's invitation to join his table).</summary>
-			public async Task<Offer> PatsOffer(string groupId, bool accepted = false, bool joinTable = false, string from = null)
+			/// <summary>Bob's invitation to Ann's group to join his table that night, as his gallery's Invite stores it.</summary>
+			public async Task<Offer> BobsJoinOffer()
 			{
-				from = from ?? Pat;
-				var pat = JsonConvert.DeserializeObject<User>((await Backend.SendAsync(HttpMethod.Get, "/tables/User/me", Tokens[from])).Body.ToString());
+				var bob = JsonConvert.DeserializeObject<User>((await Backend.SendAsync(HttpMethod.Get, "/tables/User/me", Tokens[Bob])).Body.ToString());
 				var club = JsonConvert.DeserializeObject<Club>((await Backend.SendAsync(HttpMethod.Get, "/tables/Club/" + Vault, null)).Body.ToString());
-				var row = await Insert("Offer", JObject.FromObject(new Offer { Id = Guid.NewGuid().ToString("N"), GroupId = groupId, PromoterId = from, Promoter = pat, ClubId = Vault, Club = club,
-					MinSpend = 20, IsFreeEntry = true, IsFreeDrinks = true, IsAccepted = accepted, IsJoinVIPTableBooking = joinTable, OfferType = joinTable ? OfferTypes.TableBooking : OfferTypes.GroupOffer }), from);
+				var row = await Insert("Offer", JObject.FromObject(new Offer { Id = Guid.NewGuid().ToString("N"), GroupId = Group, PromoterId = Bob, Promoter = bob, ClubId = Vault, Club = club,
+					MinSpend = 20, IsFreeEntry = true, IsFreeDrinks = true, IsJoinVIPTableBooking = true, OfferType = OfferTypes.TableBooking }), Bob);
 				return JsonConvert.DeserializeObject<Offer>(row.ToString());
 			}
+
+			/// <summary>The night is past: the group's date a day back on the backend.</summary>
+			public Task PastNight() => Backend.SendAsync(new HttpMethod("PATCH"), "/tables/Group/" + Group, Tokens[Ann], new JObject { ["PartyDate"] = DateTime.UtcNow.Date.AddDays(-1) });
 
 			/// <summary>The app started again on the stored session of this user, each user with his own data folder.</summary>
 			public async Task SignIn(string userId, AppMode mode, bool acceptedTerms = true)
@@ -321,10 +361,10 @@ namespace Quavero.Tests
 				await Shown<TabbedViewModel>();
 			}
 
-			/// <summary>Pat's event at The Vault tomorrow, saved from a new event's page.</summary>
-			public async Task<JObject> CreateEvent()
+			/// <summary>Pat's event at this club (The Vault unless said) on the night of Ann's group, saved from a new event's page.</summary>
+			public async Task<JObject> CreateEvent(string clubId = Vault)
 			{
-				var club = JsonConvert.DeserializeObject<Club>((await Backend.SendAsync(HttpMethod.Get, "/tables/Club/" + Vault, null)).Body.ToString());
+				var club = JsonConvert.DeserializeObject<Club>((await Backend.SendAsync(HttpMethod.Get, "/tables/Club/" + clubId, null)).Body.ToString());
 				var page = await Open<AddEditEventViewModel>(new Event());
 				await Main(() =>
 				{
@@ -332,7 +372,7 @@ namespace Quavero.Tests
 					page.Model.IsListed = true;
 					page.Model.Location = club;
 					page.Model.LocationId = club.Id;
-					page.Model.StartDate = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1));
+					page.Model.StartDate = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(2));
 					page.Model.EndDate = page.Model.StartDate.AddDays(1);
 					page.Save.Execute(null);
 				});
@@ -347,6 +387,15 @@ namespace Quavero.Tests
 				var item = await WaitFor(() => unseen.Groups.SelectMany(g => g).FirstOrDefault(g => g.Group.Id == Group));
 				await Main(() => unseen.SelectedGroupItem = item);
 				return await Shown<PromoterEventGroupPromoterViewModel>();
+			}
+
+			/// <summary>From the unseen tab: Ann's group, offered a guest list at this club (listed once for each of its nights) from its Make offer page.</summary>
+			public async Task<(PromoterEventGroupPromoterViewModel Group, JObject Offer)> PatOffers(string club)
+			{
+				var group = await OpenUnseenGroup();
+				var make = await OpenMakeOffer(group);
+				await Main(() => { make.Clubs.First(c => c.Item.Id == club).Selected = true; make.Save.Execute(null); });
+				return (group, await WaitForRow("Offer", o => (string)o["GroupId"] == Group && (string)o["ClubId"] == club));
 			}
 
 			/// <summary>The group's Make offer, with its clubs listed.</summary>
@@ -377,6 +426,28 @@ namespace Quavero.Tests
 				var group = await WaitFor(() => tab.Groups?.FirstOrDefault(g => g.Id == Group));
 				await Main(() => tab.SelectedItem = group);
 				return await Shown<GroupDetailsViewModel>();
+			}
+
+			/// <summary>From the group's details: its offers, and the one listed tapped.</summary>
+			public async Task<GuestOfferDetailViewModel> OpenOffer(GroupDetailsViewModel details)
+			{
+				await Main(() => details.ShowOffers.Execute(null));
+				var offers = await Shown<PromotersOffersViewModel>();
+				var listed = await WaitFor(() => offers.GroupedItems?.SelectMany(g => g).OfType<Offer>().FirstOrDefault());
+				await Main(() => offers.ItemTapped.Execute(listed));
+				var detail = await Shown<GuestOfferDetailViewModel>();
+				await WaitFor(() => detail.OfferEntry);
+				return detail;
+			}
+
+			/// <summary>The offer accepted from its details, confirmed: back on the group's details, accepted on the backend.</summary>
+			public async Task Accept(GuestOfferDetailViewModel detail)
+			{
+				await Main(() => detail.AcceptCommand.Execute(null));
+				var confirm = await Shown<ConfirmAcceptOfferViewModel>();
+				await Main(() => confirm.YesCommand.Execute(null));
+				await Shown<GroupDetailsViewModel>();
+				await WaitForRow("Offer", o => (string)o["id"] == detail.Model.Id && (bool)o["IsAccepted"]);
 			}
 
 			/// <summary>The main view model: the root of the navigation.</summary>
