@@ -1,5 +1,5 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): the table protocol for every table the
-// app reads or writes. The server owns id/createdAt/updatedAt/version/deleted; other properties are kept as sent.
+// app reads or writes. The server owns id/createdAt/updatedAt/version/deleted (and a new Group's status); other properties are kept as sent.
 // Reads embed the related rows the app dereferences without loading them itself (a User's Profile, a Group's
 // Admin/Invitations/RequestedListings/Offers, ...), and honour the custom query parameters the app's results depend
 // on: search, requestAllGroups, requestSeenGroups, seenGroupsIds (Group) and getFutureGroups (Offer).
@@ -27,7 +27,7 @@ namespace Backend
 
 		/// <summary>
 		/// Related rows put into a row on read: Property of Table = the Child row whose id is the first set Key (one),
-		/// or the Child rows whose Key is the row's id (many; merged by id over what the row was stored with).
+		/// or the Child rows whose Key is the row's id (many; merged by id over the stored copies that have an id).
 		/// </summary>
 		static readonly (string Table, string Property, string Child, string Key, bool Many)[] Embeds =
 		{
@@ -136,6 +136,9 @@ namespace Backend
 			var row = new JObject { ["id"] = id, ["createdAt"] = Now(), ["deleted"] = false };
 			foreach (var property in Clean(body))
 				row[property.Name] = property.Value;
+			// A new group waits for members and offers: the promoters' tabs and the guests' new groups list that status.
+			if (table == "Group" && Str(row, "GroupStatus") is null or "Open")
+				row["GroupStatus"] = "WaitingForMoreMembers";
 			Stamp(row);
 			_store.Put(table, id, row);
 			return (201, row);
@@ -236,7 +239,7 @@ namespace Backend
 				var name = row.Properties().FirstOrDefault(p => p.Name.Equals(embed.Property, StringComparison.OrdinalIgnoreCase))?.Name ?? embed.Property;
 				if (embed.Many)
 				{
-					var items = (row[name] as JArray)?.OfType<JObject>().ToList() ?? new List<JObject>();
+					var items = (row[name] as JArray)?.OfType<JObject>().Where(i => Str(i, "id") != null).ToList() ?? new List<JObject>();
 					foreach (var child in Rows(embed.Child, cache).Where(c => Str(c, embed.Key) == (string)row["id"]))
 					{
 						var index = items.FindIndex(i => Str(i, "id") == (string)child["id"]);
