@@ -1,5 +1,6 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): the table protocol for every table the
-// app reads or writes. The server owns id/createdAt/updatedAt/version/deleted (and a new Group's status); other properties are kept as sent.
+// app reads or writes. The server owns id/createdAt/updatedAt/version/deleted (and a new Group's status); other
+// properties are kept as sent.
 // Reads embed the related rows the app dereferences without loading them itself (a User's Profile, a Group's
 // Admin/Invitations/RequestedListings/Offers, ...), and honour the custom query parameters the app's results depend
 // on: search, requestAllGroups, requestSeenGroups, seenGroupsIds (Group) and getFutureGroups (Offer).

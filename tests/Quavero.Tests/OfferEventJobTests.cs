@@ -10,6 +10,7 @@ using Quavero.Enum;
 using Quavero.Mobile;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
+using Quavero.Mobile.Repositories;
 using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Tests.Support;
@@ -67,7 +68,7 @@ namespace Quavero.Tests
 			await s.Accept(await s.OpenOffer(details));
 
 			// Skipped again, with a reason.
-			var why = await s.Open<WhySkipOfferViewModel>(JsonConvert.DeserializeObject<Offer>(offer.ToString()));
+			var why = await s.Open<WhySkipOfferViewModel>(await s.Main(() => s.Resolve<IOfferRepository>().Get((string)offer["id"], false)));
 			await s.Main(() => why.SelectCommand.Execute("ChangedMyMind"));
 			await s.Shown<GroupDetailsViewModel>();
 			await s.WaitForRow("Offer", o => (string)o["id"] == (string)offer["id"] && !(bool)o["IsAccepted"]);
@@ -308,7 +309,7 @@ namespace Quavero.Tests
 			Task<string> Person(string email, string first, Gender gender, UserType type) => NewUser(email, new JObject
 			{
 				["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
-				["CityId"] = _london["id"], ["City"] = _london, ["IsPushNotificationsEnabled"] = true, ["PhoneNumber"] = "+447911123456",
+				["CityId"] = _london["id"], ["IsPushNotificationsEnabled"] = true, ["PhoneNumber"] = "+447911123456",
 				["DateOfBirth"] = "1995-03-02T00:00:00Z", ["CountProfilePictures"] = 1
 			});
 
@@ -318,9 +319,7 @@ namespace Quavero.Tests
 			/// </summary>
 			public async Task<string> MakeGroup(string admin, string friend)
 			{
-				var friendship = JObject.FromObject(new { UserId = admin, FriendUserId = friend });
-				friendship["Friend"] = (await Backend.SendAsync(HttpMethod.Get, "/tables/User/" + friend, Tokens[admin])).Body;
-				await Insert("Friendship", friendship, admin);
+				await Insert("Friendship", JObject.FromObject(new { UserId = admin, FriendUserId = friend }), admin);
 				await SignIn(admin, AppMode.GuestMode);
 				var how = await StartWizard(Tab<MyGroupsViewModel>().NewGroup);
 				await Main(() => how.SetGuestListBookingType.Execute(null));

@@ -26,8 +26,13 @@ namespace Quavero.Tests
 
 		public void Dispose()
 		{
-			if (Directory.Exists(_dataDir))
+			try
+			{
 				Directory.Delete(_dataDir, true);
+			}
+			catch (IOException)
+			{
+			}
 		}
 
 		static Task<string> StackOf(App app) => Device.InvokeOnMainThreadAsync(() => HostApp.DescribeNavigationStack(app));
