@@ -244,10 +244,15 @@ namespace Quavero.Tests
 				return await Shown<MainLoginViewModel>();
 			}
 
+			/// <summary>The login screen's email entry tapped, to the email login.</summary>
 			public async Task<QuaveroLoginViewModel> OpenQuaveroLogin()
 			{
-				var login = await OpenLogin();
-				await Main(() => login.QuaveroLoginCommand.Execute(null));
+				await OpenLogin();
+				await Main(() =>
+				{
+					var email = ((Page)CurrentPage()).Descendants().OfType<ExtendedLabel>().Single(label => label.Text == QuaveroRes.Email);
+					email.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(email);
+				});
 				return await Shown<QuaveroLoginViewModel>();
 			}
 
