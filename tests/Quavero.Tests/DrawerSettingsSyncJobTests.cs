@@ -43,11 +43,12 @@ namespace Quavero.Tests
 			Assert.Equal(new[] { QuaveroRes.HowToGoOut, "ApplyForPromoterAccess", QuaveroRes.GoOut, QuaveroRes.MakeMoney, "MyProfile", "Menu_InviteFriends", "Transactions",
 				"NotModelMenuItem", "Settings", QuaveroRes.Blog, QuaveroRes.Feedback, "About" }, s.Drawer.MenuItems.Select(i => i.DisplayName));
 
-			// The profile changed on the server reaches the local store; pull to refresh shows it.
+			// The profile changed on the server: pull to refresh shows it, and leaves the server's row as it was.
 			await s.Patch(new JObject { ["FirstName"] = "Maxine", ["UserType"] = (int)UserType.Model });
-			await s.Resolve<IUserProfileRepository>().Get(s.UserId, true);
 			await s.Main(() => s.Drawer.Refresh.Execute(null));
 			await s.WaitFor(() => s.Drawer.UserName == "Maxine" && s.Drawer.MenuItems.Any(i => i.DisplayName == "ModelMenuItem") ? "" : null);
+			var row = (await s.Profile()).ToObject<UserProfile>();
+			Assert.Equal(("Maxine", UserType.Model), (row.FirstName, row.UserType));
 
 			var settings = await s.OpenSettings();
 			Assert.Contains("SettingsPage", await s.Stack());
@@ -289,11 +290,11 @@ namespace Quavero.Tests
 			await s.Tap("About");
 			await s.Shown<AboutViewModel>();
 			await s.WaitFor(() => trace.Find("Analytics.TrackEvent Nav to About"));
-			// The backend goes away: the upload of the refreshed profile fails and is reported with its repository.
+			// The backend goes away: the refresh's read of the profile fails and is reported with its repository.
 			await s.Backend.Server.StopAsync();
 			await s.Main(() => s.Drawer.Refresh.Execute(null));
 			var report = await s.WaitFor(() => trace.Find("Repository=UserProfileRepository"));
-			Assert.Contains("MobileServicePushFailedException", report);
+			Assert.Contains("HttpRequestException", report);
 		}
 
 		[Fact]

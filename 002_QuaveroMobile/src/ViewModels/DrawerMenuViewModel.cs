@@ -159,7 +159,7 @@ namespace Quavero.Mobile.ViewModels
             {
                 if (App.CurrentUser != null)
                 {
-                    var profile = await _userProfileRepository.Get(App.CurrentUser.ProfileId);
+                    var profile = await _userProfileRepository.Get(App.CurrentUser.ProfileId, true);
                     await _userProfileRepository.UpdateAsync(profile);
                     App.CurrentUser.Profile = profile;
                     // Persisting keeps the stored user in step with the refreshed profile.
