@@ -43,7 +43,7 @@ namespace Quavero.Tests
 			await run.LogIn(await run.OpenQuaveroLogin(), "ann@example.com", "right-password");
 			var user = await run.SignedIn<GuestMainViewModel>();
 			Assert.Equal("ann@example.com", user.Profile.Email);
-			Assert.Equal(LoginProvider.Quavero, run.App.GetSetting(AppSettings.LoginProvider, LoginProvider.None));
+			Assert.Equal(LoginProvider.Quavero, run.Resolve<ILoginService>().LoginProvider);
 		}
 
 		[Fact]
@@ -121,6 +121,33 @@ namespace Quavero.Tests
 			{
 				OAuth2Authenticator.StandInAccount = null;
 			}
+		}
+
+		[Fact]
+		public async Task After_an_email_login_a_guest_applies_for_promoter_access_and_as_an_admin_switches_to_promoter_mode_after_the_terms()
+		{
+			await using var run = await Run.StartAsync();
+			var (token, userId) = await run.Backend.LoginAsync("pia@example.com");
+			await run.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, new JObject { ["UserType"] = (int)UserType.Guest, ["PhoneNumber"] = "+447911123456", ["IsPushNotificationsEnabled"] = true });
+			await run.LogIn(await run.OpenQuaveroLogin(), "pia@example.com", "secret");
+			await run.SignedIn<GuestMainViewModel>();
+			Task Tap(string item) => run.Main(() => run.Drawer.SelectedMenuItem = run.Drawer.MenuItems.Single(i => i.DisplayName == item));
+
+			await Tap("ApplyForPromoterAccess");
+			var clubs = await run.Shown<ClubMultiSelectionViewModel>();
+			var club = await run.WaitFor(() => clubs.IsBusy ? null : clubs.SelectableItems?.FirstOrDefault());
+			await run.Main(() => { clubs.SelectableSelectedItem = club; clubs.Done.Execute(null); });
+			await run.Shown<SendFeedbackViewModel>();
+
+			// The server's admin makes her an admin; the drawer's refresh shows her the switch.
+			await run.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, new JObject { ["UserType"] = (int)UserType.Admin });
+			await run.Main(() => run.Drawer.Refresh.Execute(null));
+			await run.WaitFor(() => run.Drawer.MenuItems.FirstOrDefault(i => i.DisplayName == "SwitchFromGuestMode"));
+			await Tap("SwitchFromGuestMode");
+			var terms = await run.WaitFor(() => run.Navigation.CurrentModalViewModel as PromoterTermsViewModel);
+			await run.Main(() => terms.AcceptCommand.Execute(null));
+			await run.SignedIn<PromoterMainViewModel>();
+			Assert.DoesNotContain(QuaveroRes.PromoterSuggestLogoutMessage, run.Alerts);
 		}
 
 		[Fact]

@@ -28,6 +28,7 @@ namespace Quavero.Mobile.Enums
         ShowedCallPromoterMessage,
         ShowedCallGuestMessage,
         DeviceId,
-        CurrentDeviceDbVersion
+        CurrentDeviceDbVersion,
+        AzureLoginProvider
 	}
 }

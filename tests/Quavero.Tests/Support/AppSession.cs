@@ -9,6 +9,7 @@ using Autofac;
 using Microsoft.WindowsAzure.MobileServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Quavero.Enum;
 using Quavero.Host;
 using Quavero.Host.Services;
 using Quavero.Mobile;
@@ -88,12 +89,13 @@ namespace Quavero.Tests.Support
 			Preferences.Set(setting.ToString(), JsonConvert.SerializeObject(value));
 		}
 
-		/// <summary>The settings an earlier login of this user leaves: the user, the token and the mode.</summary>
+		/// <summary>The settings an earlier login of this user leaves: the user, the token, its provider (the app's own login) and the mode.</summary>
 		protected async Task StoreLogin(string userId, AppMode? mode = null)
 		{
 			Store(AppSettings.AppUser, (await Backend.SendAsync(HttpMethod.Get, "/tables/User/me", Tokens[userId])).Body);
 			Store(AppSettings.AzureAccessToken, Tokens[userId]);
 			Store(AppSettings.AzureMobileUserId, userId);
+			Store(AppSettings.AzureLoginProvider, LoginProvider.Quavero);
 			if (mode != null)
 				Store(AppSettings.AppMode, mode.Value);
 		}

@@ -25,11 +25,11 @@ namespace Quavero.Mobile.Services.Implementations
 
         /// <summary>
         /// POST /.auth/login/{provider} with the token; the provider is the one the login stored
-        /// (AppSettings.LoginProvider). Returns the backend's session.
+        /// (AppSettings.AzureLoginProvider). Returns the backend's session.
         /// </summary>
         public async Task<MobileServiceUser> LoginAsync(JObject externalAccessToken)
         {
-            var provider = _app.GetSetting(AppSettings.LoginProvider, LoginProvider.None).ToString().ToLowerInvariant();
+            var provider = _app.GetSetting(AppSettings.AzureLoginProvider, LoginProvider.None).ToString().ToLowerInvariant();
             var response = (await _mobileClient.InvokeApiAsync("/.auth/login/" + provider, externalAccessToken, HttpMethod.Post, null))
                 .ToObject<AzureAccessTokenResponse>();
             return new MobileServiceUser(response.User.UserId) { MobileServiceAuthenticationToken = response.AccessToken };

@@ -55,7 +55,7 @@ namespace Quavero.Mobile.Services.Implementations
 
         public string AzureAccessToken => _app.GetSetting<string>(AppSettings.AzureAccessToken);
 
-        public LoginProvider LoginProvider => _app.GetSetting(AppSettings.LoginProvider, LoginProvider.None);
+        public LoginProvider LoginProvider => _app.GetSetting(AppSettings.AzureLoginProvider, LoginProvider.None);
 
         public string ProviderAccessToken
         {
@@ -77,7 +77,7 @@ namespace Quavero.Mobile.Services.Implementations
         public async Task Login(LoginResult loginResult)
         {
             LoginDisabled = false;
-            _app.SetSetting(AppSettings.LoginProvider, loginResult.Provider);
+            _app.SetSetting(AppSettings.AzureLoginProvider, loginResult.Provider);
             _app.SetSetting(AppSettings.RefreshToken, loginResult.RefreshToken);
             ProviderAccessToken = loginResult.ProviderAccessToken;
             IdToken = loginResult.IdToken;
@@ -269,7 +269,7 @@ namespace Quavero.Mobile.Services.Implementations
             await _mobileClient.PurgeDatabaseAsync();
 
             foreach (var setting in new[] { AppSettings.AppUser, AppSettings.UserId, AppSettings.ProfileId, AppSettings.AzureAccessToken, AppSettings.AzureMobileUserId,
-                AppSettings.ProviderAccessToken, AppSettings.RefreshToken, AppSettings.LoginProvider, AppSettings.AppMode })
+                AppSettings.ProviderAccessToken, AppSettings.RefreshToken, AppSettings.AzureLoginProvider, AppSettings.AppMode })
             {
                 _app.RemoveSetting(setting);
             }
