@@ -173,14 +173,13 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Logout_from_settings_unregisters_push_clears_the_session_and_shows_the_guest_view()
+		public async Task Login_registers_the_device_for_push_and_logout_from_settings_unregisters_it_clears_the_session_and_shows_the_guest_view()
 		{
 			await using var run = await Run.StartAsync();
 			await run.LogIn(await run.OpenQuaveroLogin(), "eve@example.com", "secret");
-			await run.SignedIn<GuestMainViewModel>();
-			// The phone's push service registers the device for the user.
-			await run.Main(() => DependencyService.Get<IPushService>().Register());
-			await run.WaitFor(() => run.Backend.Server.Records("PushRegistration").SingleOrDefault());
+			var user = await run.SignedIn<GuestMainViewModel>();
+			var registration = await run.WaitFor(() => run.Backend.Server.Records("PushRegistration").SingleOrDefault());
+			Assert.Equal((user.Id, run.App.PushInstallationId), ((string)registration["userId"], (string)registration["installationId"]));
 			var loggedOut = 0;
 			run.App.LoggedOut += (sender, e) => loggedOut++;
 

@@ -8,7 +8,6 @@ using Quavero.DTO.Responses;
 using Quavero.Enum;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Repositories;
-using Quavero.Mobile.Services;
 using Quavero.Mobile.ViewModels;
 
 namespace Quavero.Tests.Support
@@ -18,7 +17,7 @@ namespace Quavero.Tests.Support
 	{
 		public string FriendId { get; private set; }
 
-		/// <summary>Signed in: as an earlier login left it, the app starts on the guest main view; else on the guest view of the stored city.</summary>
+		/// <summary>Signed in: as an earlier login left it, the app starts on the guest main view, its start done once the device is registered for push; else on the guest view of the stored city.</summary>
 		public static async Task<JobSession> StartAsync(bool signedIn = true)
 		{
 			var session = new JobSession { Backend = await BackendFixture.StartAsync() };
@@ -31,7 +30,7 @@ namespace Quavero.Tests.Support
 				await session.StoreLogin(session.UserId);
 			await session.StartApp();
 			if (signedIn)
-				await session.WaitUntil(() => Task.FromResult(session.Resolve<IQuaveroMobileServiceClient>().IsLoggedIn));
+				await session.WaitFor(() => session.Backend.Server.Records("PushRegistration").FirstOrDefault());
 			return session;
 		}
 

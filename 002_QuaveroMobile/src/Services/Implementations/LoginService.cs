@@ -292,12 +292,13 @@ namespace Quavero.Mobile.Services.Implementations
         }
 
         /// <summary>
-        /// Caches the user's data; an auto-login skips the chat messages, an interactive one the
-        /// cities.
+        /// Caches the user's data (an auto-login skips the chat messages, an interactive one the
+        /// cities), then registers the device for push.
         /// </summary>
-        public Task LoginCompleted(bool isAutoLogin = false)
+        public async Task LoginCompleted(bool isAutoLogin = false)
         {
-            return _cacheService.CacheData(isAutoLogin);
+            await _cacheService.CacheData(isAutoLogin);
+            await PushHelper.RecommendEnablePushNotifications();
         }
 
         /// <summary>
