@@ -18,19 +18,25 @@ namespace Quavero.Tests
 	public class SurveyJobTests
 	{
 		[Fact]
-		public async Task M1_pending_survey_opens_from_its_push_and_from_LaunchSurveyIfAny()
+		public async Task M1_pending_survey_opens_after_sign_in_from_its_push_and_after_a_restart()
 		{
-			await using var s = await JobSession.StartAsync();
+			await using var s = await JobSession.StartAsync(signedIn: false);
 			var row = await s.CreateSurveyRow(SurveyType.BookingConfirmation);
 			var toast = (ToastService)DependencyService.Get<IToastService>();
 
-			await new MyFirebaseMessagingService().OnMessageReceived(JobSession.Push(PushNotificationType.BookingConfirmationAvailable, row.ToString(), s.UserId));
-			await s.WaitUntil(async () => await s.Resolve<ISurveyRepository>().Count(x => x.Id == (string)row["id"]) > 0);
-			await s.Main(() => toast.LastTapAction());
+			await s.Main(() => s.Drawer.LoginCommand.Execute(null));
+			var login = await s.Shown<MainLoginViewModel>();
+			await s.Main(() => login.QuaveroLoginCommand.Execute(null));
+			var email = await s.Shown<QuaveroLoginViewModel>();
+			await s.Main(() => { email.Email = "guest@example.com"; email.Password = "secret"; email.LogInCommand.Execute(null); });
 			Assert.Equal((string)row["id"], (await s.Shown<AreYouGoingViewModel>()).Survey.Id);
 
 			await s.Main(() => s.Navigation.PopAsync());
-			await s.Main(() => s.Resolve<ILoginService>().LaunchSurveyIfAny());
+			await new MyFirebaseMessagingService().OnMessageReceived(JobSession.Push(PushNotificationType.BookingConfirmationAvailable, row.ToString(), s.UserId));
+			await s.Main(() => toast.LastTapAction());
+			Assert.Equal((string)row["id"], (await s.Shown<AreYouGoingViewModel>()).Survey.Id);
+
+			await s.Restart();
 			Assert.Equal((string)row["id"], (await s.Shown<AreYouGoingViewModel>()).Survey.Id);
 		}
 

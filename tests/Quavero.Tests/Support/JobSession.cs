@@ -34,6 +34,9 @@ namespace Quavero.Tests.Support
 			return session;
 		}
 
+		/// <summary>The app started again, as a new process on the same data folder.</summary>
+		public Task Restart() => StartApp();
+
 		public async Task<T> Answer<T>(SurveyQuestionViewModel question, string answer) where T : class
 		{
 			await Main(() => question.SelectCommand.Execute(answer));

@@ -293,11 +293,12 @@ namespace Quavero.Mobile.Services.Implementations
 
         /// <summary>
         /// Caches the user's data (an auto-login skips the chat messages, an interactive one the
-        /// cities), then registers the device for push.
+        /// cities), opens a pending survey, then registers the device for push.
         /// </summary>
         public async Task LoginCompleted(bool isAutoLogin = false)
         {
             await _cacheService.CacheData(isAutoLogin);
+            await LaunchSurveyIfAny();
             await PushHelper.RecommendEnablePushNotifications();
         }
 
