@@ -35,7 +35,8 @@ namespace Quavero.Tests
 			var cities = await s.WaitFor(() => pick.Cities?.Count == 2 && !pick.IsRefreshing ? pick.Cities.ToList() : null);
 			Assert.Equal(new[] { "London", "Paris" }, cities.Select(c => c.Name));
 
-			await s.Main(() => { pick.SearchTermLocal = "Berlin"; pick.Search.Execute(null); });
+			// Typing filters the list.
+			await s.Main(() => pick.SearchTermLocal = "Berlin");
 			Assert.True(pick.ShowEmptyView);
 			await s.Main(() => pick.ItemTapped.Execute(cities[0]));
 

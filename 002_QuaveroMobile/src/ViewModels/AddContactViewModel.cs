@@ -39,7 +39,7 @@ namespace Quavero.Mobile.ViewModels
             }
         }
 
-        protected override void OnPropertyChanged(string propertyName = null)
+        protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             if (propertyName == nameof(SearchTerm))
             {

@@ -188,7 +188,7 @@ namespace Quavero.Mobile.ViewModels
         /// Setters call this without awaiting, so the delay and refresh below run after the setter
         /// has returned.
         /// </summary>
-        protected async override void OnPropertyChanged(string propertyName = null)
+        protected async override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             base.OnPropertyChanged(propertyName);
 

@@ -146,7 +146,7 @@ namespace Quavero.Mobile.ViewModels
 			await Navigation.NavigateToAsync<SendFeedbackViewModel>(QuaveroRes.VoteForOtherCity);
 		});
 
-		protected override void OnPropertyChanged(string propertyName = null)
+		protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
 			base.OnPropertyChanged(propertyName);
 			if (propertyName == nameof(SearchTermLocal))

@@ -84,7 +84,7 @@ namespace Quavero.Mobile.ViewModels
                 : new ObservableCollection<Country>(Items);
         });
 
-        protected override void OnPropertyChanged(string propertyName = null)
+        protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             base.OnPropertyChanged(propertyName);
 

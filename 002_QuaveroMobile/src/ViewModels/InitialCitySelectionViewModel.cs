@@ -147,7 +147,7 @@ namespace Quavero.Mobile.ViewModels
 			}
 		}
 
-		protected override void OnPropertyChanged(string propertyName = null)
+		protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
 			base.OnPropertyChanged(propertyName);
 			if (propertyName == nameof(SearchTermLocal))
