@@ -122,9 +122,9 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task D2_R1_R3_a_club_shows_its_schedule_nights_and_gallery_and_a_photo_opens_zoomed()
+		public async Task D2_R1_R3_a_club_shows_its_schedule_nights_and_gallery_and_a_photo_opens_zoomed_for_a_guest_signed_out()
 		{
-			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
+			await using var s = await Session.StartAsync();
 			var club = await s.OpenClub("The Vault");
 			await s.WaitFor(() => club.ClubListings?.Count == 2 ? "" : null);
 			Assert.Equal(new[] { "Friday Night at The Vault", "Saturday Sessions" }, club.ClubListings.Select(l => l.Title));

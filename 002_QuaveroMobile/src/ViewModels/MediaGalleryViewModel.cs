@@ -167,7 +167,7 @@ namespace Quavero.Mobile.ViewModels
                 {
                     if (mediaVM != null)
                     {
-                        var isSelf = this.CurrentUser?.Profile?.Id == mediaVM.Model?.UserProfileId;
+                        var isSelf = this.CurrentUser?.Profile?.Id != null && this.CurrentUser.Profile.Id == mediaVM.Model?.UserProfileId;
                         var actions = new List<string>();
 
                         // Other users' photos outside a profile gallery open the detail page
