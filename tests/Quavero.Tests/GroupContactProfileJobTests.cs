@@ -17,6 +17,7 @@ using Quavero.Mobile.ViewModels;
 using Quavero.Res;
 using Quavero.Tests.Support;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
 
@@ -120,14 +121,20 @@ namespace Quavero.Tests
 			var nina = await s.WaitFor(() => details.Invitations.FirstOrDefault(i => i.ToProfile.FirstName == "Nina"));
 			await s.Main(() => details.SelectedInvitation = nina);
 			var profile = await s.Shown<NonUserProfileDetailViewModel>();
+			// The number or the email tapped on the page.
+			Task Tap(string text) => s.Main(() =>
+			{
+				var label = ((NavigationPage)((FlyoutPage)s.App.MainPage).Detail).CurrentPage.Descendants().OfType<Label>().Single(l => l.Text == text);
+				label.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(label);
+			});
 
 			s.Choose(QuaveroRes.Call);
-			await s.Main(() => profile.Call.Execute(null));
+			await Tap("+447700900555");
 			await s.WaitFor(() => PhoneDialer.LastNumber == "+447700900555" ? "" : null);
 			s.Choose(QuaveroRes.SendSms);
-			await s.Main(() => profile.Call.Execute(null));
+			await Tap("+447700900555");
 			await s.WaitFor(() => Sms.LastMessage?.Recipients.SingleOrDefault() == "+447700900555" ? "" : null);
-			await s.Main(() => profile.SendMail.Execute(null));
+			await Tap("nina@example.com");
 			Assert.Equal("nina@example.com", Email.LastMessage.To.Single());
 
 			await s.Main(() => profile.Edit.Execute(null));
