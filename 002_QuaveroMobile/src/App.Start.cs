@@ -222,10 +222,6 @@ namespace Quavero.Mobile
         }
 
         /// <summary>
-        /// navigation.SetMainViewModel&lt;T&gt;() for the view model of that name in ViewModels; the
-        /// view models are looked up by name, as they are not all built yet.
-        /// </summary>
-        /// <summary>
         /// The welcome push, sent to the signed-in user through the backend; nothing without one.
         /// </summary>
         public async Task SendWelcomeNotification()
