@@ -277,10 +277,11 @@ namespace Quavero.Tests
 			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
 			await s.Main(() => s.Drawer.GotoBlog.Execute(null));
 			var blog = await s.Shown<BlogViewModel>();
-			var post = await s.WaitFor(() => blog.Items?.SingleOrDefault());
+			// A category is picked once the list has loaded: a refresh asked for while one runs is dropped.
+			var post = await s.WaitFor(() => blog.IsBusy ? null : blog.Items?.SingleOrDefault());
 			Assert.Equal("Welcome to the new season", post.Title);
 			await s.Main(() => blog.SelectPromoterCommand.Execute(null));
-			await s.WaitFor(() => blog.Items?.Count == 0 && !blog.HasItems ? "" : null);
+			await s.WaitFor(() => blog.Items?.Count == 0 && !blog.HasItems && !blog.IsBusy ? "" : null);
 			await s.Main(() => blog.SelectJobsCommand.Execute(null));
 			await s.WaitFor(() => blog.Items?.SingleOrDefault(p => p.Title == "Make money"));
 

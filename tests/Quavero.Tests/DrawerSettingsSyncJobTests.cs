@@ -165,7 +165,7 @@ namespace Quavero.Tests
 			Assert.Equal(QuaveroRes.AreYouSureApplyPromoterLicense, await s.Said());
 			Assert.Equal(QuaveroRes.SelectClubsYouHostAt, await s.Said());
 			var clubs = await s.Shown<ClubMultiSelectionViewModel>();
-			var vault = await s.WaitFor(() => clubs.SelectableItems?.FirstOrDefault(c => c.Item.Name == "The Vault"));
+			var vault = await s.WaitFor(() => clubs.IsBusy ? null : clubs.SelectableItems?.FirstOrDefault(c => c.Item.Name == "The Vault"));
 			await s.Main(() => { clubs.SelectableSelectedItem = vault; clubs.Done.Execute(null); });
 
 			var application = await s.Shown<SendFeedbackViewModel>();
