@@ -35,7 +35,8 @@ namespace Quavero.Tests
 			var cities = await s.WaitFor(() => pick.Cities?.Count == 2 && !pick.IsRefreshing ? pick.Cities.ToList() : null);
 			Assert.Equal(new[] { "London", "Paris" }, cities.Select(c => c.Name));
 
-			await s.Main(() => { pick.SearchTermLocal = "Berlin"; pick.Search.Execute(null); });
+			// Typing filters the list.
+			await s.Main(() => pick.SearchTermLocal = "Berlin");
 			Assert.True(pick.ShowEmptyView);
 			await s.Main(() => pick.ItemTapped.Execute(cities[0]));
 
@@ -121,9 +122,9 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task D2_R1_R3_a_club_shows_its_schedule_nights_and_gallery_and_a_photo_opens_zoomed()
+		public async Task D2_R1_R3_a_club_shows_its_schedule_nights_and_gallery_and_a_photo_opens_zoomed_for_a_guest_signed_out()
 		{
-			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
+			await using var s = await Session.StartAsync();
 			var club = await s.OpenClub("The Vault");
 			await s.WaitFor(() => club.ClubListings?.Count == 2 ? "" : null);
 			Assert.Equal(new[] { "Friday Night at The Vault", "Saturday Sessions" }, club.ClubListings.Select(l => l.Title));
@@ -276,10 +277,11 @@ namespace Quavero.Tests
 			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
 			await s.Main(() => s.Drawer.GotoBlog.Execute(null));
 			var blog = await s.Shown<BlogViewModel>();
-			var post = await s.WaitFor(() => blog.Items?.SingleOrDefault());
+			// A category is picked once the list has loaded: a refresh asked for while one runs is dropped.
+			var post = await s.WaitFor(() => blog.IsBusy ? null : blog.Items?.SingleOrDefault());
 			Assert.Equal("Welcome to the new season", post.Title);
 			await s.Main(() => blog.SelectPromoterCommand.Execute(null));
-			await s.WaitFor(() => blog.Items?.Count == 0 && !blog.HasItems ? "" : null);
+			await s.WaitFor(() => blog.Items?.Count == 0 && !blog.HasItems && !blog.IsBusy ? "" : null);
 			await s.Main(() => blog.SelectJobsCommand.Execute(null));
 			await s.WaitFor(() => blog.Items?.SingleOrDefault(p => p.Title == "Make money"));
 

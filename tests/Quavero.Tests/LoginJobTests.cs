@@ -43,7 +43,7 @@ namespace Quavero.Tests
 			await run.LogIn(await run.OpenQuaveroLogin(), "ann@example.com", "right-password");
 			var user = await run.SignedIn<GuestMainViewModel>();
 			Assert.Equal("ann@example.com", user.Profile.Email);
-			Assert.Equal(LoginProvider.Quavero, run.App.GetSetting(AppSettings.LoginProvider, LoginProvider.None));
+			Assert.Equal(LoginProvider.Quavero, run.Resolve<ILoginService>().LoginProvider);
 		}
 
 		[Fact]
@@ -123,6 +123,33 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
+		public async Task After_an_email_login_a_guest_applies_for_promoter_access_and_as_an_admin_switches_to_promoter_mode_after_the_terms()
+		{
+			await using var run = await Run.StartAsync();
+			var (token, userId) = await run.Backend.LoginAsync("pia@example.com");
+			await run.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, new JObject { ["UserType"] = (int)UserType.Guest, ["PhoneNumber"] = "+447911123456", ["IsPushNotificationsEnabled"] = true });
+			await run.LogIn(await run.OpenQuaveroLogin(), "pia@example.com", "secret");
+			await run.SignedIn<GuestMainViewModel>();
+			Task Tap(string item) => run.Main(() => run.Drawer.SelectedMenuItem = run.Drawer.MenuItems.Single(i => i.DisplayName == item));
+
+			await Tap("ApplyForPromoterAccess");
+			var clubs = await run.Shown<ClubMultiSelectionViewModel>();
+			var club = await run.WaitFor(() => clubs.IsBusy ? null : clubs.SelectableItems?.FirstOrDefault());
+			await run.Main(() => { clubs.SelectableSelectedItem = club; clubs.Done.Execute(null); });
+			await run.Shown<SendFeedbackViewModel>();
+
+			// The server's admin makes her an admin; the drawer's refresh shows her the switch.
+			await run.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, new JObject { ["UserType"] = (int)UserType.Admin });
+			await run.Main(() => run.Drawer.Refresh.Execute(null));
+			await run.WaitFor(() => run.Drawer.MenuItems.FirstOrDefault(i => i.DisplayName == "SwitchFromGuestMode"));
+			await Tap("SwitchFromGuestMode");
+			var terms = await run.WaitFor(() => run.Navigation.CurrentModalViewModel as PromoterTermsViewModel);
+			await run.Main(() => terms.AcceptCommand.Execute(null));
+			await run.SignedIn<PromoterMainViewModel>();
+			Assert.DoesNotContain(QuaveroRes.PromoterSuggestLogoutMessage, run.Alerts);
+		}
+
+		[Fact]
 		public async Task A_second_start_restores_the_session_and_renews_a_token_about_to_expire()
 		{
 			await using var run = await Run.StartAsync();
@@ -145,14 +172,13 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Logout_from_settings_unregisters_push_clears_the_session_and_shows_the_guest_view()
+		public async Task Login_registers_the_device_for_push_and_logout_from_settings_unregisters_it_clears_the_session_and_shows_the_guest_view()
 		{
 			await using var run = await Run.StartAsync();
 			await run.LogIn(await run.OpenQuaveroLogin(), "eve@example.com", "secret");
-			await run.SignedIn<GuestMainViewModel>();
-			// The phone's push service registers the device for the user.
-			await run.Main(() => DependencyService.Get<IPushService>().Register());
-			await run.WaitFor(() => run.Backend.Server.Records("PushRegistration").SingleOrDefault());
+			var user = await run.SignedIn<GuestMainViewModel>();
+			var registration = await run.WaitFor(() => run.Backend.Server.Records("PushRegistration").SingleOrDefault());
+			Assert.Equal((user.Id, run.App.PushInstallationId), ((string)registration["userId"], (string)registration["installationId"]));
 			var loggedOut = 0;
 			run.App.LoggedOut += (sender, e) => loggedOut++;
 
@@ -243,10 +269,15 @@ namespace Quavero.Tests
 				return await Shown<MainLoginViewModel>();
 			}
 
+			/// <summary>The login screen's email entry tapped, to the email login.</summary>
 			public async Task<QuaveroLoginViewModel> OpenQuaveroLogin()
 			{
-				var login = await OpenLogin();
-				await Main(() => login.QuaveroLoginCommand.Execute(null));
+				await OpenLogin();
+				await Main(() =>
+				{
+					var email = ((Page)CurrentPage()).Descendants().OfType<ExtendedLabel>().Single(label => label.Text == QuaveroRes.Email);
+					email.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(email);
+				});
 				return await Shown<QuaveroLoginViewModel>();
 			}
 

@@ -55,7 +55,7 @@ namespace Quavero.Mobile.Services.Implementations
 
         public string AzureAccessToken => _app.GetSetting<string>(AppSettings.AzureAccessToken);
 
-        public LoginProvider LoginProvider => _app.GetSetting(AppSettings.LoginProvider, LoginProvider.None);
+        public LoginProvider LoginProvider => _app.GetSetting(AppSettings.AzureLoginProvider, LoginProvider.None);
 
         public string ProviderAccessToken
         {
@@ -77,7 +77,7 @@ namespace Quavero.Mobile.Services.Implementations
         public async Task Login(LoginResult loginResult)
         {
             LoginDisabled = false;
-            _app.SetSetting(AppSettings.LoginProvider, loginResult.Provider);
+            _app.SetSetting(AppSettings.AzureLoginProvider, loginResult.Provider);
             _app.SetSetting(AppSettings.RefreshToken, loginResult.RefreshToken);
             ProviderAccessToken = loginResult.ProviderAccessToken;
             IdToken = loginResult.IdToken;
@@ -269,7 +269,7 @@ namespace Quavero.Mobile.Services.Implementations
             await _mobileClient.PurgeDatabaseAsync();
 
             foreach (var setting in new[] { AppSettings.AppUser, AppSettings.UserId, AppSettings.ProfileId, AppSettings.AzureAccessToken, AppSettings.AzureMobileUserId,
-                AppSettings.ProviderAccessToken, AppSettings.RefreshToken, AppSettings.LoginProvider, AppSettings.AppMode })
+                AppSettings.ProviderAccessToken, AppSettings.RefreshToken, AppSettings.AzureLoginProvider, AppSettings.AppMode })
             {
                 _app.RemoveSetting(setting);
             }
@@ -292,12 +292,14 @@ namespace Quavero.Mobile.Services.Implementations
         }
 
         /// <summary>
-        /// Caches the user's data; an auto-login skips the chat messages, an interactive one the
-        /// cities.
+        /// Caches the user's data (an auto-login skips the chat messages, an interactive one the
+        /// cities), opens a pending survey, then registers the device for push.
         /// </summary>
-        public Task LoginCompleted(bool isAutoLogin = false)
+        public async Task LoginCompleted(bool isAutoLogin = false)
         {
-            return _cacheService.CacheData(isAutoLogin);
+            await _cacheService.CacheData(isAutoLogin);
+            await LaunchSurveyIfAny();
+            await PushHelper.RecommendEnablePushNotifications();
         }
 
         /// <summary>
