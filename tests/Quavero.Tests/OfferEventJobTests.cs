@@ -166,11 +166,10 @@ namespace Quavero.Tests
 			await s.Refused(() => confirm.YesCommand.Execute(null), QuaveroRes.EnablePNAcceptedOffer);
 			Assert.False((bool)(await s.WaitForRow("Offer", o => (string)o["id"] == offer.Id))["IsAccepted"]);
 
-			// Too late: once the night is past (its date moved back a day on the backend and the group refreshed), the
-			// group takes no more offers; the late-booking page sends the guest home.
+			// Too late: once the night is past (its date moved back a day on the backend, and Ann on another phone, which
+			// has only what the backend holds), the group takes no more offers; the late-booking page sends the guest home.
 			await s.PastNight();
-			await s.Main(() => s.Tab<MyGroupsViewModel>().Refresh.Execute(null));
-			await s.WaitUntil(async () => (await s.LocalGroup()).PartyDate < DateTimeOffset.UtcNow);
+			await s.SignIn(s.Ann, AppMode.GuestMode, phone: "another phone");
 			detail = await s.Open<GuestOfferDetailViewModel>(offer);
 			await s.WaitFor(() => detail.OfferEntry);
 			await s.Refused(() => detail.AcceptCommand.Execute(null), QuaveroRes.NoMoreBookingTonight);
@@ -349,10 +348,10 @@ namespace Quavero.Tests
 			/// <summary>The night is past: the group's date a day back on the backend.</summary>
 			public Task PastNight() => Backend.SendAsync(new HttpMethod("PATCH"), "/tables/Group/" + Group, Tokens[Ann], new JObject { ["PartyDate"] = DateTime.UtcNow.Date.AddDays(-1) });
 
-			/// <summary>The app started again on the stored session of this user, each user with his own data folder.</summary>
-			public async Task SignIn(string userId, AppMode mode, bool acceptedTerms = true)
+			/// <summary>The app started again on the stored session of this user, each user (and phone) with his own data folder.</summary>
+			public async Task SignIn(string userId, AppMode mode, bool acceptedTerms = true, string phone = "")
 			{
-				AppDir = Path.Combine(DataDir, userId);
+				AppDir = Path.Combine(DataDir, userId + phone);
 				Store(AppSettings.CurrentCity, _london);
 				await StoreLogin(userId, mode);
 				Store(AppSettings.AcceptedPromoterTerms, acceptedTerms);
