@@ -1,7 +1,7 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): the custom APIs the app invokes.
 // Push registration and test push (delivery is Firebase's and is not rebuilt: the notification is kept, addressed to
-// its user), feedback (also from a signed-out sender), the phone exchange (an outside service: numbers are handed out from the fictional
-// +44 7700 900xxx range and calls are logged), payment (billing: declined unless the in-process caller set
+// its user), feedback (also from a signed-out sender), the phone exchange (an outside service: numbers are handed
+// out from the fictional +44 7700 900xxx range and calls are logged), payment (billing: declined unless the in-process caller set
 // BackendServer.AcceptPayments; then a card is first sent through 3-D Secure, whose bank page returns at once to the
 // app's ReturnUrl with a payment intent, and the payment made again with that intent is accepted) and the media storage (an uploaded picture is served at /medias/{blobName}, the path
 // of the address the upload answers).

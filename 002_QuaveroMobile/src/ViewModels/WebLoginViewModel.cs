@@ -17,8 +17,6 @@ namespace Quavero.Mobile.ViewModels
     {
         #region fields
 
-        private const string ApiBaseUrl = "https://api.example";
-
         private string _loginUrl;
         private string _currentUrl;
         #endregion
