@@ -138,12 +138,12 @@ namespace Backend
 			});
 		}
 
-		/// <summary>A new User and its UserProfile, sharing one id (the app reads a profile by its user's id).</summary>
+		/// <summary>A new User and its UserProfile, sharing one id (the app reads a profile by its user's id); a new account is a Guest.</summary>
 		string CreateUser(string email, string name)
 		{
 			var id = Guid.NewGuid().ToString("N");
 			var names = (name ?? "").Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-			var profile = new JObject { ["id"] = id, ["Email"] = email };
+			var profile = new JObject { ["id"] = id, ["Email"] = email, ["UserType"] = "Guest" };
 			if (names.Length > 0)
 				profile["FirstName"] = names[0];
 			if (names.Length > 1)

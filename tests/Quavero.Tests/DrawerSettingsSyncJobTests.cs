@@ -326,12 +326,15 @@ namespace Quavero.Tests
 			bool _connectivitySet;
 			string _openUrl;
 
-			public static async Task<S> StartAsync(UserType type = UserType.Guest, AppMode mode = AppMode.GuestMode, JObject profile = null, string openUrl = null, Func<S, Task> seed = null)
+			public static async Task<S> StartAsync(UserType? type = null, AppMode mode = AppMode.GuestMode, JObject profile = null, string openUrl = null, Func<S, Task> seed = null)
 			{
 				var s = new S { Backend = await BackendFixture.StartAsync(), _openUrl = openUrl };
 				var london = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body;
-				var row = new JObject { ["FirstName"] = "Max", ["Email"] = "max@example.com", ["PhoneNumber"] = "+447911123456", ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
+				var row = new JObject { ["FirstName"] = "Max", ["Email"] = "max@example.com", ["PhoneNumber"] = "+447911123456", ["ProfileType"] = (int)UserProfileType.App,
 					["CityId"] = London, ["IsPushNotificationsEnabled"] = true, ["IsNewGroupNotificationsEnabled"] = true, ["IsEmailNotificationsEnabled"] = true };
+				// A new account is a Guest; an admin changes its type.
+				if (type != null)
+					row["UserType"] = (int)type;
 				foreach (var property in profile?.Properties() ?? Enumerable.Empty<JProperty>())
 					row[property.Name] = property.Value;
 				s.UserId = await s.NewUser("max@example.com", row);

@@ -127,7 +127,7 @@ namespace Quavero.Tests
 		{
 			await using var run = await Run.StartAsync();
 			var (token, userId) = await run.Backend.LoginAsync("pia@example.com");
-			await run.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, new JObject { ["UserType"] = (int)UserType.Guest, ["PhoneNumber"] = "+447911123456", ["IsPushNotificationsEnabled"] = true });
+			await run.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/UserProfile/" + userId, token, new JObject { ["PhoneNumber"] = "+447911123456", ["IsPushNotificationsEnabled"] = true });
 			await run.LogIn(await run.OpenQuaveroLogin(), "pia@example.com", "secret");
 			await run.SignedIn<GuestMainViewModel>();
 			Task Tap(string item) => run.Main(() => run.Drawer.SelectedMenuItem = run.Drawer.MenuItems.Single(i => i.DisplayName == item));
