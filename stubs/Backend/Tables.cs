@@ -1,6 +1,6 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): the table protocol for every table the
-// app reads or writes. The server owns id/createdAt/updatedAt/version/deleted (and a new Group's status); other
-// properties are kept as sent.
+// app reads or writes. The server owns id/createdAt/updatedAt/version/deleted (and a new Group's status, and its
+// PromoterId and status when one of its offers is accepted or un-accepted); other properties are kept as sent.
 // Reads embed the related rows the app dereferences without loading them itself (a User's Profile, a Group's
 // Admin/Invitations/RequestedListings/Offers, ...), and honour the custom query parameters the app's results depend
 // on: search, requestAllGroups, requestSeenGroups, seenGroupsIds (Group) and getFutureGroups (Offer).
@@ -142,6 +142,8 @@ namespace Backend
 				row["GroupStatus"] = "WaitingForMoreMembers";
 			Stamp(row);
 			_store.Put(table, id, row);
+			if (table == "Offer")
+				Accepted(row, false);
 			return (201, row);
 		});
 
@@ -153,6 +155,7 @@ namespace Backend
 			var expected = ifMatch.Replace("W/", "").Trim('"', ' ');
 			if (expected.Length > 0 && expected != (string)row["version"])
 				return (412, row);
+			var wasAccepted = (bool?)row.GetValue("IsAccepted", StringComparison.OrdinalIgnoreCase) == true;
 			foreach (var property in Clean(body))
 			{
 				row.Properties().FirstOrDefault(p => p.Name.Equals(property.Name, StringComparison.OrdinalIgnoreCase))?.Remove();
@@ -160,8 +163,25 @@ namespace Backend
 			}
 			Stamp(row);
 			_store.Put(table, id, row);
+			if (table == "Offer")
+				Accepted(row, wasAccepted);
 			return (200, row);
 		});
+
+		/// <summary>
+		/// The server's part of an accept: an offer written accepted makes its promoter the Group's PromoterId with the
+		/// OfferAccepted status; un-accepted (a skip), the group waits for offers again, as a new group does.
+		/// </summary>
+		void Accepted(JObject offer, bool wasAccepted)
+		{
+			var accepted = (bool?)offer.GetValue("IsAccepted", StringComparison.OrdinalIgnoreCase) == true;
+			var group = _store.Get("Group", Str(offer, "GroupId") ?? "");
+			if (accepted == wasAccepted || group == null || (!accepted && Str(group, "PromoterId") != Str(offer, "PromoterId")))
+				return;
+			Update("Group", (string)group["id"], accepted
+				? new JObject { ["PromoterId"] = Str(offer, "PromoterId"), ["GroupStatus"] = "OfferAccepted" }
+				: new JObject { ["PromoterId"] = null, ["GroupStatus"] = "WaitingForMoreMembers" }, "");
+		}
 
 		public JObject Lookup(string table, string id, bool includeDeleted = false)
 		{

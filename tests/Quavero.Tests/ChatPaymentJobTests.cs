@@ -103,6 +103,13 @@ namespace Quavero.Tests
 			var call = await s.WaitFor(() => chat.ToolbarItems.FirstOrDefault(t => t.Text == QuaveroRes.CallIcon));
 			await s.Main(() => call.Command.Execute(null));
 			await s.WaitFor(() => PhoneDialer.LastNumber == "+447700900000" ? "called" : null);
+
+			// In London, without the exchange: the promoter's own number, the server having made him the group's on the accept.
+			var london = await s.CreateGroup(London);
+			chat = await s.Open<OfferChatViewModel>(await s.Main(() => s.Resolve<IOfferRepository>().Get(london.AcceptedOfferId(), true)));
+			call = await s.WaitFor(() => chat.ToolbarItems.FirstOrDefault(t => t.Text == QuaveroRes.CallIcon));
+			await s.Main(() => call.Command.Execute(null));
+			await s.WaitFor(() => PhoneDialer.LastNumber == "+447700900123" ? "called" : null);
 		}
 
 		[Fact]
@@ -138,6 +145,9 @@ namespace Quavero.Tests
 			await s.Shown<PromotersOffersViewModel>();
 			Assert.Contains(QuaveroRes.AreYouSureYouWantToSkipOffer, asked);
 			await s.WaitUntil(async () => (bool)(await s.Row("Offer", offer.Id))["IsAccepted"] == false);
+			// The server takes the group's promoter back: it waits for offers again.
+			var row = await s.Row("Group", group.Id);
+			Assert.Equal((JTokenType.Null, "WaitingForMoreMembers"), (row["PromoterId"].Type, (string)row["GroupStatus"]));
 		}
 
 		[Fact]
@@ -312,7 +322,7 @@ namespace Quavero.Tests
 			{
 				var clubs = await Rows("Club");
 				var club = clubs.FirstOrDefault(c => (string)c["CityId"] == cityId) ?? clubs.First();
-				var group = await Insert("Group", new JObject { ["Name"] = "Night out", ["AdminId"] = UserId, ["PromoterId"] = FriendId, ["CityId"] = cityId, ["PartyDate"] = DateTime.UtcNow.Date.AddDays(inDays), ["GroupStatus"] = "Accepted" });
+				var group = await Insert("Group", new JObject { ["Name"] = "Night out", ["AdminId"] = UserId, ["CityId"] = cityId, ["PartyDate"] = DateTime.UtcNow.Date.AddDays(inDays) });
 				await Insert("GroupInvitation", new JObject { ["GroupId"] = group["id"], ["ToId"] = FriendId, ["ToProfileId"] = FriendId, ["LastChatCheck"] = DateTimeOffset.UtcNow.AddDays(-1) });
 				await Insert("Offer", new JObject { ["GroupId"] = group["id"], ["ClubId"] = club["id"], ["PromoterId"] = FriendId, ["IsAccepted"] = true, ["OfferType"] = "GroupOffer" });
 				return await Main(() => Resolve<IGroupRepository>().Get((string)group["id"], true));
