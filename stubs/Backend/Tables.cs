@@ -21,8 +21,8 @@ namespace Backend
 		/// <summary>Tables a guest who has not signed in browses: GET works without a token.</summary>
 		static readonly string[] PublicReads = { "Country", "City", "Club", "ClubListing", "ClubPrice", "TablePrice", "Blog", "GlobalSetting", "Media", "Event" };
 
-		/// <summary>How deep embeds go: a row, its related rows, theirs and theirs (User/me -> Profile -> City -> Country).</summary>
-		const int Depth = 3;
+		/// <summary>How deep embeds go: four levels, as the app reads a promoter's name from a survey or an offer (Survey/Offer -> Group -> Offers -> Promoter -> Profile).</summary>
+		const int Depth = 4;
 
 		static readonly string[] SystemProperties = { "id", "createdAt", "updatedAt", "version", "deleted" };
 

@@ -47,6 +47,7 @@ namespace Quavero.Tests
 		public async Task H1_H2_H4_H5_the_guest_votes_for_the_offer_accepts_it_skips_it_accepts_it_again_and_skips_it_with_a_reason()
 		{
 			await using var s = await Session.StartAsync();
+			using var errors = new ErrorLines();
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
 			var (_, offer) = await s.PatOffers(Session.Vault);
 
@@ -72,6 +73,7 @@ namespace Quavero.Tests
 			await s.Main(() => why.SelectCommand.Execute("ChangedMyMind"));
 			await s.Shown<GroupDetailsViewModel>();
 			await s.WaitForRow("Offer", o => (string)o["id"] == (string)offer["id"] && !(bool)o["IsAccepted"]);
+			Assert.DoesNotContain("Unhandled exception", errors.ToString());
 		}
 
 		[Fact]

@@ -29,7 +29,10 @@ namespace Quavero.Tests
 			await s.Main(() => login.QuaveroLoginCommand.Execute(null));
 			var email = await s.Shown<QuaveroLoginViewModel>();
 			await s.Main(() => { email.Email = "guest@example.com"; email.Password = "secret"; email.LogInCommand.Execute(null); });
-			Assert.Equal((string)row["id"], (await s.Shown<AreYouGoingViewModel>()).Survey.Id);
+			var going = await s.Shown<AreYouGoingViewModel>();
+			Assert.Equal((string)row["id"], going.Survey.Id);
+			// The promoter named from the survey's group's accepted offer.
+			await s.WaitFor(() => going.QuestionText == string.Format(QuaveroRes.AreYouGoingToClubTonight, "The Vault", "Fran") ? "" : null);
 
 			await s.Main(() => s.Navigation.PopAsync());
 			await new MyFirebaseMessagingService().OnMessageReceived(JobSession.Push(PushNotificationType.BookingConfirmationAvailable, row.ToString(), s.UserId));

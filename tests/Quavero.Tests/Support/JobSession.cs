@@ -25,7 +25,7 @@ namespace Quavero.Tests.Support
 			session.Store(AppSettings.CurrentCity, city);
 			// The guest's home city, as the profile editing sets it.
 			session.UserId = await session.NewUser("guest@example.com", null);
-			session.FriendId = await session.NewUser("friend@example.com");
+			session.FriendId = await session.NewUser("friend@example.com", new JObject { ["FirstName"] = "Fran" });
 			if (signedIn)
 				await session.StoreLogin(session.UserId);
 			await session.StartApp();
