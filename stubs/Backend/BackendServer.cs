@@ -44,7 +44,7 @@ namespace Backend
 				store.Put("_Seeded", "seed", new JObject { ["at"] = Tables.Now() });
 			}
 
-			server._hub = new ChatHub(auth, tables);
+			server._hub = new ChatHub(auth, tables, store);
 			tables.Map(app, auth);
 			auth.Map(app);
 			new Apis(store, auth, server).Map(app);

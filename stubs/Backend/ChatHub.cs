@@ -3,9 +3,12 @@
 // serverSentEvents transport (negotiate offers no WebSockets; other transports are refused, so the client's
 // automatic transport settles on server-sent events): negotiate, connect/reconnect (the event stream), start, send,
 // abort, ping. Hub methods: JoinChatRoom(roomId), LeaveChatRoom(roomId), Send(ChatMessage), which stores the message
-// in the ChatMessage table and pushes addMessage(message) to the other connections in its ChatRoomId. Every request
-// carries the caller's X-ZUMO-AUTH token (HubConnection.Headers).
+// in the ChatMessage table and pushes addMessage(message) to the other connections in its ChatRoomId. In an offer chat
+// (its room is the offer's id) a phone number or email is withheld: the message is stored as "blocked:" with them
+// masked and goes to the whole room, the sender included. Every request carries the caller's X-ZUMO-AUTH token
+// (HubConnection.Headers).
 using System.Collections.Concurrent;
+using System.Text.RegularExpressions;
 using System.Threading.Channels;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.WebUtilities;
@@ -26,12 +29,16 @@ namespace Backend
 		readonly ConcurrentDictionary<string, Connection> _connections = new ConcurrentDictionary<string, Connection>();
 		readonly Auth _auth;
 		readonly Tables _tables;
+		readonly Store _store;
 		long _cursor;
 
-		public ChatHub(Auth auth, Tables tables)
+		static readonly Regex ContactInfo = new Regex(@"[^\s@]+@[^\s@]+\.[^\s@]+|\+?\d(?:[\s\-.()]*\d){6,}");
+
+		public ChatHub(Auth auth, Tables tables, Store store)
 		{
 			_auth = auth;
 			_tables = tables;
+			_store = store;
 		}
 
 		public void Map(WebApplication app)
@@ -150,9 +157,13 @@ namespace Backend
 				case "send" when args.Count == 1 && args[0] is JObject message:
 					if (string.IsNullOrEmpty(Tables.Str(message, "FromUserId")))
 						message["FromUserId"] = connection.UserId;
+					var text = Tables.Str(message, "Message");
+					var blocked = text != null && _store.Get("Offer", Tables.Str(message, "ChatRoomId") ?? "") != null && ContactInfo.IsMatch(text);
+					if (blocked)
+						message.Property("Message", StringComparison.OrdinalIgnoreCase).Value = "blocked:" + ContactInfo.Replace(text, "***");
 					var (_, stored) = _tables.Insert("ChatMessage", message);
 					var room = Tables.Str(stored, "ChatRoomId");
-					foreach (var other in _connections.Values.Where(c => c != connection))
+					foreach (var other in _connections.Values.Where(c => c != connection || blocked))
 					{
 						bool inRoom;
 						lock (other.Rooms)

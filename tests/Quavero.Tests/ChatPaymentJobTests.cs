@@ -118,16 +118,20 @@ namespace Quavero.Tests
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup("P");
 			var offer = await s.Main(() => s.Resolve<IOfferRepository>().Get(group.AcceptedOfferId(), true));
-			await using var otherDevice = await s.HubClient(s.Token, offer.Id);
+			await using var promoter = await s.HubClient(s.FriendToken, offer.Id);
 			var chat = await s.Open<OfferChatViewModel>(offer);
+			await s.WaitFor(() => chat.OfferGroup);
 			await s.Send(chat, "hello");
-			await otherDevice.Next();
+			await promoter.Next();
 
-			// The server hands back the guest's message with a phone number in it as blocked.
-			await otherDevice.Send(new ChatMessage { Id = Guid.NewGuid().ToString("N"), Message = "blocked: 0777 000", ChatRoomId = offer.Id, OfferId = offer.Id, FromUserId = s.UserId, MessageDate = DateTimeOffset.UtcNow });
+			// The server hands the guest's message with a phone number in it back as blocked, and the promoter gets it without the number.
+			await s.Send(chat, "07700 900123");
 
 			var notice = await s.Shown<TextViewModel>();
 			Assert.Equal((QuaveroRes.KeepAllContactInApp, QuaveroRes.GuestIllegalChatMessage), (notice.Title, notice.Description));
+			var blocked = await promoter.Next();
+			Assert.Equal(QuaveroRes.ContactInfoNotAllowed, blocked.DisplayMessage);
+			Assert.DoesNotContain("900123", blocked.Message);
 		}
 
 		[Fact]
