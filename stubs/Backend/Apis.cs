@@ -3,7 +3,8 @@
 // its user), feedback (also from a signed-out sender), the phone exchange (an outside service: numbers are handed
 // out from the fictional +44 7700 900xxx range and calls are logged), payment (billing: declined unless the in-process caller set
 // BackendServer.AcceptPayments; then a card is first sent through 3-D Secure, whose bank page returns at once to the
-// app's ReturnUrl with a payment intent, and the payment made again with that intent is accepted) and the media storage (an uploaded picture is served at /medias/{blobName}, the path
+// app's ReturnUrl with a payment intent, and the payment made again with that intent is accepted, moving its
+// Transaction out of its pending state) and the media storage (an uploaded picture is served at /medias/{blobName}, the path
 // of the address the upload answers).
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
@@ -15,12 +16,14 @@ namespace Backend
 		readonly Store _store;
 		readonly Auth _auth;
 		readonly BackendServer _server;
+		readonly Tables _tables;
 
-		public Apis(Store store, Auth auth, BackendServer server)
+		public Apis(Store store, Auth auth, BackendServer server, Tables tables)
 		{
 			_store = store;
 			_auth = auth;
 			_server = server;
+			_tables = tables;
 		}
 
 		public void Map(WebApplication app)
@@ -144,6 +147,11 @@ namespace Backend
 			payment["accepted"] = accepted;
 			payment["createdAt"] = Tables.Now();
 			_store.Put("_Payment", Guid.NewGuid().ToString("N"), payment);
+			// Paid: Pending becomes Confirmed, ConfirmedPending Confirmed and ChallengedPending Challenged.
+			var transaction = accepted ? _store.Get("Transaction", (string)request["TransactionId"] ?? "") : null;
+			var status = Tables.Str(transaction, "Status");
+			if (status is "Pending" or "ConfirmedPending" or "ChallengedPending")
+				_tables.Update("Transaction", (string)transaction["id"], new JObject { ["Status"] = status == "Pending" ? "Confirmed" : status.Replace("Pending", "") }, "");
 			return Http.Json(200, new JObject
 			{
 				["Success"] = accepted,

@@ -47,7 +47,7 @@ namespace Backend
 			server._hub = new ChatHub(auth, tables, store);
 			tables.Map(app, auth);
 			auth.Map(app);
-			new Apis(store, auth, server).Map(app);
+			new Apis(store, auth, server, tables).Map(app);
 			server._hub.Map(app);
 			app.Lifetime.ApplicationStopping.Register(server._hub.CloseAll);
 

@@ -250,7 +250,7 @@ namespace Quavero.Tests
 		public async Task L5_a_fee_paid_by_card_is_refused_by_the_card_check_declined_by_billing_and_accepted_through_3d_secure_when_billing_accepts()
 		{
 			await using var s = await Session.StartAsync();
-			var detail = await s.OpenTransaction(null, TransactionType.Fee, TransactionStatus.Unpaid);
+			var detail = await s.OpenTransaction(null, TransactionType.FutureRelease, TransactionStatus.Pending);
 			var asked = s.AnswerDialogs();
 			await s.WaitFor(() => detail.CurrencyCountry);
 			_ = s.Main(() => detail.PayNowCommand.Execute(null));
@@ -282,6 +282,8 @@ namespace Quavero.Tests
 				StripeService.ChargesCards = false;
 			}
 			await s.Shown<TransactionDetailViewModel>();
+			// Paid: no longer pending, so Pay now is gone.
+			await s.WaitFor(() => detail.IsPendingTransaction ? null : "paid");
 			Assert.Equal(new[] { false, false, true }, s.Backend.Server.Records("Payment").Where(p => (string)p["TransactionId"] == detail.Model.Id).Select(p => (bool)p["accepted"]).OrderBy(a => a));
 		}
 
