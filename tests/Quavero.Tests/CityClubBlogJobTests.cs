@@ -313,7 +313,7 @@ namespace Quavero.Tests
 
 			public async Task<string> Person(string email, string first, Gender gender, UserType type = UserType.GeneralUser) => await NewUser(email, new JObject
 			{
-				["FirstName"] = first, ["Email"] = email, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = London,
+				["FirstName"] = first, ["Email"] = email, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["CityId"] = London,
 				["IsPushNotificationsEnabled"] = true
 			});
 

@@ -330,7 +330,7 @@ namespace Quavero.Tests
 			{
 				var s = new S { Backend = await BackendFixture.StartAsync(), _openUrl = openUrl };
 				var london = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body;
-				var row = new JObject { ["FirstName"] = "Max", ["Email"] = "max@example.com", ["PhoneNumber"] = "+447911123456", ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
+				var row = new JObject { ["FirstName"] = "Max", ["Email"] = "max@example.com", ["PhoneNumber"] = "+447911123456", ["UserType"] = (int)type,
 					["CityId"] = London, ["IsPushNotificationsEnabled"] = true, ["IsNewGroupNotificationsEnabled"] = true, ["IsEmailNotificationsEnabled"] = true };
 				foreach (var property in profile?.Properties() ?? Enumerable.Empty<JProperty>())
 					row[property.Name] = property.Value;

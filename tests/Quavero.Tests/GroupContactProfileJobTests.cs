@@ -356,7 +356,7 @@ namespace Quavero.Tests
 
 			Task<string> Person(string email, string first, string last, Gender gender, UserType type = UserType.GeneralUser) => NewUser(email, new JObject
 			{
-				["FirstName"] = first, ["LastName"] = last, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App, ["Os"] = (int)OS.Android,
+				["FirstName"] = first, ["LastName"] = last, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["Os"] = (int)OS.Android,
 				["CityId"] = _london["id"]
 			});
 

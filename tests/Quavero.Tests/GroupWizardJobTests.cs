@@ -248,7 +248,7 @@ namespace Quavero.Tests
 
 			Task<string> Person(string email, string first, Gender gender, JObject more)
 			{
-				var profile = new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["ProfileType"] = (int)UserProfileType.App, ["CityId"] = _london["id"] };
+				var profile = new JObject { ["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["CityId"] = _london["id"] };
 				profile.Merge(more);
 				return NewUser(email, profile);
 			}

@@ -12,9 +12,11 @@ using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
 using Quavero.Mobile.ViewModels;
+using Quavero.Mobile.Views;
 using Quavero.Res;
 using Quavero.Tests.Support;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Quavero.Tests
@@ -56,7 +58,13 @@ namespace Quavero.Tests
 			var detail = await s.OpenOffer(details);
 			// Pat's default guest list: free entry for girls, a price for boys.
 			Assert.Equal(("The Vault", QuaveroRes.EntryPriceForBoys, QuaveroRes.IsFreeEntryForGirls), (detail.Club.Name, detail.OfferEntry.EntryPriceLabel, detail.OfferEntry.FreeEntryLabel));
-			await s.Main(() => detail.VoteForOffer.Execute(null));
+			// The Vote button, shown as Ann and Bob are both on the app, tapped.
+			await s.Main(() =>
+			{
+				var vote = ((NavigationPage)((FlyoutPage)s.App.MainPage).Detail).CurrentPage.Descendants().OfType<BorderedButton>().Single(b => b.Text == QuaveroRes.Vote);
+				Assert.True(vote.IsVisible);
+				vote.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(vote);
+			});
 			await s.WaitForRow("ChatMessage", m => (string)m["ChatRoomId"] == s.Group && (string)m["Message"] == string.Format(QuaveroRes.VotedForOfferMsg, "The Vault", "Pat"));
 			await s.Accept(detail);
 
@@ -307,7 +315,7 @@ namespace Quavero.Tests
 
 			Task<string> Person(string email, string first, Gender gender, UserType type) => NewUser(email, new JObject
 			{
-				["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["UserType"] = (int)type, ["ProfileType"] = (int)UserProfileType.App,
+				["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["UserType"] = (int)type,
 				["CityId"] = _london["id"], ["IsPushNotificationsEnabled"] = true, ["PhoneNumber"] = "+447911123456",
 				["DateOfBirth"] = "1995-03-02T00:00:00Z", ["CountProfilePictures"] = 1
 			});

@@ -50,7 +50,7 @@ namespace Quavero.Mobile.ViewModels
 			// Keeps only friends with an app profile that are not in ItemsToExclude. Friendships
 			// without a Friend or Profile are dropped.
 			var itemsWithoutBoyOrGirl = Items.Where(x => x.Friend?.Profile != null
-				&& x.Friend.Profile.ProfileType == UserProfileType.App
+				&& (x.Friend.Profile.ProfileType == UserProfileType.Quavero || x.Friend.Profile.ProfileType == UserProfileType.App)
 				&& !IsItemNeedToBeExcluded(x));
 
 			if (SearchTerm != null)
