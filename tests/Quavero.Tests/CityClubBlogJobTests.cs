@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
 using Quavero.Host.Platform;
+using Quavero.Host.Services;
 using Quavero.Mobile.Enums;
 using Quavero.Mobile.Models;
 using Quavero.Mobile.Repositories;
@@ -246,29 +247,56 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task E2_R2_R3_other_groups_going_out_open_their_members_gallery()
+		public async Task E2_R2_R3_F18_a_girl_joins_a_boys_table_from_also_going_out_with_a_guest_list_made_on_the_way_which_he_sees_there()
 		{
-			await using var s = await Session.StartAsync(user: UserType.GeneralUser, gender: Gender.Male);
+			await using var s = await Session.StartAsync();
+			var bob = await s.Person("bob@example.com", "Bob", Gender.Male);
 			var dana = await s.Person("dana@example.com", "Dana", Gender.Female);
-			// A girls' group with a table that is waiting for more members, as the app stores one.
-			var group = await s.Insert("Group", new JObject
-			{
-				["AdminId"] = dana, ["CityId"] = London, ["PartyDate"] = DateTime.UtcNow.Date.AddDays(2), ["BookingType"] = (int)BookingType.Table,
-				["GroupStatus"] = (int)GroupStatus.WaitingForMoreMembers, ["IsTableBooking"] = true, ["IsPublicTableBooking"] = true, ["IsPrivate"] = false,
-				["GuestsCanInvite"] = true, ["LastPromoterChatCheck"] = DateTimeOffset.UtcNow, ["LastAdminChatCheck"] = DateTimeOffset.UtcNow
-			}, dana);
-			await s.Insert("GroupInvitation", new JObject { ["GroupId"] = group["id"], ["FromId"] = dana, ["ToId"] = dana, ["ToProfileId"] = dana, ["Status"] = (int)GroupInvitationStatus.Going, ["LastChatCheck"] = DateTimeOffset.UtcNow }, dana);
 
-			await s.Main(() => s.Tab<WhatsOnViewModel>().AlsoGoingOutCommand.Execute(null));
-			var others = await s.Shown<GuestNewGroupsViewModel>();
-			var item = await s.WaitFor(() => others.Groups?.SelectMany(g => g).FirstOrDefault());
-			Assert.Equal((string)group["id"], item.Group.Id);
-			await s.Main(() => others.ShowGroup.Execute(item));
+			// Bob books a table at The Vault's night with the wizard, open to requests: the group is stored before the (declined) payment.
+			await s.SignIn(bob);
+			var how = await s.StartWizard(s.Tab<WhatsOnViewModel>().NewGroup);
+			await s.Main(() => how.SetTableBookingType.Execute(null));
+			await s.Main(async () => (await s.Shown<WantToReceiveRequestsViewModel>()).SetAnswerCommand.Execute(QuaveroRes.Yes));
+			var where = await s.Shown<GroupWhereViewModel>();
+			var night = await s.VaultNight(where);
+			await s.Main(() => where.SelectableSelectedItem = night);
+			var table = await s.Shown<GroupSelectTableViewModel>();
+			var booth = await s.WaitFor(() => table.TablePrices?.FirstOrDefault());
+			await s.Main(() => table.SelectTableCommand.Execute(booth));
+			await s.GoAlone();
+			await s.Main(async () => (await s.Shown<GroupEmailViewModel>()).NextCommand.Execute(null));
+			var phone = await s.Shown<GroupPhoneNumberViewModel>();
+			await s.Main(() => { phone.SupportedCallingCodeSelectedIndex = phone.SupportedCallingCodes.IndexOf("+44"); phone.PhoneNumberWithoutCode = "07700 900123"; phone.NextCommand.Execute(null); });
+			await s.Main(async () => (await s.Shown<GroupPayForTableViewModel>()).PayNowCommand.Execute(null));
+			var bobs = await s.WaitFor(async () => await s.FindRowOrNull("Group", g => (string)g["AdminId"] == bob));
 
-			var gallery = await s.Shown<MediaGallery2DViewModel>();
-			Assert.Equal("Dana", gallery.GroupedMedia.Single().UserProfile.FirstName);
+			// Dana: Bob's table is going out too (E2); its gallery shows him (R2), a photo opens (R3).
+			await s.SignIn(dana);
+			var gallery = await s.AlsoGoingOut((string)bobs["id"]);
+			Assert.Equal("Bob", gallery.GroupedMedia.Single().UserProfile.FirstName);
 			await s.Main(() => gallery.TapCommand.Execute(gallery.Medias[0][0]));
 			await s.Shown<PhotoDetailViewModel>();
+			await s.Main(() => s.Navigation.PopAsync());
+
+			// Join: without a guest list that night she makes one with the wizard, and is back on the gallery, her request sent once (F18).
+			await s.Main(() => gallery.ToolbarItems.Single(x => x.Text == QuaveroRes.Join).Command.Execute(null));
+			await s.Main(async () => (await s.Shown<NoGuestListViewModel>()).RequestGuestListCommand.Execute(null));
+			await s.Main(async () => (await s.Shown<GroupConfirmationDateViewModel>()).NextCommand.Execute(null));
+			where = await s.Shown<GroupWhereViewModel>();
+			night = await s.VaultNight(where);
+			await s.Main(() => { where.ClubListingMultiSelectionViewModel.SelectableSelectedItem = night; where.NextCommand.Execute(null); });
+			await s.GoAlone();
+			await s.Main(async () => (await s.Shown<GroupWarningViewModel>()).Save.Execute(null));
+			var request = string.Format(QuaveroRes.SomeoneAskedToJoinGroup, "Dana");
+			await s.WaitFor(async () => await s.FindRowOrNull("ChatMessage", m => (string)m["Message"] == request));
+			Assert.Same(gallery, await s.Main(() => s.Navigation.CurrentViewModel));
+			Assert.Single(await s.Rows("ChatMessage"), m => (string)m["Message"] == request && (string)m["ChatRoomId"] == (string)bobs["id"]);
+			var danas = Assert.Single(await s.Rows("Group"), g => (string)g["AdminId"] == dana);
+
+			// Bob: Dana's guest list is going out too (E2).
+			await s.SignIn(bob);
+			await s.AlsoGoingOut((string)danas["id"]);
 		}
 
 		[Fact]
@@ -316,6 +344,44 @@ namespace Quavero.Tests
 				["FirstName"] = first, ["Email"] = email, ["Gender"] = (int)gender, ["UserType"] = (int)type, ["CityId"] = London,
 				["IsPushNotificationsEnabled"] = true
 			});
+
+			/// <summary>The app started again on this user's stored session in London, each user (and phone) with his own data folder.</summary>
+			public async Task SignIn(string userId)
+			{
+				UserId = userId;
+				AppDir = Path.Combine(DataDir, userId);
+				Store(AppSettings.CurrentCity, (await Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body);
+				await StoreLogin(userId, AppMode.GuestMode);
+				await StartApp();
+				await Shown<GuestMainViewModel>();
+			}
+
+			/// <summary>From the wizard's who: nobody invited, going out alone, with a date of birth and a photo from the gallery.</summary>
+			public async Task GoAlone()
+			{
+				await Main(async () => (await Shown<GroupWhoViewModel>()).NextCommand.Execute(null));
+				await Main(async () => (await Shown<GroupAppContactsViewModel>()).NextCommand.Execute(null));
+				await Main(async () => (await Shown<GroupConfirmationViewModel>()).NextCommand.Execute(null));
+				await Main(async () => (await Shown<GroupWithoutInvitationViewModel>()).OnlyMeGettingOutCommand.Execute(null));
+				var dateOfBirth = await Shown<GroupDateOfBirthViewModel>();
+				await Main(() => { dateOfBirth.SelectedDate = new DateTime(1995, 3, 2); dateOfBirth.NextCommand.Execute(null); });
+				var photo = await Shown<GroupPhotoViewModel>();
+				MediaPickerService.PicturePath = Picture();
+				Choose(QuaveroRes.Gallery);
+				await Main(() => photo.ChangeProfilePicture.Execute(null));
+				await WaitFor(() => photo.IsUploadingPicture || App.CurrentUser.Profile.CountProfilePictures == 0 ? null : "");
+				await Main(() => photo.NextCommand.Execute(null));
+			}
+
+			/// <summary>From What's on, the other groups going out that night: this group listed and tapped, its gallery shown.</summary>
+			public async Task<MediaGallery2DViewModel> AlsoGoingOut(string groupId)
+			{
+				await Main(() => Tab<WhatsOnViewModel>().AlsoGoingOutCommand.Execute(null));
+				var others = await Shown<GuestNewGroupsViewModel>();
+				var item = await WaitFor(() => others.Groups?.SelectMany(g => g).FirstOrDefault(x => x.Group.Id == groupId));
+				await Main(() => others.ShowGroup.Execute(item));
+				return await Shown<MediaGallery2DViewModel>();
+			}
 
 			/// <summary>From the city picker of What's on, the vote for a missing city.</summary>
 			public async Task<SendFeedbackViewModel> VoteForCity()

@@ -153,9 +153,10 @@ namespace Quavero.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Stores the group, then its invitations (the organiser's own first, and the people
-        /// without the app with their profiles) and its club requests, and pushes them.
-        /// Invitations already stored while inviting (phone contacts) are left as they are.
+        /// Stores the invitations (the organiser's own first, and the people without the app with
+        /// their profiles) and the club requests, then the group, which so holds them with their
+        /// ids, and pushes them. Invitations already stored while inviting (phone contacts) are
+        /// left as they are.
         /// </summary>
         protected async Task SaveGroup(IUserProfileRepository userProfileRepository)
         {
@@ -172,8 +173,6 @@ namespace Quavero.Mobile.ViewModels
                     Status = GroupInvitationStatus.Going
                 });
             }
-
-            await Repository.InsertAsync(Model, false);
 
             foreach (var invitation in Model.Invitations.Where(x => !x.Deleted))
             {
@@ -192,13 +191,14 @@ namespace Quavero.Mobile.ViewModels
             }
 
             await ClubRequestRepository.SaveLocalGroupClubRequests(Model, Model.RequestedListings);
+            await Repository.InsertAsync(Model, false);
             await Repository.PushAsync();
 
             Navigation.NotifyViewModel<MyGroupsViewModel>(this);
         }
 
         /// <summary>
-        /// Takes the wizard's pages off the stack, the three the helper does not know included.
+        /// Takes the wizard's pages off the stack, the five the helper does not know included.
         /// </summary>
         protected void CloseWizard()
         {
@@ -206,6 +206,8 @@ namespace Quavero.Mobile.ViewModels
             Navigation.RemoveFromNavigationStack<GroupGenderViewModel>();
             Navigation.RemoveFromNavigationStack<GroupDateOfBirthViewModel>();
             Navigation.RemoveFromNavigationStack<GroupConfirmationDateViewModel>();
+            Navigation.RemoveFromNavigationStack<NoGuestListViewModel>();
+            Navigation.RemoveFromNavigationStack<NoTableBookingViewModel>();
         }
 
         /// <summary>

@@ -43,13 +43,13 @@ namespace Quavero.Mobile.ViewModels
                 var cutoffTime = _dateTimeResolver.GetToday(-4);
 
                 // This filter must keep every group either branch of GetGroups can return: men
-                // need WaitingForMoreMembers, women need CoverCharge.
+                // need WaitingForMoreMembers, women need TableBooking.
                 return Repository.GetLocalTableQuery()
                     .Where(group =>
                         group.CityId == CurrentCity.Id && 
                         group.PartyDate >= cutoffTime &&
                         (group.GroupStatus == GroupStatus.WaitingForMoreMembers ||
-                        group.BookingType == BookingType.CoverCharge));
+                        group.BookingType == BookingType.TableBooking));
             }
         }
 
@@ -85,14 +85,14 @@ namespace Quavero.Mobile.ViewModels
             {
                 // Every invitation needs its ToProfile loaded here, and the other branch needs the
                 // admin's Profile.
-                newGroups = newGroups.Where(x => x.BookingType == BookingType.Table &&
+                newGroups = newGroups.Where(x => x.BookingType == BookingType.NoTableBooking &&
                                                  x.GroupStatus == GroupStatus.WaitingForMoreMembers &&
                                                  x.Invitations.All(y => y.ToProfile.Gender != Gender.Male));
             }
             else
             {
                 newGroups = newGroups
-                    .Where(x => x.BookingType == BookingType.CoverCharge && x.Admin.Profile.Gender == Gender.Male);
+                    .Where(x => x.BookingType == BookingType.TableBooking && x.Admin.Profile.Gender == Gender.Male);
             }
 
             // newGroups is deferred: ForEach and ToList each rerun the filters, and ForEach
