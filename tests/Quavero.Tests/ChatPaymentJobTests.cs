@@ -54,13 +54,16 @@ namespace Quavero.Tests
 			await friend.Send(new ChatMessage { Id = Guid.NewGuid().ToString("N"), Message = "On my way", ChatRoomId = group.Id, GroupId = group.Id, FromUserId = s.FriendId, MessageDate = DateTimeOffset.UtcNow });
 			await s.WaitFor(() => chat.Messages.FirstOrDefault(m => m.Message == "On my way"));
 
-			// The guest writes last, and the friend has read the chat since.
+			// The guest writes last; the friend then opens the chat on her phone and leaves it, and the guest's chat says so.
 			await s.Send(chat, "Great");
 			await friend.Next();
-			var invitation = await s.FindRow("GroupInvitation", r => (string)r["ToId"] == s.FriendId);
-			invitation["LastChatCheck"] = DateTimeOffset.UtcNow.AddMinutes(5);
-			await s.Backend.SendAsync(new HttpMethod("PATCH"), "/tables/GroupInvitation/" + invitation["id"], s.Token, invitation);
-			await s.Main(() => s.Resolve<IGroupInvitationRepository>().LoadInvitationsForGroupAsync(group.Id, true));
+			var guest = s.UserId;
+			await s.SignIn(s.FriendId);
+			await s.OpenGroupChat(group.Id);
+			await s.Main(() => s.Navigation.PopAsync());
+			await s.WaitUntil(async () => (DateTimeOffset)(await s.FindRow("GroupInvitation", r => (string)r["ToId"] == s.FriendId))["LastChatCheck"] > DateTimeOffset.UtcNow.AddHours(-1));
+			await s.SignIn(guest);
+			chat = await s.OpenGroupChat(group.Id);
 			await s.WaitUntil(async () => { await chat.RefreshAsync(true, false); return chat.LastMessageDescription == "Seen by Fran"; });
 		}
 
@@ -291,6 +294,28 @@ namespace Quavero.Tests
 				return s;
 			}
 
+			/// <summary>The app started again on this user's stored session, each user (and phone) with a data folder of his own.</summary>
+			public async Task SignIn(string userId)
+			{
+				UserId = userId;
+				AppDir = Path.Combine(DataDir, userId);
+				Store(AppSettings.CurrentCity, ((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/City", null)).Body).First(c => (string)c["Name"] == "London"));
+				await StoreLogin(userId);
+				await StartApp();
+				await Shown<GuestMainViewModel>();
+			}
+
+			/// <summary>From the My groups tab, refreshed: the group tapped, then its chat.</summary>
+			public async Task<GroupChatViewModel> OpenGroupChat(string groupId)
+			{
+				var tab = Tab<MyGroupsViewModel>();
+				await Main(() => tab.Refresh.Execute(null));
+				var group = await WaitFor(() => tab.Groups?.FirstOrDefault(g => g.Id == groupId));
+				await Main(() => tab.SelectedItem = group);
+				await Main(async () => (await Shown<GroupDetailsViewModel>()).OpenGroupChatCommand.Execute(null));
+				return await Shown<GroupChatViewModel>();
+			}
+
 			public async Task Send(ChatViewModel chat, string text)
 			{
 				await Main(() => { chat.Message = text; chat.SendCommand.Execute(null); });
@@ -312,7 +337,8 @@ namespace Quavero.Tests
 			{
 				var clubs = await Rows("Club");
 				var club = clubs.FirstOrDefault(c => (string)c["CityId"] == cityId) ?? clubs.First();
-				var group = await Insert("Group", new JObject { ["Name"] = "Night out", ["AdminId"] = UserId, ["PromoterId"] = FriendId, ["CityId"] = cityId, ["PartyDate"] = DateTime.UtcNow.Date.AddDays(inDays), ["GroupStatus"] = "Accepted" });
+				// Every field, as the app writes a group.
+				var group = await Insert("Group", JObject.FromObject(new Group { Name = "Night out", AdminId = UserId, PromoterId = FriendId, CityId = cityId, PartyDate = DateTime.UtcNow.Date.AddDays(inDays), GroupStatus = GroupStatus.Accepted }));
 				await Insert("GroupInvitation", new JObject { ["GroupId"] = group["id"], ["ToId"] = FriendId, ["ToProfileId"] = FriendId, ["LastChatCheck"] = DateTimeOffset.UtcNow.AddDays(-1) });
 				await Insert("Offer", new JObject { ["GroupId"] = group["id"], ["ClubId"] = club["id"], ["PromoterId"] = FriendId, ["IsAccepted"] = true, ["OfferType"] = "GroupOffer" });
 				return await Main(() => Resolve<IGroupRepository>().Get((string)group["id"], true));

@@ -90,6 +90,8 @@ namespace Quavero.Mobile.ViewModels
         {
             await _chatMessageRepository.SyncChatMessagesForCurrentUser();
             await SyncLocalData(Cts.Token);
+            if (Items != null)
+                await ((IGroupRepository)Repository).CacheChildrenItems(Items);
             await RefreshLocalData();
         }
 
