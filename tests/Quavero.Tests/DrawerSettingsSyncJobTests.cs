@@ -330,7 +330,7 @@ namespace Quavero.Tests
 			{
 				var s = new S { Backend = await BackendFixture.StartAsync(), _openUrl = openUrl };
 				var london = (await s.Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body;
-				var row = new JObject { ["FirstName"] = "Max", ["Email"] = "max@example.com", ["PhoneNumber"] = "+447911123456", ["ProfileType"] = (int)UserProfileType.App,
+				var row = new JObject { ["FirstName"] = "Max", ["Email"] = "max@example.com", ["PhoneNumber"] = "+447911123456",
 					["CityId"] = London, ["IsPushNotificationsEnabled"] = true, ["IsNewGroupNotificationsEnabled"] = true, ["IsEmailNotificationsEnabled"] = true };
 				// A new account is a Guest; an admin changes its type.
 				if (type != null)
