@@ -114,6 +114,13 @@ namespace Quavero.Tests
 		public async Task F6_F9_F15_a_missing_head_count_and_a_refused_date_of_birth_show_their_message_and_a_test_party_is_cancelled()
 		{
 			await using var s = await Session.StartAsync(photo: true, carlsGender: Gender.Unknown);
+			// Ann has just renamed herself with Edit profile (Y2): her date of birth below reaches the backend too.
+			await s.Main(() => s.Drawer.GotoProfile.Execute(null));
+			var profile = await s.Shown<UserProfileDetailsViewModel>();
+			await s.Main(() => profile.ToolbarItems.Single(t => t.Text == QuaveroRes.EditProfile).Command.Execute(null));
+			await s.Main(async () => { var edit = await s.Shown<EditProfileViewModel>(); edit.Model.FirstName = "Anna"; edit.Save.Execute(null); });
+			await s.WaitUntil(async () => (string)(await s.Row("UserProfile", s.Ann))["FirstName"] == "Anna");
+			await s.Main(() => s.Navigation.PopToRootAsync(false));
 			var how = await s.StartWizard(s.Tab<CityClubsViewModel>().NewGroup);
 			await s.Main(() => how.SetGuestListBookingType.Execute(null));
 			await s.Main(async () => (await s.Shown<WantToReceiveOffersViewModel>()).SetAnswerCommand.Execute(QuaveroRes.No));
@@ -137,6 +144,8 @@ namespace Quavero.Tests
 
 			await s.Main(() => { dateOfBirth.SelectedDate = new DateTime(1990, 1, 1); dateOfBirth.NextCommand.Execute(null); });
 			await s.GiveAges();
+			await s.WaitUntil(async () => ((DateTime?)(await s.Row("UserProfile", s.Ann))["DateOfBirth"])?.Date == new DateTime(1990, 1, 1));
+			Assert.Equal("Anna", (string)(await s.Row("UserProfile", s.Ann))["FirstName"]);
 			await s.Main(async () => (await s.Shown<GroupWarningViewModel>()).TestingAppCommand.Execute(null));
 			await s.Main(async () => (await s.Shown<GroupTestingViewModel>()).CancelCommand.Execute(null));
 			await s.WaitFor(() => s.Navigation.GetNavigationStack().Count == 1 ? "" : null);

@@ -321,14 +321,12 @@ namespace Quavero.Mobile.Repositories
                 // Stamped with the device clock before saving, so Get(id, true) prefers this edit
                 // over remote copies stamped earlier.
                 entity.UpdatedAt = DateTimeOffset.UtcNow;
+                // The update carries the version this device last had for the row, so only another device's newer row is a conflict.
+                entity.Version = (await LocalTable.LookupAsync(entity.Id))?.Version ?? entity.Version;
                 await LocalTable.UpdateAsync(entity);
 
                 if (pushToRemote)
-                {
                     await PushAsync();
-                    // The entity takes the version its push left in the cache, so its next update is not a stale copy.
-                    entity.Version = (await LocalTable.LookupAsync(entity.Id))?.Version ?? entity.Version;
-                }
             };
 
             await SafeExecute(() => action.Invoke());
