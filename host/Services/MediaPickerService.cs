@@ -36,7 +36,7 @@ namespace Quavero.Host.Services
 
 		public Task<MediaFile> TakeVideoAsync(VideoMediaStorageOptions options) => throw new NotSupportedException("No videos here.");
 
-		public MediaFile GetMediaFile(string filePath) => new MediaFile { Path = filePath, Source = File.OpenRead(filePath) };
+		public MediaFile GetMediaFile(string filePath) => new MediaFile { Path = filePath, OpenSource = () => File.OpenRead(filePath) };
 
 		public Task<bool> DeleteMediaAsync(string mediaPath)
 		{
@@ -81,7 +81,7 @@ namespace Quavero.Host.Services
 			var bytes = options != null && options.CropImage
 				? await CrossCropImage.Current.CropImageFromOriginalToBytes(path)
 				: File.ReadAllBytes(path);
-			var file = new MediaFile { Path = path, Source = new MemoryStream(bytes) };
+			var file = new MediaFile { Path = path, OpenSource = () => new MemoryStream(bytes) };
 			OnMediaSelected?.Invoke(this, new MediaPickerArgs(file));
 			return file;
 		}

@@ -121,6 +121,12 @@ namespace Quavero.Tests
 			var nina = await s.WaitFor(() => details.Invitations.FirstOrDefault(i => i.ToProfile.FirstName == "Nina"));
 			await s.Main(() => details.SelectedInvitation = nina);
 			var profile = await s.Shown<NonUserProfileDetailViewModel>();
+			// Her photo, picked from the gallery, is stored.
+			MediaPickerService.PicturePath = s.Picture();
+			s.Choose(QuaveroRes.Gallery);
+			await s.Main(() => profile.ChangeProfilePicture.Execute(null));
+			await s.WaitFor(() => s.Backend.Server.Records("Blob").Count == 2 ? "" : null);
+			MediaPickerService.PicturePath = null;
 			// The number or the email tapped on the page.
 			Task Tap(string text) => s.Main(() =>
 			{
