@@ -295,6 +295,25 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
+		public async Task O3_three_photos_taken_show_three_on_my_profile()
+		{
+			await using var s = await Session.StartAsync();
+			MediaPickerService.PicturePath = s.Picture();
+			await s.Main(() => s.Drawer.GotoProfile.Execute(null));
+			var profile = await s.Shown<UserProfileDetailsViewModel>();
+			s.Choose(QuaveroRes.Gallery);
+			for (var count = 1; count <= 3; count++)
+			{
+				await s.Main(() => profile.TakePicture.Execute(null));
+				await s.WaitUntil(async () => (int?)(await s.Row("UserProfile", s.Ann))["CountProfilePictures"] == count);
+			}
+			MediaPickerService.PicturePath = null;
+			var stored = (await s.Rows("Media")).Where(r => (string)r["UserProfileId"] == s.Ann).Select(r => (string)r["Url"]).OrderBy(u => u).ToList();
+			await s.WaitFor(() => profile.ProfileMedias.Select(m => m.Url).OrderBy(u => u).SequenceEqual(stored) ? "" : null);
+			Assert.Equal(3, stored.Count);
+		}
+
+		[Fact]
 		public async Task O2_my_profile_is_edited_and_each_wrong_field_is_reported()
 		{
 			await using var s = await Session.StartAsync();

@@ -8,14 +8,14 @@ namespace Quavero.DTO.Helpers
         private const string MediasFolder = "https://media-storage.example/medias/";
 
         /// <summary>
-        /// Non-customer profiles always get exactly one media item, falling back to a gender
-        /// placeholder when the profile has no pictures.
+        /// A profile without the app (Invited, its one picture named by its id) gets exactly one media item, as
+        /// does a profile without pictures (a gender placeholder).
         /// </summary>
         public static IList<Media> GetProfileMedias(this UserProfile userProfile)
         {
             var medias = new List<Media>();
 
-            if (userProfile.ProfileType != Enum.UserProfileType.Customer)
+            if (userProfile.ProfileType == Enum.UserProfileType.Invited || userProfile.CountProfilePictures == 0)
             {
 
                 if (userProfile.CountProfilePictures > 0)
@@ -42,9 +42,9 @@ namespace Quavero.DTO.Helpers
 
             {
 
-                // Customer pictures are numbered from 1, so the URL is folder + id + index, e.g.
-                // id "abc", picture 2 gives "abc2" and thumbnail "abc2T"; zero pictures yields an
-                // empty list.
+                // An app user's pictures are numbered from 1 as MediaUploaderService names them, so
+                // the URL is folder + id + index, e.g. id "abc", picture 2 gives "abc2" and
+                // thumbnail "abc2T".
                 for (var i = 1; i <= userProfile.CountProfilePictures; ++i)
                 {
 
