@@ -77,6 +77,7 @@ namespace Quavero.Tests
 			await s.Main(() => { vote.FeedbackText = "Paris please"; vote.SendCommand.Execute(null); });
 			Assert.Equal(string.Format(QuaveroRes.SuggestExistingCity, "Paris"), await s.Said());
 			await s.WaitFor(() => s.App.CurrentCity.Id == "P" ? "" : null);
+			await s.WaitFor(() => s.Tab<CityClubsViewModel>().Clubs?.SingleOrDefault(c => c.Name == "Le Cercle"));
 
 			vote = await s.VoteForCity();
 			await s.Main(() => { vote.FeedbackText = "Please add Berlin"; vote.SendCommand.Execute(null); });

@@ -278,7 +278,7 @@ namespace Quavero.Mobile.ViewModels
 							{
 								// Offers the first active city whose name appears in the text,
 								// ignoring case. If the user accepts, the app switches city, asks
-								// the three group and event lists to resync, and sends nothing.
+								// the three group and event lists and the clubs to resync, and sends nothing.
 								// The finally block still pops to root.
 								var cities = await _cityRepository.GetAll(x => x.IsActive && FeedbackText.Trim().ToLower().Contains(x.Name.ToLower()));
 								if (cities.Any())
@@ -292,6 +292,7 @@ namespace Quavero.Mobile.ViewModels
 										Navigation.NotifyViewModel<WhatsOnViewModel>(this, ViewModelNotificationType.ReSync);
 										Navigation.NotifyViewModel<UnseenGroupsViewModel>(this, ViewModelNotificationType.ReSync);
 										Navigation.NotifyViewModel<SeenGroupsViewModel>(this, ViewModelNotificationType.ReSync);
+										Navigation.NotifyViewModel<CityClubsViewModel>(this, ViewModelNotificationType.ReSync);
 										return;
 									}
 								}
