@@ -438,14 +438,16 @@ namespace Quavero.Tests
 				return detail;
 			}
 
-			/// <summary>The offer accepted from its details, confirmed: back on the group's details, accepted on the backend.</summary>
+			/// <summary>The offer accepted from its details, confirmed as the page opens: back on the group's details, which
+			/// offer the chat and call with the promoter, accepted on the backend.</summary>
 			public async Task Accept(GuestOfferDetailViewModel detail)
 			{
 				await Main(() => detail.AcceptCommand.Execute(null));
 				var confirm = await Shown<ConfirmAcceptOfferViewModel>();
 				await Main(() => confirm.YesCommand.Execute(null));
-				await Shown<GroupDetailsViewModel>();
+				var details = await Shown<GroupDetailsViewModel>();
 				await WaitForRow("Offer", o => (string)o["id"] == detail.Model.Id && (bool)o["IsAccepted"]);
+				await WaitFor(() => details.CanChatWithPromoter && details.IsCallPromoterVisible ? "" : null);
 			}
 
 			/// <summary>The main view model: the root of the navigation.</summary>

@@ -46,6 +46,8 @@ namespace Quavero.Mobile.ViewModels
             this._clubListingRepository = clubListingRepository;
             this._clubRepository = clubRepository;
             this._cityRepository = cityRepository;
+            // The page works on the offer it was handed: no copy replaces it while the page starts.
+            this.RefreshOnStart = false;
         }
 
         #region BaseDtDetailsViewModel implementation
