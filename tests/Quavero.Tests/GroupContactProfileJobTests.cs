@@ -121,6 +121,12 @@ namespace Quavero.Tests
 			var nina = await s.WaitFor(() => details.Invitations.FirstOrDefault(i => i.ToProfile.FirstName == "Nina"));
 			await s.Main(() => details.SelectedInvitation = nina);
 			var profile = await s.Shown<NonUserProfileDetailViewModel>();
+			// Her photo, picked from the gallery, is stored.
+			MediaPickerService.PicturePath = s.Picture();
+			s.Choose(QuaveroRes.Gallery);
+			await s.Main(() => profile.ChangeProfilePicture.Execute(null));
+			await s.WaitFor(() => s.Backend.Server.Records("Blob").Count == 2 ? "" : null);
+			MediaPickerService.PicturePath = null;
 			// The number or the email tapped on the page.
 			Task Tap(string text) => s.Main(() =>
 			{
@@ -286,6 +292,25 @@ namespace Quavero.Tests
 			{
 				MediaPickerService.PicturePath = null;
 			}
+		}
+
+		[Fact]
+		public async Task O3_three_photos_taken_show_three_on_my_profile()
+		{
+			await using var s = await Session.StartAsync();
+			MediaPickerService.PicturePath = s.Picture();
+			await s.Main(() => s.Drawer.GotoProfile.Execute(null));
+			var profile = await s.Shown<UserProfileDetailsViewModel>();
+			s.Choose(QuaveroRes.Gallery);
+			for (var count = 1; count <= 3; count++)
+			{
+				await s.Main(() => profile.TakePicture.Execute(null));
+				await s.WaitUntil(async () => (int?)(await s.Row("UserProfile", s.Ann))["CountProfilePictures"] == count);
+			}
+			MediaPickerService.PicturePath = null;
+			var stored = (await s.Rows("Media")).Where(r => (string)r["UserProfileId"] == s.Ann).Select(r => (string)r["Url"]).OrderBy(u => u).ToList();
+			await s.WaitFor(() => profile.ProfileMedias.Select(m => m.Url).OrderBy(u => u).SequenceEqual(stored) ? "" : null);
+			Assert.Equal(3, stored.Count);
 		}
 
 		[Fact]
