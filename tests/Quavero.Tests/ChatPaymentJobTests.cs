@@ -250,7 +250,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task L5_a_fee_paid_by_card_is_refused_by_the_card_check_declined_by_billing_and_accepted_through_3d_secure_when_billing_accepts()
+		public async Task L5_a_pending_transaction_paid_by_card_is_refused_by_the_card_check_declined_by_billing_and_accepted_through_3d_secure_when_billing_accepts()
 		{
 			await using var s = await Session.StartAsync();
 			var detail = await s.OpenTransaction(null, TransactionType.FutureRelease, TransactionStatus.Pending);
