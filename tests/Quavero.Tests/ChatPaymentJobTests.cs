@@ -310,17 +310,6 @@ namespace Quavero.Tests
 				return s;
 			}
 
-			/// <summary>The app started again on this user's stored session, each user (and phone) with a data folder of his own.</summary>
-			public async Task SignIn(string userId)
-			{
-				UserId = userId;
-				AppDir = Path.Combine(DataDir, userId);
-				Store(AppSettings.CurrentCity, ((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/City", null)).Body).First(c => (string)c["Name"] == "London"));
-				await StoreLogin(userId);
-				await StartApp();
-				await Shown<GuestMainViewModel>();
-			}
-
 			/// <summary>From the My groups tab, refreshed: the group tapped, then its chat.</summary>
 			public async Task<GroupChatViewModel> OpenGroupChat(string groupId)
 			{

@@ -346,17 +346,6 @@ namespace Quavero.Tests
 				["IsPushNotificationsEnabled"] = true
 			});
 
-			/// <summary>The app started again on this user's stored session in London, each user (and phone) with his own data folder.</summary>
-			public async Task SignIn(string userId)
-			{
-				UserId = userId;
-				AppDir = Path.Combine(DataDir, userId);
-				Store(AppSettings.CurrentCity, (await Backend.SendAsync(HttpMethod.Get, "/tables/City/" + London, null)).Body);
-				await StoreLogin(userId, AppMode.GuestMode);
-				await StartApp();
-				await Shown<GuestMainViewModel>();
-			}
-
 			/// <summary>From the wizard's who: nobody invited, going out alone, with a date of birth and a photo from the gallery.</summary>
 			public async Task GoAlone()
 			{

@@ -108,6 +108,17 @@ namespace Quavero.Tests.Support
 				Store(AppSettings.AppMode, mode.Value);
 		}
 
+		/// <summary>The app started again on this user's stored session in London, as a guest, each user (and phone) with a data folder of his own.</summary>
+		public async Task SignIn(string userId)
+		{
+			UserId = userId;
+			AppDir = Path.Combine(DataDir, userId);
+			Store(AppSettings.CurrentCity, ((JArray)(await Backend.SendAsync(HttpMethod.Get, "/tables/City", null)).Body).First(c => (string)c["Name"] == "London"));
+			await StoreLogin(userId, AppMode.GuestMode);
+			await StartApp();
+			await Shown<GuestMainViewModel>();
+		}
+
 		/// <summary>The app started as the host starts it, in a new process: PushHelper's per-process service cache starts empty.</summary>
 		protected async Task StartApp(string openUrl = null)
 		{
