@@ -5,7 +5,7 @@
 // BackendServer.AcceptPayments; then a card is first sent through 3-D Secure, whose bank page returns at once to the
 // app's ReturnUrl with a payment intent, and the payment made again with that intent is accepted, moving its
 // Transaction out of its pending state) and the media storage (an uploaded picture is served at /medias/{blobName}, the path
-// of the address the upload answers).
+// of the address the upload answers; the profile picture also at /medias/{profileId}, see Tables).
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
 

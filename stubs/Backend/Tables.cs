@@ -1,6 +1,7 @@
 // Stand-in for the app's backend (Azure Mobile Apps service + SignalR hub): the table protocol for every table the
 // app reads or writes. The server owns id/createdAt/updatedAt/version/deleted (and a new Group's status, and its
-// PromoterId and status when one of its offers is accepted or un-accepted); other properties are kept as sent.
+// PromoterId and status when one of its offers is accepted or un-accepted, and a profile picture's blobs under the
+// profile's id); other properties are kept as sent.
 // Reads embed the related rows the app dereferences without loading them itself (a User's Profile, a Group's
 // Admin/Invitations/RequestedListings/Offers, ...), and honour the custom query parameters the app's results depend
 // on: search, requestAllGroups, requestSeenGroups, seenGroupsIds (Group) and getFutureGroups (Offer).
@@ -144,6 +145,8 @@ namespace Backend
 			_store.Put(table, id, row);
 			if (table == "Offer")
 				Accepted(row, false);
+			if (table == "Media")
+				ProfilePicture(row);
 			return (201, row);
 		});
 
@@ -181,6 +184,20 @@ namespace Backend
 			Update("Group", (string)group["id"], accepted
 				? new JObject { ["PromoterId"] = Str(offer, "PromoterId"), ["GroupStatus"] = "OfferAccepted" }
 				: new JObject { ["PromoterId"] = null, ["GroupStatus"] = "WaitingForMoreMembers" }, "");
+		}
+
+		/// <summary>
+		/// The media storage's part of a profile picture: a picture recorded as ProfileHead, or recorded again (Make
+		/// profile picture), is served as the profile's own picture, {UserProfileId} and {UserProfileId}T.
+		/// </summary>
+		void ProfilePicture(JObject media)
+		{
+			var url = Str(media, "Url");
+			if (url == null || (Str(media, "Type") != "ProfileHead" && !_store.All("Media").Any(m => Str(m, "Url") == url && (string)m["id"] != (string)media["id"])))
+				return;
+			foreach (var (from, suffix) in new[] { (url, ""), (Str(media, "ThumbnailUrl"), "T") })
+				if (_store.Get("_Blob", from?.Split('/').Last() ?? "") is JObject blob)
+					_store.Put("_Blob", Str(media, "UserProfileId") + suffix, blob);
 		}
 
 		public JObject Lookup(string table, string id, bool includeDeleted = false)

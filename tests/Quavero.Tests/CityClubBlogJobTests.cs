@@ -254,8 +254,10 @@ namespace Quavero.Tests
 			var bob = await s.Person("bob@example.com", "Bob", Gender.Male);
 			var dana = await s.Person("dana@example.com", "Dana", Gender.Female);
 
-			// Bob books a table at The Vault's night with the wizard, open to requests: the group is stored before the (declined) payment.
+			// Bob, with no other group going out in London, has no Also going out bar; he books a table at The Vault's night
+			// with the wizard, open to requests: the group is stored before the (declined) payment.
 			await s.SignIn(bob);
+			Assert.False((await s.AlsoGoingOutLabel()).IsVisible);
 			var how = await s.StartWizard(s.Tab<WhatsOnViewModel>().NewGroup);
 			await s.Main(() => how.SetTableBookingType.Execute(null));
 			await s.Main(async () => (await s.Shown<WantToReceiveRequestsViewModel>()).SetAnswerCommand.Execute(QuaveroRes.Yes));
@@ -274,6 +276,9 @@ namespace Quavero.Tests
 
 			// Dana: Bob's table is going out too (E2); its gallery shows him (R2), a photo opens (R3).
 			await s.SignIn(dana);
+			var bar = await s.WaitFor(() => s.Tab<WhatsOnViewModel>().AlsoGoingOutMedias?.SingleOrDefault());
+			Assert.Equal(bob, bar.UserProfileId);
+			Assert.NotNull(await s.Backend.Served(bar.Url));
 			var gallery = await s.AlsoGoingOut((string)bobs["id"]);
 			Assert.Equal("Bob", gallery.GroupedMedia.Single().UserProfile.FirstName);
 			await s.Main(() => gallery.TapCommand.Execute(gallery.Medias[0][0]));
@@ -291,6 +296,8 @@ namespace Quavero.Tests
 			await s.Main(async () => (await s.Shown<GroupWarningViewModel>()).Save.Execute(null));
 			var request = string.Format(QuaveroRes.SomeoneAskedToJoinGroup, "Dana");
 			await s.WaitFor(async () => await s.FindRowOrNull("ChatMessage", m => (string)m["Message"] == request));
+var photo = await s.FindRow("ChatMessage", m => (string)m["ChatRoomId"] == (string)bobs["id"] && (int)m["AttachmentType"] == (int)ChatAttachmentType.Photo);
+			Assert.NotNull(await s.Backend.Served((string)photo["AttachmentLink"]));
 			Assert.Same(gallery, await s.Main(() => s.Navigation.CurrentViewModel));
 			Assert.Single(await s.Rows("ChatMessage"), m => (string)m["Message"] == request && (string)m["ChatRoomId"] == (string)bobs["id"]);
 			var danas = Assert.Single(await s.Rows("Group"), g => (string)g["AdminId"] == dana);
@@ -363,10 +370,21 @@ namespace Quavero.Tests
 				await Main(() => photo.NextCommand.Execute(null));
 			}
 
-			/// <summary>From What's on, the other groups going out that night: this group listed and tapped, its gallery shown.</summary>
+			/// <summary>What's on's "Also going out" label, once What's on has refreshed.</summary>
+			public async Task<Label> AlsoGoingOutLabel()
+			{
+				var whatsOn = Tab<WhatsOnViewModel>();
+				await WaitFor(() => whatsOn.IsBusy || whatsOn.IsRefreshing || !whatsOn.HasItems ? null : "");
+				return await Main(() => ((TabbedPage)((NavigationPage)((FlyoutPage)App.MainPage).Detail).RootPage).Children
+					.Single(p => p.BindingContext == whatsOn).Descendants().OfType<Label>().Single(l => l.Text == QuaveroRes.AlsoGoingOut));
+			}
+
+			/// <summary>From What's on, the other groups going out that night: the bar's label tapped once shown, this group listed and tapped, its gallery shown.</summary>
 			public async Task<MediaGallery2DViewModel> AlsoGoingOut(string groupId)
 			{
-				await Main(() => Tab<WhatsOnViewModel>().AlsoGoingOutCommand.Execute(null));
+				var label = await AlsoGoingOutLabel();
+				await WaitFor(() => label.IsVisible ? "" : null);
+				await Main(() => label.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(label));
 				var others = await Shown<GuestNewGroupsViewModel>();
 				var item = await WaitFor(() => others.Groups?.SelectMany(g => g).FirstOrDefault(x => x.Group.Id == groupId));
 				await Main(() => others.ShowGroup.Execute(item));

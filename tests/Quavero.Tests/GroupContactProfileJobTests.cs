@@ -127,6 +127,11 @@ namespace Quavero.Tests
 			await s.Main(() => profile.ChangeProfilePicture.Execute(null));
 			await s.WaitFor(() => s.Backend.Server.Records("Blob").Count == 2 ? "" : null);
 			MediaPickerService.PicturePath = null;
+			// Reopened, her page shows the picture the backend serves.
+			await s.Main(() => s.Navigation.PopAsync());
+			await s.Main(() => details.SelectedInvitation = nina);
+			profile = await s.Shown<NonUserProfileDetailViewModel>();
+			Assert.NotNull(await s.Backend.Served((string)profile.ImageSource));
 			// The number or the email tapped on the page.
 			Task Tap(string text) => s.Main(() =>
 			{
@@ -295,15 +300,15 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task O3_three_photos_taken_show_three_on_my_profile()
+		public async Task O3_O4_three_photos_taken_show_three_on_my_profile_and_the_first_made_profile_picture_is_served_as_mine()
 		{
 			await using var s = await Session.StartAsync();
-			MediaPickerService.PicturePath = s.Picture();
 			await s.Main(() => s.Drawer.GotoProfile.Execute(null));
 			var profile = await s.Shown<UserProfileDetailsViewModel>();
 			s.Choose(QuaveroRes.Gallery);
 			for (var count = 1; count <= 3; count++)
 			{
+				MediaPickerService.PicturePath = s.Picture(20 * count, 20 * count);
 				await s.Main(() => profile.TakePicture.Execute(null));
 				await s.WaitUntil(async () => (int?)(await s.Row("UserProfile", s.Ann))["CountProfilePictures"] == count);
 			}
@@ -311,6 +316,13 @@ namespace Quavero.Tests
 			var stored = (await s.Rows("Media")).Where(r => (string)r["UserProfileId"] == s.Ann).Select(r => (string)r["Url"]).OrderBy(u => u).ToList();
 			await s.WaitFor(() => profile.ProfileMedias.Select(m => m.Url).OrderBy(u => u).SequenceEqual(stored) ? "" : null);
 			Assert.Equal(3, stored.Count);
+
+			// The first photo made the profile picture: the profile's own picture is that photo.
+			await s.Main(() => profile.OpenGallery.Execute(profile.ProfileMedias.Last()));
+			var gallery = await s.Shown<MediaGalleryViewModel>();
+			await s.Main(() => gallery.MakeProfilePictureCommand.Execute(gallery.Medias.Single(m => m.Model.Url == stored[0])));
+			var first = await s.Backend.Served(stored[0]);
+			await s.WaitUntil(async () => first.AsEnumerable().SequenceEqual(await s.Backend.Served(s.Ann) ?? Array.Empty<byte>()));
 		}
 
 		[Fact]
@@ -385,13 +397,13 @@ namespace Quavero.Tests
 				["CityId"] = _london["id"]
 			});
 
-			/// <summary>Ann's group tomorrow with her VIP table at The Vault, Bob and Nina invited, and Dana's group that night.</summary>
+			/// <summary>Ann's group tomorrow with her VIP table at The Vault, Bob and Nina (a phone contact, a Public profile) invited, and Dana's group that night.</summary>
 			async Task<string> MyGroup()
 			{
 				var tomorrow = DateTime.UtcNow.Date.AddDays(1);
 				var group = (string)(await Insert("Group", Dto(new Group { AdminId = Ann, CityId = (string)_london["id"], PartyDate = tomorrow }), Ann))["id"];
 				await Insert("Offer", Dto(new Offer { GroupId = group, ClubId = "c1a0000000000000000000000000london", PromoterId = Carl, IsAccepted = true, IsTableBooking = true, OfferType = OfferTypes.TableBooking }), Carl);
-				var nina = await Insert("UserProfile", Dto(new UserProfile { FirstName = "Nina", ProfileType = UserProfileType.Invited, Gender = Gender.Female, PhoneNumber = "+447700900555", Email = "nina@example.com" }), Ann);
+				var nina = await Insert("UserProfile", Dto(new UserProfile { FirstName = "Nina", ProfileType = UserProfileType.Public, Gender = Gender.Female, PhoneNumber = "+447700900555", Email = "nina@example.com" }), Ann);
 				foreach (var (to, profile, status) in new[] { (Ann, Ann, GroupInvitationStatus.Going), (Bob, Bob, GroupInvitationStatus.Invited), (null, (string)nina["id"], GroupInvitationStatus.Going) })
 					await Insert("GroupInvitation", Dto(new GroupInvitation { GroupId = group, FromId = Ann, ToId = to, ToProfileId = profile, Status = status }), Ann);
 				var danas = (string)(await Insert("Group", Dto(new Group { AdminId = Dana, CityId = (string)_london["id"], PartyDate = tomorrow }), Dana))["id"];

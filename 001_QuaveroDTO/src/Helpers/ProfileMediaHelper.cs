@@ -8,14 +8,14 @@ namespace Quavero.DTO.Helpers
         private const string MediasFolder = "https://media-storage.example/medias/";
 
         /// <summary>
-        /// A profile without the app (Invited, its one picture named by its id) gets exactly one media item, as
+        /// A profile without the app (Invited or Public, its one picture named by its id) gets exactly one media item, as
         /// does a profile without pictures (a gender placeholder).
         /// </summary>
         public static IList<Media> GetProfileMedias(this UserProfile userProfile)
         {
             var medias = new List<Media>();
 
-            if (userProfile.ProfileType == Enum.UserProfileType.Invited || userProfile.CountProfilePictures == 0)
+            if (userProfile.ProfileType == Enum.UserProfileType.Invited || userProfile.ProfileType == Enum.UserProfileType.Public || userProfile.CountProfilePictures == 0)
             {
 
                 if (userProfile.CountProfilePictures > 0)

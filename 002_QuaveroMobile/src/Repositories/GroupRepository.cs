@@ -185,7 +185,7 @@ namespace Quavero.Mobile.Repositories
             var user = _app.CurrentUser;
             if (user?.Profile?.Gender == Enum.Gender.Male)
             {
-                var groups = await GetAll(group => group.IsPublicTableBooking && group.CityId == _app.CurrentCity.Id && group.PartyDate >= cutoffTime && group.GroupStatus == Enum.GroupStatus.BookingIsAlive && group.BookingType == Enum.BookingType.OpenToAll);
+                var groups = await GetAll(group => group.IsPublicTableBooking && group.CityId == _app.CurrentCity.Id && group.PartyDate >= cutoffTime && group.GroupStatus == Enum.GroupStatus.WaitingForMoreMembers && group.BookingType == Enum.BookingType.NoTableBooking, true, false, new Dictionary<string, string> { { "requestAllGroups", bool.TrueString } });
 
                 result = groups.Where(group => 
                     group.Invitations.All(x => x.ToProfile.Gender != Enum.Gender.Male) &&
@@ -194,7 +194,7 @@ namespace Quavero.Mobile.Repositories
             }
             else if (_app.CurrentUser?.Profile?.Gender == Enum.Gender.Female)
             {
-                var groups = await GetAll(group => group.IsPublicTableBooking && group.CityId == _app.CurrentCity.Id && group.PartyDate >= cutoffTime && group.BookingType == Enum.BookingType.GirlsOnly);
+                var groups = await GetAll(group => group.IsPublicTableBooking && group.CityId == _app.CurrentCity.Id && group.PartyDate >= cutoffTime && group.BookingType == Enum.BookingType.TableBooking, true, false, new Dictionary<string, string> { { "requestAllGroups", bool.TrueString } });
 
                 result = groups.Where(group => 
                     group.Admin.Profile.Gender == Enum.Gender.Male &&

@@ -324,6 +324,7 @@ namespace Quavero.Mobile.ViewModels
             // cached data.
             await SyncLocalData(Cts.Token);
             await RefreshLocalData();
+            await SetAlsoGoingOutBar();
         }
         
         async Task SetAlsoGoingOutBar()

@@ -55,6 +55,13 @@ namespace Quavero.Tests.Support
 			return ((int)response.StatusCode, string.IsNullOrEmpty(text) ? null : JToken.Parse(text));
 		}
 
+		/// <summary>The bytes the media storage serves for a media URL the app reads, or null when it has none.</summary>
+		public async Task<byte[]> Served(string mediaUrl)
+		{
+			using var response = await _http.GetAsync(Url + "/medias/" + mediaUrl.Split('/')[^1]);
+			return response.IsSuccessStatusCode ? await response.Content.ReadAsByteArrayAsync() : null;
+		}
+
 		public async ValueTask DisposeAsync()
 		{
 			await Server.StopAsync();
