@@ -296,7 +296,7 @@ namespace Quavero.Tests
 			await s.Main(async () => (await s.Shown<GroupWarningViewModel>()).Save.Execute(null));
 			var request = string.Format(QuaveroRes.SomeoneAskedToJoinGroup, "Dana");
 			await s.WaitFor(async () => await s.FindRowOrNull("ChatMessage", m => (string)m["Message"] == request));
-var photo = await s.FindRow("ChatMessage", m => (string)m["ChatRoomId"] == (string)bobs["id"] && (int)m["AttachmentType"] == (int)ChatAttachmentType.Photo);
+			var photo = await s.FindRow("ChatMessage", m => (string)m["ChatRoomId"] == (string)bobs["id"] && (int)m["AttachmentType"] == (int)ChatAttachmentType.Photo);
 			Assert.NotNull(await s.Backend.Served((string)photo["AttachmentLink"]));
 			Assert.Same(gallery, await s.Main(() => s.Navigation.CurrentViewModel));
 			Assert.Single(await s.Rows("ChatMessage"), m => (string)m["Message"] == request && (string)m["ChatRoomId"] == (string)bobs["id"]);
@@ -375,7 +375,7 @@ var photo = await s.FindRow("ChatMessage", m => (string)m["ChatRoomId"] == (stri
 			{
 				var whatsOn = Tab<WhatsOnViewModel>();
 				await WaitFor(() => whatsOn.IsBusy || whatsOn.IsRefreshing || !whatsOn.HasItems ? null : "");
-				return await Main(() => ((TabbedPage)((NavigationPage)((FlyoutPage)App.MainPage).Detail).RootPage).Children
+				return await Main(() => MainTabs.Children
 					.Single(p => p.BindingContext == whatsOn).Descendants().OfType<Label>().Single(l => l.Text == QuaveroRes.AlsoGoingOut));
 			}
 

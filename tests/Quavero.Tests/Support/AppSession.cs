@@ -56,7 +56,11 @@ namespace Quavero.Tests.Support
 
 		public INavigationService Navigation => Resolve<INavigationService>();
 		public DrawerMenuViewModel Drawer => (DrawerMenuViewModel)((FlyoutPage)App.MainPage).Flyout.BindingContext;
-		public IEnumerable<ViewModel> Tabs => ((TabbedViewModel)((NavigationPage)((FlyoutPage)App.MainPage).Detail).RootPage.BindingContext).ChildViewModels.Values;
+
+		/// <summary>The main view's tabbed page, the root of the drawer's navigation page.</summary>
+		public TabbedPage MainTabs => (TabbedPage)((NavigationPage)((FlyoutPage)App.MainPage).Detail).RootPage;
+
+		public IEnumerable<ViewModel> Tabs => ((TabbedViewModel)MainTabs.BindingContext).ChildViewModels.Values;
 
 		protected AppSession()
 		{
