@@ -187,13 +187,15 @@ namespace Backend
 		}
 
 		/// <summary>
-		/// The media storage's part of a profile picture: a picture recorded as ProfileHead, or recorded again (Make
-		/// profile picture), is served as the profile's own picture, {UserProfileId} and {UserProfileId}T.
+		/// The media storage's part of a profile picture: a picture recorded as ProfileHead, recorded again (Make
+		/// profile picture), or recorded for a profile without one yet, is served as the profile's own picture,
+		/// {UserProfileId} and {UserProfileId}T.
 		/// </summary>
 		void ProfilePicture(JObject media)
 		{
 			var url = Str(media, "Url");
-			if (url == null || (Str(media, "Type") != "ProfileHead" && !_store.All("Media").Any(m => Str(m, "Url") == url && (string)m["id"] != (string)media["id"])))
+			if (url == null || (Str(media, "Type") != "ProfileHead" && _store.Get("_Blob", Str(media, "UserProfileId") ?? "") != null
+				&& !_store.All("Media").Any(m => Str(m, "Url") == url && (string)m["id"] != (string)media["id"])))
 				return;
 			foreach (var (from, suffix) in new[] { (url, ""), (Str(media, "ThumbnailUrl"), "T") })
 				if (_store.Get("_Blob", from?.Split('/').Last() ?? "") is JObject blob)

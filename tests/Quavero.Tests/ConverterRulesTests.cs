@@ -22,7 +22,7 @@ namespace Quavero.Tests
 			var contact = new UserProfile { Id = "c", ProfileType = UserProfileType.Customer, PictureUrl = "http://contact/pic" };
 			var customer = new UserProfile { Id = "d", ProfileType = UserProfileType.Customer, Gender = Gender.Boy };
 
-			Assert.EndsWith("/abc2T", (string)converter.Convert(withPictures, null, null, null));
+			Assert.EndsWith("/abcT", (string)converter.Convert(withPictures, null, null, null));
 			Assert.Equal("http://contact/pic", converter.Convert(contact, null, null, null));
 			Assert.Equal("Boy.png", converter.Convert(customer, null, null, null));
 			Assert.Null(converter.Convert(null, null, null, null));

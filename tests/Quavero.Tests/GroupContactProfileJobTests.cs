@@ -323,6 +323,9 @@ namespace Quavero.Tests
 			await s.Main(() => gallery.MakeProfilePictureCommand.Execute(gallery.Medias.Single(m => m.Model.Url == stored[0])));
 			var first = await s.Backend.Served(stored[0]);
 			await s.WaitUntil(async () => first.AsEnumerable().SequenceEqual(await s.Backend.Served(s.Ann) ?? Array.Empty<byte>()));
+			// My avatar on the profile page is the address that now serves that photo.
+			var thumbnail = await s.Backend.Served(stored[0] + "T");
+			await s.WaitUntil(async () => thumbnail.AsEnumerable().SequenceEqual(await s.Backend.Served(profile.ImageSource as string ?? "") ?? Array.Empty<byte>()));
 		}
 
 		[Fact]

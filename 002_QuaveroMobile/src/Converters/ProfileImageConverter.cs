@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Linq;
 using Quavero.DTO.Helpers;
 using Quavero.DTO.Responses;
 using Xamarin.Forms;
@@ -23,10 +22,9 @@ namespace Quavero.Mobile.Converters
                 return profile.PictureUrl;
             }
 
-            // Otherwise its first picture's thumbnail; a customer without pictures gets the
+            // Otherwise its profile picture's thumbnail; a customer without pictures gets the
             // placeholder of its gender, as the other profiles do.
-            var picture = profile.GetProfileMedias().FirstOrDefault();
-            return picture != null ? picture.ThumbnailUrl : ProfileMediaHelper.GetPlaceholderImage(profile.Gender);
+            return profile.CountProfilePictures > 0 ? ProfileMediaHelper.GetProfilePicture(profile.Id).ThumbnailUrl : ProfileMediaHelper.GetPlaceholderImage(profile.Gender);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
