@@ -194,12 +194,14 @@ namespace Backend
 		void ProfilePicture(JObject media)
 		{
 			var url = Str(media, "Url");
-			if (url == null || (Str(media, "Type") != "ProfileHead" && _store.Get("_Blob", Str(media, "UserProfileId") ?? "") != null
-				&& !_store.All("Media").Any(m => Str(m, "Url") == url && (string)m["id"] != (string)media["id"])))
+			var profileId = Str(media, "UserProfileId");
+			var becomesIt = Str(media, "Type") == "ProfileHead" || _store.Get("_Blob", profileId ?? "") == null
+				|| _store.All("Media").Any(m => Str(m, "Url") == url && (string)m["id"] != (string)media["id"]);
+			if (url == null || !becomesIt)
 				return;
 			foreach (var (from, suffix) in new[] { (url, ""), (Str(media, "ThumbnailUrl"), "T") })
 				if (_store.Get("_Blob", from?.Split('/').Last() ?? "") is JObject blob)
-					_store.Put("_Blob", Str(media, "UserProfileId") + suffix, blob);
+					_store.Put("_Blob", profileId + suffix, blob);
 		}
 
 		public JObject Lookup(string table, string id, bool includeDeleted = false)
