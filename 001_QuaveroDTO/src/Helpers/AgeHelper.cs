@@ -7,8 +7,8 @@ namespace Quavero.DTO.Helpers
         public static int? GetUserAgeOnPartyDate(DateTime? dateOfBirth, DateTime? target)
         {
             // A missing, MinValue or future birth date gives null; a null target also returns null
-            // because the lifted comparison is false.
-            if (dateOfBirth == null || dateOfBirth == DateTime.MinValue || dateOfBirth >= target)
+            // through its own check.
+            if (dateOfBirth == null || target == null || dateOfBirth == DateTime.MinValue || dateOfBirth >= target)
             {
                 return null;
             }
