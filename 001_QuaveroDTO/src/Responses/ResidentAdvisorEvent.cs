@@ -28,7 +28,8 @@ namespace Quavero.DTO.Responses
 
         /// <summary>
         /// Splits Time on the dash and adds the chosen side to Date. For example, "22:00 - 06:00"
-        /// gives Date+22h as the start and Date+6h as the end. Text that TimeSpan.Parse cannot read
+        /// gives Date+22h as the start and Date+1d+6h as the end, since an end earlier than the start
+        /// falls on the next day. Text that TimeSpan.Parse cannot read
         /// throws.
         /// </summary>
         private DateTime GetTime(bool start)
@@ -40,7 +41,9 @@ namespace Quavero.DTO.Responses
             if (s.Length < 1) return Date;
 
             var t = s[start ? 0 : 1].Trim();
-            return Date.Add(TimeSpan.Parse(t));
+            var result = Date.Add(TimeSpan.Parse(t));
+            if (!start && TimeSpan.Parse(t) < TimeSpan.Parse(s[0].Trim())) result = result.AddDays(1);
+            return result;
         }
 
         public ResidentAdvisorEvent(string name, DateTime date, string country, string place, string link)
