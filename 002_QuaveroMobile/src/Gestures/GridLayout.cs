@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 
 namespace Quavero.Mobile.Gestures
@@ -77,12 +78,12 @@ namespace Quavero.Mobile.Gestures
                 if (string.IsNullOrEmpty(num))
                     num = "1";
                 double star;
-                if (!double.TryParse(num, out star))
+                if (!double.TryParse(num, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out star))
                     return GridLength.Auto;
                 return new GridLength(star, GridUnitType.Star);
             }
             double pix;
-            if (!double.TryParse(measure, out pix))
+            if (!double.TryParse(measure, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out pix))
                 return GridLength.Auto;
             return new GridLength(pix, GridUnitType.Absolute);
         }
