@@ -96,7 +96,7 @@ namespace Quavero.Mobile.Helpers
 
 				// If the property is a value type a simple Equals comparison will suffice.
 				var piTypeInfo = pi.PropertyType.GetTypeInfo();
-				if (piTypeInfo.IsPrimitive || piTypeInfo.IsEnum || pi.PropertyType == typeof(String) || pi.PropertyType == typeof(DateTimeOffset) || pi.PropertyType == typeof(DateTimeOffset?)
+				if (piTypeInfo.IsValueType || piTypeInfo.IsPrimitive || piTypeInfo.IsEnum || pi.PropertyType == typeof(String) || pi.PropertyType == typeof(DateTimeOffset) || pi.PropertyType == typeof(DateTimeOffset?)
 					|| pi.PropertyType == typeof(DateTime) || pi.PropertyType == typeof(DateTime?) || pi.PropertyType == typeof(decimal) || pi.PropertyType == typeof(decimal?))
 				{
 					// The reference check skips Equals when both sides are the same instance.
