@@ -7,5 +7,11 @@ namespace Rg.Plugins.Popup.Pages
     public class PopupPage : ContentPage
     {
         public bool CloseWhenBackgroundIsClicked { get; set; } = true;
+
+        // The platform asks this when the background is tapped, and closes the popup when it answers true.
+        protected virtual bool OnBackgroundClicked()
+        {
+            return CloseWhenBackgroundIsClicked;
+        }
     }
 }

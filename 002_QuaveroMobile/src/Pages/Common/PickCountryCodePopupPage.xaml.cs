@@ -112,5 +112,14 @@ namespace Quavero.Mobile.Pages.Common
 			await Navigation?.PushPopupAsync (this);
 			return await taskCompletion.Task;
 		}
+
+		protected override bool OnBackgroundClicked ()
+		{
+			// The platform closes the popup itself, so only a pending Show is completed here.
+			var close = base.OnBackgroundClicked ();
+			if (close)
+				taskCompletion?.TrySetResult (false);
+			return close;
+		}
 	}
 }
