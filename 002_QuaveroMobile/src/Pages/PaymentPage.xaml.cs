@@ -20,7 +20,8 @@ namespace Quavero.Mobile.Pages
                 {
                     // Typing a third digit after "12" gives "123", rewritten to "12/3"; the event
                     // raised by this assignment sees lengths 3 and 4 and changes nothing.
-                    entryview.Text = e.NewTextValue.Insert(2, "/");
+                    if (e.NewTextValue[2] != '/')
+                        entryview.Text = e.NewTextValue.Insert(2, "/");
                 }
                 //drop the trailing / so only the month remains
                 else if (e.NewTextValue.Length == 3)
