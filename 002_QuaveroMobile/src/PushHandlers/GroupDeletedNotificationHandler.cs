@@ -41,27 +41,34 @@ namespace Quavero.Mobile.PushHandlers
 
         public override async void Handle(PushNotification notification)
         {
-            base.Handle(notification);
-            var group = JsonConvert.DeserializeObject<Group>(notification.AdditionalData);
-            // The group is flagged as Deleted rather than removed from the cache.
-            var existingGroup = await _groupRepository.Get(group.Id);
-            if (existingGroup != null)
+            try
             {
-                existingGroup.Deleted = true;
-                await _groupRepository.UpsertToCache(existingGroup);
-            }            
-            // The event holds its own copy of the group, so that copy is flagged separately. A
-            // missing event or group skips this step.
-            Event groupEvent = await _eventRepository.Get(group.EventId);
-            var deletedGroup = groupEvent?.Groups?.FirstOrDefault(x => x.Id == group.Id);
-            if (deletedGroup != null)
-            {
-                deletedGroup.Deleted = true;
-                await _eventRepository.UpsertToCache(groupEvent);
+                base.Handle(notification);
+                var group = JsonConvert.DeserializeObject<Group>(notification.AdditionalData);
+                // The group is flagged as Deleted rather than removed from the cache.
+                var existingGroup = await _groupRepository.Get(group.Id);
+                if (existingGroup != null)
+                {
+                    existingGroup.Deleted = true;
+                    await _groupRepository.UpsertToCache(existingGroup);
+                }            
+                // The event holds its own copy of the group, so that copy is flagged separately. A
+                // missing event or group skips this step.
+                Event groupEvent = await _eventRepository.Get(group.EventId);
+                var deletedGroup = groupEvent?.Groups?.FirstOrDefault(x => x.Id == group.Id);
+                if (deletedGroup != null)
+                {
+                    deletedGroup.Deleted = true;
+                    await _eventRepository.UpsertToCache(groupEvent);
+                }
+                // Both screens are refreshed only after the cache writes above have finished.
+                NavigationService.NotifyViewModel<MyEventsViewModel>(this, ViewModelNotificationType.LocalRefresh, null);
+                NavigationService.NotifyViewModel<PromoterEventDetailsViewModel>(this, ViewModelNotificationType.LocalRefresh, null);
             }
-            // Both screens are refreshed only after the cache writes above have finished.
-            NavigationService.NotifyViewModel<MyEventsViewModel>(this, ViewModelNotificationType.LocalRefresh, null);
-            NavigationService.NotifyViewModel<PromoterEventDetailsViewModel>(this, ViewModelNotificationType.LocalRefresh, null);
+            catch (Exception ex)
+            {
+                insightsService?.ReportException(ex, Severity.Information);
+            }
         }
 
         public override async Task NavigateToDetails(PushNotification notification)
