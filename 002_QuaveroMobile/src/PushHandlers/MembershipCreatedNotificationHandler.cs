@@ -41,12 +41,19 @@ namespace Quavero.Mobile.PushHandlers
 
         /// <summary>
         /// The base is skipped, so there is no event and no receipt stamp. AdditionalData must be
-        /// JSON Membership, and this method has no catch of its own.
+        /// JSON Membership; a payload that cannot be read is reported.
         /// </summary>
         public override async void Handle(PushNotification notification)
         {
-            var membership = JsonConvert.DeserializeObject<Membership>(notification.AdditionalData);
-            await _membershipRepository.UpsertToCache(new Membership[] { membership });
+            try
+            {
+                var membership = JsonConvert.DeserializeObject<Membership>(notification.AdditionalData);
+                await _membershipRepository.UpsertToCache(new Membership[] { membership });
+            }
+            catch (System.Exception ex)
+            {
+                insightsService?.ReportException(ex, Severity.Information);
+            }
         }
 
         /// <summary>
