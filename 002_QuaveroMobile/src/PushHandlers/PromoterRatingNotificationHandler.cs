@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using Quavero.DTO.Responses;
 using Quavero.Enum;
@@ -68,8 +69,8 @@ namespace Quavero.Mobile.PushHandlers
                 float newPromoterRating;
                 // The return value is ignored. Unparsable text leaves 0, which the check below
                 // rejects. "4.5" sets 4.5, while "0", "-1" and "abc" change nothing. Parsing
-                // follows the device culture.
-                float.TryParse(notification.AdditionalData, out newPromoterRating);
+                // uses the invariant culture.
+                float.TryParse(notification.AdditionalData, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out newPromoterRating);
                 if (this._app.CurrentUser != null && this._app.CurrentUser.Profile != null && newPromoterRating > 0.0f)
                 {
                     this._app.CurrentUser.Profile.Rating = newPromoterRating;
