@@ -71,15 +71,22 @@ namespace Quavero.Mobile.PushHandlers
                 if (survey.SurveyType == (SurveyType.BookingConfirmation))
                 {
                     // Looked up by group rather than by Id, because the cached confirmation may be
-                    // an earlier one than the incoming survey. Single throws when none or several
+                    // an earlier one than the incoming survey. SingleOrDefault throws when several
                     // match.
                     var surveys = await _surveyRepository.GetAll(x => x.GroupId == survey.GroupId && x.SurveyType == (SurveyType.BookingConfirmation));
-                    await NavigationService.NavigateToSurvey(surveys.Single());
+                    var confirmation = surveys.SingleOrDefault();
+                    if (confirmation != null)
+                    {
+                        await NavigationService.NavigateToSurvey(confirmation);
+                    }
                 }
                 else
                 {
                     var groupSurvey = await _surveyRepository.Get(survey.Id);
-                    await NavigationService.NavigateToSurvey(groupSurvey);
+                    if (groupSurvey != null)
+                    {
+                        await NavigationService.NavigateToSurvey(groupSurvey);
+                    }
                 }
             }
         }
