@@ -70,7 +70,14 @@ namespace Quavero.Mobile.PushHandlers
 
         public override async void Handle(PushNotification notification)
         {
-            await UpdateTransaction(notification);
+            try
+            {
+                await UpdateTransaction(notification);
+            }
+            catch (Exception ex)
+            {
+                insightsService.ReportException(ex, Severity.Information);
+            }
         }
 
         public override IList<PushNotificationType> NotificationTypes => new List<PushNotificationType>
@@ -96,7 +103,7 @@ namespace Quavero.Mobile.PushHandlers
 
         /// <summary>
         /// Shared by the receive path and the tap path. A malformed payload throws from here, and
-        /// only the tap path catches it.
+        /// both paths catch it.
         /// </summary>
         private async Task UpdateTransaction(PushNotification notification)
         {
