@@ -145,6 +145,7 @@ namespace Quavero.Mobile.Services.Implementations
         /// </summary>
         public async Task UploadImageToNonUserProfile<T>(UserProfile userProfile, T source, bool createMedia = true, bool pushProfileToRemote = true)
         {
+            var pictureStored = false;
             try
             {
                 // The count is set to 1, not incremented, because this path keeps a single picture
@@ -194,6 +195,7 @@ namespace Quavero.Mobile.Services.Implementations
                 {
                     await _mediaRepository.InsertAsync(media, true);
                 }
+                pictureStored = true;
                 // Clear both the per-profile image cache and the in-memory image cache so the new
                 // picture is loaded instead of the cached one.
                 await ImageHelper.InvalidateCache(new[] { userProfile.Id });
@@ -201,7 +203,10 @@ namespace Quavero.Mobile.Services.Implementations
             }
             catch (Exception e)
             {
-                userProfile.CountProfilePictures -= 1;
+                if (!pictureStored)
+                {
+                    userProfile.CountProfilePictures -= 1;
+                }
                 _insightService.ReportException(e);
                 // ignored
             }
@@ -297,11 +302,12 @@ namespace Quavero.Mobile.Services.Implementations
 
         /// <summary>
         /// Adds a numbered picture. The count is raised first because it forms the blob names: with
-        /// id "abc" and 2 pictures, the new blobs are "abc3" and "abc3T". On any failure the count
-        /// is lowered again, so the next try reuses the same number.
+        /// id "abc" and 2 pictures, the new blobs are "abc3" and "abc3T". On a failure before the
+        /// Media item is inserted the count is lowered again, so the next try reuses the same number.
         /// </summary>
         public async Task<Media> UploadImageToProfile(UserProfile userProfile, MediaFile source, bool setAsProfilePicture)
         {
+            var mediaInserted = false;
             try
             {
                 userProfile.CountProfilePictures += 1;
@@ -319,6 +325,7 @@ namespace Quavero.Mobile.Services.Implementations
                 await UploadToAzureBlobStorage(source, media, mediaBlobName, thumbnailBlobName, true);
 
                 await _mediaRepository.InsertAsync(media, false);
+                mediaInserted = true;
                 // Push the profile so the server holds the raised count that the blob names were
                 // built from.
                 await _userProfileRepository.UpdateAsync(userProfile, true);
@@ -328,7 +335,10 @@ namespace Quavero.Mobile.Services.Implementations
             }
             catch (Exception e)
             {
-                userProfile.CountProfilePictures -= 1;
+                if (!mediaInserted)
+                {
+                    userProfile.CountProfilePictures -= 1;
+                }
                 _insightService.ReportException(e);
                 return null;
             }
