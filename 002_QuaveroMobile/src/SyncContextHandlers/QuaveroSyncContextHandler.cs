@@ -245,9 +245,9 @@ namespace Quavero.Mobile.SyncContextHandlers
 		{
 			try
 			{
-				// This is async void, so it runs only until its first await and is not awaited.
-				// Any dialog or logout can still be running while the error is marked handled and
-				// resolved below.
+				// This is async void, so it runs only until its first await and is not awaited: the
+				// logout's purge waits for this push to end. Any dialog or logout can still be running
+				// while the error is marked handled and resolved below.
 				ProcessErrorMessage(error);
 				Insights?.ReportException(new SyncException(GetSyncErrorMsg(error)));
 				// Set before resolving, so the push does not surface this error again.
@@ -270,16 +270,24 @@ namespace Quavero.Mobile.SyncContextHandlers
 
 		async void ProcessErrorMessage(MobileServiceTableOperationError error)
 		{
-			var e = GetErrorMessage(error);
-			if (e != null && e.ErrorType == ErrorMessageType.Logout)
+			try
 			{
-				await LoginService.Logout();
+				var e = GetErrorMessage(error);
+				if (e != null && e.ErrorType == ErrorMessageType.Logout)
+				{
+					await LoginService.Logout();
+				}
+				else if (e != null && e.ErrorType == ErrorMessageType.Warning && !string.IsNullOrWhiteSpace(e.ClientMessage)
+					|| (e != null && e.ErrorType == ErrorMessageType.Suspended))
+				{
+					await Dialogs.AlertAsync(e.ClientMessage, QuaveroRes.YourAccountSuspended);
+					await LoginService.Logout();
+				}
 			}
-			else if (e != null && e.ErrorType == ErrorMessageType.Warning && !string.IsNullOrWhiteSpace(e.ClientMessage)
-				|| (e != null && e.ErrorType == ErrorMessageType.Suspended))
+			catch (Exception ex)
 			{
-				await Dialogs.AlertAsync(e.ClientMessage, QuaveroRes.YourAccountSuspended);
-				await LoginService.Logout();
+				// Nothing awaits this method, so a failing dialog or logout is reported here.
+				Insights?.ReportException(ex);
 			}
 		}
 
