@@ -277,10 +277,13 @@ namespace Quavero.Mobile.ViewModels
                 if(Model.Id != null)
                     IsNew = false;
                 
-                // The city is reset from the current city, or else from the user's profile, for
-                // both new and existing events.
-                Model.City = CurrentCity ?? CurrentUser.Profile?.City;
-                Model.CityId = Model.City?.Id;
+                // The city is set from the current city, or else from the user's profile, for
+                // new events; existing events keep their saved city.
+                if(IsNew)
+                {
+                    Model.City = CurrentCity ?? CurrentUser.Profile?.City;
+                    Model.CityId = Model.City?.Id;
+                }
 
                 if(IsNew)
                 {
