@@ -129,11 +129,12 @@ namespace Quavero.Mobile.ViewModels
             {
                 return new RelayCommandAsync(async () =>
                 {
-                    // Cancelling sets CurrentCity to null and resets the label. The list is left
+                    // Cancelling keeps the current city and its label. The list is left
                     // as it was.
-                    App.CurrentCity = await Navigation.NavigateToSingleSelection<CitySearchViewModel, City>();
+                    var city = await Navigation.NavigateToSingleSelection<CitySearchViewModel, City>();
+                    if (city != null) App.CurrentCity = city;
                     _cityChooserItem.Text = App.CurrentCity?.Name ?? Res.QuaveroRes.SelectCity;
-                    if (App.CurrentCity != null)
+                    if (city != null)
                     {
                         // The previous city's clubs are cleared so they are not shown while the
                         // new city loads.
