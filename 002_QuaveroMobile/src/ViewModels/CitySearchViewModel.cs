@@ -91,6 +91,15 @@ namespace Quavero.Mobile.ViewModels
 		}
 
 
+		private ObservableCollection<City> AllCities()
+		{
+			if (Items == null)
+				return new ObservableCollection<City>();
+			if (Items.Count == 0)
+				return PreCachedCities.Cities.OrderBy((a) => a.Name).ToObservableCollection();
+			return Items.Where(c => c.IsActive).OrderBy((a) => a.Name).ToObservableCollection();
+		}
+
 		protected override async Task ItemTappedAsync(City item)
 		{
 			// A null Validate accepts every city.
@@ -118,20 +127,20 @@ namespace Quavero.Mobile.ViewModels
 			{
 				return new RelayCommandWithArgs<object>(args =>
 				{
-					// Case-insensitive match against the list already shown, so each non-blank
-					// term narrows the previous result.
+					// Case-insensitive match against the full list of cities, so each non-blank
+					// term filters from the start.
 					if (!string.IsNullOrWhiteSpace(SearchTermLocal))
 					{
-						Cities = Cities.Where(t => t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())).ToObservableCollection();
+						Cities = AllCities().Where(t => t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())).ToObservableCollection();
 
 					}
 					else
 					{
 						
-						// A blank term resets the list to the active Items, in Items order.
+						// A blank term resets the list to the full list of cities, sorted by name.
 						if (Items != null)
 						{
-							Cities = Items.Where(x => x.IsActive).ToObservableCollection();
+							Cities = AllCities();
 						}
 						else
 						{
