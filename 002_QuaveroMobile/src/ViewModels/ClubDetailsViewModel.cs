@@ -279,7 +279,7 @@ namespace Quavero.Mobile.ViewModels
 
         private void SetHasMedia()
         {
-            HasMedia = Model.Medias != null && Model.Medias.Any();
+            HasMedia = Model?.Medias != null && Model.Medias.Any();
         }
 
         private void LoadClubSchedules()
