@@ -121,7 +121,7 @@ namespace Quavero.Mobile.ViewModels
         {
             await base.GetLocalDataAsync();
 
-            SetHasMedia();
+            await SetHasMedia();
         }
 
         public override async Task<ClubListing> GetRemoteDataAsync()
@@ -131,53 +131,60 @@ namespace Quavero.Mobile.ViewModels
 
         public override async void Init(object args)
         {
-            base.Init(args);
-
-            if (Model == null)
+            try
             {
-                return;
-            }
-            
-            MainPicture = Model.ClubPicture;
+                base.Init(args);
 
-            // The club is loaded before HasGPS is computed below, which needs its address or GPS.
-            if (Model.Location == null)
-            {
-                Model.Location = await clubRepository.Get(Model.LocationId);
-            }
-
-            // Only the date part is passed, so prices are looked up per party day, not per start
-            // time.
-            var prices = await _tablePriceService.GetTablePrices(Model.LocationId, Model.CityId, Model.Date.Date);
-            // Cheapest first; OrderBy is stable, so tables with equal prices keep the order the
-            // service returned.
-            TablePrices = prices.OrderBy(x => x.Price).ToList();
-
-            foreach (var tablePrice in TablePrices)
-            {
-                // Each price needs its city and that city's country for display; a city the
-                // repository cannot find stays null and no country is looked up for it.
-                var city = tablePrice.City ?? await _cityRepository.Get(tablePrice.CityId);
-                if (city != null && city.Country == null)
+                if (Model == null)
                 {
-                    city.Country = await _countryRepository.Get(city.CountryId);
+                    return;
+                }
+                
+                MainPicture = Model.ClubPicture;
+
+                // The club is loaded before HasGPS is computed below, which needs its address or GPS.
+                if (Model.Location == null)
+                {
+                    Model.Location = await clubRepository.Get(Model.LocationId);
                 }
 
-                tablePrice.City = city;
+                // Only the date part is passed, so prices are looked up per party day, not per start
+                // time.
+                var prices = await _tablePriceService.GetTablePrices(Model.LocationId, Model.CityId, Model.Date.Date);
+                // Cheapest first; OrderBy is stable, so tables with equal prices keep the order the
+                // service returned.
+                TablePrices = prices.OrderBy(x => x.Price).ToList();
 
-                // Untitled tables fall back to the generic VIP table label.
-                if (tablePrice.Title.IsNullOrEmpty())
+                foreach (var tablePrice in TablePrices)
                 {
-                    tablePrice.Title = QuaveroRes.VIPTable;
+                    // Each price needs its city and that city's country for display; a city the
+                    // repository cannot find stays null and no country is looked up for it.
+                    var city = tablePrice.City ?? await _cityRepository.Get(tablePrice.CityId);
+                    if (city != null && city.Country == null)
+                    {
+                        city.Country = await _countryRepository.Get(city.CountryId);
+                    }
+
+                    tablePrice.City = city;
+
+                    // Untitled tables fall back to the generic VIP table label.
+                    if (tablePrice.Title.IsNullOrEmpty())
+                    {
+                        tablePrice.Title = QuaveroRes.VIPTable;
+                    }
                 }
+
+                // The map link needs a loaded club with an address or a GPS position; either one alone
+                // is enough.
+                HasGPS = Model.Location != null
+                && (Model.Location.Address != null || Model.Location.GPS != null);
+
+                Insights.TrackClubListingView(Model);
             }
-
-            // The map link needs a loaded club with an address or a GPS position; either one alone
-            // is enough.
-            HasGPS = Model.Location != null
-            && (Model.Location.Address != null || Model.Location.GPS != null);
-
-            Insights.TrackClubListingView(Model);
+            catch (Exception ex)
+            {
+                ReportError(ex);
+            }
         }
 
         public ICommand OpenClubImage => new RelayCommandAsync(async () =>
@@ -327,22 +334,29 @@ namespace Quavero.Mobile.ViewModels
             await Navigation.NavigateToAsync<TextViewModel>(new Tuple<string, string>(Model.Location.Name, Model.Description));
         });
 
-        private async void SetHasMedia()
+        private async Task SetHasMedia()
         {
             // The club is reloaded only when its media list is present but empty; a null list is
             // not reloaded, and a failed lookup keeps the current club.
-            if (Model.Location != null && Model.Location.Medias != null && Model.Location.Medias.Count == 0)
+            try
             {
-                var club = await clubRepository.Get(Model.LocationId);
-                if (club != null)
+                if (Model.Location != null && Model.Location.Medias != null && Model.Location.Medias.Count == 0)
                 {
-                    Model.Location = club;
+                    var club = await clubRepository.Get(Model.LocationId);
+                    if (club != null)
+                    {
+                        Model.Location = club;
+                    }
                 }
-            }
 
-            HasMedia = Model.Location != null
-                && Model.Location.Medias != null
-                && Model.Location.Medias.Any();
+                HasMedia = Model.Location != null
+                    && Model.Location.Medias != null
+                    && Model.Location.Medias.Any();
+            }
+            catch (Exception ex)
+            {
+                ReportError(ex);
+            }
         }
     }
 }
