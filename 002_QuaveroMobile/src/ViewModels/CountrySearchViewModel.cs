@@ -81,7 +81,7 @@ namespace Quavero.Mobile.ViewModels
             // "France". A null, empty or whitespace-only term skips filtering.
             Countries = !string.IsNullOrWhiteSpace(SearchTermLocal)
                 ? new ObservableCollection<Country>(Items.Where(t => t.IsActive && t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())))
-                : new ObservableCollection<Country>(Items);
+                : new ObservableCollection<Country>(Items.Where(t => t.IsActive));
         });
 
         protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
