@@ -146,7 +146,7 @@ namespace Quavero.Mobile.ViewModels
 			{
 				return new RelayCommandAsync(async () =>
 				{
-                    if (!string.IsNullOrEmpty(Model.Promoter.Profile.Id))
+                    if (!string.IsNullOrEmpty(Model.Promoter?.Profile?.Id))
                     {
                         var media = ProfileMediaHelper.GetProfilePicture(Model.Promoter.Profile.Id);
 
@@ -170,7 +170,8 @@ namespace Quavero.Mobile.ViewModels
                     // uses current data rather than the navigation copy. The city is fetched only
                     // when the group has none.
                     Model.Group = await this._groupRepository.Get(this.Model.GroupId);
-                    Model.Group.City = Model.Group.City ?? await _cityRepository.Get(Model.Group.CityId);
+                    if (Model.Group != null)
+                        Model.Group.City = Model.Group.City ?? await _cityRepository.Get(Model.Group.CityId);
                     if (this.Model != null && this.Model.Group != null && !this.Model.Group.CanAcceptOffers)
                     {
                         // A late accept shows an alert, is tracked, and stays on this page.
