@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using System.Linq;
@@ -102,6 +103,15 @@ namespace Quavero.Mobile.ViewModels
 			}
 		}
 
+		private IEnumerable<City> BaseCities()
+		{
+			if (Items == null)
+				return Enumerable.Empty<City>();
+			if (Items.Count == 0)
+				return PreCachedCities.Cities.OrderBy((a) => a.Name);
+			return Items.Where(c => c.IsActive).OrderBy((a) => a.Name);
+		}
+
 
 		protected override async Task ItemTappedAsync(City item)
 		{
@@ -123,17 +133,17 @@ namespace Quavero.Mobile.ViewModels
 				{
 					if (!string.IsNullOrWhiteSpace(SearchTermLocal))
 					{
-						// Filters the list already shown, ignoring case, so each non-blank term
-						// narrows the previous result.
-						Cities = Cities.Where(t => t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())).ToObservableCollection();
+						// Filters the full offered list, ignoring case, so each non-blank term
+						// is applied afresh.
+						Cities = BaseCities().Where(t => t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())).ToObservableCollection();
 
 					}
 					else
 					{
-						// A blank term resets the list to the active Items, in Items order.
+						// A blank term resets the list to the full offered list, sorted by name.
 						if (Items != null)
 						{
-							Cities = Items.Where(x => x.IsActive).ToObservableCollection();
+							Cities = BaseCities().ToObservableCollection();
 
 						}
 						else
