@@ -382,7 +382,7 @@ namespace Quavero.Mobile.ViewModels
 		{
 			try
 			{
-				if (Cts == null)
+				if (Cts == null || Cts.IsCancellationRequested)
 					Cts = new CancellationTokenSource();
 
 				var query = Query;
@@ -604,7 +604,10 @@ namespace Quavero.Mobile.ViewModels
 							// The rethrow is caught by the outer handler below and goes to
 							// Insights, not to the caller.
 							if (ThrowSyncErrors)
+							{
+								IsBusy = false;
 								throw;
+							}
 							ReportError(ex, null);
 						}
 
