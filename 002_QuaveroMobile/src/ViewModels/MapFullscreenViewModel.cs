@@ -66,8 +66,9 @@ namespace Quavero.Mobile.ViewModels
 				return new RelayCommandAsync(async () =>
 				{
 					// A missing address becomes an empty query value, so the coordinates still go
-					// into both URLs.
-					var addressString = _coordinates?.Address ?? string.Empty;
+					// into both URLs. The address is escaped so it stays one query value; commas
+					// are kept as they are.
+					var addressString = Uri.EscapeDataString(_coordinates?.Address ?? string.Empty).Replace("%2C", ",");
 					var appleMapScheme = $"http://maps.apple.com/?q={addressString}&ll={_position.Latitude},{_position.Longitude}";
 					var googleMapScheme = $"http://maps.google.com/maps?q={addressString}&center={_position.Latitude},{_position.Longitude}&z=17";
 					string actionSelected;
@@ -115,6 +116,8 @@ namespace Quavero.Mobile.ViewModels
 
 				}, Android: async () =>
 				{
+					try
+					{
 					var check = await CrossPermissions.Current.CheckLocationStatusAsync();
 
 					if (check != PermissionStatus.Granted)
@@ -138,6 +141,11 @@ namespace Quavero.Mobile.ViewModels
 					else
 					{
 						ShowUserLocation = true;
+					}
+					}
+					catch (Exception ex)
+					{
+						ReportError(ex);
 					}
 				});
 			}
