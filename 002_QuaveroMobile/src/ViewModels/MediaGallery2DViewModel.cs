@@ -125,7 +125,7 @@ namespace Quavero.Mobile.ViewModels
             {
                 if (Equals(_selectedMedia, value)) return;
 
-                // _isNotLoaded is true from the end of Init until OnAppearing. In that window,
+                // _isNotLoaded is true from the start of Init until OnAppearing. In that window,
                 // selections pushed by the view are dropped.
                 if (_isNotLoaded) return;
 
@@ -398,6 +398,10 @@ namespace Quavero.Mobile.ViewModels
 
             if (args is MediaGallery2DOptions options && options.Medias != null)
             {
+                // Setting this before any await lets OnAppearing clear it even if the page
+                // appears while Init is still running.
+                _isNotLoaded = true;
+
                 IsProfileGallery = options.IsProfile;
                 ShouldShowPromoterControls = options.Group != null && App.AppMode == AppMode.PromoterMode;
 
@@ -479,10 +483,6 @@ namespace Quavero.Mobile.ViewModels
                 }
 
                 GroupedMedia = new ObservableCollection<MediaGallery2DOptionsGrouped>(mediasGrouped);
-
-                // Setting this after all assignments keeps bindings fired during Init from
-                // overwriting SelectedMedia until OnAppearing clears it.
-                _isNotLoaded = true;
             }
             else
             {
