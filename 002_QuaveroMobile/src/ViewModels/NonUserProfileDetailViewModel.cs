@@ -246,7 +246,7 @@ namespace Quavero.Mobile.ViewModels
                 {
                     _phoneService.MakeCall(Model.PhoneNumber);
                 }
-                else
+                else if (selection == items[1])
                 {
                     _phoneService.SendSMS(Model.PhoneNumber, string.Format(QuaveroRes.DefaultMessage, Model.FullName));
                 }
@@ -312,15 +312,20 @@ namespace Quavero.Mobile.ViewModels
                 ImageSource = new CustomStreamSource(picture.Source);
             };
 
-            await _mediaUploaderService.TakeAndUploadImageToNonUserProfile(Model, showProfilePicture);
+            try
+            {
+                await _mediaUploaderService.TakeAndUploadImageToNonUserProfile(Model, showProfilePicture);
 
-            // Writes the updated profile into the cached invitation so the group screen shows the
-            // new picture.
-            await UpcacheGroupInvitation();
-            Navigation.NotifyViewModel<GroupDetailsViewModel>(this, ViewModelNotificationType.LocalRefresh);
-
-            IsBusy = false;
-            IsUploadingPicture = false;
+                // Writes the updated profile into the cached invitation so the group screen shows the
+                // new picture.
+                await UpcacheGroupInvitation();
+                Navigation.NotifyViewModel<GroupDetailsViewModel>(this, ViewModelNotificationType.LocalRefresh);
+            }
+            finally
+            {
+                IsBusy = false;
+                IsUploadingPicture = false;
+            }
         }, this);
 
         /// <summary>
