@@ -353,7 +353,7 @@ namespace Quavero.Mobile.ViewModels
             {
                 if (chatMessage?.From?.Profile != null)
                 {
-                    chatMessage.From.Profile.FirstName = chatMessage.From.Profile.FirstName;
+                    chatMessage.From.Profile.LastName = string.Empty;
                 }
             }
         }
