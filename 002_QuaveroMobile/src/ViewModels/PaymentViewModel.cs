@@ -90,7 +90,7 @@ namespace Quavero.Mobile.ViewModels
             //<\d{2}> - to restrict input having two nunmbers in the start
             //<\/>    - to restrict character after first two numbers input
             //<\d{2}\>- to restrict two numbers input after "/" character
-            string pattern = @"\d{2}/\d{2}";
+            string pattern = @"^\d{2}/\d{2}$";
             if (Regex.IsMatch(expiry,pattern,RegexOptions.IgnoreCase))
             {
                 //It consider prefix "20" fixed for the time Year value e.g: "2020"
@@ -330,6 +330,8 @@ namespace Quavero.Mobile.ViewModels
         public override void OnClosing()
         {
             base.OnClosing();
+
+            App.PaymentAuthorization -= App_PaymentAuthentication;
 
             // TrySetResult does not throw if the page closes more than once. The result can be
             // null.
