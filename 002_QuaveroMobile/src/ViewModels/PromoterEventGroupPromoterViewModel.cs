@@ -272,7 +272,7 @@ namespace Quavero.Mobile.ViewModels
                 IsInvitationsLoading = true;
             }
             var remoteModel = await base.GetRemoteDataAsync();
-            if (remoteModel != null && remoteModel.Offers.Any())
+            if (remoteModel != null && remoteModel.Offers != null && remoteModel.Offers.Any())
             {
                 await CacheOffers(remoteModel.Offers);
             }
