@@ -96,6 +96,10 @@ namespace Quavero.Mobile.ViewModels
                             {
                                 var group = await _groupRepository.Get(Model.GroupId);
                                 var localOffer = group.Offers.FirstOrDefault(x => x.Id == offer.Id);
+                                if (localOffer != null)
+                                {
+                                    group.Offers.Remove(localOffer);
+                                }
                                 
                                 // Order matters here: local changes first, then listeners are
                                 // notified, then the page is popped, and only then PushAsync. The
