@@ -151,7 +151,7 @@ namespace Quavero.Mobile.ViewModels
 		{
 			get
 			{
-                return new RelayCommand(async() => {
+                return new RelayCommandAsync(async() => {
 					// Each rating and feedback is stored under a fixed question key before
 					// FinishSurvey submits the survey.
 					SelectSurveyAnswer(RateClubStar.ToString(), "RateTheClub");
@@ -175,7 +175,7 @@ namespace Quavero.Mobile.ViewModels
                     }
 
 					return;
-				}, this, null, "DoneCommand");
+				}, this);
 			}
 		}
 
