@@ -127,10 +127,10 @@ namespace Quavero.Mobile.ViewModels
     {
       await base.ProcessDataAsync(cancellationToken);
       // The items are copied before Items is cleared and refilled in case-insensitive name order.
-      // Every item needs a non-null FriendName.
+      // A null FriendName sorts as an empty name.
       var items = Items.ToList();
       Items.Clear();
-      Items.AddRange(items.OrderBy(x => x.FriendName.ToLowerInvariant()));
+      Items.AddRange(items.OrderBy(x => (x.FriendName ?? string.Empty).ToLowerInvariant()));
     }
 
     protected override bool AreEqual(PhoneContactFriendship item1, PhoneContactFriendship item2)
