@@ -132,6 +132,8 @@ namespace Quavero.Mobile.ViewModels
                             await Task.Delay(100);
 
                         Dialogs.ShowLoading(QuaveroRes.UploadingPhoto);
+                        try
+                        {
 
                         // A friend without an Id is given a new GUID in "N" format (32 hex digits,
                         // no hyphens) before the upload.
@@ -145,8 +147,11 @@ namespace Quavero.Mobile.ViewModels
                         var friend = invitation.Friend;
                         invitation.Friend = null;
                         invitation.Friend = friend;
-                        
-                        Dialogs.HideLoading();
+                        }
+                        finally
+                        {
+                            Dialogs.HideLoading();
+                        }
                     }
                 }, this);
             }
