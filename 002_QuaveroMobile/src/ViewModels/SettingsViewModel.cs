@@ -274,6 +274,9 @@ namespace Quavero.Mobile.ViewModels
 					    // previous value.
 					    App.AdminMode = !isChecked;
 					    App.SetSetting(AppSettings.AdminMode, App.AdminMode);
+					    _switchDrawerMenuItem.IsChecked = App.AdminMode;
+					    _switchDrawerMenuItem.IsEnabled = true;
+					    IsBusy = false;
 					    await Dialogs.AlertAsync(QuaveroRes.GeneralError, QuaveroRes.Clubbable);
 						Insights.ReportException(ex);
 					}
@@ -540,10 +543,14 @@ namespace Quavero.Mobile.ViewModels
 					// IsBusy is cleared whether or not the user confirms.
 					IsBusy = true;
 
+					try
+					{
 					if (await Dialogs.QuestionAsync(QuaveroRes.AreYouSurePurgeLocalDb))
 					{
 						Dialogs.ShowLoading("");
 
+						try
+						{
 						// _mobileClient must also implement IQuaveroMobileServiceClient,
 						// otherwise this cast throws.
 						await ((IQuaveroMobileServiceClient)_mobileClient).PurgeDatabaseAsync();
@@ -553,11 +560,17 @@ namespace Quavero.Mobile.ViewModels
 						// Group lists are notified so they reload from the emptied store.
 						Navigation.NotifyViewModel<UnseenGroupsViewModel>(this);
 						Navigation.NotifyViewModel<SeenGroupsViewModel>(this);
-
+						}
+						finally
+						{
 						Dialogs.HideLoading();
+						}
 					}
-
+					}
+					finally
+					{
 					IsBusy = false;
+					}
 				}, this);
 			}
 		}
