@@ -66,7 +66,12 @@ namespace Quavero.Mobile.Views
                         if (!(buttonGroup.SelectedItem != null && buttonGroup.SelectedItem?.ToString() == item.ToString()))
                             button.Opacity = 0.2;
                     }
+                    else
+                        button.Opacity = 1;
                 }
+
+                if (buttonGroup.IsSelectEnabled && buttonGroup.SelectedItem != null)
+                    buttonGroup.SetSelectedState();
             }
         }
 
@@ -93,7 +98,6 @@ namespace Quavero.Mobile.Views
                 // SelectionChangedCommand does not run again for that tap.
                 if (Equals(SelectedItem, value)) return;
                 SetValue(SelectedItemProperty, value);
-                OnPropertyChanged();
             }
         }
 
@@ -279,8 +283,7 @@ namespace Quavero.Mobile.Views
             base.OnPropertyChanged(propertyName);
 
             // A new EnumType drops all old buttons and rebuilds them from Enum.GetValues.
-            // ExcludeValues only acts on buttons that exist when it changes, so it is not
-            // reapplied here.
+            // ExcludeValues is applied again to each rebuilt button.
             if (propertyName == EnumTypeProperty.PropertyName && EnumType != null)
             {
                 _items.Clear();
@@ -290,6 +293,8 @@ namespace Quavero.Mobile.Views
                 {
                     _items.Add(enumValue);
                     AddButton(enumValue);
+                    if (!string.IsNullOrEmpty(ExcludeValues))
+                        _buttonsObjectsDictionary[enumValue].IsVisible = !ExcludeValues.Split(',').Any(x => string.Equals(x.Trim(), enumValue.ToString(), StringComparison.CurrentCultureIgnoreCase));
                 }
 
                 if (SelectedItem != null)
