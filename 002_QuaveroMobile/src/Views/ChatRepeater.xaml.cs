@@ -66,6 +66,9 @@ namespace Quavero.Mobile.Views
 
         public static readonly BindableProperty LastMessageDescriptionProperty = BindableProperty.Create(nameof(LastMessageDescription), typeof(string), typeof(ChatRepeater), null, BindingMode.TwoWay);        
 
+        private ObservableCollection<ChatMessage> subscribedItems;
+        private NotifyCollectionChangedEventHandler itemsChangedHandler;
+
         public ChatRepeater()
         {
             InitializeComponent();
@@ -90,6 +93,7 @@ namespace Quavero.Mobile.Views
             // description; any other source is shown without either.
             if (propertyName == ItemsSourceProperty.PropertyName)
             {
+                DetachItems();
                 var observableItems = ItemsSource as ObservableCollection<ChatMessage>;
                 if(observableItems != null && AutoScrollEnabled)
                 {
@@ -102,7 +106,11 @@ namespace Quavero.Mobile.Views
                         // messages added later do not.
                         lastMessage.LastMessageDescription = LastMessageDescription;
                     }
-                    observableItems.CollectionChanged += async (s, e) =>
+                    // A newer source assigned during the scroll keeps its own handler.
+                    if (!ReferenceEquals(ItemsSource, observableItems)) return;
+                    DetachItems();
+                    subscribedItems = observableItems;
+                    itemsChangedHandler = async (s, e) =>
                     {
                         // Only additions scroll; removals, replacements and resets leave the
                         // position as it is.
@@ -111,8 +119,19 @@ namespace Quavero.Mobile.Views
                             await ScrollListToEnd();
                         }
                     };
+                    observableItems.CollectionChanged += itemsChangedHandler;
                 }
             }
+        }
+
+        private void DetachItems()
+        {
+            if (subscribedItems != null && itemsChangedHandler != null)
+            {
+                subscribedItems.CollectionChanged -= itemsChangedHandler;
+            }
+            subscribedItems = null;
+            itemsChangedHandler = null;
         }
 
         private async Task ScrollListToEnd()
