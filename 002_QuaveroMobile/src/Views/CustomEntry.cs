@@ -134,7 +134,7 @@ namespace Quavero.Mobile.Views
                 // The keyboard is hidden on both sides of the command, which receives null as its
                 // parameter.
                 UtilityImplementation.Current.HideKeyboard();
-                ((Button)NextView)?.Command.Execute(null);
+                ((Button)NextView)?.Command?.Execute(null);
                 UtilityImplementation.Current.HideKeyboard();
             }
             else
