@@ -77,7 +77,7 @@ namespace Quavero.Mobile.Views
             var view = bindable as TablePricesView;
             // ToList hands the list a fresh copy, so later edits to the bound list show only after
             // TablePrices is set again.
-            view.tablePricesList.ItemsSource = view.TablePrices.ToList();
+            view.tablePricesList.ItemsSource = view.TablePrices?.ToList() ?? new List<TablePrice>();
             // The city name is read now, when prices change, so a later city switch keeps the old
             // text until prices are reset.
             view.noTablePrice.Text = view.NoTablePriceText;
