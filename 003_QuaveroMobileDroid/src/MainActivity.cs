@@ -111,12 +111,13 @@ namespace Quavero.Mobile.Droid
 
             try
             {
-                // Any exception thrown while loading the app is swallowed, so OnCreate still goes
-                // on to set the soft input mode and the open URL.
+                // Any exception thrown while loading the app is logged and swallowed, so OnCreate
+                // still goes on to set the soft input mode and the open URL.
                 LoadApplication(_app as Xamarin.Forms.Application);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                global::Android.Util.Log.Error("LoadApplication", ex.ToString());
             }
 
             // Resize mode shrinks the page when the soft keyboard is shown instead of panning it.
