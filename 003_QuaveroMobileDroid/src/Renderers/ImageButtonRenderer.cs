@@ -191,7 +191,7 @@ namespace Quavero.Mobile.Droid.Renderers
             var returnValue = new ScaleDrawable(drawable, GravityFlags.NoGravity, RequestToPixels(width), RequestToPixels(height))
                 .Drawable;
 
-            returnValue.SetBounds(0, 0, width, height);
+            returnValue.SetBounds(0, 0, RequestToPixels(width), RequestToPixels(height));
 
             return returnValue;
 
