@@ -182,37 +182,47 @@ namespace Quavero.Mobile.Droid.Services
                 // Pictures are matched by lookup key, which assumes the dictionary keys from
                 // Plugin.Contacts are lookup keys.
                 var contactsCursor = androidApplicationContext.ContentResolver.Query(uri, cols, null, null, null);
-
-                if (contactsCursor != null && contactsCursor.MoveToFirst())
+                try
                 {
-                    do
+                    if (contactsCursor != null && contactsCursor.MoveToFirst())
                     {
-                        var contactId = contactsCursor.GetString(contactsCursor.GetColumnIndex(cols[0]));
-                        var lookUp = contactsCursor.GetString(contactsCursor.GetColumnIndex(cols[1]));
-                        var photoUri = contactsCursor.GetString(contactsCursor.GetColumnIndex(cols[2]));
-                        if (!string.IsNullOrEmpty(contactId) && !string.IsNullOrWhiteSpace(photoUri) && contactsDictionary != null && contactsDictionary.TryGetValue(lookUp, out var contact))
+                        do
                         {
-                            Android.Net.Uri contactUri = ContactsContract.Contacts.GetLookupUri(Convert.ToInt64(contactId), lookUp);
-                            using (var ms = new MemoryStream())
+                            var contactId = contactsCursor.GetString(contactsCursor.GetColumnIndex(cols[0]));
+                            var lookUp = contactsCursor.GetString(contactsCursor.GetColumnIndex(cols[1]));
+                            var photoUri = contactsCursor.GetString(contactsCursor.GetColumnIndex(cols[2]));
+                            if (!string.IsNullOrEmpty(contactId) && !string.IsNullOrWhiteSpace(photoUri) && contactsDictionary != null && contactsDictionary.TryGetValue(lookUp, out var contact))
                             {
-                                // Copies the thumbnail into memory so Picture can open a fresh
-                                // stream each time it is read.
-                                ContactsContract.Contacts.OpenContactPhotoInputStream(androidApplicationContext.ContentResolver, contactUri).CopyTo(ms);
+                                Android.Net.Uri contactUri = ContactsContract.Contacts.GetLookupUri(Convert.ToInt64(contactId), lookUp);
+                                using (var ms = new MemoryStream())
+                                {
+                                    // Copies the thumbnail into memory so Picture can open a fresh
+                                    // stream each time it is read.
+                                    using (var photoStream = ContactsContract.Contacts.OpenContactPhotoInputStream(androidApplicationContext.ContentResolver, contactUri))
+                                    {
+                                        photoStream.CopyTo(ms);
+                                    }
+                                    if (contact != null)
+                                    {
+                                        contact.PictureBytes = ms.ToArray();
+                                    }
+                                }
+
                                 if (contact != null)
                                 {
-                                    contact.PictureBytes = ms.ToArray();
+                                    // Each read creates a new stream over the same bytes, because an
+                                    // ImageSource stream may be consumed more than once.
+                                    contact.Picture = ImageSource.FromStream(() => new MemoryStream(contact.PictureBytes));
                                 }
                             }
-
-                            if (contact != null)
-                            {
-                                // Each read creates a new stream over the same bytes, because an
-                                // ImageSource stream may be consumed more than once.
-                                contact.Picture = ImageSource.FromStream(() => new MemoryStream(contact.PictureBytes));
-                            }
                         }
+                        while (contactsCursor.MoveToNext());
                     }
-                    while (contactsCursor.MoveToNext());
+                }
+                finally
+                {
+                    // Disposing the cursor's wrapper does not close it, so it is closed here.
+                    contactsCursor?.Close();
                 }
             }
             catch (Exception ex)
