@@ -290,6 +290,47 @@ namespace Quavero.Tests
 			Assert.Equal(new[] { false, false, true }, s.Backend.Server.Records("Payment").Where(p => (string)p["TransactionId"] == detail.Model.Id).Select(p => (bool)p["accepted"]).OrderBy(a => a));
 		}
 
+		[Fact]
+		public async Task L5_a_payment_page_left_at_the_bank_page_does_not_pay_again_when_a_later_payment_is_authorised()
+		{
+			await using var s = await Session.StartAsync();
+			var detail = await s.OpenTransaction(null, TransactionType.FutureRelease, TransactionStatus.Pending);
+			var asked = s.AnswerDialogs();
+			await s.WaitFor(() => detail.CurrencyCountry);
+			s.Backend.Server.AcceptPayments = true;
+			StripeService.ChargesCards = true;
+			try
+			{
+				async Task<WebViewModel> PayUpToTheBank()
+				{
+					_ = s.Main(() => detail.PayNowCommand.Execute(null));
+					var payment = await s.Shown<PaymentViewModel>();
+					await s.Main(() => { payment.CardNumber = "4242 4242 4242 4242"; payment.Expiry = "12/" + (DateTime.Now.Year % 100 + 2); payment.CVC = "123"; payment.HolderName = "Guest"; payment.PostalCode = "N1 9GU"; payment.PayCommand.Execute(null); });
+					return await s.Shown<WebViewModel>();
+				}
+
+				// The first time the guest goes back from the bank's page and from the payment page.
+				await PayUpToTheBank();
+				await s.Main(() => s.Navigation.PopAsync());
+				await s.Shown<PaymentViewModel>();
+				await s.Main(() => s.Navigation.PopAsync());
+				await s.Shown<TransactionDetailViewModel>();
+
+				var bank = await PayUpToTheBank();
+				await s.Main(() => s.App.OnPaymentAuthorization(new Uri(bank.Url)));
+				await s.WaitFor(() => asked.LastOrDefault(a => a == QuaveroRes.PaymentAccepted));
+				await Task.Delay(500);
+			}
+			finally
+			{
+				StripeService.ChargesCards = false;
+			}
+			// Only the open payment page charges again with the bank's answer, and closes.
+			Assert.Single(s.Backend.Server.Records("Payment"), p => (string)p["TransactionId"] == detail.Model.Id && (bool)p["accepted"]);
+			Assert.Single(asked, a => a == QuaveroRes.PaymentAccepted);
+			await s.Shown<TransactionDetailViewModel>();
+		}
+
 		// The app started as the host starts it, with the guest signed in by an earlier login; the friend is a second user.
 		sealed class Session : AppSession
 		{
