@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -137,6 +138,18 @@ namespace Quavero.Tests
 			var sent = await s.WaitFor(() => s.Backend.Server.Records("PushNotification").FirstOrDefault());
 
 			Assert.Equal(("Group", s.UserId, "PushTestPlease!"), ((string)sent["Type"], (string)sent["ToId"], (string)sent["AdditionalData"]));
+		}
+
+		[Fact]
+		public async Task A_rating_push_reads_as_written_on_a_phone_set_to_German()
+		{
+			await using var s = await JobSession.StartAsync();
+			await s.Main(() => { CultureInfo.CurrentCulture = new CultureInfo("de-DE"); });
+
+			await new MyFirebaseMessagingService().OnMessageReceived(JobSession.Push(PushNotificationType.UpdatedRating, "4.5", s.UserId, "New rating"));
+			await s.WaitUntil(async () => (float?)(await s.Row("UserProfile", s.UserId))["Rating"] != null);
+
+			Assert.Equal((4.5f, 4.5f), ((float)s.App.CurrentUser.Profile.Rating, (float)(await s.Row("UserProfile", s.UserId))["Rating"]));
 		}
 
 		[Fact]
