@@ -39,6 +39,8 @@ namespace Quavero.Tests
 			// Typing filters the list.
 			await s.Main(() => pick.SearchTermLocal = "Berlin");
 			Assert.True(pick.ShowEmptyView);
+			await s.Main(() => pick.SearchTermLocal = "Lon");
+			Assert.Equal(new[] { "London" }, pick.Cities.Select(c => c.Name));
 			await s.Main(() => pick.ItemTapped.Execute(cities[0]));
 
 			await s.Shown<NonLoggedGuestMainViewModel>();
@@ -58,8 +60,17 @@ namespace Quavero.Tests
 			await s.WaitFor(() => clubs.Clubs?.Count == 2 ? clubs.Clubs : null);
 			Assert.Equal(new[] { "Skyline Terrace", "The Vault" }, clubs.Clubs.Select(c => c.Name));
 
+			// The clubs tab's picker left without a pick keeps the city.
+			await s.Main(() => clubs.SelectCity.Execute(null));
+			await s.Shown<CitySearchViewModel>();
+			await s.Main(() => s.Navigation.PopAsync());
+			await s.WaitFor(() => s.Navigation.CurrentViewModel is CitySearchViewModel ? null : "");
+			Assert.Equal(London, (await s.Main(() => s.App.CurrentCity))?.Id);
+
 			await s.Main(() => whatsOn.SelectCity.Execute(null));
 			var search = await s.Shown<CitySearchViewModel>();
+			await s.WaitFor(() => search.Cities?.Count == 2 ? "" : null);
+			await s.Main(() => { search.SearchTermLocal = "Parx"; search.SearchTermLocal = "Par"; });
 			var paris = await s.WaitFor(() => search.Cities?.FirstOrDefault(c => c.Name == "Paris"));
 			await s.Main(() => search.ItemTapped.Execute(paris));
 

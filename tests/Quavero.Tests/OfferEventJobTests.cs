@@ -293,6 +293,27 @@ namespace Quavero.Tests
 			Assert.IsType<Quavero.Mobile.Pages.EventGroupsPage>(tabs.Children[1]);
 		}
 
+		[Fact]
+		public async Task J5_an_event_edited_while_another_city_is_shown_keeps_its_city()
+		{
+			await using var s = await Session.StartAsync(withGroup: false);
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			var evnt = JsonConvert.DeserializeObject<Event>((await s.CreateEvent()).ToString());
+			var unseen = await s.WaitFor(() => s.Tabs.OfType<UnseenGroupsViewModel>().FirstOrDefault());
+			await s.Main(() => unseen.SelectCity.Execute(null));
+			var search = await s.Shown<CitySearchViewModel>();
+			var paris = await s.WaitFor(() => search.Cities?.FirstOrDefault(c => c.Name == "Paris"));
+			await s.Main(() => search.ItemTapped.Execute(paris));
+			await s.WaitFor(() => s.App.CurrentCity?.Id == "P" ? "" : null);
+
+			var details = await s.Open<EventDetailsViewModel>(evnt);
+			await s.Main(() => details.EditButton.Execute(null));
+			var edit = await s.Shown<AddEditEventViewModel>();
+			await s.Main(() => { edit.Model.Name = "Pat's late night"; edit.Save.Execute(null); });
+			var row = await s.WaitForRow("Event", e => (string)e["Name"] == "Pat's late night");
+			Assert.Equal(evnt.CityId, (string)row["CityId"]);
+		}
+
 		/// <summary>The backend with Ann, Bob and Pat, Ann's group made with the wizard, and the app started on the stored session of one of them.</summary>
 		sealed class Session : AppSession
 		{
