@@ -77,14 +77,14 @@ namespace Quavero.Mobile.ViewModels
 		{
 			get
 			{
-				return new RelayCommand(async() => {
+				return new RelayCommandAsync(async() => {
 					// Uses the same question keys as the guest party survey. Unlike that screen,
 					// finishing never offers a store review.
 					SelectSurveyAnswer(RateAppStar.ToString(), "RateTheApp");
 					SelectSurveyAnswer(RateAppFeedback, "FeedbackTheApp");
 					await FinishSurvey();
 					return;
-				}, this, null, "DoneCommand");
+				}, this);
 			}
 		}
 
