@@ -145,6 +145,12 @@ namespace Quavero.Tests
 			s.Choose(QuaveroRes.SendSms);
 			await Tap("+447700900555");
 			await s.WaitFor(() => Sms.LastMessage?.Recipients.SingleOrDefault() == "+447700900555" ? "" : null);
+			// Cancelled, the menu sends no text.
+			var sms = Sms.LastMessage;
+			s.Choose(QuaveroRes.Cancel);
+			await Tap("+447700900555");
+			await s.Main(() => { });
+			Assert.Same(sms, Sms.LastMessage);
 			await Tap("nina@example.com");
 			Assert.Equal("nina@example.com", Email.LastMessage.To.Single());
 
