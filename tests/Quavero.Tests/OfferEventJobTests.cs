@@ -219,6 +219,9 @@ namespace Quavero.Tests
 			await s.Main(() => group.SelectedOfferTapped.Execute(mine));
 			await s.Main(async () => (await s.Shown<PromoterOfferViewModel>()).DeleteOffer.Execute(null));
 			await s.WaitForRow("Offer", o => (string)o["id"] == (string)offer["id"] && (bool)o["deleted"], includeDeleted: true);
+			// The group's card in the seen tab no longer says an offer was sent.
+			var seen = s.Tab<SeenGroupsViewModel>();
+			await s.WaitFor(() => seen.Groups.SelectMany(g => g).FirstOrDefault(g => g.Group.Id == s.Group && !g.ShouldShowOfferSent));
 		}
 
 		[Fact]
