@@ -27,7 +27,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_id, value, StringComparison.Ordinal)) return;
                 _id = value;
-                OnPropertyChanged(i.Id);
+                OnPropertyChanged(Track.Id);
             }
         }
 
@@ -39,7 +39,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_createdAt, value)) return;
                 _createdAt = value;
-                OnPropertyChanged(i.CreatedAt);
+                OnPropertyChanged(Track.CreatedAt);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_updatedAt, value)) return;
                 _updatedAt = value;
-                OnPropertyChanged(i.UpdatedAt);
+                OnPropertyChanged(Track.UpdatedAt);
             }
         }
 
@@ -75,7 +75,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_deleted == value) return;
                 _deleted = value;
-                OnPropertyChanged(i.Deleted);
+                OnPropertyChanged(Track.Deleted);
             }
         }
 

@@ -16,7 +16,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_title, value, StringComparison.Ordinal)) return;
                 _title = value;
-                NotifyTrackableChanged(i.Title);
+                NotifyTrackableChanged(Track.Title);
             }
         }
 
@@ -27,7 +27,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_category, value, StringComparison.Ordinal)) return;
                 _category = value;
-                NotifyTrackableChanged(i.Category);
+                NotifyTrackableChanged(Track.Category);
             }
         }
 
@@ -38,7 +38,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_imageUrl, value, StringComparison.Ordinal)) return;
                 _imageUrl = value;
-                NotifyTrackableChanged(i.ImageUrl);
+                NotifyTrackableChanged(Track.ImageUrl);
             }
         }
 
@@ -49,7 +49,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_body, value, StringComparison.Ordinal)) return;
                 _body = value;
-                NotifyTrackableChanged(i.Body);
+                NotifyTrackableChanged(Track.Body);
             }
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Quavero.DTO;
-using Track = Quavero.DTO.i;
 using Quavero.Enum;
 using Quavero.Res;
 using Newtonsoft.Json;

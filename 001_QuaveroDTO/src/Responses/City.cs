@@ -25,7 +25,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_name, value, StringComparison.Ordinal)) return;
                 _name = value;
-                NotifyTrackableChanged(i.Name);
+                NotifyTrackableChanged(Track.Name);
             }
         }
 
@@ -36,7 +36,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_countryId, value, StringComparison.Ordinal)) return;
                 _countryId = value;
-                NotifyTrackableChanged(i.CountryId);
+                NotifyTrackableChanged(Track.CountryId);
             }
         }
 
@@ -47,7 +47,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_country, value)) return;
                 _country = value;
-                NotifyTrackableChanged(i.Country);
+                NotifyTrackableChanged(Track.Country);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isActive == value) return;
                 _isActive = value;
-                NotifyTrackableChanged(i.IsActive);
+                NotifyTrackableChanged(Track.IsActive);
             }
         }
 
@@ -69,8 +69,8 @@ namespace Quavero.DTO.Responses
             {
                 if (_timeZone == value) return;
                 _timeZone = value;
-                NotifyTrackableChanged(i.CurrentDateTime);
-                NotifyTrackableChanged(i.TimeZone);
+                NotifyTrackableChanged(Track.CurrentDateTime);
+                NotifyTrackableChanged(Track.TimeZone);
             }
         }
 
@@ -81,7 +81,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_costBoy == value) return;
                 _costBoy = value;
-                NotifyTrackableChanged(i.CostBoy);
+                NotifyTrackableChanged(Track.CostBoy);
             }
         }
 
@@ -92,7 +92,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_costGirl == value) return;
                 _costGirl = value;
-                NotifyTrackableChanged(i.CostGirl);
+                NotifyTrackableChanged(Track.CostGirl);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_costModel == value) return;
                 _costModel = value;
-                NotifyTrackableChanged(i.CostModel);
+                NotifyTrackableChanged(Track.CostModel);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_tableFee == value) return;
                 _tableFee = value;
-                NotifyTrackableChanged(i.TableFee);
+                NotifyTrackableChanged(Track.TableFee);
             }
         }
 
@@ -125,7 +125,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_shouldUseTwilio == value) return;
                 _shouldUseTwilio = value;
-                NotifyTrackableChanged(i.ShouldUseTwilio);
+                NotifyTrackableChanged(Track.ShouldUseTwilio);
             }
         }
 
@@ -136,7 +136,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_tablePrices, value)) return;
                 _tablePrices = value;
-                NotifyTrackableChanged(i.TablePrices);
+                NotifyTrackableChanged(Track.TablePrices);
             }
         }
 

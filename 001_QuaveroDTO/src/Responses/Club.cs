@@ -36,7 +36,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_name, value, StringComparison.Ordinal)) return;
                 _name = value;
-                NotifyTrackableChanged(i.Name);
+                NotifyTrackableChanged(Track.Name);
             }
         }
 
@@ -47,7 +47,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_description, value, StringComparison.Ordinal)) return;
                 _description = value;
-                NotifyTrackableChanged(i.Description);
+                NotifyTrackableChanged(Track.Description);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_menu, value, StringComparison.Ordinal)) return;
                 _menu = value;
-                NotifyTrackableChanged(i.Menu);
+                NotifyTrackableChanged(Track.Menu);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_address, value, StringComparison.Ordinal)) return;
                 _address = value;
-                NotifyTrackableChanged(i.Address);
+                NotifyTrackableChanged(Track.Address);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_gPS, value, StringComparison.Ordinal)) return;
                 _gPS = value;
-                NotifyTrackableChanged(i.GPS);
+                NotifyTrackableChanged(Track.GPS);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_cityId, value, StringComparison.Ordinal)) return;
                 _cityId = value;
-                NotifyTrackableChanged(i.CityId);
+                NotifyTrackableChanged(Track.CityId);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_city, value)) return;
                 _city = value;
-                NotifyTrackableChanged(i.City);
+                NotifyTrackableChanged(Track.City);
             }
         }
 
@@ -113,7 +113,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isActive == value) return;
                 _isActive = value;
-                NotifyTrackableChanged(i.IsActive);
+                NotifyTrackableChanged(Track.IsActive);
             }
         }
 
@@ -124,7 +124,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isHidden == value) return;
                 _isHidden = value;
-                NotifyTrackableChanged(i.IsHidden);
+                NotifyTrackableChanged(Track.IsHidden);
             }
         }
 
@@ -135,7 +135,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_mainPicture, value, StringComparison.Ordinal)) return;
                 _mainPicture = value;
-                NotifyTrackableChanged(i.MainPicture);
+                NotifyTrackableChanged(Track.MainPicture);
             }
         }
 
@@ -146,7 +146,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_mainPictureThumbnail, value, StringComparison.Ordinal)) return;
                 _mainPictureThumbnail = value;
-                NotifyTrackableChanged(i.MainPictureThumbnail);
+                NotifyTrackableChanged(Track.MainPictureThumbnail);
             }
         }
 
@@ -157,7 +157,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_currency, value, StringComparison.Ordinal)) return;
                 _currency = value;
-                NotifyTrackableChanged(i.Currency);
+                NotifyTrackableChanged(Track.Currency);
             }
         }
 
@@ -168,7 +168,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_workingDays == value) return;
                 _workingDays = value;
-                NotifyTrackableChanged(i.WorkingDays);
+                NotifyTrackableChanged(Track.WorkingDays);
             }
         }
 
@@ -179,7 +179,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_tagline, value, StringComparison.Ordinal)) return;
                 _tagline = value;
-                NotifyTrackableChanged(i.Tagline);
+                NotifyTrackableChanged(Track.Tagline);
             }
         }
 
@@ -190,7 +190,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_minimumAge == value) return;
                 _minimumAge = value;
-                NotifyTrackableChanged(i.MinimumAge);
+                NotifyTrackableChanged(Track.MinimumAge);
             }
         }
 
@@ -201,7 +201,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_rating, value)) return;
                 _rating = value;
-                NotifyTrackableChanged(i.Rating);
+                NotifyTrackableChanged(Track.Rating);
             }
         }
 
@@ -212,7 +212,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_reviews, value)) return;
                 _reviews = value;
-                NotifyTrackableChanged(i.Reviews);
+                NotifyTrackableChanged(Track.Reviews);
             }
         }
 
@@ -223,7 +223,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_medias, value)) return;
                 _medias = value;
-                NotifyTrackableChanged(i.Medias);
+                NotifyTrackableChanged(Track.Medias);
             }
         }
 
@@ -234,7 +234,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_prices, value)) return;
                 _prices = value;
-                NotifyTrackableChanged(i.Prices);
+                NotifyTrackableChanged(Track.Prices);
             }
         }
 
@@ -245,7 +245,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_clubSchedules, value)) return;
                 _clubSchedules = value;
-                NotifyTrackableChanged(i.ClubSchedules);
+                NotifyTrackableChanged(Track.ClubSchedules);
             }
         }
 
@@ -256,7 +256,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_tablePrices, value)) return;
                 _tablePrices = value;
-                NotifyTrackableChanged(i.TablePrices);
+                NotifyTrackableChanged(Track.TablePrices);
             }
         }
     }

@@ -1,5 +1,4 @@
 using Quavero.DTO;
-using Track = Quavero.DTO.i;
 using System;
 using System.Diagnostics;
 

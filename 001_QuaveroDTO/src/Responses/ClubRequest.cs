@@ -16,7 +16,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_groupId, value, StringComparison.Ordinal)) return;
                 _groupId = value;
-                NotifyTrackableChanged(i.GroupId);
+                NotifyTrackableChanged(Track.GroupId);
             }
         }
 
@@ -27,7 +27,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_clubListingId, value, StringComparison.Ordinal)) return;
                 _clubListingId = value;
-                NotifyTrackableChanged(i.ClubListingId);
+                NotifyTrackableChanged(Track.ClubListingId);
             }
         }
 
@@ -38,7 +38,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_clubListing, value)) return;
                 _clubListing = value;
-                NotifyTrackableChanged(i.ClubListing);
+                NotifyTrackableChanged(Track.ClubListing);
             }
         }
 
@@ -49,7 +49,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_sortOrder == value) return;
                 _sortOrder = value;
-                NotifyTrackableChanged(i.SortOrder);
+                NotifyTrackableChanged(Track.SortOrder);
             }
         }
     }

@@ -14,7 +14,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_clubId, value, StringComparison.Ordinal)) return;
                 _clubId = value;
-                NotifyTrackableChanged(i.ClubId);
+                NotifyTrackableChanged(Track.ClubId);
             }
         }
 
@@ -25,7 +25,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_dayOfWeek == value) return;
                 _dayOfWeek = value;
-                NotifyTrackableChanged(i.DayOfWeek);
+                NotifyTrackableChanged(Track.DayOfWeek);
             }
         }
     }

@@ -22,8 +22,8 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_name, value, StringComparison.Ordinal)) return;
                 _name = value;
-                NotifyTrackableChanged(i.NameWithPhoneCode);
-                NotifyTrackableChanged(i.Name);
+                NotifyTrackableChanged(Track.NameWithPhoneCode);
+                NotifyTrackableChanged(Track.Name);
             }
         }
 
@@ -34,8 +34,8 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_isoCountryCode, value, StringComparison.Ordinal)) return;
                 _isoCountryCode = value;
-                NotifyTrackableChanged(i.CultureInfo);
-                NotifyTrackableChanged(i.IsoCountryCode);
+                NotifyTrackableChanged(Track.CultureInfo);
+                NotifyTrackableChanged(Track.IsoCountryCode);
             }
         }
 
@@ -46,7 +46,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_isoCurrencyCode, value, StringComparison.Ordinal)) return;
                 _isoCurrencyCode = value;
-                NotifyTrackableChanged(i.IsoCurrencyCode);
+                NotifyTrackableChanged(Track.IsoCurrencyCode);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_currencySymbol, value, StringComparison.Ordinal)) return;
                 _currencySymbol = value;
-                NotifyTrackableChanged(i.CurrencySymbol);
+                NotifyTrackableChanged(Track.CurrencySymbol);
             }
         }
 
@@ -68,8 +68,8 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_telephoneCode, value, StringComparison.Ordinal)) return;
                 _telephoneCode = value;
-                NotifyTrackableChanged(i.NameWithPhoneCode);
-                NotifyTrackableChanged(i.TelephoneCode);
+                NotifyTrackableChanged(Track.NameWithPhoneCode);
+                NotifyTrackableChanged(Track.TelephoneCode);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_phoneDigits == value) return;
                 _phoneDigits = value;
-                NotifyTrackableChanged(i.PhoneDigits);
+                NotifyTrackableChanged(Track.PhoneDigits);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isActive == value) return;
                 _isActive = value;
-                NotifyTrackableChanged(i.IsActive);
+                NotifyTrackableChanged(Track.IsActive);
             }
         }
 

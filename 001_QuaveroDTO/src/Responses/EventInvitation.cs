@@ -1,6 +1,5 @@
 using System;
 using Quavero.Enum;
-using Property = Quavero.DTO.i;
 
 namespace Quavero.DTO.Responses
 {
@@ -27,7 +26,7 @@ namespace Quavero.DTO.Responses
                 // equal raises no notification.
                 if (Equals(_from, value)) return;
                 _from = value;
-                OnPropertyChanged(Property.From);
+                OnPropertyChanged(Track.From);
             }
         }
 
@@ -39,7 +38,7 @@ namespace Quavero.DTO.Responses
                 // Ordinal comparison, so ids differing only in case count as a change and notify.
                 if (string.Equals(_fromId, value)) return;
                 _fromId = value;
-                OnPropertyChanged(Property.FromId);
+                OnPropertyChanged(Track.FromId);
             }
         }
 
@@ -50,7 +49,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_to, value)) return;
                 _to = value;
-                OnPropertyChanged(Property.To);
+                OnPropertyChanged(Track.To);
             }
         }
 
@@ -61,7 +60,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_toId, value)) return;
                 _toId = value;
-                OnPropertyChanged(Property.ToId);
+                OnPropertyChanged(Track.ToId);
             }
         }
 
@@ -72,7 +71,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_event, value)) return;
                 _event = value;
-                OnPropertyChanged(Property.Event);
+                OnPropertyChanged(Track.Event);
             }
         }
 
@@ -83,14 +82,14 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_eventId, value)) return;
                 _eventId = value;
-                OnPropertyChanged(Property.EventId);
+                OnPropertyChanged(Track.EventId);
             }
         }
 
         public EventInvitationStatus? Status
         {
             get { return _status; }
-            set { if (Equals(_status, value)) return; _status = value; OnPropertyChanged(Property.Status); }
+            set { if (Equals(_status, value)) return; _status = value; OnPropertyChanged(Track.Status); }
         }
 
         public override string ToString()

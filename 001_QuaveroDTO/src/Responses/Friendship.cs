@@ -1,5 +1,4 @@
 using Quavero.DTO;
-using Track = Quavero.DTO.i;
 using Newtonsoft.Json;
 using System;
 using System.Diagnostics;

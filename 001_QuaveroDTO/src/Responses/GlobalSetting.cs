@@ -14,7 +14,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_key, value, StringComparison.Ordinal)) return;
                 _key = value;
-                NotifyTrackableChanged(i.Key);
+                NotifyTrackableChanged(Track.Key);
             }
         }
 
@@ -25,7 +25,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_value, value, StringComparison.Ordinal)) return;
                 _value = value;
-                NotifyTrackableChanged(i.Value);
+                NotifyTrackableChanged(Track.Value);
             }
         }
     }

@@ -15,7 +15,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_invitedById, value, StringComparison.Ordinal)) return;
                 _invitedById = value;
-                NotifyTrackableChanged(i.InvitedById);
+                NotifyTrackableChanged(Track.InvitedById);
             }
         }
 
@@ -26,7 +26,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_email, value, StringComparison.Ordinal)) return;
                 _email = value;
-                NotifyTrackableChanged(i.Email);
+                NotifyTrackableChanged(Track.Email);
             }
         }
 
@@ -37,7 +37,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_phoneNumber, value, StringComparison.Ordinal)) return;
                 _phoneNumber = value;
-                NotifyTrackableChanged(i.PhoneNumber);
+                NotifyTrackableChanged(Track.PhoneNumber);
             }
         }
     }

@@ -18,7 +18,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_url, value, StringComparison.Ordinal)) return;
                 _url = value;
-                NotifyTrackableChanged(i.Url);
+                NotifyTrackableChanged(Track.Url);
             }
         }
 
@@ -29,7 +29,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_thumbnailUrl, value, StringComparison.Ordinal)) return;
                 _thumbnailUrl = value;
-                NotifyTrackableChanged(i.ThumbnailUrl);
+                NotifyTrackableChanged(Track.ThumbnailUrl);
             }
         }
 
@@ -40,7 +40,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_type == value) return;
                 _type = value;
-                NotifyTrackableChanged(i.Type);
+                NotifyTrackableChanged(Track.Type);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_userProfileId, value, StringComparison.Ordinal)) return;
                 _userProfileId = value;
-                NotifyTrackableChanged(i.UserProfileId);
+                NotifyTrackableChanged(Track.UserProfileId);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_userProfile, value)) return;
                 _userProfile = value;
-                NotifyTrackableChanged(i.UserProfile);
+                NotifyTrackableChanged(Track.UserProfile);
             }
         }
     }

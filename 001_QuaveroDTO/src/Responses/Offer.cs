@@ -38,7 +38,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_offerType == value) return;
                 _offerType = value;
-                NotifyTrackableChanged(i.OfferType);
+                NotifyTrackableChanged(Track.OfferType);
             }
         }
 
@@ -49,7 +49,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_groupId, value, StringComparison.Ordinal)) return;
                 _groupId = value;
-                NotifyTrackableChanged(i.GroupId);
+                NotifyTrackableChanged(Track.GroupId);
             }
         }
 
@@ -60,7 +60,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_group, value)) return;
                 _group = value;
-                NotifyTrackableChanged(i.Group);
+                NotifyTrackableChanged(Track.Group);
             }
         }
 
@@ -71,7 +71,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_promoterId, value, StringComparison.Ordinal)) return;
                 _promoterId = value;
-                NotifyTrackableChanged(i.PromoterId);
+                NotifyTrackableChanged(Track.PromoterId);
             }
         }
 
@@ -82,7 +82,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_promoter, value)) return;
                 _promoter = value;
-                NotifyTrackableChanged(i.Promoter);
+                NotifyTrackableChanged(Track.Promoter);
             }
         }
 
@@ -93,7 +93,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_clubId, value, StringComparison.Ordinal)) return;
                 _clubId = value;
-                NotifyTrackableChanged(i.ClubId);
+                NotifyTrackableChanged(Track.ClubId);
             }
         }
 
@@ -104,7 +104,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_club, value)) return;
                 _club = value;
-                NotifyTrackableChanged(i.Club);
+                NotifyTrackableChanged(Track.Club);
             }
         }
 
@@ -115,7 +115,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_eventId, value, StringComparison.Ordinal)) return;
                 _eventId = value;
-                NotifyTrackableChanged(i.EventId);
+                NotifyTrackableChanged(Track.EventId);
             }
         }
 
@@ -126,7 +126,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_event, value)) return;
                 _event = value;
-                NotifyTrackableChanged(i.Event);
+                NotifyTrackableChanged(Track.Event);
             }
         }
 
@@ -137,7 +137,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_minSpend == value) return;
                 _minSpend = value;
-                NotifyTrackableChanged(i.MinSpend);
+                NotifyTrackableChanged(Track.MinSpend);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isAccepted == value) return;
                 _isAccepted = value;
-                NotifyTrackableChanged(i.IsAccepted);
+                NotifyTrackableChanged(Track.IsAccepted);
             }
         }
 
@@ -159,7 +159,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isTableBooking == value) return;
                 _isTableBooking = value;
-                NotifyTrackableChanged(i.IsTableBooking);
+                NotifyTrackableChanged(Track.IsTableBooking);
             }
         }
 
@@ -170,7 +170,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isJoinVIPTableBooking == value) return;
                 _isJoinVIPTableBooking = value;
-                NotifyTrackableChanged(i.IsJoinVIPTableBooking);
+                NotifyTrackableChanged(Track.IsJoinVIPTableBooking);
             }
         }
 
@@ -181,7 +181,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isPaid == value) return;
                 _isPaid = value;
-                NotifyTrackableChanged(i.IsPaid);
+                NotifyTrackableChanged(Track.IsPaid);
             }
         }
 
@@ -192,7 +192,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isFreeEntry == value) return;
                 _isFreeEntry = value;
-                NotifyTrackableChanged(i.IsFreeEntry);
+                NotifyTrackableChanged(Track.IsFreeEntry);
             }
         }
 
@@ -203,7 +203,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isFreeDrinks == value) return;
                 _isFreeDrinks = value;
-                NotifyTrackableChanged(i.IsFreeDrinks);
+                NotifyTrackableChanged(Track.IsFreeDrinks);
             }
         }
 
@@ -214,7 +214,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isFreeDinner == value) return;
                 _isFreeDinner = value;
-                NotifyTrackableChanged(i.IsFreeDinner);
+                NotifyTrackableChanged(Track.IsFreeDinner);
             }
         }
 
@@ -225,7 +225,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isFreeTaxi == value) return;
                 _isFreeTaxi = value;
-                NotifyTrackableChanged(i.IsFreeTaxi);
+                NotifyTrackableChanged(Track.IsFreeTaxi);
             }
         }
 
@@ -236,7 +236,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isGoodyBag == value) return;
                 _isGoodyBag = value;
-                NotifyTrackableChanged(i.IsGoodyBag);
+                NotifyTrackableChanged(Track.IsGoodyBag);
             }
         }
 
@@ -247,7 +247,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isOther == value) return;
                 _isOther = value;
-                NotifyTrackableChanged(i.IsOther);
+                NotifyTrackableChanged(Track.IsOther);
             }
         }
 
@@ -258,7 +258,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isThere == value) return;
                 _isThere = value;
-                NotifyTrackableChanged(i.IsThere);
+                NotifyTrackableChanged(Track.IsThere);
             }
         }
 
@@ -269,7 +269,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isInHouse == value) return;
                 _isInHouse = value;
-                NotifyTrackableChanged(i.IsInHouse);
+                NotifyTrackableChanged(Track.IsInHouse);
             }
         }
 
@@ -280,7 +280,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_offerTypeText, value, StringComparison.Ordinal)) return;
                 _offerTypeText = value;
-                NotifyTrackableChanged(i.OfferTypeText);
+                NotifyTrackableChanged(Track.OfferTypeText);
             }
         }
 
@@ -291,7 +291,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_messages, value)) return;
                 _messages = value;
-                NotifyTrackableChanged(i.Messages);
+                NotifyTrackableChanged(Track.Messages);
             }
         }
     }

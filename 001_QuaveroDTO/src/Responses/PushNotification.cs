@@ -37,7 +37,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_type == value) return;
                 _type = value;
-                NotifyTrackableChanged(i.Type);
+                NotifyTrackableChanged(Track.Type);
             }
         }
 
@@ -48,7 +48,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_message, value, StringComparison.Ordinal)) return;
                 _message = value;
-                NotifyTrackableChanged(i.Message);
+                NotifyTrackableChanged(Track.Message);
             }
         }
 
@@ -59,7 +59,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_icon, value, StringComparison.Ordinal)) return;
                 _icon = value;
-                NotifyTrackableChanged(i.Icon);
+                NotifyTrackableChanged(Track.Icon);
             }
         }
 
@@ -70,7 +70,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_additionalData, value, StringComparison.Ordinal)) return;
                 _additionalData = value;
-                NotifyTrackableChanged(i.AdditionalData);
+                NotifyTrackableChanged(Track.AdditionalData);
             }
         }
 
@@ -81,7 +81,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_attachmentLink, value, StringComparison.Ordinal)) return;
                 _attachmentLink = value;
-                NotifyTrackableChanged(i.AttachmentLink);
+                NotifyTrackableChanged(Track.AttachmentLink);
             }
         }
 
@@ -92,7 +92,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_thumbnailLink, value, StringComparison.Ordinal)) return;
                 _thumbnailLink = value;
-                NotifyTrackableChanged(i.ThumbnailLink);
+                NotifyTrackableChanged(Track.ThumbnailLink);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_toId, value, StringComparison.Ordinal)) return;
                 _toId = value;
-                NotifyTrackableChanged(i.ToId);
+                NotifyTrackableChanged(Track.ToId);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isPublic == value) return;
                 _isPublic = value;
-                NotifyTrackableChanged(i.IsPublic);
+                NotifyTrackableChanged(Track.IsPublic);
             }
         }
 
@@ -125,7 +125,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_receivedDate == value) return;
                 _receivedDate = value;
-                NotifyTrackableChanged(i.ReceivedDate);
+                NotifyTrackableChanged(Track.ReceivedDate);
             }
         }
     }

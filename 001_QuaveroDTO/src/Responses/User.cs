@@ -17,7 +17,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_username, value, StringComparison.Ordinal)) return;
                 _username = value;
-                NotifyTrackableChanged(i.Username);
+                NotifyTrackableChanged(Track.Username);
             }
         }
 
@@ -28,7 +28,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_profileId, value, StringComparison.Ordinal)) return;
                 _profileId = value;
-                NotifyTrackableChanged(i.ProfileId);
+                NotifyTrackableChanged(Track.ProfileId);
             }
         }
 
@@ -39,7 +39,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_profile, value)) return;
                 _profile = value;
-                NotifyTrackableChanged(i.Profile);
+                NotifyTrackableChanged(Track.Profile);
             }
         }
 
@@ -50,7 +50,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_externalProviderUserId, value, StringComparison.Ordinal)) return;
                 _externalProviderUserId = value;
-                NotifyTrackableChanged(i.ExternalProviderUserId);
+                NotifyTrackableChanged(Track.ExternalProviderUserId);
             }
         }
 
@@ -61,7 +61,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_welcomeNotificationTime == value) return;
                 _welcomeNotificationTime = value;
-                NotifyTrackableChanged(i.WelcomeNotificationTime);
+                NotifyTrackableChanged(Track.WelcomeNotificationTime);
             }
         }
     }

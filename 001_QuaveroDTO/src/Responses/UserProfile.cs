@@ -39,8 +39,8 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_firstName, value, StringComparison.Ordinal)) return;
                 _firstName = value;
-                NotifyTrackableChanged(i.FullName);
-                NotifyTrackableChanged(i.FirstName);
+                NotifyTrackableChanged(Track.FullName);
+                NotifyTrackableChanged(Track.FirstName);
             }
         }
 
@@ -51,8 +51,8 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_lastName, value, StringComparison.Ordinal)) return;
                 _lastName = value;
-                NotifyTrackableChanged(i.FullName);
-                NotifyTrackableChanged(i.LastName);
+                NotifyTrackableChanged(Track.FullName);
+                NotifyTrackableChanged(Track.LastName);
             }
         }
 
@@ -63,7 +63,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_email, value, StringComparison.Ordinal)) return;
                 _email = value;
-                NotifyTrackableChanged(i.Email);
+                NotifyTrackableChanged(Track.Email);
             }
         }
 
@@ -74,7 +74,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_phoneNumber, value, StringComparison.Ordinal)) return;
                 _phoneNumber = value;
-                NotifyTrackableChanged(i.PhoneNumber);
+                NotifyTrackableChanged(Track.PhoneNumber);
             }
         }
 
@@ -85,7 +85,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_gender == value) return;
                 _gender = value;
-                NotifyTrackableChanged(i.Gender);
+                NotifyTrackableChanged(Track.Gender);
             }
         }
 
@@ -96,8 +96,8 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_dateOfBirth, value)) return;
                 _dateOfBirth = value;
-                NotifyTrackableChanged(i.Age);
-                NotifyTrackableChanged(i.DateOfBirth);
+                NotifyTrackableChanged(Track.Age);
+                NotifyTrackableChanged(Track.DateOfBirth);
             }
         }
 
@@ -108,7 +108,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_profileType == value) return;
                 _profileType = value;
-                NotifyTrackableChanged(i.ProfileType);
+                NotifyTrackableChanged(Track.ProfileType);
             }
         }
 
@@ -119,8 +119,8 @@ namespace Quavero.DTO.Responses
             {
                 if (_userType == value) return;
                 _userType = value;
-                NotifyTrackableChanged(i.IsPromoter);
-                NotifyTrackableChanged(i.UserType);
+                NotifyTrackableChanged(Track.IsPromoter);
+                NotifyTrackableChanged(Track.UserType);
             }
         }
 
@@ -131,7 +131,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_cityId, value, StringComparison.Ordinal)) return;
                 _cityId = value;
-                NotifyTrackableChanged(i.CityId);
+                NotifyTrackableChanged(Track.CityId);
             }
         }
 
@@ -142,7 +142,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_city, value)) return;
                 _city = value;
-                NotifyTrackableChanged(i.City);
+                NotifyTrackableChanged(Track.City);
             }
         }
 
@@ -153,7 +153,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_countProfilePictures == value) return;
                 _countProfilePictures = value;
-                NotifyTrackableChanged(i.CountProfilePictures);
+                NotifyTrackableChanged(Track.CountProfilePictures);
             }
         }
 
@@ -164,7 +164,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isAppAdmin == value) return;
                 _isAppAdmin = value;
-                NotifyTrackableChanged(i.IsAppAdmin);
+                NotifyTrackableChanged(Track.IsAppAdmin);
             }
         }
 
@@ -175,7 +175,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isTester == value) return;
                 _isTester = value;
-                NotifyTrackableChanged(i.IsTester);
+                NotifyTrackableChanged(Track.IsTester);
             }
         }
 
@@ -186,8 +186,8 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_isSuspended, value, StringComparison.Ordinal)) return;
                 _isSuspended = value;
-                NotifyTrackableChanged(i.IsProfileSuspended);
-                NotifyTrackableChanged(i.IsSuspended);
+                NotifyTrackableChanged(Track.IsProfileSuspended);
+                NotifyTrackableChanged(Track.IsSuspended);
             }
         }
 
@@ -198,7 +198,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isSoftSuspended == value) return;
                 _isSoftSuspended = value;
-                NotifyTrackableChanged(i.IsSoftSuspended);
+                NotifyTrackableChanged(Track.IsSoftSuspended);
             }
         }
 
@@ -209,7 +209,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isEmailNotificationsEnabled == value) return;
                 _isEmailNotificationsEnabled = value;
-                NotifyTrackableChanged(i.IsEmailNotificationsEnabled);
+                NotifyTrackableChanged(Track.IsEmailNotificationsEnabled);
             }
         }
 
@@ -220,7 +220,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isPushNotificationsEnabled == value) return;
                 _isPushNotificationsEnabled = value;
-                NotifyTrackableChanged(i.IsPushNotificationsEnabled);
+                NotifyTrackableChanged(Track.IsPushNotificationsEnabled);
             }
         }
 
@@ -231,7 +231,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_isNewGroupNotificationsEnabled == value) return;
                 _isNewGroupNotificationsEnabled = value;
-                NotifyTrackableChanged(i.IsNewGroupNotificationsEnabled);
+                NotifyTrackableChanged(Track.IsNewGroupNotificationsEnabled);
             }
         }
 
@@ -242,7 +242,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_accountBalance == value) return;
                 _accountBalance = value;
-                NotifyTrackableChanged(i.AccountBalance);
+                NotifyTrackableChanged(Track.AccountBalance);
             }
         }
 
@@ -253,7 +253,7 @@ namespace Quavero.DTO.Responses
             {
                 if (Equals(_rating, value)) return;
                 _rating = value;
-                NotifyTrackableChanged(i.Rating);
+                NotifyTrackableChanged(Track.Rating);
             }
         }
 
@@ -264,7 +264,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_bio, value, StringComparison.Ordinal)) return;
                 _bio = value;
-                NotifyTrackableChanged(i.Bio);
+                NotifyTrackableChanged(Track.Bio);
             }
         }
 
@@ -275,7 +275,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_homeCity, value, StringComparison.Ordinal)) return;
                 _homeCity = value;
-                NotifyTrackableChanged(i.HomeCity);
+                NotifyTrackableChanged(Track.HomeCity);
             }
         }
 
@@ -286,7 +286,7 @@ namespace Quavero.DTO.Responses
             {
                 if (string.Equals(_pictureUrl, value, StringComparison.Ordinal)) return;
                 _pictureUrl = value;
-                NotifyTrackableChanged(i.PictureUrl);
+                NotifyTrackableChanged(Track.PictureUrl);
             }
         }
 
@@ -297,7 +297,7 @@ namespace Quavero.DTO.Responses
             {
                 if (_os == value) return;
                 _os = value;
-                NotifyTrackableChanged(i.Os);
+                NotifyTrackableChanged(Track.Os);
             }
         }
 

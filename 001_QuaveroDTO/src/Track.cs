@@ -11,7 +11,7 @@ namespace Quavero.DTO
     /// Handlers must read PropertyName rather than compare argument references. Two notifications
     /// for the same name always arrive as the very same object.
     /// </summary>
-    internal static class i
+    internal static class Track
     {
         /// <summary>
         /// Each string literal has to match the bound property's name exactly, including case.
