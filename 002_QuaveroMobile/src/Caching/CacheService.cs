@@ -94,12 +94,12 @@ namespace Quavero.Mobile.Caching
                 await cacher.Cache();
         }
 
-        public async Task CacheMessages(string chartRoomId)
+        public async Task CacheMessages(string chatRoomId)
         {
             // Only ChatMessageCacher has the overload that syncs a single room.
             var messageCacher = dataCachers.FirstOrDefault(x => x is ChatMessageCacher) as ChatMessageCacher;
                if(messageCacher != null)
-                await messageCacher.Cache(chartRoomId);
+                await messageCacher.Cache(chatRoomId);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Quavero.Mobile.Caching
 
 		Task CacheMessages();
 
-		Task CacheMessages(string chartRoomId);
+		Task CacheMessages(string chatRoomId);
 
 		Task CacheTransactions();
 

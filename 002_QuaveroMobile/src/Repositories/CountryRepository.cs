@@ -24,10 +24,10 @@ namespace Quavero.Mobile.Repositories
             {
 				// The query name identifies this pull of the country table.
 				string queryName = "Countries";
-				var ss = LocalTable.CreateQuery();
+				var query = LocalTable.CreateQuery();
 				// A default CancellationToken can never be cancelled, so the pull runs to
 				// completion or failure.
-				await this.PullAsync(queryName, ss, new System.Threading.CancellationToken(), new PullOptions());
+				await this.PullAsync(queryName, query, new System.Threading.CancellationToken(), new PullOptions());
             }
             catch (System.Exception ex)
             {

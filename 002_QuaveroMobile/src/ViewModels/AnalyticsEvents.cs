@@ -18,7 +18,7 @@ namespace Quavero.Mobile.ViewModels
         public const string GuestGroupRsvpChanged = "Guest Group RSVP Changed";
         public const string GuestCityClubsCitySelected = "Guest CityClubs City Selected";
         public const string GuestWhatsOnCitySelected = "Guest WhatsOn CitySelected";
-        public const string GuestEventDeleted = "Promoter Group Deleted";
+        public const string PromoterGroupDeleted = "Promoter Group Deleted";
 
         public const string PromoterEventCreated = "Promoter Event Created";
         public const string PromoterOfferMade = "Promoter Offer Made";

@@ -23,7 +23,7 @@ namespace Quavero.Mobile.ViewModels
     public class GroupChatViewModel : ChatViewModel
     {
         private readonly IGroupInvitationRepository _groupInvitationRepository;
-        private readonly IGroupRepository bpw;
+        private readonly IGroupRepository _groupRepository;
         IEnumerable<GroupInvitation> _groupInvitations;
         public GroupChatViewModel(	IMobileServiceClient mobileClient,
                                     IApp app,
@@ -54,7 +54,7 @@ namespace Quavero.Mobile.ViewModels
                                             userRepository)
 		{
 			_groupInvitationRepository = groupInvitationRepository;
-			bpw = groupReposiory;
+			_groupRepository = groupReposiory;
 		}
 
 		public override Microsoft.WindowsAzure.MobileServices.IMobileServiceTableQuery<ChatMessage> Query
@@ -174,7 +174,7 @@ namespace Quavero.Mobile.ViewModels
             if (!Group.Invitations.Any(x => x.ToId == item.FromUserId))
             {
                 // Only the first group found for that party date is used.
-                var groups = await bpw.GetGroupsWhereUserIsPart(Group.PartyDate, item.FromUserId);
+                var groups = await _groupRepository.GetGroupsWhereUserIsPart(Group.PartyDate, item.FromUserId);
                 var guestGroup = groups.FirstOrDefault();
 
                 if (guestGroup != null)

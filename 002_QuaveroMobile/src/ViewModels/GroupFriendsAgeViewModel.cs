@@ -70,11 +70,11 @@ namespace Quavero.Mobile.ViewModels
                     // The checks run in a fixed order: missing age, under 18, over 90. The first
                     // one that fails shows its alert and stops the command, so the user sees one
                     // message at a time. Ages of exactly 18 and 90 pass.
-                    var blotEmptyAge = FriendsInvitations.Any(x => !x.ToProfile.Age.HasValue);
+                    var invitationsWithoutAge = FriendsInvitations.Any(x => !x.ToProfile.Age.HasValue);
                     var invitationsBelow18 = FriendsInvitations.Any(x => x.ToProfile.Age.HasValue && x.ToProfile.Age.Value < 18);
                     var invitationsAbove90 = FriendsInvitations.Any(x => x.ToProfile.Age.HasValue && x.ToProfile.Age.Value > 90);
 
-                    if (blotEmptyAge)
+                    if (invitationsWithoutAge)
                     {
                         await Dialogs.AlertAsync(QuaveroRes.GroupFriendsAgeEmptyMessage);
                         return;

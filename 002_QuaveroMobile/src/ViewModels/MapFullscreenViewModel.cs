@@ -21,7 +21,7 @@ namespace Quavero.Mobile.ViewModels
 		private Coordinates _coordinates;
 		private Position _position;
 		private bool _showUserLocation;
-		Pin foo;
+		Pin _pin;
 
 
 		public bool ShowUserLocation
@@ -48,14 +48,14 @@ namespace Quavero.Mobile.ViewModels
 
 		public Pin Pin
 		{
-			get { return foo; }
+			get { return _pin; }
 			set
 			{
-				if (foo == value)
+				if (_pin == value)
 				{
 					return;
 				}
-				foo = value;
+				_pin = value;
 				OnPropertyChanged(nameof(Pin));
 			}
 		}

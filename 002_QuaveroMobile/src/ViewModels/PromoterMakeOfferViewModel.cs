@@ -892,10 +892,10 @@ namespace Quavero.Mobile.ViewModels
             // are added back from the city's clubs so those offers stay visible. Ids not found in
             // the city's clubs are dropped.
             var alreadyOfferedClubsThatDoesntHadClubListings = Model.Group.Offers.Where(x => clubs.All(y => y.Id != x.ClubId)).Select(x => x.ClubId).ToList();
-            var cities = await _clubRepository.GetClubsForCity(Model.Group.CityId, false);
+            var cityClubs = await _clubRepository.GetClubsForCity(Model.Group.CityId, false);
             foreach (var clubId in alreadyOfferedClubsThatDoesntHadClubListings)
             {
-                var club = cities.FirstOrDefault(x => x.Id == clubId);
+                var club = cityClubs.FirstOrDefault(x => x.Id == clubId);
                 if (club != null)
                 {
                     clubs.Add(club);

@@ -22,19 +22,19 @@ namespace Quavero.Mobile.ViewModels
 		{
 		}
 
-        int rateAppStar;
+        int _rateAppStar;
         /// <summary>
-        /// Private accessor over the rateAppStar field; the public RateAppStar reads and writes
+        /// Private accessor over the _rateAppStar field; the public RateAppStar reads and writes
         /// through it.
         /// </summary>
-        int rateAppStar2
+        int rateAppStar
         {
-            get { return rateAppStar; }
+            get { return _rateAppStar; }
             set
             {
-                if (rateAppStar == value)
+                if (_rateAppStar == value)
                     return;
-                rateAppStar = value;
+                _rateAppStar = value;
                 OnPropertyChanged("RateAppStar");
                 OnPropertyChanged("IsDoneEnable");
                 OnPropertyChanged("rateAppStar");
@@ -42,12 +42,12 @@ namespace Quavero.Mobile.ViewModels
         }
         public int RateAppStar
         {
-            get { return rateAppStar2; }
+            get { return rateAppStar; }
             set
             {
                 if (RateAppStar == value)
                     return;
-                rateAppStar2 = value;
+                rateAppStar = value;
                 OnPropertyChanged("RateAppStar");
                 OnPropertyChanged("IsDoneEnable");
             }

@@ -59,11 +59,11 @@ namespace Quavero.Mobile.ViewModels
 
                     // The checks run in order: missing age, under 18, over 90. Only the first
                     // failure is shown. Ages 18 and 90 are accepted.
-                    var blotEmptyAge = FriendsInvitations.Any(x => !x.Friend.Profile.Age.HasValue);
+                    var invitationsWithoutAge = FriendsInvitations.Any(x => !x.Friend.Profile.Age.HasValue);
                     var invitationsBelow18 = FriendsInvitations.Any(x => x.Friend.Profile.Age.HasValue && x.Friend.Profile.Age.Value < 18);
                     var invitationsAbove90 = FriendsInvitations.Any(x => x.Friend.Profile.Age.HasValue && x.Friend.Profile.Age.Value > 90);
 
-                    if (blotEmptyAge)
+                    if (invitationsWithoutAge)
                     {
                         await Dialogs.AlertAsync(QuaveroRes.GroupFriendsAgeEmptyMessage);
                         return;

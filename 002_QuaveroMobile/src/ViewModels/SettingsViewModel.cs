@@ -148,7 +148,7 @@ namespace Quavero.Mobile.ViewModels
 				{
 					IsChecked = App.AdminMode,
 					DisplayName = QuaveroRes.AdminMode,
-					Command = AppAminChanged,
+					Command = AdminModeChanged,
 				};
 
 
@@ -238,7 +238,7 @@ namespace Quavero.Mobile.ViewModels
 			}
 		}
 
-		private ICommand AppAminChanged
+		private ICommand AdminModeChanged
 		{
 			get
 			{
