@@ -480,7 +480,6 @@ namespace Quavero.Mobile
                 await InitializeRESTService();
 
                 //Keep the service awake
-                //this was causing problems with BI1-1821 for some reason so I needed to add a try/catch 
                 try
                 {
                     // Must come after InitializeRESTService, which is expected to set

@@ -48,7 +48,7 @@ namespace Quavero.Mobile.PushHandlers
                 var incomingSurvey = JsonConvert.DeserializeObject<Survey>(notification.AdditionalData);
                 // A booking confirmation is cached only if the group has none yet, so this handler
                 // never adds a second one for a group. Other survey types are always upserted.
-                if (incomingSurvey != null && (incomingSurvey.SurveyType != (SurveyType.BookingConfirmation) || await IsBookingConfirmationNotExists(incomingSurvey.GroupId)))
+                if (incomingSurvey != null && (incomingSurvey.SurveyType != SurveyType.BookingConfirmation || await IsBookingConfirmationNotExists(incomingSurvey.GroupId)))
                 {
                     var survey = incomingSurvey;
                     // Attaches the cached group before storing the survey; this is null if the
@@ -68,12 +68,12 @@ namespace Quavero.Mobile.PushHandlers
             var survey = JsonConvert.DeserializeObject<Survey>(notification.AdditionalData);
             if (survey != null)
             {
-                if (survey.SurveyType == (SurveyType.BookingConfirmation))
+                if (survey.SurveyType == SurveyType.BookingConfirmation)
                 {
                     // Looked up by group rather than by Id, because the cached confirmation may be
                     // an earlier one than the incoming survey. SingleOrDefault throws when several
                     // match.
-                    var surveys = await _surveyRepository.GetAll(x => x.GroupId == survey.GroupId && x.SurveyType == (SurveyType.BookingConfirmation));
+                    var surveys = await _surveyRepository.GetAll(x => x.GroupId == survey.GroupId && x.SurveyType == SurveyType.BookingConfirmation);
                     var confirmation = surveys.SingleOrDefault();
                     if (confirmation != null)
                     {

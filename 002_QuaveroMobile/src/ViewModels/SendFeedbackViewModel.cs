@@ -381,7 +381,7 @@ namespace Quavero.Mobile.ViewModels
 				_lastFeedbackDate = DateTime.Now;
 
 				// Re-enable the send button after a delay.
-				await Task.Delay(10000)
+				await Task.Delay(DisableSendButtonTimeout)
 					.ContinueWith(_ => CanSendFeedback = true);
 				return;
 			}
