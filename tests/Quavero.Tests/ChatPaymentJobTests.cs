@@ -26,14 +26,14 @@ using Xunit;
 
 namespace Quavero.Tests
 {
-	// Jobs K1-K5 (chats through the backend's ChatHub, the other side being a second hub client) and L1-L5
-	// (transactions and payment), in the app started as the host starts it, signed in as the guest.
+	// Chats through the backend's ChatHub (the other side being a second hub client) and transactions and
+	// payment, in the app started as the host starts it, signed in as the guest.
 	public class ChatPaymentJobTests
 	{
 		const string London = "e0b2cf28fd6b44dfb0a2acbc4beb6e65";
 
 		[Fact]
-		public async Task K1_group_chat_message_and_photo_go_both_ways_through_the_hub_and_show_seen_by()
+		public async Task group_chat_message_and_photo_go_both_ways_through_the_hub_and_show_seen_by()
 		{
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup(London);
@@ -68,7 +68,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task K1_tap_on_a_sender_from_another_group_opens_their_group()
+		public async Task tap_on_a_sender_from_another_group_opens_their_group()
 		{
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup(London);
@@ -89,7 +89,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task K2_offer_chat_reaches_the_promoter_gives_the_call_tip_once_and_calls_through_the_exchange()
+		public async Task offer_chat_reaches_the_promoter_gives_the_call_tip_once_and_calls_through_the_exchange()
 		{
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup("P");
@@ -116,7 +116,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task K2_a_message_of_the_guest_blocked_by_the_server_opens_the_keep_contact_in_the_app_notice()
+		public async Task a_message_of_the_guest_blocked_by_the_server_opens_the_keep_contact_in_the_app_notice()
 		{
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup("P");
@@ -138,7 +138,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task K2_skipping_the_offer_unaccepts_it_and_shows_the_other_offers_of_the_group()
+		public async Task skipping_the_offer_unaccepts_it_and_shows_the_other_offers_of_the_group()
 		{
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup(London, inDays: 1);
@@ -158,7 +158,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task K4_history_of_an_offer_chat_opens_read_only_from_the_transaction()
+		public async Task history_of_an_offer_chat_opens_read_only_from_the_transaction()
 		{
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup(London);
@@ -174,7 +174,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task K5_contact_chat_reaches_the_contact_shows_seen_and_resets_the_unread_count_on_closing()
+		public async Task contact_chat_reaches_the_contact_shows_seen_and_resets_the_unread_count_on_closing()
 		{
 			await using var s = await Session.StartAsync();
 			var mine = await s.Insert("Friendship", new JObject { ["UserId"] = s.UserId, ["FriendUserId"] = s.FriendId, ["CountNewMessages"] = 3 });
@@ -196,7 +196,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task L1_transactions_are_listed_by_day_with_the_balance_and_a_payout_request_is_still_in_development()
+		public async Task transactions_are_listed_by_day_with_the_balance_and_a_payout_request_is_still_in_development()
 		{
 			await using var s = await Session.StartAsync(balance: 25);
 			var group = await s.CreateGroup(London);
@@ -215,7 +215,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task L2_L3_transaction_tapped_in_the_list_shows_its_details_and_is_confirmed_on_the_backend()
+		public async Task transaction_tapped_in_the_list_shows_its_details_and_is_confirmed_on_the_backend()
 		{
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup(London);
@@ -231,7 +231,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task L4_challenge_needs_a_reason_and_is_saved_with_it()
+		public async Task challenge_needs_a_reason_and_is_saved_with_it()
 		{
 			await using var s = await Session.StartAsync();
 			var group = await s.CreateGroup(London);
@@ -250,7 +250,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task L5_a_pending_transaction_paid_by_card_is_refused_by_the_card_check_declined_by_billing_and_accepted_through_3d_secure_when_billing_accepts()
+		public async Task a_pending_transaction_paid_by_card_is_refused_by_the_card_check_declined_by_billing_and_accepted_through_3d_secure_when_billing_accepts()
 		{
 			await using var s = await Session.StartAsync();
 			var detail = await s.OpenTransaction(null, TransactionType.FutureRelease, TransactionStatus.Pending);
@@ -291,7 +291,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task L5_a_payment_page_left_at_the_bank_page_does_not_pay_again_when_a_later_payment_is_authorised()
+		public async Task a_payment_page_left_at_the_bank_page_does_not_pay_again_when_a_later_payment_is_authorised()
 		{
 			await using var s = await Session.StartAsync();
 			var detail = await s.OpenTransaction(null, TransactionType.FutureRelease, TransactionStatus.Pending);

@@ -22,14 +22,14 @@ using Xunit;
 
 namespace Quavero.Tests
 {
-	// City and country (C1-C5), clubs (D1-D7), club nights (E1-E5), the blog (S1-S3) and the media galleries (R1-R3),
+	// City and country, clubs, club nights, the blog and the media galleries,
 	// in the app started as the host starts it against the seed: London (The Vault, Skyline Terrace) and Paris.
 	public class CityClubBlogJobTests
 	{
 		const string London = "e0b2cf28fd6b44dfb0a2acbc4beb6e65", Vault = "c1a0000000000000000000000000london";
 
 		[Fact]
-		public async Task C1_the_first_start_picks_a_city_then_the_guest_app_opens_with_its_clubs_cached()
+		public async Task the_first_start_picks_a_city_then_the_guest_app_opens_with_its_clubs_cached()
 		{
 			await using var s = await Session.StartAsync(city: false);
 			var pick = await s.Shown<InitialCitySelectionViewModel>();
@@ -50,7 +50,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task E1_D1_C2_whats_on_and_the_clubs_tab_show_the_city_and_follow_the_city_picked_in_the_toolbar()
+		public async Task whats_on_and_the_clubs_tab_show_the_city_and_follow_the_city_picked_in_the_toolbar()
 		{
 			await using var s = await Session.StartAsync();
 			var whatsOn = s.Tab<WhatsOnViewModel>();
@@ -80,7 +80,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task C3_a_guest_who_has_not_signed_in_votes_for_a_missing_city_and_is_offered_a_listed_one_instead()
+		public async Task a_guest_who_has_not_signed_in_votes_for_a_missing_city_and_is_offered_a_listed_one_instead()
 		{
 			await using var s = await Session.StartAsync();
 			var vote = await s.VoteForCity();
@@ -99,7 +99,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task C4_a_promoter_makes_the_city_shown_his_clubbing_city()
+		public async Task a_promoter_makes_the_city_shown_his_clubbing_city()
 		{
 			await using var s = await Session.StartAsync(user: UserType.Promoter);
 			var unseen = await s.WaitFor(() => s.Tabs.OfType<UnseenGroupsViewModel>().FirstOrDefault());
@@ -115,7 +115,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task C5_a_phone_contact_gets_the_country_code_picked_and_a_wrong_code_is_refused()
+		public async Task a_phone_contact_gets_the_country_code_picked_and_a_wrong_code_is_refused()
 		{
 			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
 			var result = await s.Begin(() => s.Navigation.NavigateToAddEditModel<SelectCountryCodeViewModel, PhoneContactFriendship>(new PhoneContactFriendship()));
@@ -135,7 +135,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task D2_R1_R3_a_club_shows_its_schedule_nights_and_gallery_and_a_photo_opens_zoomed_for_a_guest_signed_out()
+		public async Task a_club_shows_its_schedule_nights_and_gallery_and_a_photo_opens_zoomed_for_a_guest_signed_out()
 		{
 			await using var s = await Session.StartAsync();
 			var club = await s.OpenClub("The Vault");
@@ -152,7 +152,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task D3_the_club_address_is_geocoded_onto_the_map_and_opened_in_the_maps_app()
+		public async Task the_club_address_is_geocoded_onto_the_map_and_opened_in_the_maps_app()
 		{
 			await using var s = await Session.StartAsync();
 			var club = await s.OpenClub("Skyline Terrace");
@@ -167,7 +167,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task D4_a_club_gets_its_working_days_and_a_price_and_a_blank_name_is_refused()
+		public async Task a_club_gets_its_working_days_and_a_price_and_a_blank_name_is_refused()
 		{
 			await using var s = await Session.StartAsync(user: UserType.Admin);
 			var club = await s.OpenClub("The Vault");
@@ -194,7 +194,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task D6_D5_a_club_is_searched_and_a_venue_added_while_picking_one_and_a_nameless_venue_is_refused()
+		public async Task a_club_is_searched_and_a_venue_added_while_picking_one_and_a_nameless_venue_is_refused()
 		{
 			await using var s = await Session.StartAsync(user: UserType.Promoter);
 			var picked = await s.Begin(() => s.Navigation.NavigateToSingleSelection<ClubSearchViewModel, Club>());
@@ -219,7 +219,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task D7_several_clubs_of_the_city_are_picked_and_a_club_picked_before_is_let_go()
+		public async Task several_clubs_of_the_city_are_picked_and_a_club_picked_before_is_let_go()
 		{
 			await using var s = await Session.StartAsync();
 			var skyline = (await s.Rows("Club")).Single(c => (string)c["Name"] == "Skyline Terrace").ToObject<Club>();
@@ -234,7 +234,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task E3_E4_a_night_shows_its_club_and_table_prices_and_asking_for_the_guest_list_starts_a_group()
+		public async Task a_night_shows_its_club_and_table_prices_and_asking_for_the_guest_list_starts_a_group()
 		{
 			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
 			var night = await s.OpenNight("Friday Night at The Vault");
@@ -249,7 +249,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task E5_the_offers_list_shows_the_nights()
+		public async Task the_offers_list_shows_the_nights()
 		{
 			await using var s = await Session.StartAsync();
 			await s.Main(() => s.Navigation.NavigateToAsync<OffersViewModel>());
@@ -259,7 +259,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task E2_R2_R3_F18_a_girl_joins_a_boys_table_from_also_going_out_with_a_guest_list_made_on_the_way_which_he_sees_there()
+		public async Task a_girl_joins_a_boys_table_from_also_going_out_with_a_guest_list_made_on_the_way_which_he_sees_there()
 		{
 			await using var s = await Session.StartAsync();
 			var bob = await s.Person("bob@example.com", "Bob", Gender.Male);
@@ -285,7 +285,7 @@ namespace Quavero.Tests
 			await s.Main(async () => (await s.Shown<GroupPayForTableViewModel>()).PayNowCommand.Execute(null));
 			var bobs = await s.WaitFor(async () => await s.FindRowOrNull("Group", g => (string)g["AdminId"] == bob));
 
-			// Dana: Bob's table is going out too (E2); its gallery shows him (R2), a photo opens (R3).
+			// Dana: Bob's table is going out too; its gallery shows him, a photo opens.
 			await s.SignIn(dana);
 			var bar = await s.WaitFor(() => s.Tab<WhatsOnViewModel>().AlsoGoingOutMedias?.SingleOrDefault());
 			Assert.Equal(bob, bar.UserProfileId);
@@ -296,7 +296,7 @@ namespace Quavero.Tests
 			await s.Shown<PhotoDetailViewModel>();
 			await s.Main(() => s.Navigation.PopAsync());
 
-			// Join: without a guest list that night she makes one with the wizard, and is back on the gallery, her request sent once (F18).
+			// Join: without a guest list that night she makes one with the wizard, and is back on the gallery, her request sent once.
 			await s.Main(() => gallery.ToolbarItems.Single(x => x.Text == QuaveroRes.Join).Command.Execute(null));
 			await s.Main(async () => (await s.Shown<NoGuestListViewModel>()).RequestGuestListCommand.Execute(null));
 			await s.Main(async () => (await s.Shown<GroupConfirmationDateViewModel>()).NextCommand.Execute(null));
@@ -313,13 +313,13 @@ namespace Quavero.Tests
 			Assert.Single(await s.Rows("ChatMessage"), m => (string)m["Message"] == request && (string)m["ChatRoomId"] == (string)bobs["id"]);
 			var danas = Assert.Single(await s.Rows("Group"), g => (string)g["AdminId"] == dana);
 
-			// Bob: Dana's guest list is going out too (E2).
+			// Bob: Dana's guest list is going out too.
 			await s.SignIn(bob);
 			await s.AlsoGoingOut((string)danas["id"]);
 		}
 
 		[Fact]
-		public async Task S1_S2_S3_the_blog_lists_posts_by_category_opens_one_and_the_drawer_opens_make_money()
+		public async Task the_blog_lists_posts_by_category_opens_one_and_the_drawer_opens_make_money()
 		{
 			await using var s = await Session.StartAsync(user: UserType.GeneralUser);
 			await s.Main(() => s.Drawer.GotoBlog.Execute(null));

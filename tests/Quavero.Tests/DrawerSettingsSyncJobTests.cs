@@ -29,14 +29,14 @@ using Xunit;
 
 namespace Quavero.Tests
 {
-	// Settings (U1-U3), the drawer and its pages (V1-V5), the guest/promoter switch (W1-W3, W5) and caching, sync,
-	// telemetry and links (Y1-Y7), from the drawer of the app started as the host starts it, signed in as Max (London).
+	// Settings, the drawer and its pages, the guest/promoter switch and caching, sync,
+	// telemetry and links, from the drawer of the app started as the host starts it, signed in as Max (London).
 	public class DrawerSettingsSyncJobTests
 	{
 		const string London = "e0b2cf28fd6b44dfb0a2acbc4beb6e65";
 
 		[Fact]
-		public async Task V1_U1_the_drawer_shows_the_user_and_reloads_him_and_settings_save_the_notification_switches()
+		public async Task the_drawer_shows_the_user_and_reloads_him_and_settings_save_the_notification_switches()
 		{
 			await using var s = await S.StartAsync();
 			Assert.Equal("Max", s.Drawer.UserName);
@@ -60,7 +60,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task U2_clearing_the_cache_keeps_clubs_and_logging_out_opens_the_guest_view()
+		public async Task clearing_the_cache_keeps_clubs_and_logging_out_opens_the_guest_view()
 		{
 			await using var s = await S.StartAsync();
 			var clubs = s.Resolve<IClubRepository>();
@@ -81,7 +81,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task U3_Y2_an_admin_sets_admin_mode_and_the_tester_flag_sends_a_test_push_and_wipes_the_database_at_the_next_launch()
+		public async Task an_admin_sets_admin_mode_and_the_tester_flag_sends_a_test_push_and_wipes_the_database_at_the_next_launch()
 		{
 			await using var s = await S.StartAsync(profile: new JObject { ["IsAppAdmin"] = true });
 			var settings = await s.OpenSettings();
@@ -101,7 +101,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task V2_V5_W5_help_tells_how_to_go_out_go_out_starts_the_group_wizard_and_home_returns_to_the_main_view()
+		public async Task help_tells_how_to_go_out_go_out_starts_the_group_wizard_and_home_returns_to_the_main_view()
 		{
 			await using var s = await S.StartAsync();
 			await s.Tap(QuaveroRes.HowToGoOut);
@@ -115,7 +115,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task V3_feedback_written_offline_is_sent_once_back_online()
+		public async Task feedback_written_offline_is_sent_once_back_online()
 		{
 			await using var s = await S.StartAsync();
 			await s.Online(false);
@@ -131,7 +131,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task V4_about_copies_the_version_and_opens_the_terms_and_the_links()
+		public async Task about_copies_the_version_and_opens_the_terms_and_the_links()
 		{
 			await using var s = await S.StartAsync();
 			await s.Tap("About");
@@ -148,7 +148,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task W1_applying_for_promoter_access_asks_for_a_phone_then_sends_the_clubs_picked_as_the_application()
+		public async Task applying_for_promoter_access_asks_for_a_phone_then_sends_the_clubs_picked_as_the_application()
 		{
 			await using var s = await S.StartAsync(profile: new JObject { ["PhoneNumber"] = null });
 			await s.Tap("ApplyForPromoterAccess");
@@ -179,7 +179,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task W2_a_retailer_switches_to_promoter_mode_once_his_phone_is_valid_and_the_terms_accepted_and_back_at_once()
+		public async Task a_retailer_switches_to_promoter_mode_once_his_phone_is_valid_and_the_terms_accepted_and_back_at_once()
 		{
 			await using var s = await S.StartAsync(UserType.Retailer, profile: new JObject { ["PhoneNumber"] = "07911 123456" });
 			await s.Tap("SwitchFromGuestMode");
@@ -202,7 +202,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task W3_a_user_type_change_by_push_updates_the_drawer_and_its_tap_opens_promoter_mode()
+		public async Task a_user_type_change_by_push_updates_the_drawer_and_its_tap_opens_promoter_mode()
 		{
 			await using var s = await S.StartAsync();
 			var change = new PushNotification { Type = PushNotificationType.ChangeUserType, ToId = s.UserId,
@@ -218,7 +218,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Y1_the_start_of_a_signed_in_user_caches_his_memberships_and_the_countries()
+		public async Task the_start_of_a_signed_in_user_caches_his_memberships_and_the_countries()
 		{
 			await using var s = await S.StartAsync(seed: s => s.Insert("Membership", new JObject { ["UserId"] = s.UserId, ["Type"] = "TableBlock", ["Value"] = "2", ["AccessType"] = 0 }));
 			await s.WaitUntil(async () => (await s.Resolve<IMembershipRepository>().GetAll(m => m.UserId == s.UserId, false)).Any());
@@ -226,7 +226,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Y2_a_setting_changed_offline_reaches_the_backend_once_back_online()
+		public async Task a_setting_changed_offline_reaches_the_backend_once_back_online()
 		{
 			await using var s = await S.StartAsync();
 			var settings = await s.OpenSettings();
@@ -243,7 +243,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Y2_a_setting_saved_on_a_stale_profile_meets_the_newer_row_and_the_server_copy_is_kept()
+		public async Task a_setting_saved_on_a_stale_profile_meets_the_newer_row_and_the_server_copy_is_kept()
 		{
 			await using var s = await S.StartAsync();
 			var settings = await s.OpenSettings();
@@ -257,7 +257,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Y3_a_list_shows_the_local_rows_offline_and_the_backend_rows_once_refreshed_online()
+		public async Task a_list_shows_the_local_rows_offline_and_the_backend_rows_once_refreshed_online()
 		{
 			await using var s = await S.StartAsync();
 			var clubs = s.Tab<CityClubsViewModel>();
@@ -276,7 +276,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Y4_a_chat_message_written_offline_is_uploaded_when_the_app_goes_to_sleep()
+		public async Task a_chat_message_written_offline_is_uploaded_when_the_app_goes_to_sleep()
 		{
 			await using var s = await S.StartAsync();
 			await s.Online(false);
@@ -289,7 +289,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Y5_Y6_images_are_loaded_again_once_the_image_cache_is_invalidated_and_page_views_and_errors_are_reported()
+		public async Task images_are_loaded_again_once_the_image_cache_is_invalidated_and_page_views_and_errors_are_reported()
 		{
 			using var trace = new TraceLines();
 			await using var s = await S.StartAsync();
@@ -312,7 +312,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Y7_the_link_the_app_was_opened_with_is_kept_and_the_clubs_shown_are_registered_as_app_links()
+		public async Task the_link_the_app_was_opened_with_is_kept_and_the_clubs_shown_are_registered_as_app_links()
 		{
 			await using var s = await S.StartAsync(openUrl: "clubbable://club/the-vault");
 			Assert.Equal("clubbable://club/the-vault", s.App.OpenUrl);

@@ -23,13 +23,13 @@ using Xunit;
 
 namespace Quavero.Tests
 {
-	// Group details and invitations (G1-G9), contacts and friends (Q1-Q6) and the profile (O1-O4, O7), in the app
+	// Group details and invitations, contacts and friends and the profile, in the app
 	// started as the host starts it, signed in as Ann, a guest in London; Bob is invited to her group, Carl is her
 	// contact, Dana has another group that night and Nina is invited without the app.
 	public class GroupContactProfileJobTests
 	{
 		[Fact]
-		public async Task G1_G2_G3_my_groups_tab_opens_the_group_with_its_club_invitations_and_counters_and_the_title_is_set()
+		public async Task my_groups_tab_opens_the_group_with_its_club_invitations_and_counters_and_the_title_is_set()
 		{
 			await using var s = await Session.StartAsync();
 			var group = s.Group;
@@ -47,7 +47,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task G4_an_invitee_answers_the_invitation()
+		public async Task an_invitee_answers_the_invitation()
 		{
 			await using var s = await Session.StartAsync(asBob: true);
 			var group = s.Group;
@@ -60,7 +60,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task G5_Q5_more_friends_are_invited_from_the_app_contacts()
+		public async Task more_friends_are_invited_from_the_app_contacts()
 		{
 			await using var s = await Session.StartAsync();
 			var group = s.Group;
@@ -77,7 +77,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task G5_F11_a_girl_without_the_app_is_invited_with_her_photo_and_an_age_which_must_be_given()
+		public async Task a_girl_without_the_app_is_invited_with_her_photo_and_an_age_which_must_be_given()
 		{
 			await using var s = await Session.StartAsync();
 			MediaPickerService.PicturePath = s.Picture();
@@ -113,7 +113,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task G6_the_organiser_calls_texts_mails_edits_and_removes_an_invitee_without_the_app()
+		public async Task the_organiser_calls_texts_mails_edits_and_removes_an_invitee_without_the_app()
 		{
 			await using var s = await Session.StartAsync();
 			var group = s.Group;
@@ -165,7 +165,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task G7_G8_the_other_groups_of_the_night_are_listed_and_one_is_invited_to_the_vip_table()
+		public async Task the_other_groups_of_the_night_are_listed_and_one_is_invited_to_the_vip_table()
 		{
 			await using var s = await Session.StartAsync();
 			var group = s.Group;
@@ -185,7 +185,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task G9_the_organiser_deletes_the_group_giving_a_reason()
+		public async Task the_organiser_deletes_the_group_giving_a_reason()
 		{
 			await using var s = await Session.StartAsync();
 			var group = s.Group;
@@ -208,7 +208,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Q1_Q2_Q3_contacts_show_unread_counts_and_a_user_found_by_name_is_added_shows_on_the_tab_opens_her_chat_and_is_removed()
+		public async Task contacts_show_unread_counts_and_a_user_found_by_name_is_added_shows_on_the_tab_opens_her_chat_and_is_removed()
 		{
 			await using var s = await Session.StartAsync();
 			var contacts = s.Tab<ContactsListViewModel>();
@@ -240,7 +240,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task Q4_Q6_O7_the_drawer_copies_the_referral_code_texts_phone_contacts_lists_the_newest_users_to_an_admin_and_opens_the_model_page()
+		public async Task the_drawer_copies_the_referral_code_texts_phone_contacts_lists_the_newest_users_to_an_admin_and_opens_the_model_page()
 		{
 			await using var s = await Session.StartAsync(admin: true);
 			s.Choose(string.Format(QuaveroRes.CopyReferralCode, s.Ann));
@@ -267,7 +267,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task O1_O3_O4_my_profile_takes_a_cropped_photo_uploads_it_and_the_gallery_deletes_it()
+		public async Task my_profile_takes_a_cropped_photo_uploads_it_and_the_gallery_deletes_it()
 		{
 			await using var s = await Session.StartAsync();
 			MediaPickerService.PicturePath = s.Picture(40, 30);
@@ -286,7 +286,7 @@ namespace Quavero.Tests
 				Assert.Equal("https://media-storage.example/medias/" + s.Ann + "1", (string)media["Url"]);
 				Assert.All(s.Backend.Server.Records("Blob"), blob => Assert.Equal((30, 30), s.Size(Convert.FromBase64String((string)blob["data"]))));
 
-				// O4: the photo made the profile picture, then deleted.
+				// The photo made the profile picture, then deleted.
 				await s.Main(() => profile.OpenGallery.Execute(profile.ProfileMedias.First()));
 				var gallery = await s.Shown<MediaGalleryViewModel>();
 				await s.Main(() => gallery.MakeProfilePictureCommand.Execute(gallery.Medias.Single()));
@@ -306,7 +306,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task O3_O4_three_photos_taken_show_three_on_my_profile_and_the_first_made_profile_picture_is_served_as_mine()
+		public async Task three_photos_taken_show_three_on_my_profile_and_the_first_made_profile_picture_is_served_as_mine()
 		{
 			await using var s = await Session.StartAsync();
 			await s.Main(() => s.Drawer.GotoProfile.Execute(null));
@@ -335,7 +335,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task O2_my_profile_is_edited_and_each_wrong_field_is_reported()
+		public async Task my_profile_is_edited_and_each_wrong_field_is_reported()
 		{
 			await using var s = await Session.StartAsync();
 			await s.Main(() => s.Drawer.GotoProfile.Execute(null));

@@ -20,12 +20,12 @@ using static Quavero.Tests.Support.AppSession;
 
 namespace Quavero.Tests
 {
-	// The group wizard (F1-F18) in the app started as the host starts it, signed in as Ann, a guest in London whose
+	// The group wizard in the app started as the host starts it, signed in as Ann, a guest in London whose
 	// contact on the app is Carl. The Vault has a night and a table two days from now.
 	public class GroupWizardJobTests
 	{
 		[Fact]
-		public async Task F1_to_F11_F15_F17_a_guest_list_with_an_app_contact_and_anonymous_invitees_is_saved_and_shows_in_my_groups()
+		public async Task a_guest_list_with_an_app_contact_and_anonymous_invitees_is_saved_and_shows_in_my_groups()
 		{
 			await using var s = await Session.StartAsync();
 			MediaPickerService.PicturePath = s.Picture();
@@ -71,7 +71,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task F1_F3_F4_F12_F13_a_table_booking_is_saved_and_ends_at_the_declined_payment()
+		public async Task a_table_booking_is_saved_and_ends_at_the_declined_payment()
 		{
 			await using var s = await Session.StartAsync(dateOfBirth: true, photo: true);
 			var how = await s.StartWizard(s.Tab<WhatsOnViewModel>().NewGroup);
@@ -111,10 +111,10 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task F6_F9_F15_a_missing_head_count_and_a_refused_date_of_birth_show_their_message_and_a_test_party_is_cancelled()
+		public async Task a_missing_head_count_and_a_refused_date_of_birth_show_their_message_and_a_test_party_is_cancelled()
 		{
 			await using var s = await Session.StartAsync(photo: true, carlsGender: Gender.Unknown);
-			// Ann has just renamed herself with Edit profile (Y2): her date of birth below reaches the backend too.
+			// Ann has just renamed herself with Edit profile: her date of birth below reaches the backend too.
 			await s.Main(() => s.Drawer.GotoProfile.Execute(null));
 			var profile = await s.Shown<UserProfileDetailsViewModel>();
 			await s.Main(() => profile.ToolbarItems.Single(t => t.Text == QuaveroRes.EditProfile).Command.Execute(null));
@@ -153,7 +153,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task F1_F18_the_other_starts_open_the_wizard_and_a_gallery_join_starts_at_the_party_date()
+		public async Task the_other_starts_open_the_wizard_and_a_gallery_join_starts_at_the_party_date()
 		{
 			await using var s = await Session.StartAsync();
 			await s.Main(() => s.Tab<ContactsListViewModel>().NewGroup.Execute(null));
@@ -170,7 +170,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task F8_F16_F7_a_girl_going_out_alone_gives_her_gender_and_chooses_between_a_vip_package_and_no_offer()
+		public async Task a_girl_going_out_alone_gives_her_gender_and_chooses_between_a_vip_package_and_no_offer()
 		{
 			await using var s = await Session.StartAsync(dateOfBirth: true, photo: true, annsGender: Gender.Unknown);
 			var how = await s.StartWizard(s.Tab<MyGroupsViewModel>().NewGroup);
@@ -182,19 +182,19 @@ namespace Quavero.Tests
 			await s.Main(async () => (await s.Shown<GroupWhoViewModel>()).NextCommand.Execute(null));
 			await s.Main(async () => (await s.Shown<GroupAppContactsViewModel>()).NextCommand.Execute(null));
 
-			// F8: no gender yet, so it is asked before the head count and kept on her profile.
+			// No gender yet, so it is asked before the head count and kept on her profile.
 			await s.Main(async () => (await s.Shown<GroupGenderViewModel>()).SetGender.Execute(QuaveroRes.FemaleGender));
 			var confirmation = await s.Shown<GroupConfirmationViewModel>();
 			Assert.Equal((1, 0, true), (confirmation.GirlsCount, confirmation.BoysCount, confirmation.IsFemaleAdmin));
 			await s.WaitUntil(async () => (await s.Row("UserProfile", s.Ann))["Gender"].ToObject<Gender>() == Gender.Female);
 
-			// F16: "with friends" goes back to the head count, "only me" on to the girls-only choice.
+			// "With friends" goes back to the head count, "only me" on to the girls-only choice.
 			await s.Main(() => confirmation.NextCommand.Execute(null));
 			await s.Main(async () => (await s.Shown<GroupWithoutInvitationViewModel>()).GoingOutWithFriendCommand.Execute(null));
 			await s.Main(async () => (await s.Shown<GroupConfirmationViewModel>()).NextCommand.Execute(null));
 			await s.Main(async () => (await s.Shown<GroupWithoutInvitationViewModel>()).OnlyMeGettingOutCommand.Execute(null));
 
-			// F7: a VIP package at the one venue picked goes to its tables; with no offer the group is a standard one.
+			// A VIP package at the one venue picked goes to its tables; with no offer the group is a standard one.
 			var noBoys = await s.Shown<GroupNoBoysViewModel>();
 			await s.Main(() => noBoys.NoBoysRequestVipCommand.Execute(null));
 			var table = await s.Shown<GroupSelectTableViewModel>();
@@ -206,7 +206,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task F18_a_boy_invited_from_a_guest_list_gallery_without_a_table_starts_a_table_booking_and_is_refused_with_a_guest_list_of_his_own()
+		public async Task a_boy_invited_from_a_guest_list_gallery_without_a_table_starts_a_table_booking_and_is_refused_with_a_guest_list_of_his_own()
 		{
 			await using var s = await Session.StartAsync(annsGender: Gender.Male);
 			var partyDate = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(2), TimeSpan.Zero);

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Quavero.Tests
 {
-	// Login, session and logout (jobs B1-B9): the app started as the host starts it against the stand-in backend, by a
+	// Login, session and logout: the app started as the host starts it against the stand-in backend, by a
 	// guest who has picked a city; each login starts from the drawer's Login item.
 	public class LoginJobTests
 	{
@@ -53,7 +53,7 @@ namespace Quavero.Tests
 			var login = await run.OpenLogin();
 			var button = await run.Main(() => ((Page)run.CurrentPage()).FindByName<FacebookLoginButton>("btnFacebookLogin"));
 
-			// B7: the "no Facebook" notice, logged as a Facebook event, and a failed native login reported.
+			// The "no Facebook" notice, logged as a Facebook event, and a failed native login reported.
 			await run.Main(() => login.DoNotWantFBLoginCommand.Execute(null));
 			await run.WaitFor(() => run.Alerts.Count == 1 ? "" : null);
 			Assert.Equal(string.Format(QuaveroRes.OnlySupportFBLogin, QuaveroRes.WeWillNotPostAnything), run.Alerts[0]);

@@ -21,39 +21,39 @@ using Xunit;
 
 namespace Quavero.Tests
 {
-	// Offers (H1-H6, I1-I9) and promoter events (J1-J8) in the app started as the host starts it against one backend:
+	// Offers and promoter events in the app started as the host starts it against one backend:
 	// Ann, a guest in London, makes a guest list for The Vault's night with the group wizard, Bob, her contact on the
 	// app, invited; Pat is a promoter there. Each side signs in on its own data folder.
 	public class OfferEventJobTests
 	{
 		[Fact]
-		public async Task I1_I3_I4_I2_the_wizards_group_is_on_the_new_tab_with_its_true_counts_and_after_an_offer_on_the_seen_tab()
+		public async Task the_wizards_group_is_on_the_new_tab_with_its_true_counts_and_after_an_offer_on_the_seen_tab()
 		{
 			await using var s = await Session.StartAsync();
 
-			// Pat: Ann's group in the new tab (I1), opened with its two members and one requested night (I3), offered a
-			// guest list at The Vault for a girl and a boy (I4).
+			// Pat: Ann's group in the new tab, opened with its two members and one requested night, offered a
+			// guest list at The Vault for a girl and a boy.
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
 			var (group, _) = await s.PatOffers(Session.Vault);
 			Assert.Equal((2, 1), await s.Main(() => (group.InvitationsMedias.Count, group.Model.CurrentRequestedListing.Count)));
 			var city = s.App.CurrentCity;
 			Assert.Contains(string.Format(QuaveroRes.MakeOffer_GuestListInvoiceConfirmation, city.CostGirl + city.CostBoy, city.CostGirl, city.CostBoy, "£"), s.Shown());
 
-			// The group is then in the seen tab (I2).
+			// The group is then in the seen tab.
 			var seen = s.Tab<SeenGroupsViewModel>();
 			await s.Main(() => seen.Refresh.Execute(null));
 			await s.WaitFor(() => seen.Groups.SelectMany(g => g).FirstOrDefault(g => g.Group.Id == s.Group));
 		}
 
 		[Fact]
-		public async Task H1_H2_H4_H5_the_guest_votes_for_the_offer_accepts_it_skips_it_accepts_it_again_and_skips_it_with_a_reason()
+		public async Task the_guest_votes_for_the_offer_accepts_it_skips_it_accepts_it_again_and_skips_it_with_a_reason()
 		{
 			await using var s = await Session.StartAsync();
 			using var errors = new ErrorLines();
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
 			var (_, offer) = await s.PatOffers(Session.Vault);
 
-			// Ann: her group's offers by promoter (H1), Pat's offer (H2), voted for in the group's chat, accepted (H4).
+			// Ann: her group's offers by promoter, Pat's offer, voted for in the group's chat, accepted.
 			await s.SignIn(s.Ann, AppMode.GuestMode);
 			var details = await s.OpenMyGroup();
 			var detail = await s.OpenOffer(details);
@@ -69,7 +69,7 @@ namespace Quavero.Tests
 			await s.WaitForRow("ChatMessage", m => (string)m["ChatRoomId"] == s.Group && (string)m["Message"] == string.Format(QuaveroRes.VotedForOfferMsg, "The Vault", "Pat"));
 			await s.Accept(detail);
 
-			// Skipped from its details (H5), then accepted again from the group's offers.
+			// Skipped from its details, then accepted again from the group's offers.
 			detail = await s.OpenOffer(details);
 			await s.Main(() => detail.UnacceptCommand.Execute(null));
 			await s.WaitForRow("Offer", o => (string)o["id"] == (string)offer["id"] && !(bool)o["IsAccepted"]);
@@ -85,11 +85,11 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task J1_J2_J3_the_accepted_offer_shows_in_the_promoters_events_with_the_group_and_its_details()
+		public async Task the_accepted_offer_shows_in_the_promoters_events_with_the_group_and_its_details()
 		{
 			await using var s = await Session.StartAsync();
 
-			// Pat: his event at The Vault that night (J5), then his offer to Ann's group, which Ann accepts.
+			// Pat: his event at The Vault that night, then his offer to Ann's group, which Ann accepts.
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
 			var evnt = await s.CreateEvent();
 			var (_, offer) = await s.PatOffers(Session.Vault);
@@ -97,7 +97,7 @@ namespace Quavero.Tests
 			await s.SignIn(s.Ann, AppMode.GuestMode);
 			await s.Accept(await s.OpenOffer(await s.OpenMyGroup()));
 
-			// Pat: his events tab shows Ann's group confirmed (J1), with its details (J3) and in the event's (J2).
+			// Pat: his events tab shows Ann's group confirmed, with its details and in the event's.
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
 			var events = s.Tab<MyEventsViewModel>();
 			await s.Main(() => events.Refresh.Execute(null));
@@ -111,7 +111,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task I4_making_an_offer_is_refused_for_each_failed_check_with_its_message()
+		public async Task making_an_offer_is_refused_for_each_failed_check_with_its_message()
 		{
 			await using var s = await Session.StartAsync();
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
@@ -150,7 +150,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task H4_accepting_is_refused_to_a_member_on_an_unrequested_club_without_push_and_too_late()
+		public async Task accepting_is_refused_to_a_member_on_an_unrequested_club_without_push_and_too_late()
 		{
 			await using var s = await Session.StartAsync();
 			// Pat's event at Skyline Terrace that night, and his offer there.
@@ -189,7 +189,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task I5_a_promoters_request_for_better_photos_shows_in_the_groups_chat()
+		public async Task a_promoters_request_for_better_photos_shows_in_the_groups_chat()
 		{
 			await using var s = await Session.StartAsync();
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
@@ -205,7 +205,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task I6_I7_the_promoter_lists_his_offers_to_a_group_and_deletes_one()
+		public async Task the_promoter_lists_his_offers_to_a_group_and_deletes_one()
 		{
 			await using var s = await Session.StartAsync();
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
@@ -225,7 +225,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task H3_H6_a_join_table_offer_shows_the_hosts_and_the_offer_pickers_list_the_offers()
+		public async Task a_join_table_offer_shows_the_hosts_and_the_offer_pickers_list_the_offers()
 		{
 			await using var s = await Session.StartAsync();
 			await s.MakeGroup(s.Bob, s.Ann);
@@ -245,7 +245,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task I8_I9_switching_to_promoter_mode_asks_for_the_terms_shows_the_help_and_declining_them_switches_back()
+		public async Task switching_to_promoter_mode_asks_for_the_terms_shows_the_help_and_declining_them_switches_back()
 		{
 			await using var s = await Session.StartAsync(withGroup: false);
 			await s.SignIn(s.Pat, AppMode.GuestMode, acceptedTerms: false);
@@ -268,7 +268,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task J4_J6_J7_J8_an_events_details_groups_and_promoter_profile_and_the_event_search()
+		public async Task an_events_details_groups_and_promoter_profile_and_the_event_search()
 		{
 			await using var s = await Session.StartAsync(withGroup: false);
 			await s.SignIn(s.Pat, AppMode.PromoterMode);
@@ -297,7 +297,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task J5_an_event_edited_while_another_city_is_shown_keeps_its_city()
+		public async Task an_event_edited_while_another_city_is_shown_keeps_its_city()
 		{
 			await using var s = await Session.StartAsync(withGroup: false);
 			await s.SignIn(s.Pat, AppMode.PromoterMode);

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Quavero.Tests
 {
-	// Jobs T1-T6 and the push handlers: pushes are handed to the app as Firebase would (the host's messaging stand-in),
+	// Push registration and the push handlers: pushes are handed to the app as Firebase would (the host's messaging stand-in),
 	// the handler acts on receipt, and a tap opens the notification's page.
 	public class PushJobTests
 	{
@@ -28,7 +28,7 @@ namespace Quavero.Tests
 			s.Backend.Server.Records("PushRegistration").FirstOrDefault(r => (string)r["installationId"] == installationId);
 
 		[Fact]
-		public async Task T1_the_device_registers_with_the_backend_under_its_installation_id_and_unregisters()
+		public async Task the_device_registers_with_the_backend_under_its_installation_id_and_unregisters()
 		{
 			await using var s = await JobSession.StartAsync();
 
@@ -42,7 +42,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task T2_a_push_goes_to_its_handler_with_a_toast_but_not_for_the_open_chat_and_to_the_tray_when_asleep()
+		public async Task a_push_goes_to_its_handler_with_a_toast_but_not_for_the_open_chat_and_to_the_tray_when_asleep()
 		{
 			await using var s = await JobSession.StartAsync();
 			var group = await s.CreateGroup();
@@ -70,7 +70,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task T3_a_notification_tapped_before_login_opens_its_page_once_signed_in()
+		public async Task a_notification_tapped_before_login_opens_its_page_once_signed_in()
 		{
 			await using var s = await JobSession.StartAsync(signedIn: false);
 			var notification = new PushNotification { Type = PushNotificationType.AddedToFriends, AdditionalData = s.FriendId, ToId = s.UserId };
@@ -85,7 +85,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task T4_the_inbox_lists_a_received_notification_and_opens_it()
+		public async Task the_inbox_lists_a_received_notification_and_opens_it()
 		{
 			await using var s = await JobSession.StartAsync();
 			var group = await s.CreateGroup();
@@ -102,7 +102,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task T5_push_is_enforced_before_key_actions_and_refusing_it_turns_push_off_and_email_on()
+		public async Task push_is_enforced_before_key_actions_and_refusing_it_turns_push_off_and_email_on()
 		{
 			await using var s = await JobSession.StartAsync();
 			var device = (PushService)DependencyService.Get<IPushService>();
@@ -130,7 +130,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task T6_the_admin_test_push_is_sent_to_me_and_kept_by_the_backend()
+		public async Task the_admin_test_push_is_sent_to_me_and_kept_by_the_backend()
 		{
 			await using var s = await JobSession.StartAsync();
 

@@ -13,12 +13,12 @@ using Xunit;
 
 namespace Quavero.Tests
 {
-	// Jobs M1-M6: a survey opens from its push or at login, and each question chain ends with its answers and the
+	// Surveys: a survey opens from its push or at login, and each question chain ends with its answers and the
 	// survey's status on the backend.
 	public class SurveyJobTests
 	{
 		[Fact]
-		public async Task M1_pending_survey_opens_after_sign_in_from_its_push_and_after_a_restart()
+		public async Task pending_survey_opens_after_sign_in_from_its_push_and_after_a_restart()
 		{
 			await using var s = await JobSession.StartAsync(signedIn: false);
 			var row = await s.CreateSurveyRow(SurveyType.BookingConfirmation);
@@ -44,7 +44,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task M2_booking_confirmation_No_asks_why_not_and_an_answer_given_again_replaces_the_first()
+		public async Task booking_confirmation_No_asks_why_not_and_an_answer_given_again_replaces_the_first()
 		{
 			await using var s = await JobSession.StartAsync();
 			var going = await s.OpenSurvey<AreYouGoingViewModel>(SurveyType.BookingConfirmation);
@@ -60,7 +60,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task M3_went_to_another_club_picks_it_rates_it_and_gives_feedback()
+		public async Task went_to_another_club_picks_it_rates_it_and_gives_feedback()
 		{
 			await using var s = await JobSession.StartAsync();
 			var wentOut = await s.OpenSurvey<DidYouGoOutViewModel>(SurveyType.HostRating);
@@ -79,7 +79,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task M4_M5_got_in_counts_the_guests_who_paid_and_the_spend_then_a_five_star_night_asks_for_a_store_rating()
+		public async Task got_in_counts_the_guests_who_paid_and_the_spend_then_a_five_star_night_asks_for_a_store_rating()
 		{
 			await using var s = await JobSession.StartAsync();
 			var wentOut = await s.OpenSurvey<DidYouGoOutViewModel>(SurveyType.HostRating);
@@ -110,7 +110,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task M5_did_not_get_in_says_why_and_rates_the_promoter()
+		public async Task did_not_get_in_says_why_and_rates_the_promoter()
 		{
 			await using var s = await JobSession.StartAsync();
 			var wentOut = await s.OpenSurvey<DidYouGoOutViewModel>(SurveyType.HostRating);
@@ -126,7 +126,7 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
-		public async Task M6_did_not_go_out_explains_then_thank_you_opens_the_next_survey_whose_app_rating_goes_to_the_store()
+		public async Task did_not_go_out_explains_then_thank_you_opens_the_next_survey_whose_app_rating_goes_to_the_store()
 		{
 			await using var s = await JobSession.StartAsync();
 			var second = await s.CreateSurveyRow(SurveyType.HostRating);
