@@ -1,4 +1,4 @@
-// Does what the Android head's MainActivity.OnCreate does (003_QuaveroMobileDroid/src/MainActivity.cs), and no more,
+// Does what the Android head's MainActivity.OnCreate does (Quavero.Mobile.Droid/src/MainActivity.cs), and no more,
 // on this machine: App Center, Forms' platform part and the platform services the head registers, the app with the
 // notification that launched it, the screen size in dp, loading the application and the link it was opened with;
 // then, as the activity's start does, SendStart and the first page appearing. Pages that replace the main page
