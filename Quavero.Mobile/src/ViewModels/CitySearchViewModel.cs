@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using System.Linq;
@@ -78,26 +79,21 @@ namespace Quavero.Mobile.ViewModels
 		public override async Task ProcessDataAsync(CancellationToken cancellationToken)
 		{
 			await base.ProcessDataAsync(cancellationToken);
-			// When the server returned no items, the built-in pre-cached list is shown. Otherwise
-			// only active cities are shown. Both are sorted by name.
-			if (Items.Count == 0)
-			{
-				Cities = PreCachedCities.Cities.OrderBy((a) => a.Name).ToObservableCollection();
-			}
-			else
-			{
-				Cities = Items.Where(c => c.IsActive).OrderBy((a) => a.Name).ToObservableCollection();
-			}
+			Cities = OfferedCities().ToObservableCollection();
 		}
 
 
-		private ObservableCollection<City> AllCities()
+		/// <summary>
+		/// When the server returned no items, the built-in pre-cached list is offered. Otherwise
+		/// only active cities are offered. Both are sorted by name.
+		/// </summary>
+		private IEnumerable<City> OfferedCities()
 		{
 			if (Items == null)
-				return new ObservableCollection<City>();
+				return Enumerable.Empty<City>();
 			if (Items.Count == 0)
-				return PreCachedCities.Cities.OrderBy((a) => a.Name).ToObservableCollection();
-			return Items.Where(c => c.IsActive).OrderBy((a) => a.Name).ToObservableCollection();
+				return PreCachedCities.Cities.OrderBy((a) => a.Name);
+			return Items.Where(c => c.IsActive).OrderBy((a) => a.Name);
 		}
 
 		protected override async Task ItemTappedAsync(City item)
@@ -131,7 +127,7 @@ namespace Quavero.Mobile.ViewModels
 					// term filters from the start.
 					if (!string.IsNullOrWhiteSpace(SearchTermLocal))
 					{
-						Cities = AllCities().Where(t => t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())).ToObservableCollection();
+						Cities = OfferedCities().Where(t => t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())).ToObservableCollection();
 
 					}
 					else
@@ -140,7 +136,7 @@ namespace Quavero.Mobile.ViewModels
 						// A blank term resets the list to the full list of cities, sorted by name.
 						if (Items != null)
 						{
-							Cities = AllCities();
+							Cities = OfferedCities().ToObservableCollection();
 						}
 						else
 						{

@@ -91,19 +91,14 @@ namespace Quavero.Mobile.ViewModels
 		public override async Task ProcessDataAsync(CancellationToken cancellationToken)
 		{
 			await base.ProcessDataAsync(cancellationToken);
-			// With no server items the pre-cached cities are offered. Otherwise only active ones
-			// are offered, sorted by name.
-			if (Items.Count == 0)
-			{
-				Cities = PreCachedCities.Cities.OrderBy((a) => a.Name).ToObservableCollection();
-			}
-			else
-			{
-				Cities = Items.Where(c => c.IsActive).OrderBy((a) => a.Name).ToObservableCollection();
-			}
+			Cities = OfferedCities().ToObservableCollection();
 		}
 
-		private IEnumerable<City> BaseCities()
+		/// <summary>
+		/// With no server items the pre-cached cities are offered. Otherwise only active ones are
+		/// offered, sorted by name.
+		/// </summary>
+		private IEnumerable<City> OfferedCities()
 		{
 			if (Items == null)
 				return Enumerable.Empty<City>();
@@ -135,7 +130,7 @@ namespace Quavero.Mobile.ViewModels
 					{
 						// Filters the full offered list, ignoring case, so each non-blank term
 						// is applied afresh.
-						Cities = BaseCities().Where(t => t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())).ToObservableCollection();
+						Cities = OfferedCities().Where(t => t.Name.ToUpper().Contains(SearchTermLocal.ToUpper())).ToObservableCollection();
 
 					}
 					else
@@ -143,7 +138,7 @@ namespace Quavero.Mobile.ViewModels
 						// A blank term resets the list to the full offered list, sorted by name.
 						if (Items != null)
 						{
-							Cities = BaseCities().ToObservableCollection();
+							Cities = OfferedCities().ToObservableCollection();
 
 						}
 						else
