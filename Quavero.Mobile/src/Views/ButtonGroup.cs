@@ -293,9 +293,8 @@ namespace Quavero.Mobile.Views
                 {
                     _items.Add(enumValue);
                     AddButton(enumValue);
-                    if (!string.IsNullOrEmpty(ExcludeValues))
-                        _buttonsObjectsDictionary[enumValue].IsVisible = !ExcludeValues.Split(',').Any(x => string.Equals(x.Trim(), enumValue.ToString(), StringComparison.CurrentCultureIgnoreCase));
                 }
+                ApplyExcludeValues();
 
                 if (SelectedItem != null)
                 {
@@ -328,23 +327,28 @@ namespace Quavero.Mobile.Views
             }
             else if (propertyName == ExcludeValuesProperty.PropertyName)
             {
-                // ExcludeValues is a comma-separated list, trimmed and compared to item.ToString()
-                // ignoring case. "a, B" hides the buttons for A and B; null or empty shows every
-                // button.
-                foreach (var button in _buttonsObjectsDictionary)
-                {
-                    if (string.IsNullOrEmpty(ExcludeValues))
-                        button.Value.IsVisible = true;
-                    else
-                    {
-                        var excludedValues = ExcludeValues.Split(',');
-                        button.Value.IsVisible = !excludedValues.Any(x => string.Equals(x.Trim(), button.Key.ToString(), StringComparison.CurrentCultureIgnoreCase));
-                    }                    
-                }
+                ApplyExcludeValues();
             }
             else if (propertyName==SpacingProperty.PropertyName && _buttonLayout.Spacing!=Spacing)
             {
                 _buttonLayout.Spacing = Spacing;
+            }
+        }
+
+        private void ApplyExcludeValues()
+        {
+            // ExcludeValues is a comma-separated list, trimmed and compared to item.ToString()
+            // ignoring case. "a, B" hides the buttons for A and B; null or empty shows every
+            // button.
+            foreach (var button in _buttonsObjectsDictionary)
+            {
+                if (string.IsNullOrEmpty(ExcludeValues))
+                    button.Value.IsVisible = true;
+                else
+                {
+                    var excludedValues = ExcludeValues.Split(',');
+                    button.Value.IsVisible = !excludedValues.Any(x => string.Equals(x.Trim(), button.Key.ToString(), StringComparison.CurrentCultureIgnoreCase));
+                }                    
             }
         }     
         #endregion
