@@ -67,7 +67,6 @@ namespace Quavero.Mobile.Views
         public static readonly BindableProperty LastMessageDescriptionProperty = BindableProperty.Create(nameof(LastMessageDescription), typeof(string), typeof(ChatRepeater), null, BindingMode.TwoWay);        
 
         private ObservableCollection<ChatMessage> subscribedItems;
-        private NotifyCollectionChangedEventHandler itemsChangedHandler;
 
         public ChatRepeater()
         {
@@ -110,28 +109,28 @@ namespace Quavero.Mobile.Views
                     if (!ReferenceEquals(ItemsSource, observableItems)) return;
                     DetachItems();
                     subscribedItems = observableItems;
-                    itemsChangedHandler = async (s, e) =>
-                    {
-                        // Only additions scroll; removals, replacements and resets leave the
-                        // position as it is.
-                        if(e.Action == NotifyCollectionChangedAction.Add)
-                        {                            
-                            await ScrollListToEnd();
-                        }
-                    };
-                    observableItems.CollectionChanged += itemsChangedHandler;
+                    observableItems.CollectionChanged += OnItemsChanged;
                 }
+            }
+        }
+
+        private async void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            // Only additions scroll; removals, replacements and resets leave the
+            // position as it is.
+            if(e.Action == NotifyCollectionChangedAction.Add)
+            {                            
+                await ScrollListToEnd();
             }
         }
 
         private void DetachItems()
         {
-            if (subscribedItems != null && itemsChangedHandler != null)
+            if (subscribedItems != null)
             {
-                subscribedItems.CollectionChanged -= itemsChangedHandler;
+                subscribedItems.CollectionChanged -= OnItemsChanged;
             }
             subscribedItems = null;
-            itemsChangedHandler = null;
         }
 
         private async Task ScrollListToEnd()
