@@ -40,9 +40,9 @@ namespace Quavero.DTO.Responses
             var s = Time.Split('-');
             if (s.Length < 1) return Date;
 
-            var t = s[start ? 0 : 1].Trim();
-            var result = Date.Add(TimeSpan.Parse(t));
-            if (!start && TimeSpan.Parse(t) < TimeSpan.Parse(s[0].Trim())) result = result.AddDays(1);
+            var time = TimeSpan.Parse(s[start ? 0 : 1].Trim());
+            var result = Date.Add(time);
+            if (!start && time < TimeSpan.Parse(s[0].Trim())) result = result.AddDays(1);
             return result;
         }
 
