@@ -263,7 +263,7 @@ namespace Quavero.Tests
 			async Task<string> Pay(string number)
 			{
 				var count = asked.Count;
-				await s.Main(() => { payment.CardNumber = number; payment.Expiry = "12/" + (DateTime.Now.Year % 100 + 2); payment.CVC = "123"; payment.HolderName = "Guest"; payment.PostalCode = "N1 9GU"; payment.PayCommand.Execute(null); });
+				await s.PayByCard(payment, number);
 				return await s.WaitFor(() => asked.Count > count ? asked.Last() : null);
 			}
 
@@ -305,7 +305,7 @@ namespace Quavero.Tests
 				{
 					_ = s.Main(() => detail.PayNowCommand.Execute(null));
 					var payment = await s.Shown<PaymentViewModel>();
-					await s.Main(() => { payment.CardNumber = "4242 4242 4242 4242"; payment.Expiry = "12/" + (DateTime.Now.Year % 100 + 2); payment.CVC = "123"; payment.HolderName = "Guest"; payment.PostalCode = "N1 9GU"; payment.PayCommand.Execute(null); });
+					await s.PayByCard(payment, "4242 4242 4242 4242");
 					return await s.Shown<WebViewModel>();
 				}
 
@@ -369,6 +369,9 @@ namespace Quavero.Tests
 			}
 
 			/// <summary>From the transactions list, as the drawer opens it: the transaction's row tapped.</summary>
+			// The card form filled in as the guest does, and Pay tapped.
+			public Task PayByCard(PaymentViewModel payment, string number) => Main(() => { payment.CardNumber = number; payment.Expiry = "12/" + (DateTime.Now.Year % 100 + 2); payment.CVC = "123"; payment.HolderName = "Guest"; payment.PostalCode = "N1 9GU"; payment.PayCommand.Execute(null); });
+
 			public async Task<TransactionDetailViewModel> OpenTransaction(string groupId, TransactionType type, TransactionStatus status)
 			{
 				var row = await Insert("Transaction", new JObject { ["UserId"] = UserId, ["GroupId"] = groupId, ["Amount"] = 5, ["TransactionType"] = type.ToString(), ["Status"] = status.ToString() });
