@@ -225,6 +225,22 @@ namespace Quavero.Tests
 		}
 
 		[Fact]
+		public async Task a_club_already_offered_opens_this_promoters_own_offer_where_another_promoter_offered_it_first()
+		{
+			await using var s = await Session.StartAsync();
+			await s.SignIn(s.Pat, AppMode.PromoterMode);
+			await s.PatOffers(Session.Vault);
+			var quinn = await s.Person("quinn@example.com", "Quinn", Gender.Male, UserType.Promoter);
+			await s.SignIn(quinn, AppMode.PromoterMode);
+			var (group, _) = await s.PatOffers(Session.Vault);
+			var mine = await s.WaitForRow("Offer", o => (string)o["ClubId"] == Session.Vault && (string)o["PromoterId"] == quinn);
+
+			var make = await s.OpenMakeOffer(group);
+			await s.Main(() => make.SelectedClub = make.Clubs.First(c => c.Item.Id == Session.Vault && c.IsOffered));
+			Assert.Equal((string)mine["id"], (await s.Shown<PromoterOfferViewModel>()).Model.Id);
+		}
+
+		[Fact]
 		public async Task a_join_table_offer_shows_the_hosts_and_the_offer_pickers_list_the_offers()
 		{
 			await using var s = await Session.StartAsync();
@@ -339,7 +355,7 @@ namespace Quavero.Tests
 				return s;
 			}
 
-			Task<string> Person(string email, string first, Gender gender, UserType type) => NewUser(email, new JObject
+			public Task<string> Person(string email, string first, Gender gender, UserType type) => NewUser(email, new JObject
 			{
 				["FirstName"] = first, ["LastName"] = "Example", ["Gender"] = (int)gender, ["UserType"] = (int)type,
 				["CityId"] = _london["id"], ["IsPushNotificationsEnabled"] = true, ["PhoneNumber"] = "+447911123456",

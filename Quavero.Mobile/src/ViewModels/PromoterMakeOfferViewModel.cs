@@ -206,7 +206,7 @@ namespace Quavero.Mobile.ViewModels
                     // offer. Its Selected flag is toggled as well.
                     if (value is ClubSelection club && club.IsOffered)
                     {
-                        var offer = Model.Group.Offers.FirstOrDefault(x => x.ClubId == club.Item.Id);
+                        var offer = Model.Group.Offers.FirstOrDefault(x => x.ClubId == club.Item.Id && x.PromoterId == CurrentUser.Id && !x.Deleted);
                         NavigateToPromoterOffer.Execute(offer);
                     }
                 }
@@ -369,15 +369,15 @@ namespace Quavero.Mobile.ViewModels
             }
         }
 
-        public ICommand RefreshClubListingsCommand => new RelayCommand(async () =>
+        public ICommand RefreshClubListingsCommand => new RelayCommandAsync(async () =>
         {
-            SyncClubListings();
+            await SyncClubListings();
             await LoadClubs();
-        });
+        }, this);
 
-        private async void SyncClubListings()
+        private async Task SyncClubListings()
         {
-            await Repository.PurgeAsync(QueryId);
+            await _clubListingRepository.PurgeAsync(QueryId);
 
             await RefreshClubListings();
         }
@@ -793,13 +793,13 @@ namespace Quavero.Mobile.ViewModels
 
                     if (Model.Group.City != null)
                     {
-                        // The guest-list fee counts every non-deleted invitation whatever its
-                        // status, unlike the counts taken in Init. For example, 3 women at
+                        // The guest-list fee counts every non-deleted invitation with a profile
+                        // whatever its status, unlike the counts taken in Init. For example, 3 women at
                         // CostGirl 10 and 2 men at CostBoy 15 give 3*10 + 2*15 = 60. There is no
                         // confirmation when the fee is 0 or the city is not loaded.
-                        var guestListPrice = Model.Group.Invitations.Count(x => x.ToProfile.Gender == Gender.Female && !x.Deleted) *
+                        var guestListPrice = Model.Group.Invitations.Count(x => x.ToProfile?.Gender == Gender.Female && !x.Deleted) *
                                              Model.Group.City.CostGirl +
-                                             Model.Group.Invitations.Count(x => x.ToProfile.Gender == Gender.Male && !x.Deleted) *
+                                             Model.Group.Invitations.Count(x => x.ToProfile?.Gender == Gender.Male && !x.Deleted) *
                                              Model.Group.City.CostBoy;
 
                         if (guestListPrice > 0)
