@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
 using Microsoft.AspNet.SignalR.Client;
@@ -65,6 +68,38 @@ namespace Quavero.Tests
 			await s.SignIn(guest);
 			chat = await s.OpenGroupChat(group.Id);
 			await s.WaitUntil(async () => { await chat.RefreshAsync(true, false); return chat.LastMessageDescription == "Seen by Fran"; });
+		}
+
+		[Fact]
+		public async Task an_unreachable_chat_hub_is_tried_when_the_chat_asks_and_not_again_and_again()
+		{
+			await using var s = await Session.StartAsync();
+			var group = await s.CreateGroup(London);
+			// The hub's address answers no request: each connection is closed as soon as it is made.
+			var hub = new TcpListener(IPAddress.Loopback, 0);
+			hub.Start();
+			var tries = 0;
+			_ = Task.Run(async () =>
+			{
+				try { while (true) { (await hub.AcceptTcpClientAsync()).Dispose(); Interlocked.Increment(ref tries); } }
+				catch (Exception) { }
+			});
+			App.BackendUrl = "http://127.0.0.1:" + ((IPEndPoint)hub.LocalEndpoint).Port;
+			try
+			{
+				await s.Open<GroupChatViewModel>(group);
+				// Tried as the chat appears and as it joins its room, then no more.
+				await Task.Delay(2000);
+				var tried = tries;
+				Assert.NotEqual(0, tried);
+				await Task.Delay(2000);
+				Assert.Equal(tried, tries);
+			}
+			finally
+			{
+				App.BackendUrl = s.Backend.Url;
+				hub.Stop();
+			}
 		}
 
 		[Fact]

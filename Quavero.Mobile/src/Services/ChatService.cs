@@ -89,8 +89,9 @@ namespace Quavero.Mobile.Services
 
 		async void OnConnectionStateChangedHandler(StateChange change)
 		{
-			// Reconnects with a fresh connection only while logged in and online.
-			if (_mobileClient?.CurrentUser != null && change.NewState == ConnectionState.Disconnected && CrossConnectivity.Current.IsConnected)
+			// Reconnects with a fresh connection only while logged in and online, and only when a
+			// connection is lost: a start that fails is not tried again from here.
+			if (_mobileClient?.CurrentUser != null && change.OldState != ConnectionState.Connecting && change.NewState == ConnectionState.Disconnected && CrossConnectivity.Current.IsConnected)
 			{
 				await Connect(true);
 			}
