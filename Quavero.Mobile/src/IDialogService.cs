@@ -1,10 +1,9 @@
 using System.Threading.Tasks;
-using Quavero.Enum;
 
 namespace Quavero.Mobile
 {
 	public interface IDialogService
 	{
-		Task<Gender> Confirm(string title, string message, string cancel, string ok);
+		Task<bool> Confirm(string title, string message, string cancel, string ok);
 	}
 }

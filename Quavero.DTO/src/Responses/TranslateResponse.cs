@@ -21,10 +21,10 @@ namespace Quavero.DTO.Responses
         public string Language { get; set; }
 
         /// <summary>
-        /// Score is a long, so a fractional confidence in the response will not convert into it.
+        /// The detection's confidence, between zero and one.
         /// </summary>
         [JsonProperty("score")]
-        public long Score { get; set; }
+        public double Score { get; set; }
     }
 
     public class Translation

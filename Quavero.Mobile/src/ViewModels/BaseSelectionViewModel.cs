@@ -208,10 +208,10 @@ namespace Quavero.Mobile.ViewModels
                     // Later typing does not cancel this delay. Each change still refreshes once
                     // its delay ends, reading the term current at that moment.
                     await Task.Delay(TimeSpan.FromSeconds(RemoteResultsWithoutSyncing ? SERVER_SEARCH_DELAY : LOCAL_SEARCH_DELAY));
-                    // A blank term leaves the previous "search" value in place, and the refresh
-                    // below runs at once without waiting.
-                    AdditionalParameters["search"] = SearchTerm;
                 }
+                // A blank term clears the "search" value, and the refresh below runs at once
+                // without waiting.
+                AdditionalParameters["search"] = SearchTerm;
                 try
                 {
                     Cts = new CancellationTokenSource();

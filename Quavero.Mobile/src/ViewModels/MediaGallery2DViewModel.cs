@@ -192,15 +192,18 @@ namespace Quavero.Mobile.ViewModels
             {
                 return new RelayCommandWithArgsAsync<MediaViewModel>(async mediaVM =>
                 {
-                    // The page is popped first. The user is then saved to settings, the profile is
-                    // updated locally, the details page is told to refresh from local data, and
-                    // only then is the change pushed. Any failure in that sequence is reported
-                    // with UserProfileUpdateError.
+                    // The page is popped first. The user is then saved to settings, the chosen
+                    // media is stored again as the profile picture, the profile is updated
+                    // locally, the details page is told to refresh from local data, and only then
+                    // is the change pushed. Any failure in that sequence is reported with
+                    // UserProfileUpdateError.
                     await Navigation.PopAsync();
                     App.SetSetting(AppSettings.AppUser, CurrentUser);
 
                     try
                     {
+                        mediaVM.Model.Type = MediaType.Profile;
+                        await _mediaRepository.InsertAsync(mediaVM.Model, false);
                         await _userProfileRepository.UpdateAsync(CurrentUser.Profile);
 
 						Navigation.NotifyViewModel<UserProfileDetailsViewModel>(this, ViewModelNotificationType.LocalRefresh);						
